@@ -1,0 +1,8 @@
+/// <summary>
+/// Holds no state or behaviour.
+/// </summary>
+public class BattleSFX
+{
+    public BattleSFX() {
+	}
+}

@@ -1,0 +1,232 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Collections;
+
+/// <summary>
+/// The attack is chosen by monsterId and not by an action list: 3115 dashes, 3116 knocks, and 3117
+/// shoots sting balls.
+/// </summary>
+public class BossAM_Elephant : BossAttackModule
+{
+	private TriggerBox attackBox;
+
+	private int actNum = 1;
+
+	private MonsterSkillEffect attackEffect;
+
+	private string attackSFXName;
+
+	private TriggerBox HBDash;
+
+	private TriggerBox HBKnock;
+
+	private MonsterSkillEffect attackEffect1;
+
+	private MonsterSkillEffect attackEffect2;
+
+	private int shootNum;
+
+	private float shootInterval;
+
+	private int shootAp;
+
+	private float shootPower;
+
+	public override void StartAction()
+	{
+		base.StartAction();
+		StartAttack();
+	}
+
+	public override void StopAction()
+	{
+		base.StopAction();
+	}
+
+	protected override void InitModule()
+	{
+		attackRate = 1f;
+		attackPoint = Mathf.CeilToInt((float)model.attackValue * attackRate);
+		HBDash = model.specSetting.GetColliderByName("HB1").GetComponent<TriggerBox>();
+		HBKnock = model.specSetting.GetColliderByName("HB2").GetComponent<TriggerBox>();
+		HBDash.Active = false;
+		HBKnock.Active = false;
+		attackEffect1 = model.specSetting.GetPartByName("AttackEffect1").GetComponent<MonsterSkillEffect>();
+		attackEffect2 = model.specSetting.GetPartByName("AttackEffect2").GetComponent<MonsterSkillEffect>();
+		if ((Object)attackEffect1 != (Object)null)
+		{
+			attackEffect1.Active = false;
+		}
+		if ((Object)attackEffect2 != (Object)null)
+		{
+			attackEffect2.Active = false;
+		}
+		shootNum = 8;
+		// All the shots fit into 1.6 s: 0.2 s each for eight balls.
+		shootInterval = 1.6f / (float)shootNum;
+		shootAp = attackPoint;
+		shootPower = 4f;
+	}
+
+	protected override void StartAttack()
+	{
+		model.specSetting.SetEyeXActive(false);
+		switch (model.monsterId)
+		{
+		case 3115:
+			Debug.Log((object)"---------- Start Dash Attack");
+			StartDashAttack();
+			break;
+		case 3116:
+			Debug.Log((object)"---------- Start Knock Attack");
+			StartKnockAttack();
+			break;
+		case 3117:
+			Debug.Log((object)"---------- Start Shoot Attack");
+			StartShootAttack();
+			break;
+		}
+	}
+
+	private void ShowAttackAssets()
+	{
+		SetHitBox(true);
+		attackEffect.Active = true;
+		attackEffect.StartEffect();
+	}
+
+	private void HideAttackAssets()
+	{
+		SetHitBox(false);
+		attackEffect.StopEffect();
+		attackEffect.Active = false;
+	}
+
+	private void SetAttackSchedule(float startDelay, float length)
+	{
+		Invoke("ShowAttackAssets", startDelay);
+		// length is an absolute time from now, not a time measured from startDelay.
+		Invoke("HideAttackAssets", length);
+	}
+
+	private void SetHitBox(bool isActive)
+	{
+		if ((Object)attackBox != (Object)null)
+		{
+			if (isActive)
+			{
+				attackBox.onHitTarget = OnHitTarget;
+				attackBox.Active = true;
+			}
+			else
+			{
+				attackBox.Active = false;
+				attackBox.onHitTarget = null;
+			}
+		}
+	}
+
+	private void StartDashAttack()
+	{
+		attackBox = HBDash;
+		attackEffect = attackEffect1;
+		float num = model.PlayAnimation("Attack1");
+		Debug.Log((object)("Dash Time: " + num));
+		// The hit box turns on at 2.2 s and off 0.2 s before the animation ends. If the animation
+		// is shorter than 2.4 s, the hide runs before the show.
+		SetAttackSchedule(2.2f, num - 0.2f);
+		// onActionEnd fires 0.6 s after the animation, and SetHitBox(false) runs again as a
+		// safeguard.
+		Invoke("AttackEnd", num + 0.6f);
+		PlaySFX("Monster/E1 Elephant rush");
+	}
+
+	private void StartKnockAttack()
+	{
+		attackBox = HBKnock;
+		attackEffect = attackEffect2;
+		float num = model.PlayAnimation("Attack2");
+		SetAttackSchedule(0.8f, num - 0.2f);
+		Invoke("AttackEnd", num + 0.6f);
+		PlaySFX("Monster/E1 Elephant squat");
+	}
+
+	private void StartShootAttack()
+	{
+		Debug.Log((object)"--------------Shoot Attack-------------");
+		float num = model.PlayAnimation("Attack3");
+		Invoke("StartShootActino", 0.4f);
+		Invoke("AttackEnd", num + 1f);
+		PlaySFX("Monster/E1 Elephant Nose");
+	}
+
+	private void StartShootActino()
+	{
+		StartCoroutine("OnShooting");
+	}
+
+	private IEnumerator OnShooting()
+	{
+		List<float> angleList = new List<float>();
+		// Eight angles spaced 7.5 degrees apart, from 120 to 172.5.
+		float aInc = 60f / (float)shootNum;
+		for (int j = 0; j < shootNum; j++)
+		{
+			float num = 120f + (float)j * aInc;
+			angleList.Add(num);
+		}
+		for (int i = 0; i < shootNum; i++)
+		{
+			// Picking a random angle and removing it fires each angle once, in shuffled order.
+			int id = Random.Range(0, angleList.Count);
+			float angle = angleList[id];
+			// Removes the angle by value. That is safe here because every angle in the list is
+			// different.
+			angleList.Remove(angle);
+			StingBall sb = CreateStingBall();
+			sb.Launch(shootPower, angle);
+			yield return (object)new WaitForSeconds(shootInterval);
+		}
+		StopCoroutine("OnShooting");
+	}
+
+	private StingBall CreateStingBall()
+	{
+		string path = "Prefab/Effect/UnitSkill/StingBall";
+		Object resourceObject = BattleResourceManager.Instance.GetResourceObject(path);
+		if (resourceObject == (Object)null)
+		{
+			return null;
+		}
+		GameObject val = Object.Instantiate(resourceObject) as GameObject;
+		StingBall component = val.GetComponent<StingBall>();
+		((Component)component).transform.parent = model.effectsLayer.transform;
+		((Component)component).transform.position = ((Component)model).transform.position + new Vector3(-2.4f, 2.6f, -2f);
+		component.onHitTarget = OnRockHitTarget;
+		return component;
+	}
+
+	private void AttackEnd()
+	{
+		SetHitBox(false);
+		if (onActionEnd != null)
+		{
+			onActionEnd();
+		}
+	}
+
+	private void OnHitTarget(GameObject target, GameObject box)
+	{
+		switch (target.tag)
+		{
+		case "hero":
+			model.OnHitHero(attackPoint, target, box.transform.position);
+			break;
+		}
+	}
+
+	private void OnRockHitTarget(GameObject target, Vector3 hitPos)
+	{
+		model.OnHitHero(shootAp, target, hitPos);
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IGAIDelegate {
+	void InitPlaugin(string trackerId);
+
+	void SendTrackEvent(string category, string action, string label, int value);
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public interface IWeixinDelegate {
+
+	bool InitApp (string appId);
+	
+	bool IsSupportApi ();
+	
+	void SendText(string content);
+	
+	void SendImage (string imageUrl);
+	
+	void SendLinkWithImageUrl (string url, string thumbUrl, string title = "", string content = "");
+	
+	void SendLinkWithImageData (string url, byte[] bytes, string title = "", string content = "");
+	
+}

@@ -1,0 +1,3 @@
+public class UIWeaponDrag : UIElement {
+    public int atlasId;
+}
