@@ -1,5 +1,9 @@
 using UnityEngine;
 
+/// <summary>
+/// Analytics bridge. InitPlaugin receives the tracker id, and SendTrackEvent takes category,
+/// action, label and an integer value.
+/// </summary>
 public interface IGAIDelegate {
 	void InitPlaugin(string trackerId);
 

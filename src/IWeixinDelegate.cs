@@ -1,12 +1,16 @@
 using UnityEngine;
 
+/// <summary>
+/// Bridge to the chat app on one platform; the bool from InitApp decides whether WeixinManager
+/// sends anything.
+/// </summary>
 public interface IWeixinDelegate {
 
 	bool InitApp (string appId);
 	
 	bool IsSupportApi ();
 	
-	void SendText(string content);
+	void SendText(string content = "");
 	
 	void SendImage (string imageUrl);
 	

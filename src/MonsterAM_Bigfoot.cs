@@ -1,5 +1,5 @@
 using UnityEngine;
-using Role;
+using static Role;
 
 /// <summary>
 /// Attack module for the Bigfoot monster: one swing, or two back to back for a boss, each opening a

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Role;
+using static Role;
 
 /// <summary>
 /// Blowfish toggles between a normal and an inflated attack state on each action, hurting the hero

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Role;
+using static Role;
 
 /// <summary>
 /// Clam attack: a hit box snaps open briefly while a push collider rises to shove targets, repeated

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Role;
+using static Role;
 
 /// <summary>
 /// Cloud attack: descends via the flying module, holds a charge effect with a 2 s hit zone, then

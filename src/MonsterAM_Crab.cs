@@ -1,5 +1,5 @@
 using UnityEngine;
-using Role;
+using static Role;
 
 /// <summary>
 /// Crab attack: one claw swing, or two for a boss, with a slash effect and a brief hit box.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Role;
+using static Role;
 
 /// <summary>
 /// Eyeball attack: descends, fires a laser with an angled hit box for 0.72 s, knocks the hero back,

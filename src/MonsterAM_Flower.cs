@@ -1,5 +1,5 @@
 using UnityEngine;
-using Role;
+using static Role;
 
 /// <summary>
 /// Flower attack: one or two timed bites whose end is driven by a fixed 0.4 s window, not the

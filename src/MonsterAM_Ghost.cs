@@ -1,5 +1,5 @@
 using UnityEngine;
-using Role;
+using static Role;
 
 /// <summary>
 /// Ghost attack: dives down to the left, comes back, dives down to the right, comes back, slashing

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using APIVO;
+using static APIVO;
 
 /// <summary>
 /// Startup screen that picks the build mode and optionally a user id override; the chosen mode is

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-using APIVO;
+using static APIVO;
 
 /// <summary>
 /// Sell screen: weapons are laid out in 800-unit-wide pages of a scroll list, the player builds
