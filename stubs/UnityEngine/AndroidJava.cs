@@ -1,0 +1,65 @@
+// Part of the engine stand-in (stubs/UnityEngine): stands in for AndroidJavaClass and AndroidJavaObject,
+// Unity's bridge to Java. Calls go to a stand-in of the named Java class, looked up in
+// AndroidJavaClass.Registry (class name -> handler object, filled by the stand-ins under stubs/ or by the
+// host); a handler's public method of the Java method's name is called with the arguments. A class or
+// method without a stand-in does nothing and returns the default value. Native replies reach the game
+// as Unity's bridge sends them: GameObject.Find(name).SendMessage(method, arg) (see Host.SendNative).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class AndroidJavaObject : IDisposable
+    {
+        public static readonly Dictionary<string, object> Registry = new Dictionary<string, object>();
+
+        internal readonly string m_ClassName;
+
+        public AndroidJavaObject(string className, params object[] args)
+        {
+            m_ClassName = className;
+        }
+
+        object Dispatch(string methodName, object[] args, Type returnType)
+        {
+            object handler;
+            if (Registry.TryGetValue(m_ClassName, out handler) && handler != null)
+            {
+                args = args ?? new object[0];
+                foreach (MethodInfo m in handler.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
+                {
+                    if (m.Name == methodName && m.GetParameters().Length == args.Length)
+                    {
+                        object r = m.Invoke(m.IsStatic ? null : handler, args);
+                        if (returnType == null || r == null)
+                            return r;
+                        return returnType.IsInstanceOfType(r) ? r : Convert.ChangeType(r, returnType);
+                    }
+                }
+            }
+            Debug.Log("[engine] Java " + m_ClassName + "." + methodName + " (no stand-in)");
+            return returnType != null && returnType.IsValueType ? Activator.CreateInstance(returnType) : null;
+        }
+
+        public void Call(string methodName, params object[] args) { Dispatch(methodName, args, null); }
+        public T Call<T>(string methodName, params object[] args) { return (T)Dispatch(methodName, args, typeof(T)); }
+        public void CallStatic(string methodName, params object[] args) { Dispatch(methodName, args, null); }
+        public T CallStatic<T>(string methodName, params object[] args) { return (T)Dispatch(methodName, args, typeof(T)); }
+        public T Get<T>(string fieldName) { return (T)Dispatch("get_" + fieldName, null, typeof(T)); }
+        public T GetStatic<T>(string fieldName) { return (T)Dispatch("get_" + fieldName, null, typeof(T)); }
+        public void Set<T>(string fieldName, T val) { Dispatch("set_" + fieldName, new object[] { val }, null); }
+        public void SetStatic<T>(string fieldName, T val) { Dispatch("set_" + fieldName, new object[] { val }, null); }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className)
+        {
+        }
+    }
+}

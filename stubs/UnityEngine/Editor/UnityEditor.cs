@@ -1,0 +1,12 @@
+// Part of the engine stand-in (stubs/UnityEngine): the UnityEditor namespace, which two scripts import
+// without naming anything from it; a namespace needs a type to exist in an assembly.
+namespace UnityEditor
+{
+    public static class EditorApplication
+    {
+        public static bool isPlaying
+        {
+            get { return true; }
+        }
+    }
+}

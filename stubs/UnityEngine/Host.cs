@@ -1,0 +1,108 @@
+// Part of the engine stand-in (stubs/UnityEngine): what the host (the example or a test) does in place
+// of a player's device and screen.
+//   Host.Find(path)                 an object by path among all scene objects, active or not ("a/b/c").
+//   Host.Tap(path)                  an NGUI-style tap: "OnPress"(true), "OnPress"(false), "OnClick" sent to
+//                                   the object, as NGUI's camera does after its ray cast; false when absent
+//                                   or inactive.
+//   Host.SendNative(name, method, arg)   a native plug-in's reply: GameObject.Find(name).SendMessage(...).
+//   Host.Dump()                     the active object tree as text, one object a line, indented, with the
+//                                   texts of its components (see TextHook).
+//   Host.TextHook                   Func<Component, string>: a component's text for the dump (plug-ins set
+//                                   it); when unset, or when it answers null, a public "text" property or
+//                                   field of type string is read by reflection.
+using System;
+using System.Reflection;
+using System.Text;
+
+namespace UnityEngine
+{
+    public static class Host
+    {
+        public static Func<Component, string> TextHook;
+
+        public static GameObject Find(string path)
+        {
+            string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
+            foreach (GameObject go in Engine.SceneObjects())
+            {
+                if (go.m_Transform.m_Parent != null || go.name != parts[0])
+                    continue;
+                if (parts.Length == 1)
+                    return go;
+                Transform t = go.m_Transform.FindPath(parts[1], false);
+                if (t != null)
+                    return t.m_GameObject;
+            }
+            return GameObject.Find(path);
+        }
+
+        public static bool Tap(string path)
+        {
+            GameObject go = Find(path);
+            if (go == null || !go.activeInHierarchy)
+            {
+                Debug.Log("[engine] tap: no active object " + path);
+                return false;
+            }
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            if (go != null)
+                go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            if (go != null && go.activeInHierarchy)
+                go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            return true;
+        }
+
+        public static bool SendNative(string objectName, string methodName, string arg)
+        {
+            GameObject go = GameObject.Find(objectName);
+            if (go == null)
+                return false;
+            go.SendMessage(methodName, arg, SendMessageOptions.DontRequireReceiver);
+            return true;
+        }
+
+        public static string Dump()
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (GameObject go in Engine.SceneObjects())
+            {
+                if (go.m_Transform.m_Parent == null)
+                    DumpTree(go, 0, sb);
+            }
+            return sb.ToString();
+        }
+
+        static void DumpTree(GameObject go, int depth, StringBuilder sb)
+        {
+            if (!go.m_ActiveSelf)
+                return;
+            sb.Append(' ', depth * 2).Append(go.name);
+            foreach (Component c in go.m_Components)
+            {
+                string text = TextOf(c);
+                if (text != null)
+                    sb.Append(" [").Append(c.GetType().Name).Append(": \"").Append(text.Replace("\n", "\\n")).Append("\"]");
+            }
+            sb.Append('\n');
+            foreach (Transform child in go.m_Transform.m_Children)
+                DumpTree(child.m_GameObject, depth + 1, sb);
+        }
+
+        static string TextOf(Component c)
+        {
+            if (c is Transform)
+                return null;
+            string text = TextHook == null ? null : TextHook(c);
+            if (text != null)
+                return text;
+            Type t = c.GetType();
+            PropertyInfo p = t.GetProperty("text", BindingFlags.Public | BindingFlags.Instance);
+            if (p != null && p.PropertyType == typeof(string) && p.GetIndexParameters().Length == 0)
+                return (string)p.GetValue(c);
+            FieldInfo f = t.GetField("text", BindingFlags.Public | BindingFlags.Instance);
+            if (f != null && f.FieldType == typeof(string))
+                return (string)f.GetValue(c);
+            return null;
+        }
+    }
+}

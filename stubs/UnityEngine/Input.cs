@@ -1,0 +1,101 @@
+// Part of the engine stand-in (stubs/UnityEngine): stands in for UnityEngine.Input and Touch. Nothing
+// reads a device: the host sets keys, mouse buttons, the mouse position, touches and axes with the setters
+// below (PressKey/ReleaseKey, PressMouseButton/ReleaseMouseButton, mousePosition, SetTouches, SetAxis,
+// acceleration); "Down"/"Up" states last for the next frame only.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Input
+    {
+        static HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
+        static HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
+        static HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
+        static Touch[] s_Touches = new Touch[0];
+        static Dictionary<string, float> s_Axes = new Dictionary<string, float>();
+
+        public static Vector3 mousePosition { get; set; }
+        public static Vector3 acceleration { get; set; }
+        public static bool multiTouchEnabled { get; set; } = true;
+        public static bool anyKey { get { return s_Held.Count > 0; } }
+        public static bool anyKeyDown { get { return s_Down.Count > 0; } }
+
+        // Host setters
+
+        public static void PressKey(KeyCode key)
+        {
+            if (s_Held.Add(key))
+                s_Down.Add(key);
+        }
+
+        public static void ReleaseKey(KeyCode key)
+        {
+            if (s_Held.Remove(key))
+                s_Up.Add(key);
+        }
+
+        public static void PressMouseButton(int button)
+        {
+            PressKey(KeyCode.Mouse0 + button);
+        }
+
+        public static void ReleaseMouseButton(int button)
+        {
+            ReleaseKey(KeyCode.Mouse0 + button);
+        }
+
+        public static void SetTouches(params Touch[] touches)
+        {
+            s_Touches = touches ?? new Touch[0];
+        }
+
+        public static void SetAxis(string axisName, float value)
+        {
+            s_Axes[axisName] = value;
+        }
+
+        internal static void EndFrame()
+        {
+            s_Down.Clear();
+            s_Up.Clear();
+        }
+
+        // Unity's API
+
+        public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
+        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
+
+        public static float GetAxis(string axisName)
+        {
+            float v;
+            return s_Axes.TryGetValue(axisName, out v) ? v : 0f;
+        }
+
+        public static float GetAxisRaw(string axisName)
+        {
+            return GetAxis(axisName);
+        }
+
+        public static int touchCount { get { return s_Touches.Length; } }
+        public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
+
+        public static Touch GetTouch(int index)
+        {
+            return s_Touches[index];
+        }
+    }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public float deltaTime { get; set; }
+        public int tapCount { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+}

@@ -1,0 +1,193 @@
+// Part of the engine stand-in (stubs/UnityEngine): stands in for UnityEngine.Object, the base of every
+// engine object (name, instance id, Destroy, Instantiate, Find, the "destroyed equals null" comparison).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        static int s_NextId = 1;
+        internal bool m_Destroyed;
+        internal bool m_DontDestroyOnLoad;
+        int m_Id = s_NextId++;
+
+        internal Object ShallowCopy()
+        {
+            Object o = (Object)MemberwiseClone();
+            o.m_Id = s_NextId++;
+            o.m_DontDestroyOnLoad = false;
+            return o;
+        }
+        string m_Name = "";
+
+        public virtual string name
+        {
+            get { return m_Name; }
+            set { m_Name = value; }
+        }
+
+        public HideFlags hideFlags { get; set; }
+
+        public int GetInstanceID()
+        {
+            return m_Id;
+        }
+
+        static bool IsNull(Object o)
+        {
+            return (object)o == null || o.m_Destroyed;
+        }
+
+        public static bool operator ==(Object a, Object b)
+        {
+            bool an = IsNull(a), bn = IsNull(b);
+            if (an || bn)
+                return an && bn;
+            return ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b)
+        {
+            return !(a == b);
+        }
+
+        public static implicit operator bool(Object o)
+        {
+            return !IsNull(o);
+        }
+
+        public override bool Equals(object o)
+        {
+            if (o == null)
+                return IsNull(this);
+            return ReferenceEquals(this, o);
+        }
+
+        public override int GetHashCode()
+        {
+            return m_Id;
+        }
+
+        public override string ToString()
+        {
+            return name + " (" + GetType().FullName + ")";
+        }
+
+        public static void Destroy(Object obj)
+        {
+            Destroy(obj, 0f);
+        }
+
+        public static void Destroy(Object obj, float t)
+        {
+            if (IsNull(obj))
+                return;
+            Engine.ScheduleDestroy(obj, t);
+        }
+
+        public static void DestroyImmediate(Object obj)
+        {
+            DestroyImmediate(obj, false);
+        }
+
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        {
+            if (IsNull(obj))
+                return;
+            Engine.DestroyNow(obj);
+        }
+
+        public static void DestroyObject(Object obj)
+        {
+            Destroy(obj, 0f);
+        }
+
+        public static void DestroyObject(Object obj, float t)
+        {
+            Destroy(obj, t);
+        }
+
+        public static Object Instantiate(Object original)
+        {
+            return Cloner.Clone(original, null, null);
+        }
+
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            return Cloner.Clone(original, position, rotation);
+        }
+
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return (T)Cloner.Clone(original, null, null);
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            if (IsNull(target))
+                return;
+            GameObject go = target as GameObject;
+            if (go == null && target is Component)
+                go = ((Component)target).gameObject;
+            if (go != null)
+                go.transform.root.gameObject.m_DontDestroyOnLoad = true;
+            else
+                target.m_DontDestroyOnLoad = true;
+        }
+
+        public static Object FindObjectOfType(Type type)
+        {
+            Object[] all = FindObjectsOfType(type);
+            return all.Length > 0 ? all[0] : null;
+        }
+
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            return (T)FindObjectOfType(typeof(T));
+        }
+
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            List<Object> found = new List<Object>();
+            foreach (GameObject go in Engine.SceneObjects())
+            {
+                if (!go.activeInHierarchy)
+                    continue;
+                if (type.IsAssignableFrom(typeof(GameObject)))
+                    found.Add(go);
+                foreach (Component c in go.m_Components)
+                {
+                    if (type.IsInstanceOfType(c) && !c.m_Destroyed)
+                        found.Add(c);
+                }
+            }
+            return found.ToArray();
+        }
+
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            Object[] all = FindObjectsOfType(typeof(T));
+            T[] res = new T[all.Length];
+            for (int i = 0; i < all.Length; i++)
+                res[i] = (T)all[i];
+            return res;
+        }
+
+        public static Object[] FindSceneObjectsOfType(Type type)
+        {
+            return FindObjectsOfType(type);
+        }
+    }
+
+    [Flags]
+    public enum HideFlags
+    {
+        None = 0,
+        HideInHierarchy = 1,
+        HideInInspector = 2,
+        DontSave = 4,
+        NotEditable = 8,
+        HideAndDontSave = 13
+    }
+}

@@ -1,0 +1,700 @@
+// Part of the engine stand-in (stubs/UnityEngine): stands in for the plain part of Unity's physics the
+// scripts use: Rigidbody (moves by velocity, forces, gravity and drag in the fixed step), colliders as
+// world-space boxes (BoxCollider, SphereCollider, CapsuleCollider, MeshCollider), overlaps raising
+// OnTriggerEnter/Stay/Exit(Collider) and OnCollisionEnter/Stay/Exit(Collision) as Unity does (a moving body
+// is pushed out of solid colliders), and Physics.Raycast/RaycastAll against those boxes.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class PhysicMaterial : Object
+    {
+        public PhysicMaterial()
+        {
+        }
+
+        public PhysicMaterial(string name)
+        {
+            this.name = name;
+        }
+
+        public float bounciness { get; set; }
+        public float dynamicFriction { get; set; } = 0.6f;
+        public float staticFriction { get; set; } = 0.6f;
+        public PhysicMaterialCombine frictionCombine { get; set; }
+        public PhysicMaterialCombine bounceCombine { get; set; }
+    }
+
+    public enum PhysicMaterialCombine
+    {
+        Average = 0,
+        Multiply = 1,
+        Minimum = 2,
+        Maximum = 3
+    }
+
+    public class Rigidbody : Component
+    {
+        Vector3 m_Velocity;
+        Vector3 m_Force;
+        internal bool m_Sleeping;
+
+        public float mass { get; set; } = 1f;
+        public float drag { get; set; }
+        public float angularDrag { get; set; } = 0.05f;
+        public bool useGravity { get; set; } = true;
+        public bool isKinematic { get; set; }
+        public bool detectCollisions { get; set; } = true;
+        public RigidbodyConstraints constraints { get; set; }
+        public Vector3 angularVelocity { get; set; }
+        public Vector3 centerOfMass { get; set; }
+        public float sleepVelocity { get; set; } = 0.14f;
+        public float maxAngularVelocity { get; set; } = 7f;
+
+        public bool freezeRotation
+        {
+            get { return (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation; }
+            set { constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation; }
+        }
+
+        public Vector3 velocity
+        {
+            get { return m_Velocity; }
+            set
+            {
+                m_Velocity = value;
+                m_Sleeping = false;
+            }
+        }
+
+        public Vector3 position
+        {
+            get { return transform.position; }
+            set { transform.position = value; }
+        }
+
+        public Quaternion rotation
+        {
+            get { return transform.rotation; }
+            set { transform.rotation = value; }
+        }
+
+        public Vector3 worldCenterOfMass
+        {
+            get { return transform.TransformPoint(centerOfMass); }
+        }
+
+        public void AddForce(Vector3 force)
+        {
+            AddForce(force, ForceMode.Force);
+        }
+
+        public void AddForce(float x, float y, float z)
+        {
+            AddForce(new Vector3(x, y, z), ForceMode.Force);
+        }
+
+        public void AddForce(float x, float y, float z, ForceMode mode)
+        {
+            AddForce(new Vector3(x, y, z), mode);
+        }
+
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            m_Sleeping = false;
+            float m = mass > 0f ? mass : 1f;
+            switch (mode)
+            {
+                case ForceMode.Force:
+                    m_Force += force / m;
+                    break;
+                case ForceMode.Acceleration:
+                    m_Force += force;
+                    break;
+                case ForceMode.Impulse:
+                    m_Velocity += force / m;
+                    break;
+                case ForceMode.VelocityChange:
+                    m_Velocity += force;
+                    break;
+            }
+        }
+
+        public void AddRelativeForce(Vector3 force)
+        {
+            AddForce(transform.TransformDirection(force), ForceMode.Force);
+        }
+
+        public void AddRelativeForce(Vector3 force, ForceMode mode)
+        {
+            AddForce(transform.TransformDirection(force), mode);
+        }
+
+        public void AddTorque(Vector3 torque)
+        {
+        }
+
+        public void AddTorque(Vector3 torque, ForceMode mode)
+        {
+        }
+
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
+        {
+            Vector3 d = transform.position - explosionPosition;
+            float dist = d.magnitude;
+            if (dist <= explosionRadius)
+                AddForce(d.normalized * explosionForce * (1f - dist / Mathf.Max(explosionRadius, 1E-6f)), ForceMode.Impulse);
+        }
+
+        public void Sleep()
+        {
+            m_Sleeping = true;
+            m_Velocity = Vector3.zero;
+            angularVelocity = Vector3.zero;
+        }
+
+        public void WakeUp()
+        {
+            m_Sleeping = false;
+        }
+
+        public bool IsSleeping()
+        {
+            return m_Sleeping;
+        }
+
+        public void MovePosition(Vector3 position)
+        {
+            transform.position = position;
+        }
+
+        public void MoveRotation(Quaternion rot)
+        {
+            transform.rotation = rot;
+        }
+
+        internal void Integrate(float dt)
+        {
+            if (isKinematic || m_Sleeping)
+            {
+                m_Force = Vector3.zero;
+                return;
+            }
+            Vector3 v = m_Velocity + m_Force * dt;
+            if (useGravity)
+                v += Physics.gravity * dt;
+            v *= Mathf.Clamp01(1f - drag * dt);
+            RigidbodyConstraints c = constraints;
+            if ((c & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
+            if ((c & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
+            if ((c & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
+            m_Velocity = v;
+            m_Force = Vector3.zero;
+            transform.position += v * dt;
+        }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+        public PhysicMaterial material { get; set; }
+        public PhysicMaterial sharedMaterial { get { return material; } set { material = value; } }
+
+        public Rigidbody attachedRigidbody
+        {
+            get { return m_GameObject.GetComponentInParent<Rigidbody>(); }
+        }
+
+        // The collider's box in local space (center and size before the transform's scale).
+        internal virtual Bounds LocalBox()
+        {
+            return new Bounds(Vector3.zero, Vector3.one);
+        }
+
+        public Bounds bounds
+        {
+            get
+            {
+                Bounds local = LocalBox();
+                Vector3 min = local.min, max = local.max;
+                Bounds b = new Bounds(transform.TransformPoint(min), Vector3.zero);
+                for (int i = 1; i < 8; i++)
+                    b.Encapsulate(transform.TransformPoint(new Vector3((i & 1) != 0 ? max.x : min.x, (i & 2) != 0 ? max.y : min.y, (i & 4) != 0 ? max.z : min.z)));
+                return b;
+            }
+        }
+
+        public Vector3 ClosestPointOnBounds(Vector3 position)
+        {
+            Bounds b = bounds;
+            return Vector3.Max(b.min, Vector3.Min(b.max, position));
+        }
+
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
+        {
+            return Physics.RaycastOne(this, ray, distance, out hitInfo);
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+
+        internal override Bounds LocalBox()
+        {
+            return new Bounds(center, size);
+        }
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+
+        internal override Bounds LocalBox()
+        {
+            return new Bounds(center, Vector3.one * radius * 2f);
+        }
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
+        public int direction { get; set; } = 1;
+
+        internal override Bounds LocalBox()
+        {
+            Vector3 s = Vector3.one * radius * 2f;
+            s[direction] = Mathf.Max(height, radius * 2f);
+            return new Bounds(center, s);
+        }
+    }
+
+    public class MeshCollider : Collider
+    {
+        public Mesh sharedMesh { get; set; }
+        public bool convex { get; set; }
+        public bool smoothSphereCollisions { get; set; }
+
+        internal override Bounds LocalBox()
+        {
+            if (sharedMesh != null && sharedMesh.vertices.Length > 0)
+            {
+                sharedMesh.RecalculateBounds();
+                return sharedMesh.bounds;
+            }
+            return base.LocalBox();
+        }
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Collider collider { get; set; }
+        public Vector2 textureCoord { get { return Vector2.zero; } }
+        public Vector3 barycentricCoordinate { get { return Vector3.zero; } }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public Collider thisCollider { get; set; }
+        public Collider otherCollider { get; set; }
+    }
+
+    public class Collision
+    {
+        public Collider collider { get; internal set; }
+        public Vector3 relativeVelocity { get; internal set; }
+        public ContactPoint[] contacts { get; internal set; } = new ContactPoint[0];
+        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+        public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
+    }
+
+    public static class Physics
+    {
+        public const int kIgnoreRaycastLayer = 4;
+        public const int kDefaultRaycastLayers = -5;
+        public const int kAllLayers = -1;
+        public const int IgnoreRaycastLayer = 4;
+        public const int DefaultRaycastLayers = -5;
+        public const int AllLayers = -1;
+
+        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+        public static float bounceThreshold { get; set; } = 2f;
+
+        static HashSet<int> s_IgnoredLayers = new HashSet<int>();
+        static HashSet<long> s_IgnoredPairs = new HashSet<long>();
+        static Dictionary<long, KeyValuePair<Collider, Collider>> s_Contacts = new Dictionary<long, KeyValuePair<Collider, Collider>>();
+
+        public static void IgnoreLayerCollision(int layer1, int layer2)
+        {
+            IgnoreLayerCollision(layer1, layer2, true);
+        }
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+        {
+            int key = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
+            if (ignore)
+                s_IgnoredLayers.Add(key);
+            else
+                s_IgnoredLayers.Remove(key);
+        }
+
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+        {
+            return s_IgnoredLayers.Contains(Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2));
+        }
+
+        public static void IgnoreCollision(Collider collider1, Collider collider2)
+        {
+            IgnoreCollision(collider1, collider2, true);
+        }
+
+        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore)
+        {
+            long key = PairKey(collider1, collider2);
+            if (ignore)
+                s_IgnoredPairs.Add(key);
+            else
+                s_IgnoredPairs.Remove(key);
+        }
+
+        static long PairKey(Collider a, Collider b)
+        {
+            int x = a.GetInstanceID(), y = b.GetInstanceID();
+            return x < y ? ((long)x << 32) | (uint)y : ((long)y << 32) | (uint)x;
+        }
+
+        static List<Collider> LiveColliders()
+        {
+            List<Collider> res = new List<Collider>();
+            foreach (GameObject go in Engine.SceneObjects())
+            {
+                if (!go.activeInHierarchy)
+                    continue;
+                foreach (Component c in go.m_Components)
+                {
+                    Collider col = c as Collider;
+                    if (col != null && col.enabled && !col.m_Destroyed)
+                        res.Add(col);
+                }
+            }
+            return res;
+        }
+
+        // One fixed step: move the bodies, then raise the overlap messages and push bodies out of solids.
+        internal static void Step(float dt)
+        {
+            foreach (GameObject go in Engine.SceneObjects())
+            {
+                if (!go.activeInHierarchy)
+                    continue;
+                Rigidbody rb = go.FindComponent(typeof(Rigidbody)) as Rigidbody;
+                if (rb != null)
+                    rb.Integrate(dt);
+            }
+            List<Collider> cols = LiveColliders();
+            Dictionary<long, KeyValuePair<Collider, Collider>> now = new Dictionary<long, KeyValuePair<Collider, Collider>>();
+            for (int i = 0; i < cols.Count; i++)
+            {
+                for (int j = i + 1; j < cols.Count; j++)
+                {
+                    Collider a = cols[i], b = cols[j];
+                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    if ((ra == null && rb == null) || ra == rb)
+                        continue;
+                    if (GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer) || s_IgnoredPairs.Contains(PairKey(a, b)))
+                        continue;
+                    if ((ra != null && !ra.detectCollisions) || (rb != null && !rb.detectCollisions))
+                        continue;
+                    if (!a.bounds.Intersects(b.bounds))
+                        continue;
+                    long key = PairKey(a, b);
+                    now[key] = new KeyValuePair<Collider, Collider>(a, b);
+                    bool trigger = a.isTrigger || b.isTrigger;
+                    bool was = s_Contacts.ContainsKey(key);
+                    if (trigger)
+                    {
+                        SendPair(a, b, was ? "OnTriggerStay" : "OnTriggerEnter", null);
+                    }
+                    else
+                    {
+                        Collision ca = MakeCollision(a, b), cb = MakeCollision(b, a);
+                        Separate(a, b, ra, rb);
+                        SendPair(a, b, was ? "OnCollisionStay" : "OnCollisionEnter", new[] { ca, cb });
+                    }
+                }
+            }
+            foreach (KeyValuePair<long, KeyValuePair<Collider, Collider>> old in s_Contacts)
+            {
+                if (now.ContainsKey(old.Key))
+                    continue;
+                Collider a = old.Value.Key, b = old.Value.Value;
+                if (a.m_Destroyed || b.m_Destroyed)
+                    continue;
+                if (a.isTrigger || b.isTrigger)
+                    SendPair(a, b, "OnTriggerExit", null);
+                else
+                    SendPair(a, b, "OnCollisionExit", new[] { MakeCollision(a, b), MakeCollision(b, a) });
+            }
+            s_Contacts = now;
+        }
+
+        static void SendPair(Collider a, Collider b, string message, Collision[] collisions)
+        {
+            Deliver(a, message, collisions == null ? (object)b : collisions[0]);
+            Deliver(b, message, collisions == null ? (object)a : collisions[1]);
+        }
+
+        // To the collider's object, and to its rigid body's object when that is another one.
+        static void Deliver(Collider c, string message, object arg)
+        {
+            if (c.m_Destroyed)
+                return;
+            GameObject go = c.gameObject;
+            Messages.Send(go, message, arg);
+            Rigidbody rb = c.attachedRigidbody;
+            if (rb != null && rb.gameObject != go)
+                Messages.Send(rb.gameObject, message, arg);
+        }
+
+        static Collision MakeCollision(Collider self, Collider other)
+        {
+            Bounds a = self.bounds, b = other.bounds;
+            Vector3 point = Vector3.Max(a.min, Vector3.Min(b.max, Vector3.Max(b.min, a.center)));
+            Vector3 normal = PushAxis(a, b).normalized;
+            Rigidbody rs = self.attachedRigidbody, ro = other.attachedRigidbody;
+            Vector3 rel = (rs == null ? Vector3.zero : rs.velocity) - (ro == null ? Vector3.zero : ro.velocity);
+            Collision c = new Collision();
+            c.collider = other;
+            c.relativeVelocity = rel;
+            c.contacts = new[] { new ContactPoint { point = point, normal = normal, thisCollider = self, otherCollider = other } };
+            return c;
+        }
+
+        // The shortest move that takes box a out of box b.
+        static Vector3 PushAxis(Bounds a, Bounds b)
+        {
+            Vector3 best = Vector3.zero;
+            float bestLen = float.MaxValue;
+            for (int i = 0; i < 3; i++)
+            {
+                float up = b.max[i] - a.min[i], down = a.max[i] - b.min[i];
+                float len = Math.Min(up, down);
+                if (len < bestLen)
+                {
+                    bestLen = len;
+                    best = Vector3.zero;
+                    best[i] = up < down ? up : -down;
+                }
+            }
+            return best;
+        }
+
+        static void Separate(Collider a, Collider b, Rigidbody ra, Rigidbody rb)
+        {
+            bool ma = ra != null && !ra.isKinematic, mb = rb != null && !rb.isKinematic;
+            if (!ma && !mb)
+                return;
+            Vector3 push = PushAxis(a.bounds, b.bounds);
+            if (ma && mb)
+            {
+                ra.transform.position += push * 0.5f;
+                rb.transform.position -= push * 0.5f;
+                Stop(ra, push);
+                Stop(rb, -push);
+            }
+            else if (ma)
+            {
+                ra.transform.position += push;
+                Stop(ra, push, Bounce(a, b));
+            }
+            else
+            {
+                rb.transform.position -= push;
+                Stop(rb, -push, Bounce(a, b));
+            }
+        }
+
+        static float Bounce(Collider a, Collider b)
+        {
+            return Mathf.Max(a.material == null ? 0f : a.material.bounciness, b.material == null ? 0f : b.material.bounciness);
+        }
+
+        // Removes the velocity that goes against the push direction (reflected by the bounciness).
+        static void Stop(Rigidbody r, Vector3 push, float bounce = 0f)
+        {
+            Vector3 n = push.normalized;
+            if (n == Vector3.zero)
+                return;
+            Vector3 v = r.velocity;
+            float into = Vector3.Dot(v, n);
+            if (into < 0f)
+                r.velocity = v - n * into * (1f + (-into > bounceThreshold ? bounce : 0f));
+        }
+
+        internal static bool RaycastOne(Collider c, Ray ray, float distance, out RaycastHit hit)
+        {
+            hit = new RaycastHit();
+            Bounds b = c.bounds;
+            float d;
+            if (!b.IntersectRay(ray, out d) || d > distance)
+                return false;
+            Vector3 p = ray.GetPoint(d);
+            Vector3 n = Vector3.zero;
+            float best = float.MaxValue;
+            for (int i = 0; i < 3; i++)
+            {
+                float lo = Math.Abs(p[i] - b.min[i]), hi = Math.Abs(b.max[i] - p[i]);
+                if (lo < best)
+                {
+                    best = lo;
+                    n = Vector3.zero;
+                    n[i] = -1f;
+                }
+                if (hi < best)
+                {
+                    best = hi;
+                    n = Vector3.zero;
+                    n[i] = 1f;
+                }
+            }
+            hit = new RaycastHit { point = p, normal = n, distance = d, collider = c };
+            return true;
+        }
+
+        public static RaycastHit[] RaycastAll(Ray ray)
+        {
+            return RaycastAll(ray, float.PositiveInfinity, DefaultRaycastLayers);
+        }
+
+        public static RaycastHit[] RaycastAll(Ray ray, float distance)
+        {
+            return RaycastAll(ray, distance, DefaultRaycastLayers);
+        }
+
+        public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
+        {
+            List<RaycastHit> hits = new List<RaycastHit>();
+            foreach (Collider c in LiveColliders())
+            {
+                if ((layerMask & (1 << c.gameObject.layer)) == 0)
+                    continue;
+                RaycastHit h;
+                if (RaycastOne(c, ray, distance, out h))
+                    hits.Add(h);
+            }
+            hits.Sort((x, y) => x.distance.CompareTo(y.distance));
+            return hits.ToArray();
+        }
+
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction)
+        {
+            return RaycastAll(new Ray(origin, direction));
+        }
+
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance)
+        {
+            return RaycastAll(new Ray(origin, direction), distance);
+        }
+
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance, int layerMask)
+        {
+            return RaycastAll(new Ray(origin, direction), distance, layerMask);
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
+        {
+            RaycastHit[] all = RaycastAll(ray, distance, layerMask);
+            hitInfo = all.Length > 0 ? all[0] : new RaycastHit();
+            return all.Length > 0;
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
+        {
+            return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers);
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+        {
+            return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
+        }
+
+        public static bool Raycast(Ray ray)
+        {
+            RaycastHit h;
+            return Raycast(ray, out h);
+        }
+
+        public static bool Raycast(Ray ray, float distance)
+        {
+            RaycastHit h;
+            return Raycast(ray, out h, distance);
+        }
+
+        public static bool Raycast(Ray ray, float distance, int layerMask)
+        {
+            RaycastHit h;
+            return Raycast(ray, out h, distance, layerMask);
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
+        {
+            return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance)
+        {
+            return Raycast(new Ray(origin, direction), out hitInfo, distance);
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
+        {
+            return Raycast(new Ray(origin, direction), out hitInfo);
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction)
+        {
+            return Raycast(new Ray(origin, direction));
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, float distance)
+        {
+            return Raycast(new Ray(origin, direction), distance);
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask)
+        {
+            return Raycast(new Ray(origin, direction), distance, layerMask);
+        }
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius)
+        {
+            return OverlapSphere(position, radius, AllLayers);
+        }
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
+        {
+            List<Collider> res = new List<Collider>();
+            Bounds s = new Bounds(position, Vector3.one * radius * 2f);
+            foreach (Collider c in LiveColliders())
+            {
+                if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.bounds.Intersects(s) && (c.ClosestPointOnBounds(position) - position).sqrMagnitude <= radius * radius)
+                    res.Add(c);
+            }
+            return res.ToArray();
+        }
+    }
+}

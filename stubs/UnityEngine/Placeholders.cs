@@ -1,0 +1,102 @@
+// Part of the engine stand-in (stubs/UnityEngine): blank stand-ins for the art the project does not hold
+// (prefabs, textures, atlases, fonts, audio and animation clips). A placeholder GameObject stands in for a
+// prefab's contents: on it and its descendants (and their copies), GetComponent adds a missing component,
+// Find/FindChild adds a missing child, and an added component gets blank placeholders in its unset public
+// or [SerializeField] object fields, down to MaxDepth levels of children. Objects the code creates itself
+// are never placeholders.
+using System;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    internal static class Placeholders
+    {
+        public const int MaxDepth = 3;
+
+        // A blank prefab asset (not in the scene until instantiated).
+        public static GameObject NewPrefab(string name)
+        {
+            GameObject go = new GameObject(name, true);
+            go.m_Placeholder = true;
+            return go;
+        }
+
+        static Type Concrete(Type type)
+        {
+            if (type == typeof(Collider))
+                return typeof(BoxCollider);
+            if (type == typeof(Renderer))
+                return typeof(MeshRenderer);
+            if (type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type))
+                return null;
+            return type;
+        }
+
+        public static Component AddMissing(GameObject go, Type type)
+        {
+            Type t = Concrete(type);
+            return t == null ? null : Engine.AddComponent(go, t);
+        }
+
+        public static Transform AddChild(GameObject parent, string name)
+        {
+            GameObject child = new GameObject(name, parent.m_IsAsset);
+            child.m_Placeholder = true;
+            child.m_PlaceholderDepth = parent.m_PlaceholderDepth + 1;
+            child.m_Transform.m_Parent = parent.m_Transform;
+            parent.m_Transform.m_Children.Add(child.m_Transform);
+            return child.m_Transform;
+        }
+
+        // A blank asset of the asked type (a placeholder prefab for GameObject or Object).
+        public static Object Blank(Type type, string name)
+        {
+            if (type == null || type == typeof(Object) || type == typeof(GameObject))
+                return NewPrefab(name);
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                Type t = Concrete(type);
+                return t == null ? null : NewPrefab(name).GetComponent(t);
+            }
+            if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type))
+                return null;
+            Object o = (Object)Activator.CreateInstance(type, true);
+            o.name = name;
+            return o;
+        }
+
+        public static void Fill(Component c)
+        {
+            GameObject go = c.m_GameObject;
+            if (go.m_PlaceholderDepth >= MaxDepth)
+                return;
+            for (Type t = c.GetType(); t != null && t.Assembly != typeof(Placeholders).Assembly; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!typeof(Object).IsAssignableFrom(f.FieldType) || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false))
+                        continue;
+                    if (!f.IsPublic && f.GetCustomAttribute(typeof(SerializeField)) == null)
+                        continue;
+                    if ((object)f.GetValue(c) != null)
+                        continue;
+                    f.SetValue(c, Make(go, f.FieldType, f.Name));
+                }
+            }
+        }
+
+        static Object Make(GameObject owner, Type type, string name)
+        {
+            if (type == typeof(GameObject))
+                return AddChild(owner, name).m_GameObject;
+            if (type == typeof(Transform))
+                return AddChild(owner, name);
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                Type t = Concrete(type);
+                return t == null ? null : AddChild(owner, name).m_GameObject.GetComponent(t);
+            }
+            return Blank(type, name);
+        }
+    }
+}
