@@ -94,6 +94,11 @@ namespace UnityEngine
             return c;
         }
 
+        public static void Clear()
+        {
+            s_All.Clear();
+        }
+
         public static void Stop(Coroutine c)
         {
             if (c.m_Done)
@@ -173,7 +178,7 @@ namespace UnityEngine
             if (phase != Phase.Update)
                 return false;
             if (w is WaitForSeconds)
-                return Time.time >= c.m_WaitUntil;
+                return Time.time + 1E-4f >= c.m_WaitUntil;
             if (w is WWW)
                 return ((WWW)w).isDone;
             if (w is AsyncOperation)

@@ -5,10 +5,16 @@
 //                                Destroy calls, a pending Application.LoadLevel; then clears one-frame input.
 //   Engine.RunFrames(n)          n frames.
 //   Engine.FrameStep             simulated seconds a frame advances (default 1/30); nothing sleeps.
-//   Engine.PendingRequests       WWW requests in flight (a host should keep running frames while > 0).
+//   Engine.PendingRequests       WWW requests in flight.
+//   Engine.WaitForRequests       when true (the default), RunFrame first waits (real time, at most
+//                                RequestWaitSeconds) until no WWW request is in flight, so simulated time
+//                                never runs ahead of a request and the game's own timers cannot time it
+//                                out spuriously.
 //   Engine.SceneBuilder          Action<string> called by Application.LoadLevel (end of frame) with the new
 //                                level's name, after the old scene's root objects are destroyed.
 //   Engine.LevelNames            names of the build's levels, for LoadLevel(int) and loadedLevel.
+//   Engine.Reset()               destroys every scene object and clears the loop's state (time, input,
+//                                pending destroys and level), for a host that starts over in one process.
 //   Engine.ExceptionCount, LastException   exceptions thrown by game code the loop caught and logged.
 //   Host.Tap(path), Host.Dump()  see Host.cs; settings: Application.dataPath, persistentDataPath, platform,
 //                                SystemInfo.deviceUniqueIdentifier, Screen.width/height, Input setters.
@@ -24,6 +30,8 @@ namespace UnityEngine
         public static float FrameStep = 1f / 30f;
         public static Action<string> SceneBuilder;
         public static string[] LevelNames = new string[0];
+        public static bool WaitForRequests = true;
+        public static float RequestWaitSeconds = 60f;
         public static int ExceptionCount;
         public static Exception LastException;
 
@@ -49,6 +57,26 @@ namespace UnityEngine
             return new List<GameObject>(s_Objects);
         }
 
+        public static void Reset()
+        {
+            foreach (GameObject go in SceneObjects())
+            {
+                if (go.m_Transform.m_Parent == null)
+                    DestroyNow(go);
+            }
+            s_Objects.Clear();
+            s_Scripts.Clear();
+            s_PendingDestroy.Clear();
+            s_PendingLevel = null;
+            Coroutines.Clear();
+            Time.Reset();
+            Input.Reset();
+            Application.s_LoadedLevelName = "";
+            Application.s_LoadedLevel = 0;
+            ExceptionCount = 0;
+            LastException = null;
+        }
+
         public static void RunFrames(int n)
         {
             for (int i = 0; i < n; i++)
@@ -57,6 +85,8 @@ namespace UnityEngine
 
         public static void RunFrame()
         {
+            if (WaitForRequests)
+                WWW.WaitIdle(RequestWaitSeconds);
             Time.BeginFrame(FrameStep);
 
             while (Time.s_FixedTime + Time.fixedDeltaTime <= Time.time)
@@ -137,7 +167,7 @@ namespace UnityEngine
             {
                 foreach (MonoBehaviour.Invocation inv in mb.m_Invokes.ToArray())
                 {
-                    if (mb.m_Destroyed || inv.time > Time.time || !mb.m_Invokes.Contains(inv))
+                    if (mb.m_Destroyed || inv.time > Time.time + 1E-4f || !mb.m_Invokes.Contains(inv))
                         continue;
                     if (inv.repeat > 0f)
                         inv.time += inv.repeat;
@@ -288,8 +318,8 @@ namespace UnityEngine
 
         static void RunDestroys()
         {
-            List<KeyValuePair<Object, float>> due = s_PendingDestroy.FindAll(p => p.Value <= Time.time);
-            s_PendingDestroy.RemoveAll(p => p.Value <= Time.time);
+            List<KeyValuePair<Object, float>> due = s_PendingDestroy.FindAll(p => p.Value <= Time.time + 1E-4f);
+            s_PendingDestroy.RemoveAll(p => p.Value <= Time.time + 1E-4f);
             foreach (KeyValuePair<Object, float> p in due)
             {
                 if (!p.Key.m_Destroyed)

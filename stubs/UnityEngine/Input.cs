@@ -54,6 +54,16 @@ namespace UnityEngine
             s_Axes[axisName] = value;
         }
 
+        internal static void Reset()
+        {
+            s_Held.Clear();
+            s_Down.Clear();
+            s_Up.Clear();
+            s_Touches = new Touch[0];
+            s_Axes.Clear();
+            mousePosition = Vector3.zero;
+        }
+
         internal static void EndFrame()
         {
             s_Down.Clear();

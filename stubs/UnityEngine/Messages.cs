@@ -55,11 +55,6 @@ namespace UnityEngine
                 if (m.GetParameters().Length == 0)
                     return m;
             }
-            if (!hasArg)
-            {
-                foreach (MethodInfo m in methods)
-                    return m;
-            }
             return null;
         }
 

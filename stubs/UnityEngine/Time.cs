@@ -26,6 +26,14 @@ namespace UnityEngine
         public static float smoothDeltaTime { get { return s_DeltaTime; } }
         public static int frameCount { get { return s_FrameCount; } }
 
+        internal static void Reset()
+        {
+            s_Time = s_DeltaTime = s_Unscaled = s_UnscaledDelta = s_FixedTime = 0f;
+            s_FrameCount = 0;
+            s_InFixed = false;
+            timeScale = 1f;
+        }
+
         internal static void BeginFrame(float step)
         {
             s_FrameCount++;

@@ -16,6 +16,7 @@ namespace UnityEngine
     public class WWW : IDisposable
     {
         internal static int s_Pending;
+        static readonly object s_Lock = new object();
         static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromMinutes(10) };
 
         readonly string m_Url;
@@ -45,7 +46,8 @@ namespace UnityEngine
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             m_Url = url;
-            Interlocked.Increment(ref s_Pending);
+            lock (s_Lock)
+                s_Pending++;
             Task.Run(() => Fetch(url, postData, headers));
         }
 
@@ -108,8 +110,29 @@ namespace UnityEngine
             finally
             {
                 m_Done = true;
-                Interlocked.Decrement(ref s_Pending);
+                lock (s_Lock)
+                {
+                    s_Pending--;
+                    Monitor.PulseAll(s_Lock);
+                }
             }
+        }
+
+        // Blocks until no request is in flight or the time is up; true when none is left.
+        internal static bool WaitIdle(float seconds)
+        {
+            DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+            lock (s_Lock)
+            {
+                while (s_Pending > 0)
+                {
+                    TimeSpan left = end - DateTime.UtcNow;
+                    if (left <= TimeSpan.Zero)
+                        return false;
+                    Monitor.Wait(s_Lock, left);
+                }
+            }
+            return true;
         }
 
         public string url
