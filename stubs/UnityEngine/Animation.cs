@@ -31,6 +31,11 @@ namespace UnityEngine
     {
         internal bool m_Playing;
 
+        internal object MemberwiseCopy()
+        {
+            return MemberwiseClone();
+        }
+
         public AnimationClip clip { get; internal set; }
         public string name { get; set; }
         public bool enabled { get; set; }
@@ -88,6 +93,15 @@ namespace UnityEngine
             c.name = name;
             AddClip(c, name);
             return m_States[m_States.Count - 1];
+        }
+
+        // After Instantiate: the copy gets states of its own.
+        internal void CopyStates()
+        {
+            List<AnimationState> copies = new List<AnimationState>();
+            foreach (AnimationState s in m_States)
+                copies.Add((AnimationState)s.MemberwiseCopy());
+            m_States = copies;
         }
 
         public int GetClipCount()

@@ -89,6 +89,8 @@ namespace UnityEngine
                     f.SetValue(to, Map(f.GetValue(from), map));
                 }
             }
+            if (to is Animation)
+                ((Animation)to).CopyStates();
         }
 
         static object Map(object v, Dictionary<Object, Object> map)

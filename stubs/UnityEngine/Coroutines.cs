@@ -175,7 +175,7 @@ namespace UnityEngine
                 return phase == Phase.EndOfFrame;
             if (w is WaitForFixedUpdate)
                 return phase == Phase.Fixed;
-            if (phase != Phase.Update)
+            if (phase != Phase.Update || Time.frameCount <= c.m_WaitFrame)
                 return false;
             if (w is WaitForSeconds)
                 return Time.time + 1E-4f >= c.m_WaitUntil;
@@ -183,7 +183,7 @@ namespace UnityEngine
                 return ((WWW)w).isDone;
             if (w is AsyncOperation)
                 return ((AsyncOperation)w).isDone;
-            return Time.frameCount > c.m_WaitFrame;
+            return true;
         }
 
         public static void Resume(Phase phase)

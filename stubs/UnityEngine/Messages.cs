@@ -91,10 +91,10 @@ namespace UnityEngine
             return null;
         }
 
-        // Sends a message to every script of the object; true when one had the method.
+        // Sends a message to every script of an active object; true when one had the method.
         public static bool Send(GameObject go, string name, object arg)
         {
-            if (go == null || go.m_Destroyed)
+            if (go == null || go.m_Destroyed || !go.activeInHierarchy)
                 return false;
             bool received = false;
             foreach (Component c in go.m_Components.ToArray())

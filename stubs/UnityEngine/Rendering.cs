@@ -46,10 +46,25 @@ namespace UnityEngine
             }
         }
 
+        bool m_OwnMaterial;
+
+        // As in Unity, the first read gives this renderer a copy of its shared material.
         public Material material
         {
-            get { return sharedMaterial; }
-            set { sharedMaterial = value; }
+            get
+            {
+                if (!m_OwnMaterial && sharedMaterial != null)
+                {
+                    sharedMaterial = new Material(sharedMaterial);
+                    m_OwnMaterial = true;
+                }
+                return sharedMaterial;
+            }
+            set
+            {
+                sharedMaterial = value;
+                m_OwnMaterial = true;
+            }
         }
     }
 

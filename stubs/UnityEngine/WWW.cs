@@ -17,7 +17,9 @@ namespace UnityEngine
     {
         internal static int s_Pending;
         static readonly object s_Lock = new object();
-        static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromMinutes(10) };
+        static readonly List<WWW> s_InFlight = new List<WWW>();
+        DateTime m_Started = DateTime.UtcNow;
+        static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromMinutes(5) };
 
         readonly string m_Url;
         volatile bool m_Done;
@@ -47,7 +49,10 @@ namespace UnityEngine
         {
             m_Url = url;
             lock (s_Lock)
+            {
                 s_Pending++;
+                s_InFlight.Add(this);
+            }
             Task.Run(() => Fetch(url, postData, headers));
         }
 
@@ -113,26 +118,32 @@ namespace UnityEngine
                 lock (s_Lock)
                 {
                     s_Pending--;
+                    s_InFlight.Remove(this);
                     Monitor.PulseAll(s_Lock);
                 }
             }
         }
 
-        // Blocks until no request is in flight or the time is up; true when none is left.
-        internal static bool WaitIdle(float seconds)
+        // Blocks until every request in flight is done, waiting for each at most the given seconds (real
+        // time) from its start; a request that takes longer is no longer waited for.
+        internal static void WaitIdle(float seconds)
         {
-            DateTime end = DateTime.UtcNow.AddSeconds(seconds);
             lock (s_Lock)
             {
-                while (s_Pending > 0)
+                while (true)
                 {
-                    TimeSpan left = end - DateTime.UtcNow;
-                    if (left <= TimeSpan.Zero)
-                        return false;
-                    Monitor.Wait(s_Lock, left);
+                    DateTime now = DateTime.UtcNow, next = DateTime.MaxValue;
+                    foreach (WWW w in s_InFlight)
+                    {
+                        DateTime end = w.m_Started.AddSeconds(seconds);
+                        if (end > now && end < next)
+                            next = end;
+                    }
+                    if (next == DateTime.MaxValue)
+                        return;
+                    Monitor.Wait(s_Lock, next - now);
                 }
             }
-            return true;
         }
 
         public string url
