@@ -1,0 +1,29 @@
+// Stands in for NGUI 2.x TweenPosition: tweens its object's local position from `from` to `to`
+// (see UITweener). Written from the callers in src/.
+using UnityEngine;
+
+public class TweenPosition : UITweener
+{
+    public Vector3 from;
+    public Vector3 to;
+
+    public Vector3 position
+    {
+        get { return transform.localPosition; }
+        set { transform.localPosition = value; }
+    }
+
+    protected override void OnUpdate(float factor, bool isFinished)
+    {
+        position = from * (1f - factor) + to * factor;
+    }
+
+    public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
+    {
+        TweenPosition comp = Begin<TweenPosition>(go, duration);
+        comp.from = comp.position;
+        comp.to = pos;
+        FinishAtOnce(comp);
+        return comp;
+    }
+}

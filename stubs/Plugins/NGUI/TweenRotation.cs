@@ -1,0 +1,29 @@
+// Stands in for NGUI 2.x TweenRotation: tweens its object's local rotation between the Euler
+// angles `from` and `to` (see UITweener). Written from the callers in src/.
+using UnityEngine;
+
+public class TweenRotation : UITweener
+{
+    public Vector3 from;
+    public Vector3 to;
+
+    public Quaternion rotation
+    {
+        get { return transform.localRotation; }
+        set { transform.localRotation = value; }
+    }
+
+    protected override void OnUpdate(float factor, bool isFinished)
+    {
+        rotation = Quaternion.Euler(from * (1f - factor) + to * factor);
+    }
+
+    public static TweenRotation Begin(GameObject go, float duration, Quaternion rot)
+    {
+        TweenRotation comp = Begin<TweenRotation>(go, duration);
+        comp.from = comp.rotation.eulerAngles;
+        comp.to = rot.eulerAngles;
+        FinishAtOnce(comp);
+        return comp;
+    }
+}

@@ -1,0 +1,49 @@
+// Stands in for NGUI 2.x UIAnchor: keeps its object at a side (or the centre) of the screen seen
+// through uiCamera, plus an offset relative to the screen size. Written from the callers in src/
+// (src/UIElement.cs sets uiCamera on every anchor of a screen).
+using UnityEngine;
+
+public class UIAnchor : MonoBehaviour
+{
+    public enum Side
+    {
+        BottomLeft,
+        Left,
+        TopLeft,
+        Top,
+        TopRight,
+        Right,
+        BottomRight,
+        Bottom,
+        Center,
+    }
+
+    public Camera uiCamera;
+    public Side side = Side.Center;
+    public Vector2 relativeOffset = Vector2.zero;
+
+    void Update()
+    {
+        if (uiCamera == null)
+        {
+            return;
+        }
+        float w = Screen.width;
+        float h = Screen.height;
+        float x = w * 0.5f;
+        float y = h * 0.5f;
+        if (side == Side.BottomLeft || side == Side.Left || side == Side.TopLeft) x = 0f;
+        if (side == Side.BottomRight || side == Side.Right || side == Side.TopRight) x = w;
+        if (side == Side.BottomLeft || side == Side.Bottom || side == Side.BottomRight) y = 0f;
+        if (side == Side.TopLeft || side == Side.Top || side == Side.TopRight) y = h;
+        x += relativeOffset.x * w;
+        y += relativeOffset.y * h;
+        // The object keeps its distance from the camera; only its place across the view changes.
+        float z = uiCamera.WorldToScreenPoint(transform.position).z;
+        Vector3 pos = uiCamera.ScreenToWorldPoint(new Vector3(x, y, z));
+        if (pos != transform.position)
+        {
+            transform.position = pos;
+        }
+    }
+}

@@ -1,0 +1,70 @@
+// Stands in for NGUI 2.x UIButtonMessage: when its object is clicked (or pressed / released, per
+// its trigger) it sends functionName, with its own object as the argument, to target (its own
+// object when target is not set), or to target and all its children with includeChildren. The
+// OnClick / OnPress messages come from the engine stand-in's taps, as NGUI's camera sends them.
+// Written from the callers in src/ (src/UIElement.cs AddButtonMessage and others).
+using UnityEngine;
+
+public class UIButtonMessage : MonoBehaviour
+{
+    public enum Trigger
+    {
+        OnClick,
+        OnPress,
+        OnRelease,
+        OnDoubleClick,
+    }
+
+    public GameObject target;
+    public string functionName;
+    public Trigger trigger = Trigger.OnClick;
+    public bool includeChildren = false;
+
+    void OnClick()
+    {
+        if (enabled && trigger == Trigger.OnClick)
+        {
+            Send();
+        }
+    }
+
+    void OnDoubleClick()
+    {
+        if (enabled && trigger == Trigger.OnDoubleClick)
+        {
+            Send();
+        }
+    }
+
+    void OnPress(bool isPressed)
+    {
+        if (enabled && ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease)))
+        {
+            Send();
+        }
+    }
+
+    void Send()
+    {
+        if (string.IsNullOrEmpty(functionName))
+        {
+            return;
+        }
+        if (target == null)
+        {
+            target = gameObject;
+        }
+        if (includeChildren)
+        {
+            Transform[] all = target.GetComponentsInChildren<Transform>();
+            foreach (Transform t in all)
+            {
+                t.gameObject.SendMessage(functionName, gameObject);
+            }
+        }
+        else
+        {
+            target.SendMessage(functionName, gameObject);
+        }
+    }
+}

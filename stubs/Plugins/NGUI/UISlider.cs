@@ -1,0 +1,36 @@
+// Stands in for NGUI 2.x UISlider: keeps a value from 0 to 1 (snapped to numberOfSteps when that is
+// above 1) and, when the value changes, sends functionName ("OnSliderChange") with the new value to
+// eventReceiver. Nothing is drawn. Written from the callers in src/ (src/UIStuffInfoView.cs,
+// src/UISellItemPop.cs handle OnSliderChange).
+using UnityEngine;
+
+public class UISlider : MonoBehaviour
+{
+    public GameObject eventReceiver;
+    public string functionName = "OnSliderChange";
+    public int numberOfSteps = 0;
+
+    [SerializeField] float rawValue = 1f;
+
+    public float sliderValue
+    {
+        get
+        {
+            if (numberOfSteps > 1)
+            {
+                return Mathf.Round(rawValue * (numberOfSteps - 1)) / (numberOfSteps - 1);
+            }
+            return rawValue;
+        }
+        set
+        {
+            float before = sliderValue;
+            rawValue = Mathf.Clamp01(value);
+            float after = sliderValue;
+            if (after != before && eventReceiver != null && !string.IsNullOrEmpty(functionName))
+            {
+                eventReceiver.SendMessage(functionName, after);
+            }
+        }
+    }
+}
