@@ -1,0 +1,11 @@
+/// <summary>
+/// Whether the game runs or is paused (Global.GameState).
+/// </summary>
+public class GameState
+{
+    public enum State
+    {
+        GameStart,
+        GamePause
+    }
+}
