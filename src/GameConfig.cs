@@ -1699,9 +1699,9 @@ public class GameConfig : UBehaviour {
                 // TryParse fields around it.
                 cfgItem.TileX = int.Parse(subData["TileX"].ToString());
             }
-            if (subData["TileY "] != null)
+            if (subData["TileY"] != null)
             {
-                cfgItem.TileY= int.Parse(subData["TileY "].ToString());
+                cfgItem.TileY= int.Parse(subData["TileY"].ToString());
             }
 
             if (subData["RankLevel"] != null)

@@ -139,7 +139,7 @@ public class StateTutorialStep2 : StateTutorialBase {
             case (int)TUTORIAL_COVER_ID.STEP2_1:
                 // GetAvailableHelpers(1) is indexed at 0 without a check, so at least one helper
                 // must be available here.
-                UserInfo theFriend = Global.UserData.GetAvailableHelpers(1)[0].user_info;
+                UserInfoVO theFriend = Global.UserData.GetAvailableHelpers(1)[0].user_info;
                 GUIController.Instance.chooseHelperObject.GetComponent<UIChooseHelperView>().OnFriendTap(theFriend);
                 break;
             case (int)TUTORIAL_COVER_ID.STEP2_2:
@@ -328,7 +328,7 @@ public class StateTutorialStep4 : StateTutorialBase {
                 break;
             case (int)TUTORIAL_COVER_ID.STEP4_1:
                 // As in step 2, at least one available helper must exist or this index throws.
-                UserInfo theFriend = Global.UserData.GetAvailableHelpers(1)[0].user_info;
+                UserInfoVO theFriend = Global.UserData.GetAvailableHelpers(1)[0].user_info;
                 GUIController.Instance.chooseHelperObject.GetComponent<UIChooseHelperView>().OnFriendTap(theFriend);
                 break;
             case (int)TUTORIAL_COVER_ID.STEP4_2:
