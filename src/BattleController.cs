@@ -1430,7 +1430,7 @@ public class BattleController : UBehaviour {
         if(index == 0) {
             hero.stateUI.Show(false);
         }
-        hero.initState = Hero.State.Wait;
+        hero.initState = (int)HeroActFSM.States.Idle;
         // The body is pushed back 0.2 per slot so that stacked heroes draw in a fixed order.
         hero.bodyObject.transform.localPosition = new Vector3(0, 0, posGap * index);
         hero.SetBodyDirection(Role.Direction.Right);

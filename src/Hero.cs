@@ -343,7 +343,7 @@ public class Hero : Role
     public void SpAttack()
     {
         turnFSM.CurrentState = UnitTurnFSM.States.Start;
-        actFSM.OnLoadState((int)HeroActFSM.States.SpAttack);
+        actFSM.OnLoadState((int)HeroActFSM.States.SPAttack);
     }
 
     public void SetState(HeroActFSM.States state)

@@ -155,7 +155,7 @@ public class HeroSkillDisplay : MonoBehaviour {
         
         heroModel = heroObj.GetComponent<Hero> ();
         heroModel.SetBodyDirection (Role.Direction.Right);
-        heroModel.initState = (int)Unit.State.Normal;
+        heroModel.initState = (int)HeroActFSM.States.Idle;
         heroModel.effectsLayer = effectsLayer;
         
         heroModel.level = 1;

@@ -308,10 +308,11 @@ public class Monster : Role
 	 */
 	public void Attack(){
 		turnFSM.CurrentState = UnitTurnFSM.States.Start;
+		// A locked monster attacks as it faces; the others first turn to the nearest hero (Search).
 		if( specSetting.lockDirection ){
-			actFSM.OnLoadState( (int)MonsterActFSM.States.Attack_NoLockDir );	
-		} else {
 			actFSM.OnLoadState( (int)MonsterActFSM.States.Attack );	
+		} else {
+			actFSM.OnLoadState( (int)MonsterActFSM.States.Search );	
 		}
 
 	}

@@ -26,6 +26,19 @@ public class Role : UBehaviour
 
 	public Direction direction = Direction.Front;
 
+	/// <summary>
+	/// Boss ids whose attack is chosen by id (src/UnitIDLib.cs: lizards 3112-3114, turtles 3151-3153).
+	/// </summary>
+	public enum MonsterId
+	{
+		Boss_SLizard_Shock = 3112,
+		Boss_SLizard_Spout = 3113,
+		Boss_SLizard_Knock = 3114,
+		Boss_SAgaras_Hammer_Bash = 3151,
+		Boss_SAgaras_Cannon_Barrage = 3152,
+		Boss_SAgaras_Wreaking_Roulette = 3153
+	}
+
 	public void AddChildObject( GameObject obj )
 	{
 		obj.transform.parent = transform;

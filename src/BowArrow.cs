@@ -1,0 +1,86 @@
+using UnityEngine;
+
+/// <summary>
+/// An archer's arrow: launched by an impulse under gravity, it points along its flight. The first
+/// thing it strikes (heroes excepted) is reported to onHitTarget and the arrow sticks there and
+/// vanishes shortly after; items are reported and flown through.
+/// </summary>
+public class BowArrow : MonoBehaviour
+{
+	public delegate void OnHitTargetDelegate(GameObject target, Vector3 hitPos);
+	public OnHitTargetDelegate onHitTarget;
+
+	private const float LIFE_TIME = 5f;
+	private const float STICK_TIME = 1f;
+
+	private bool isFlying = false;
+
+	void Awake()
+	{
+		if(rigidbody == null)
+		{
+			gameObject.AddComponent<Rigidbody>();
+		}
+		if(collider == null)
+		{
+			gameObject.AddComponent<BoxCollider>();
+		}
+		collider.isTrigger = true;
+	}
+
+	/// <summary>
+	/// Shoots along angle (degrees) with an impulse of power.
+	/// </summary>
+	public void Launch(float power, float angle)
+	{
+		float ag = angle * Mathf.Deg2Rad;
+		rigidbody.useGravity = true;
+		rigidbody.isKinematic = false;
+		rigidbody.AddForce(new Vector3(Mathf.Cos(ag) * power, Mathf.Sin(ag) * power, 0), ForceMode.Impulse);
+		transform.localRotation = Quaternion.Euler(new Vector3(0, 0, angle));
+		isFlying = true;
+
+		Destroy(gameObject, LIFE_TIME);
+	}
+
+	public void SetScale(float scale)
+	{
+		transform.localScale = Vector3.one * scale;
+	}
+
+	void Update()
+	{
+		if(isFlying)
+		{
+			Vector3 v = rigidbody.velocity;
+			if(v.x != 0 || v.y != 0)
+			{
+				transform.localRotation = Quaternion.Euler(new Vector3(0, 0, Mathf.Atan2(v.y, v.x) * Mathf.Rad2Deg));
+			}
+		}
+	}
+
+	void OnTriggerEnter(Collider other)
+	{
+		if(!isFlying || other.tag == "hero")
+		{
+			return;
+		}
+
+		if(onHitTarget != null)
+		{
+			onHitTarget(other.gameObject, transform.position);
+		}
+
+		if(other.tag != "item")
+		{
+			// The arrow sticks in what it hit and rides along with it.
+			isFlying = false;
+			rigidbody.useGravity = false;
+			rigidbody.isKinematic = true;
+			collider.enabled = false;
+			transform.parent = other.transform;
+			Destroy(gameObject, STICK_TIME);
+		}
+	}
+}
