@@ -172,6 +172,11 @@ public class UIBonusView : UIContainer {
 		dailyView.Open();
 	}
 	
+	// The Facebook link is made from the player's info screen.
+	private void OnFBLoginOpen() {
+		GUIController.Instance.OnMyInfoOpen();
+	}
+	
 	private void OnRatingOpen() {
 		GUIController.Instance.OnRatingOpen(OnRatingOver);
  	}

@@ -270,7 +270,7 @@ public class UIMainview : UIElement {
 		}
 	}
 	
-	public void OnRankClose(object obj) {
+	public void OnRankClose(object obj = null) {
 		if (rankObject.activeSelf == true) {
 			SetLocalY(rankObject, -109);
 			TweenPosition.Begin(rankObject, .2f, new Vector3(0, 109, rankObject.transform.localPosition.z)).onFinished = OnRankMoveOutFinish;

@@ -68,6 +68,7 @@ public class UIStage : UIElement
 
     private GameObject warningWeaponObject;
     public bool roleIsShow = false;
+    public bool isUse;
 
     /// <summary>
     /// Slots are captured in Init from the editor layout of item1..item6. SetItemPosition packs the
