@@ -22,7 +22,6 @@ public class StageView : UIElement
 
     void Awake()
     {
-        Init();
         baseScale = transform.localScale;
         AddButtonMessage(gameObject, "OnTap");
     }

@@ -11,11 +11,6 @@ public class UIRank : UIElement
     public GameObject contentObject;
     public List<GameObject> ranksObject = new List<GameObject>();
 
-    void Awake()
-    {
-        Init();
-    }
-
     public override void UpdateData()
     {
         base.UpdateData();
