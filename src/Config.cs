@@ -149,6 +149,7 @@ public static class Config
 	public static RunModel GameRunMode = RunModel.Debug;									//服务器模式
 	public static Platform RunningPlatform = Platform.Android;								//当前运行平台
 	public static OperatingEnvironment GameOperatingEnvironment = OperatingEnvironment.Singapore;	//运行环境
+	public static string ServerUrl;		// Entrance.serverUrl; replaces the fixed hosts below when set
 	/// <summary>
 	/// Worked out again on every read, so it picks up changes to GameRunMode, GameVersionPath and
 	/// GameVersion made after startup.
@@ -157,6 +158,7 @@ public static class Config
 		get{
 			string url = string.Empty;
 			string fold = string.Empty;
+			if( !string.IsNullOrEmpty(ServerUrl) )	{return ServerUrl;}
 			
 			fold = "journey_cn_a/";
 			

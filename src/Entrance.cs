@@ -31,6 +31,8 @@ public class Entrance : UBehaviour
 	public string channelId;
 	public int assetServerCode = 4000;
 	public int assignUserId;
+	// The game server's base URL ("http://host:port/"); when set, Config.baseUrl uses it in place of the fixed hosts.
+	public string serverUrl;
 	
 	private GameObject coverObject;
 	
@@ -93,6 +95,7 @@ public class Entrance : UBehaviour
 		Config.GameVersionPath = this.versionPath;
 		Global.ChannelId = channelId;
 		Config.GameAssetServerCode = assetServerCode.ToString();
+		Config.ServerUrl = this.serverUrl;
 		
 		Global.matketEvent = new UserMarketEventVO();
 		

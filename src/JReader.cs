@@ -52,7 +52,9 @@ public static class JReader
 
     private static JsonData Array(JsonReader reader)
     {
-        JsonData jsonData = new JsonData(new List<JsonData>());
+        // The LitJson package cannot wrap a List; an empty array is made by setting the type.
+        JsonData jsonData = new JsonData();
+        jsonData.SetJsonType(JsonType.Array);
         int arrNo = 0;
         while (reader.Read())
         {
