@@ -14,6 +14,8 @@ namespace UnityEngine
         static Touch[] s_Touches = new Touch[0];
         static Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 
+        // Characters typed this frame (the host sets it; cleared after the frame).
+        public static string inputString { get; set; } = "";
         public static Vector3 mousePosition { get; set; }
         public static Vector3 acceleration { get; set; }
         public static bool multiTouchEnabled { get; set; } = true;
@@ -61,11 +63,13 @@ namespace UnityEngine
             s_Up.Clear();
             s_Touches = new Touch[0];
             s_Axes.Clear();
+            inputString = "";
             mousePosition = Vector3.zero;
         }
 
         internal static void EndFrame()
         {
+            inputString = "";
             s_Down.Clear();
             s_Up.Clear();
         }
