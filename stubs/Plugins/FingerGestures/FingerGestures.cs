@@ -1,9 +1,10 @@
-// Stands in for FingerGestures: static finger events raised from the engine stand-in's input (the
-// mouse's left button is finger 0). A finger going down raises OnFingerDown; moving while down
-// raises OnFingerMoveBegin once, then OnFingerMove each frame it moves; once it is more than
-// DragThreshold pixels from where it went down a drag begins (OnFingerDragBegin with the start
-// position) and each later move raises OnFingerDragMove with the move since the last frame;
-// lifting raises OnFingerDragEnd (after a drag) and OnFingerUp with the time held down.
+// Stands in for FingerGestures: static finger events raised from the engine stand-in's input (its
+// touches, each finger by its fingerId; with no touch, the mouse's left button is finger 0). A
+// finger going down raises OnFingerDown; moving while down raises OnFingerMoveBegin once, then
+// OnFingerMove each frame it moves; once it is more than DragThreshold pixels from where it went
+// down a drag begins (OnFingerDragBegin with the start position) and each later move raises
+// OnFingerDragMove with the move since the last frame; lifting raises OnFingerDragEnd (after a
+// drag) and OnFingerUp with the time held down.
 // The first subscription creates the object that reads the input each frame. Written from the
 // callers in src/ (the handler shapes they subscribe).
 using UnityEngine;
@@ -80,66 +81,103 @@ public class FingerGestures : MonoBehaviour
         }
     }
 
-    bool down;
-    bool moving;
-    bool dragging;
-    float downTime;
-    Vector2 startPos;
-    Vector2 lastPos;
+    const int MaxFingers = 5;
+
+    // The state of each finger slot between frames.
+    class Finger
+    {
+        public bool down;
+        public bool moving;
+        public bool dragging;
+        public float downTime;
+        public Vector2 startPos;
+        public Vector2 lastPos;
+    }
+
+    Finger[] fingers = new Finger[MaxFingers];
 
     void Update()
     {
-        bool isDown = Input.GetMouseButton(0);
-        Vector3 mouse = Input.mousePosition;
-        Vector2 pos = new Vector2(mouse.x, mouse.y);
-        const int finger = 0;
-
-        if (isDown && !down)
+        bool[] isDown = new bool[MaxFingers];
+        bool[] seen = new bool[MaxFingers];
+        Vector2[] pos = new Vector2[MaxFingers];
+        if (Input.touchCount > 0)
         {
-            down = true;
-            moving = false;
-            dragging = false;
-            downTime = Time.time;
-            startPos = pos;
-            lastPos = pos;
-            if (fingerDown != null) fingerDown(finger, pos);
-        }
-        else if (isDown && down)
-        {
-            if (pos == lastPos)
+            foreach (Touch touch in Input.touches)
             {
-                moving = false;
+                int i = touch.fingerId;
+                if (i >= 0 && i < MaxFingers)
+                {
+                    isDown[i] = touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled;
+                    seen[i] = true;
+                    pos[i] = touch.position;
+                }
+            }
+        }
+        else
+        {
+            isDown[0] = Input.GetMouseButton(0);
+            seen[0] = true;
+            pos[0] = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+        }
+        for (int i = 0; i < MaxFingers; ++i)
+        {
+            if (fingers[i] == null)
+            {
+                fingers[i] = new Finger();
+            }
+            UpdateFinger(i, fingers[i], isDown[i], seen[i] ? pos[i] : fingers[i].lastPos);
+        }
+    }
+
+    static void UpdateFinger(int index, Finger f, bool isDown, Vector2 pos)
+    {
+        if (isDown && !f.down)
+        {
+            f.down = true;
+            f.moving = false;
+            f.dragging = false;
+            f.downTime = Time.time;
+            f.startPos = pos;
+            f.lastPos = pos;
+            if (fingerDown != null) fingerDown(index, pos);
+        }
+        else if (isDown && f.down)
+        {
+            if (pos == f.lastPos)
+            {
+                f.moving = false;
                 return;
             }
-            if (!moving)
+            if (!f.moving)
             {
-                moving = true;
-                if (fingerMoveBegin != null) fingerMoveBegin(finger, pos);
+                f.moving = true;
+                if (fingerMoveBegin != null) fingerMoveBegin(index, pos);
             }
-            if (fingerMove != null) fingerMove(finger, pos);
-            if (!dragging)
+            if (fingerMove != null) fingerMove(index, pos);
+            if (!f.dragging)
             {
-                if (Vector2.Distance(pos, startPos) >= DragThreshold)
+                if (Vector2.Distance(pos, f.startPos) >= DragThreshold)
                 {
-                    dragging = true;
-                    if (fingerDragBegin != null) fingerDragBegin(finger, pos, startPos);
+                    f.dragging = true;
+                    if (fingerDragBegin != null) fingerDragBegin(index, pos, f.startPos);
                 }
             }
             else if (fingerDragMove != null)
             {
-                fingerDragMove(finger, pos, pos - lastPos);
+                fingerDragMove(index, pos, pos - f.lastPos);
             }
-            lastPos = pos;
+            f.lastPos = pos;
         }
-        else if (!isDown && down)
+        else if (!isDown && f.down)
         {
-            down = false;
-            if (dragging)
+            f.down = false;
+            if (f.dragging)
             {
-                dragging = false;
-                if (fingerDragEnd != null) fingerDragEnd(finger, pos);
+                f.dragging = false;
+                if (fingerDragEnd != null) fingerDragEnd(index, pos);
             }
-            if (fingerUp != null) fingerUp(finger, pos, Time.time - downTime);
+            if (fingerUp != null) fingerUp(index, pos, Time.time - f.downTime);
         }
     }
 }

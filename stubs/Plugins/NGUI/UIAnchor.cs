@@ -1,6 +1,7 @@
 // Stands in for NGUI 2.x UIAnchor: keeps its object at a side (or the centre) of the screen seen
 // through uiCamera, plus an offset relative to the screen size. Written from the callers in src/
-// (src/UIElement.cs sets uiCamera on every anchor of a screen).
+// (src/UIElement.cs sets uiCamera on every anchor of a screen). uiCamera is [NonSerialized] only so
+// that the engine stand-in does not fill it with a blank placeholder camera: unset, the anchor stays.
 using UnityEngine;
 
 public class UIAnchor : MonoBehaviour
@@ -18,7 +19,7 @@ public class UIAnchor : MonoBehaviour
         Center,
     }
 
-    public Camera uiCamera;
+    [System.NonSerialized] public Camera uiCamera;
     public Side side = Side.Center;
     public Vector2 relativeOffset = Vector2.zero;
 

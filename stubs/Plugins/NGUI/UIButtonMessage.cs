@@ -2,7 +2,9 @@
 // its trigger) it sends functionName, with its own object as the argument, to target (its own
 // object when target is not set), or to target and all its children with includeChildren. The
 // OnClick / OnPress messages come from the engine stand-in's taps, as NGUI's camera sends them.
-// Written from the callers in src/ (src/UIElement.cs AddButtonMessage and others).
+// Written from the callers in src/ (src/UIElement.cs AddButtonMessage and others). target is
+// [NonSerialized] only so that the engine stand-in does not fill it with a blank placeholder on a
+// placeholder prefab: unset, it means the button's own object.
 using UnityEngine;
 
 public class UIButtonMessage : MonoBehaviour
@@ -15,7 +17,7 @@ public class UIButtonMessage : MonoBehaviour
         OnDoubleClick,
     }
 
-    public GameObject target;
+    [System.NonSerialized] public GameObject target;
     public string functionName;
     public Trigger trigger = Trigger.OnClick;
     public bool includeChildren = false;
@@ -59,12 +61,12 @@ public class UIButtonMessage : MonoBehaviour
             Transform[] all = target.GetComponentsInChildren<Transform>();
             foreach (Transform t in all)
             {
-                t.gameObject.SendMessage(functionName, gameObject);
+                t.gameObject.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
             }
         }
         else
         {
-            target.SendMessage(functionName, gameObject);
+            target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
         }
     }
 }

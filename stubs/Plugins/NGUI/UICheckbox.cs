@@ -2,6 +2,8 @@
 // onStateChange and sends functionName ("OnActivate") with the new state to eventReceiver.
 // startsChecked is the state it starts in. Written from the callers in src/
 // (src/UIChooseNickName.cs, src/BattleInfoPanel.cs).
+// eventReceiver is [NonSerialized] only so that the engine stand-in does not fill it with a blank
+// placeholder on a placeholder prefab: unset, no message is sent.
 using UnityEngine;
 
 public class UICheckbox : MonoBehaviour
@@ -9,7 +11,7 @@ public class UICheckbox : MonoBehaviour
     public delegate void OnStateChange(bool state);
 
     public bool startsChecked = true;
-    public GameObject eventReceiver;
+    [System.NonSerialized] public GameObject eventReceiver;
     public string functionName = "OnActivate";
     public OnStateChange onStateChange;
 
@@ -38,7 +40,7 @@ public class UICheckbox : MonoBehaviour
             }
             if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
             {
-                eventReceiver.SendMessage(functionName, mChecked);
+                eventReceiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
             }
         }
     }

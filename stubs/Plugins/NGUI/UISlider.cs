@@ -2,11 +2,13 @@
 // above 1) and, when the value changes, sends functionName ("OnSliderChange") with the new value to
 // eventReceiver. Nothing is drawn. Written from the callers in src/ (src/UIStuffInfoView.cs,
 // src/UISellItemPop.cs handle OnSliderChange).
+// eventReceiver is [NonSerialized] only so that the engine stand-in does not fill it with a blank
+// placeholder on a placeholder prefab: unset, no message is sent.
 using UnityEngine;
 
 public class UISlider : MonoBehaviour
 {
-    public GameObject eventReceiver;
+    [System.NonSerialized] public GameObject eventReceiver;
     public string functionName = "OnSliderChange";
     public int numberOfSteps = 0;
 
@@ -29,7 +31,7 @@ public class UISlider : MonoBehaviour
             float after = sliderValue;
             if (after != before && eventReceiver != null && !string.IsNullOrEmpty(functionName))
             {
-                eventReceiver.SendMessage(functionName, after);
+                eventReceiver.SendMessage(functionName, after, SendMessageOptions.DontRequireReceiver);
             }
         }
     }

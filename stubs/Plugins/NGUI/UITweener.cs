@@ -2,6 +2,8 @@
 // moves a value from `from` to `to` over duration seconds, in Update with Time.deltaTime, shaped by
 // method and then by animationCurve. When done it disables itself, calls onFinished, and sends
 // callWhenFinished (with itself) to eventReceiver. Written from the callers in src/.
+// eventReceiver is [NonSerialized] only so that the engine stand-in does not fill it with a blank
+// placeholder on a placeholder prefab: unset, no message is sent.
 using UnityEngine;
 
 public class UITweener : MonoBehaviour
@@ -20,7 +22,7 @@ public class UITweener : MonoBehaviour
     public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
     public float delay = 0f;
     public float duration = 1f;
-    public GameObject eventReceiver;
+    [System.NonSerialized] public GameObject eventReceiver;
     public string callWhenFinished;
     public OnFinished onFinished;
 
@@ -52,7 +54,7 @@ public class UITweener : MonoBehaviour
             }
             if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
             {
-                eventReceiver.SendMessage(callWhenFinished, this);
+                eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
             }
         }
     }

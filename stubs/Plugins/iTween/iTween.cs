@@ -380,11 +380,11 @@ public class iTween : MonoBehaviour
         }
         if (param != null)
         {
-            receiver.SendMessage(method, param);
+            receiver.SendMessage(method, param, SendMessageOptions.DontRequireReceiver);
         }
         else
         {
-            receiver.SendMessage(method);
+            receiver.SendMessage(method, SendMessageOptions.DontRequireReceiver);
         }
     }
 }
