@@ -2,8 +2,9 @@
 // (prefabs, textures, atlases, fonts, audio and animation clips). A placeholder GameObject stands in for a
 // prefab's contents: on it and its descendants (and their copies), GetComponent adds a missing component,
 // Find/FindChild adds a missing child, and an added component gets blank placeholders in its unset public
-// or [SerializeField] object fields, down to MaxDepth levels of children. Objects the code creates itself
-// are never placeholders.
+// or [SerializeField] object fields, down to MaxDepth levels of children. As Unity's loading of a prefab
+// does, its unset serialized strings, arrays, lists and [Serializable] class fields become "", empty or
+// new. Objects the code creates itself are never placeholders.
 using System;
 using System.Reflection;
 
@@ -68,21 +69,39 @@ namespace UnityEngine
         public static void Fill(Component c)
         {
             GameObject go = c.m_GameObject;
-            if (go.m_PlaceholderDepth >= MaxDepth)
-                return;
             for (Type t = c.GetType(); t != null && t.Assembly != typeof(Placeholders).Assembly; t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!typeof(Object).IsAssignableFrom(f.FieldType) || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false))
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false))
                         continue;
                     if (!f.IsPublic && f.GetCustomAttribute(typeof(SerializeField)) == null)
                         continue;
-                    if ((object)f.GetValue(c) != null)
+                    if (f.GetValue(c) != null)
                         continue;
-                    f.SetValue(c, Make(go, f.FieldType, f.Name));
+                    Type ft = f.FieldType;
+                    if (typeof(Object).IsAssignableFrom(ft))
+                    {
+                        if (go.m_PlaceholderDepth < MaxDepth)
+                            f.SetValue(c, Make(go, ft, f.Name));
+                    }
+                    else if (ft == typeof(string))
+                        f.SetValue(c, "");
+                    else if (ft.IsArray && ft.GetArrayRank() == 1)
+                        f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+                        f.SetValue(c, Activator.CreateInstance(ft));
+                    else if (ft.IsClass && !ft.IsAbstract && ft.IsDefined(typeof(SerializableAttribute), false) && IsScriptType(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                        f.SetValue(c, Activator.CreateInstance(ft));
                 }
             }
+        }
+
+        // A class of the game or its plug-ins (not of the framework, whose collections Unity does not keep).
+        static bool IsScriptType(Type t)
+        {
+            string a = t.Assembly.GetName().Name;
+            return t.Assembly != typeof(object).Assembly && !a.StartsWith("System") && !a.StartsWith("Microsoft");
         }
 
         static Object Make(GameObject owner, Type type, string name)
