@@ -355,7 +355,7 @@ namespace UnityEngine
                     found = new TextAsset(Path.GetFileName(path), File.ReadAllBytes(file));
             }
             if (found == null)
-                found = Placeholders.Blank(systemTypeInstance, Path.GetFileName(path));
+                found = Placeholders.Blank(systemTypeInstance, Path.GetFileName(path), path);
             s_Loaded[key] = found;
             return found;
         }

@@ -12,6 +12,10 @@
 //                                out spuriously.
 //   Engine.SceneBuilder          Action<string> called by Application.LoadLevel (end of frame) with the new
 //                                level's name, after the old scene's root objects are destroyed.
+//   Engine.PrefabBuilder         Func<string, GameObject>: builds the contents of a prefab the project does
+//                                not hold, asked for by path (Resources.Load) or name (AssetBundle.Load);
+//                                it starts from Engine.NewPrefab(name) and returns it, or returns null
+//                                for a blank placeholder (see Placeholders.cs).
 //   Engine.LevelNames            names of the build's levels, for LoadLevel(int) and loadedLevel.
 //   Engine.Reset()               destroys every scene object and clears the loop's state (time, input,
 //                                pending destroys and level), for a host that starts over in one process.
@@ -29,6 +33,7 @@ namespace UnityEngine
     {
         public static float FrameStep = 1f / 30f;
         public static Action<string> SceneBuilder;
+        public static Func<string, GameObject> PrefabBuilder;
         public static string[] LevelNames = new string[0];
         public static bool WaitForRequests = true;
         public static float RequestWaitSeconds = 60f;
@@ -44,6 +49,12 @@ namespace UnityEngine
         public static int PendingRequests
         {
             get { return WWW.s_Pending; }
+        }
+
+        // A placeholder prefab asset: not in the scene (no Awake, not found by Find) until instantiated.
+        public static GameObject NewPrefab(string name)
+        {
+            return Placeholders.NewPrefab(name);
         }
 
         internal static void Register(GameObject go)

@@ -49,11 +49,20 @@ namespace UnityEngine
             return child.m_Transform;
         }
 
-        // A blank asset of the asked type (a placeholder prefab for GameObject or Object).
+        // A blank asset of the asked type (a placeholder prefab for GameObject or Object; the host's
+        // Engine.PrefabBuilder may build that prefab's contents first).
         public static Object Blank(Type type, string name)
         {
+            return Blank(type, name, name);
+        }
+
+        public static Object Blank(Type type, string name, string path)
+        {
             if (type == null || type == typeof(Object) || type == typeof(GameObject))
-                return NewPrefab(name);
+            {
+                GameObject built = Engine.PrefabBuilder == null ? null : Engine.PrefabBuilder(path);
+                return built ?? NewPrefab(name);
+            }
             if (typeof(Component).IsAssignableFrom(type))
             {
                 Type t = Concrete(type);
