@@ -1,8 +1,9 @@
 // Part of the engine stand-in (stubs/UnityEngine): stands in for AndroidJavaClass and AndroidJavaObject,
 // Unity's bridge to Java. Calls go to a stand-in of the named Java class, looked up in
 // AndroidJavaClass.Registry (class name -> handler object, filled by the stand-ins under stubs/ or by the
-// host); a handler's public method of the Java method's name is called with the arguments. A class or
-// method without a stand-in does nothing and returns the default value. Native replies reach the game
+// host; a handler registered under the class's short name serves any package); a handler's public
+// method of the Java method's name is called with the arguments. A class or method without a stand-in
+// does nothing and returns the default value. Java stand-ins kept here: Java/AlipayUnityInterface.cs. Native replies reach the game
 // as Unity's bridge sends them: GameObject.Find(name).SendMessage(method, arg) (see Host.SendNative).
 using System;
 using System.Collections.Generic;
@@ -12,7 +13,10 @@ namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
-        public static readonly Dictionary<string, object> Registry = new Dictionary<string, object>();
+        public static readonly Dictionary<string, object> Registry = new Dictionary<string, object>
+        {
+            { "AlipayUnityInterface", new AlipayUnityInterface() }
+        };
 
         internal readonly string m_ClassName;
 
@@ -24,10 +28,12 @@ namespace UnityEngine
         object Dispatch(string methodName, object[] args, Type returnType)
         {
             object handler;
-            if (Registry.TryGetValue(m_ClassName, out handler) && handler != null)
+            if (!Registry.TryGetValue(m_ClassName, out handler))
+                Registry.TryGetValue(m_ClassName.Substring(m_ClassName.LastIndexOf('.') + 1), out handler);
+            if (handler != null)
             {
                 args = args ?? new object[0];
-                foreach (MethodInfo m in handler.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
+                foreach (MethodInfo m in handler.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly))
                 {
                     if (m.Name == methodName && m.GetParameters().Length == args.Length)
                     {

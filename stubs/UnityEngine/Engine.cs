@@ -99,6 +99,7 @@ namespace UnityEngine
             if (WaitForRequests)
                 WWW.WaitIdle(RequestWaitSeconds);
             Time.BeginFrame(FrameStep);
+            Host.DeliverNative();
 
             while (Time.s_FixedTime + Time.fixedDeltaTime <= Time.time)
             {

@@ -5,12 +5,15 @@
 //                                   the object, as NGUI's camera does after its ray cast; false when absent
 //                                   or inactive.
 //   Host.SendNative(name, method, arg)   a native plug-in's reply: GameObject.Find(name).SendMessage(...).
+//   Host.SendNativeLater(...)       the same, delivered at the start of the next frame (as Unity's bridge
+//                                   delivers UnitySendMessage on the main thread).
 //   Host.Dump()                     the active object tree as text, one object a line, indented, with the
 //                                   texts of its components (see TextHook).
 //   Host.TextHook                   Func<Component, string>: a component's text for the dump (plug-ins set
 //                                   it); when unset, or when it answers null, a public "text" property or
 //                                   field of type string is read by reflection.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
 
@@ -59,6 +62,29 @@ namespace UnityEngine
                 return false;
             go.SendMessage(methodName, arg, SendMessageOptions.DontRequireReceiver);
             return true;
+        }
+
+        static List<string[]> s_Native = new List<string[]>();
+
+        public static void SendNativeLater(string objectName, string methodName, string arg)
+        {
+            lock (s_Native)
+                s_Native.Add(new[] { objectName, methodName, arg });
+        }
+
+        internal static void DeliverNative()
+        {
+            string[][] due;
+            lock (s_Native)
+            {
+                due = s_Native.ToArray();
+                s_Native.Clear();
+            }
+            foreach (string[] m in due)
+            {
+                if (!SendNative(m[0], m[1], m[2]))
+                    Debug.Log("[engine] native message " + m[1] + ": no object " + m[0]);
+            }
         }
 
         public static string Dump()
