@@ -1,7 +1,7 @@
 // Part of the engine stand-in (stubs/UnityEngine): the engine's own loop, which Unity runs by itself and
 // which here the host (the example or a test) drives. Host-facing API:
 //   Engine.RunFrame()            runs exactly one frame: fixed steps and physics, Start, Update, Invoke and
-//                                coroutine resumption, LateUpdate, end-of-frame coroutines, pending
+//                                coroutine resumption, LateUpdate, OnGUI, end-of-frame coroutines, pending
 //                                Destroy calls, a pending Application.LoadLevel; then clears one-frame input.
 //   Engine.RunFrames(n)          n frames.
 //   Engine.FrameStep             simulated seconds a frame advances (default 1/30); nothing sleeps.
@@ -19,6 +19,7 @@
 //   Engine.LevelNames            names of the build's levels, for LoadLevel(int) and loadedLevel.
 //   Engine.Reset()               destroys every scene object and clears the loop's state (time, input,
 //                                pending destroys and level), for a host that starts over in one process.
+//   Host.PressButton(text)       an OnGUI button (demo scenes) answers "pressed" in the next OnGUI pass.
 //   Engine.ExceptionCount, LastException   exceptions thrown by game code the loop caught and logged.
 //   Host.Tap(path), Host.Dump()  see Host.cs; settings: Application.dataPath, persistentDataPath, platform,
 //                                SystemInfo.deviceUniqueIdentifier, Screen.width/height, Input setters.
@@ -137,6 +138,14 @@ namespace UnityEngine
                 if (StartIfNeeded(mb))
                     CallMessage(mb, "LateUpdate");
             }
+
+            GUIPass.Begin();
+            foreach (MonoBehaviour mb in Live())
+            {
+                if (mb.m_Started)
+                    CallMessage(mb, "OnGUI");
+            }
+            GUIPass.End();
 
             Coroutines.Resume(Coroutines.Phase.EndOfFrame);
             RunDestroys();

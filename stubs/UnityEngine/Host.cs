@@ -8,7 +8,8 @@
 //   Host.SendNativeLater(...)       the same, delivered at the start of the next frame (as Unity's bridge
 //                                   delivers UnitySendMessage on the main thread).
 //   Host.Dump()                     the active object tree as text, one object a line, indented, with the
-//                                   texts of its components (see TextHook).
+//                                   texts of its components (see TextHook), then what OnGUI last drew.
+//   Host.PressButton(text)          the OnGUI button with that text answers "pressed" in the next frame.
 //   Host.TextHook                   Func<Component, string>: a component's text for the dump (plug-ins set
 //                                   it); when unset, or when it answers null, a public "text" property or
 //                                   field of type string is read by reflection.
@@ -87,6 +88,11 @@ namespace UnityEngine
             }
         }
 
+        public static void PressButton(string text)
+        {
+            GUIPass.Pressed = text;
+        }
+
         public static string Dump()
         {
             StringBuilder sb = new StringBuilder();
@@ -95,6 +101,8 @@ namespace UnityEngine
                 if (go.m_Transform.m_Parent == null)
                     DumpTree(go, 0, sb);
             }
+            foreach (string s in GUIPass.Drawn)
+                sb.Append("OnGUI ").Append(s.Replace("\n", "\\n")).Append('\n');
             return sb.ToString();
         }
 
