@@ -11,7 +11,8 @@
 //                                never runs ahead of a request and the game's own timers cannot time it
 //                                out spuriously.
 //   Engine.SceneBuilder          Action<string> called by Application.LoadLevel (end of frame) with the new
-//                                level's name, after the old scene's root objects are destroyed.
+//                                level's name, after the old scene's root objects are destroyed. A host may
+//                                start its first scene the same way: Application.LoadLevel(name), RunFrame.
 //   Engine.PrefabBuilder         Func<string, GameObject>: builds the contents of a prefab the project does
 //                                not hold, asked for by path (Resources.Load) or name (AssetBundle.Load);
 //                                it starts from Engine.NewPrefab(name) and returns it, or returns null

@@ -406,14 +406,23 @@ namespace UnityEngine
                     rb.Integrate(dt);
             }
             List<Collider> cols = LiveColliders();
+            Rigidbody[] bodies = new Rigidbody[cols.Count];
+            Bounds[] boxes = new Bounds[cols.Count];
+            for (int i = 0; i < cols.Count; i++)
+            {
+                bodies[i] = cols[i].attachedRigidbody;
+                boxes[i] = cols[i].bounds;
+            }
             Dictionary<long, KeyValuePair<Collider, Collider>> now = new Dictionary<long, KeyValuePair<Collider, Collider>>();
             for (int i = 0; i < cols.Count; i++)
             {
                 for (int j = i + 1; j < cols.Count; j++)
                 {
+                    Rigidbody ra = bodies[i], rb = bodies[j];
+                    if ((object)ra == rb || !boxes[i].Intersects(boxes[j]))
+                        continue;
                     Collider a = cols[i], b = cols[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if ((ra == null && rb == null) || ra == rb)
+                    if (a.m_Destroyed || b.m_Destroyed || !a.enabled || !b.enabled)
                         continue;
                     if (GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer) || s_IgnoredPairs.Contains(PairKey(a, b)))
                         continue;
