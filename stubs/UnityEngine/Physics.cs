@@ -430,9 +430,11 @@ namespace UnityEngine
                         continue;
                     if (!a.bounds.Intersects(b.bounds))
                         continue;
+                    bool trigger = a.isTrigger || b.isTrigger;
+                    if (!trigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic))
+                        continue;
                     long key = PairKey(a, b);
                     now[key] = new KeyValuePair<Collider, Collider>(a, b);
-                    bool trigger = a.isTrigger || b.isTrigger;
                     bool was = s_Contacts.ContainsKey(key);
                     if (trigger)
                     {
