@@ -19,7 +19,7 @@ namespace UnityEngine
         static readonly object s_Lock = new object();
         static readonly List<WWW> s_InFlight = new List<WWW>();
         DateTime m_Started = DateTime.UtcNow;
-        static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromMinutes(5) };
+        static readonly HttpClient s_Client = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromMinutes(5) };
 
         readonly string m_Url;
         volatile bool m_Done;
