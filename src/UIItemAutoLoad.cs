@@ -26,10 +26,4 @@ public class UIItemAutoLoad : UBehaviour
             Destroy(this);
         }
     }
-
-    public override void OnDestroy()
-    {
-        RemoveListener("update_ui_item");
-        base.OnDestroy();
-    }
 }
