@@ -1,7 +1,7 @@
 // Part of the engine stand-in (stubs/UnityEngine): the engine's own loop, which Unity runs by itself and
 // which here the host (the example or a test) drives. Host-facing API:
 //   Engine.RunFrame()            runs exactly one frame: fixed steps and physics, Start, Update, Invoke and
-//                                coroutine resumption, LateUpdate, end-of-frame coroutines, pending
+//                                coroutine resumption, LateUpdate, OnGUI, end-of-frame coroutines, pending
 //                                Destroy calls, a pending Application.LoadLevel; then clears one-frame input.
 //   Engine.RunFrames(n)          n frames.
 //   Engine.FrameStep             simulated seconds a frame advances (default 1/30); nothing sleeps.
@@ -11,10 +11,16 @@
 //                                never runs ahead of a request and the game's own timers cannot time it
 //                                out spuriously.
 //   Engine.SceneBuilder          Action<string> called by Application.LoadLevel (end of frame) with the new
-//                                level's name, after the old scene's root objects are destroyed.
+//                                level's name, after the old scene's root objects are destroyed. A host may
+//                                start its first scene the same way: Application.LoadLevel(name), RunFrame.
+//   Engine.PrefabBuilder         Func<string, GameObject>: builds the contents of a prefab the project does
+//                                not hold, asked for by path (Resources.Load) or name (AssetBundle.Load);
+//                                it starts from Engine.NewPrefab(name) and returns it, or returns null
+//                                for a blank placeholder (see Placeholders.cs).
 //   Engine.LevelNames            names of the build's levels, for LoadLevel(int) and loadedLevel.
 //   Engine.Reset()               destroys every scene object and clears the loop's state (time, input,
 //                                pending destroys and level), for a host that starts over in one process.
+//   Host.PressButton(text)       an OnGUI button (demo scenes) answers "pressed" in the next OnGUI pass.
 //   Engine.ExceptionCount, LastException   exceptions thrown by game code the loop caught and logged.
 //   Host.Tap(path), Host.Dump()  see Host.cs; settings: Application.dataPath, persistentDataPath, platform,
 //                                SystemInfo.deviceUniqueIdentifier, Screen.width/height, Input setters.
@@ -29,6 +35,7 @@ namespace UnityEngine
     {
         public static float FrameStep = 1f / 30f;
         public static Action<string> SceneBuilder;
+        public static Func<string, GameObject> PrefabBuilder;
         public static string[] LevelNames = new string[0];
         public static bool WaitForRequests = true;
         public static float RequestWaitSeconds = 60f;
@@ -44,6 +51,12 @@ namespace UnityEngine
         public static int PendingRequests
         {
             get { return WWW.s_Pending; }
+        }
+
+        // A placeholder prefab asset: not in the scene (no Awake, not found by Find) until instantiated.
+        public static GameObject NewPrefab(string name)
+        {
+            return Placeholders.NewPrefab(name);
         }
 
         internal static void Register(GameObject go)
@@ -88,6 +101,7 @@ namespace UnityEngine
             if (WaitForRequests)
                 WWW.WaitIdle(RequestWaitSeconds);
             Time.BeginFrame(FrameStep);
+            Host.DeliverNative();
 
             while (Time.s_FixedTime + Time.fixedDeltaTime <= Time.time)
             {
@@ -125,6 +139,14 @@ namespace UnityEngine
                 if (StartIfNeeded(mb))
                     CallMessage(mb, "LateUpdate");
             }
+
+            GUIPass.Begin();
+            foreach (MonoBehaviour mb in Live())
+            {
+                if (mb.m_Started)
+                    CallMessage(mb, "OnGUI");
+            }
+            GUIPass.End();
 
             Coroutines.Resume(Coroutines.Phase.EndOfFrame);
             RunDestroys();

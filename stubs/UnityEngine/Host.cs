@@ -5,12 +5,16 @@
 //                                   the object, as NGUI's camera does after its ray cast; false when absent
 //                                   or inactive.
 //   Host.SendNative(name, method, arg)   a native plug-in's reply: GameObject.Find(name).SendMessage(...).
+//   Host.SendNativeLater(...)       the same, delivered at the start of the next frame (as Unity's bridge
+//                                   delivers UnitySendMessage on the main thread).
 //   Host.Dump()                     the active object tree as text, one object a line, indented, with the
-//                                   texts of its components (see TextHook).
+//                                   texts of its components (see TextHook), then what OnGUI last drew.
+//   Host.PressButton(text)          the OnGUI button with that text answers "pressed" in the next frame.
 //   Host.TextHook                   Func<Component, string>: a component's text for the dump (plug-ins set
 //                                   it); when unset, or when it answers null, a public "text" property or
 //                                   field of type string is read by reflection.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
 
@@ -61,6 +65,34 @@ namespace UnityEngine
             return true;
         }
 
+        static List<string[]> s_Native = new List<string[]>();
+
+        public static void SendNativeLater(string objectName, string methodName, string arg)
+        {
+            lock (s_Native)
+                s_Native.Add(new[] { objectName, methodName, arg });
+        }
+
+        internal static void DeliverNative()
+        {
+            string[][] due;
+            lock (s_Native)
+            {
+                due = s_Native.ToArray();
+                s_Native.Clear();
+            }
+            foreach (string[] m in due)
+            {
+                if (!SendNative(m[0], m[1], m[2]))
+                    Debug.Log("[engine] native message " + m[1] + ": no object " + m[0]);
+            }
+        }
+
+        public static void PressButton(string text)
+        {
+            GUIPass.Pressed = text;
+        }
+
         public static string Dump()
         {
             StringBuilder sb = new StringBuilder();
@@ -69,6 +101,8 @@ namespace UnityEngine
                 if (go.m_Transform.m_Parent == null)
                     DumpTree(go, 0, sb);
             }
+            foreach (string s in GUIPass.Drawn)
+                sb.Append("OnGUI ").Append(s.Replace("\n", "\\n")).Append('\n');
             return sb.ToString();
         }
 
