@@ -59,7 +59,7 @@ public class SpecSetting : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Looks in the given list first, then among the object's descendants.
+	/// Looks in the given list first, then among the object's children and their descendants.
 	/// </summary>
 	private GameObject FindByName(List<GameObject> list, string name)
 	{
@@ -69,6 +69,11 @@ public class SpecSetting : MonoBehaviour
 			{
 				return o;
 			}
+		}
+		Transform child = transform.Find(name);
+		if(child != null)
+		{
+			return child.gameObject;
 		}
 		foreach(Transform t in GetComponentsInChildren<Transform>(true))
 		{
