@@ -344,7 +344,7 @@ public class UserDataVO
 
 	public UserFollowerVO GetFollowerInfoById(int followerId)
 	{
-		var q = from follower in this.user_follower where follower.follower_id == followerId select follower;
+		var q = from f in this.user_follower where f.follower_id == followerId select f;
 
 		if (q.Count() > 0)
 		{

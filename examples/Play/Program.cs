@@ -1,0 +1,84 @@
+// The start: dotnet run --project examples/Play -- <scene> [--server URL]
+// Starts the server stand-in on a free loopback port (unless --server is given), builds the scene and runs
+// frames while reading commands from standard input: frames N, tap <object path>, drag <object path> <dx> <dy>,
+// key <KeyCode>, dump, quit. It stops at the end of input.
+using System;
+using UnityEngine;
+
+namespace Play
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            string scene = "Entrance", serverUrl = null;
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "--server" && i + 1 < args.Length) serverUrl = args[++i];
+                else scene = args[i];
+            }
+            GameServer.Server server = null;
+            if (serverUrl == null)
+            {
+                server = new GameServer.Server();
+                server.Start(0);
+                serverUrl = server.BaseUrl;
+                Console.WriteLine("server stand-in: " + serverUrl);
+            }
+            Scenes.Start(scene, serverUrl);
+
+            string line;
+            while (!Application.quitRequested && (line = Console.ReadLine()) != null)
+            {
+                string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0) continue;
+                string rest = words.Length > 1 ? words[1] : string.Empty;
+                switch (words[0])
+                {
+                    case "frames":
+                        int n;
+                        int.TryParse(rest, out n);
+                        for (int i = 0; i < n && !Application.quitRequested; i++)
+                            Engine.RunFrame();
+                        break;
+                    case "tap":
+                        if (!Host.Tap(rest)) Console.WriteLine("no active object at " + rest);
+                        break;
+                    case "drag":
+                        // As NGUI's camera does for a touch that moves: OnPress, OnDrag with the delta, OnPress(false).
+                        string[] d = rest.Split(' ');
+                        float dx = 0, dy = 0;
+                        GameObject target = d.Length < 3 ? null : Host.Find(string.Join(" ", d, 0, d.Length - 2));
+                        if (target == null || !target.activeInHierarchy || !float.TryParse(d[d.Length - 2], out dx) || !float.TryParse(d[d.Length - 1], out dy))
+                        {
+                            Console.WriteLine("drag <active object path> <dx> <dy>");
+                            break;
+                        }
+                        target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+                        target.SendMessage("OnDrag", new Vector2(dx, dy), SendMessageOptions.DontRequireReceiver);
+                        target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+                        break;
+                    case "key":
+                        KeyCode key;
+                        if (!Enum.TryParse(rest, out key)) { Console.WriteLine("no key " + rest); break; }
+                        Input.PressKey(key);
+                        Engine.RunFrame();
+                        Input.ReleaseKey(key);
+                        break;
+                    case "dump":
+                        Console.Write(Host.Dump());
+                        break;
+                    case "quit":
+                        if (server != null) server.Stop();
+                        return 0;
+                    default:
+                        Console.WriteLine("commands: frames N, tap <path>, drag <path> <dx> <dy>, key <KeyCode>, dump, quit");
+                        break;
+                }
+            }
+            if (Application.quitRequested) Console.WriteLine("the game quit");
+            if (server != null) server.Stop();
+            return 0;
+        }
+    }
+}

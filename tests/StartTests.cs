@@ -1,0 +1,138 @@
+using System;
+using System.IO;
+using System.Text.Json.Nodes;
+using Play;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one static world: the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The jobs of the start (jobs.md 1 and 2.1), each through the game's own code from its Entrance scene,
+/// against the server stand-in on a free loopback port.
+/// </summary>
+public class StartTests : IDisposable
+{
+    readonly GameServer.Server server = new GameServer.Server { StateFolder = NewFolder() };
+
+    public StartTests()
+    {
+        server.Start(0);
+        Application.persistentDataPath = NewFolder();
+        SystemInfo.deviceUniqueIdentifier = Guid.NewGuid().ToString("N");
+    }
+
+    public void Dispose()
+    {
+        server.Stop();
+    }
+
+    static string NewFolder()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "start-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    static GameObject Active(string name)
+    {
+        GameObject go = GameObject.Find(name);
+        return go != null && go.activeInHierarchy ? go : null;
+    }
+
+    /// <summary>A user past the tutorial on the server, kept for this device.</summary>
+    JsonObject ReturningUser()
+    {
+        server.Journey.Handle("other", "createNew", "0", "{\"device_id\":\"" + SystemInfo.deviceUniqueIdentifier + "\"}");
+        JsonObject user = server.Journey.FindByDevice(SystemInfo.deviceUniqueIdentifier);
+        user["user_data"]["tutorial"] = 8;
+        user["user_data"]["level"] = 9;
+        user["user_data"]["coin"] = 3456;
+        user["user_data"]["energy"] = 7;
+        server.Journey.Save(user);
+        server.Acts.Clear();
+        return user;
+    }
+
+    /// <summary>Starts the game and runs it to the home screen on the area map.</summary>
+    UIMainview StartToAreaMap()
+    {
+        Scenes.Start("Entrance", server.BaseUrl);
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIMain") != null && Active("Area") != null, 3000), "no area map");
+        return Active("UI_UIMain").GetComponent<UIMainview>();
+    }
+
+    [Fact]
+    public void FirstStartCreatesTheUserAndBeginsTheTutorialBattle()
+    {
+        Scenes.Start("Entrance", server.BaseUrl);
+        Assert.True(Scenes.RunUntil(() => Active("UI_UICover") != null, 10), "no cover");
+
+        Assert.True(Scenes.RunUntil(() => GameObject.Find("[Battle Controller]") != null, 3000), "no battle");
+        Assert.Contains("other/createNew", server.Acts);
+        JsonObject user = server.Journey.FindByDevice(SystemInfo.deviceUniqueIdentifier);
+        Assert.Equal(1, (int)user["user_data"]["tutorial"]);
+        Assert.Equal((int)user["user_data"]["uid"], Global.UserData.uid);
+        Assert.Equal(10101, GameController.Instance.battleController.stageVO.Id);
+    }
+
+    [Fact]
+    public void LaterStartGetsTheStoredUserAndShowsTheAreaMap()
+    {
+        JsonObject user = ReturningUser();
+
+        UIMainview main = StartToAreaMap();
+
+        Assert.Contains("user/getAllInfo", server.Acts);
+        Assert.DoesNotContain("other/createNew", server.Acts);
+        Assert.Equal((int)user["user_data"]["uid"], Global.UserData.uid);
+        Assert.Equal(3456, Global.UserData.coin);
+        Assert.Equal("7/10", main.energyLab.text);
+        Assert.True(main.eventObject.activeSelf);    // the event and evolve icons show from level 8
+        Assert.True(main.shopObject.activeSelf);     // and the shop after the tutorial
+    }
+
+    [Fact]
+    public void BootGateStopsAtMaintenanceOrAsksForAnUpdate()
+    {
+        server.BootCode = 900;
+        Scenes.Start("Entrance", server.BaseUrl);
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIAlert") != null, 600), "no alert");
+        Assert.Equal(Lang.Get("alertServerMaintainance"), Active("UI_UIAlert").GetComponent<UIAlertView>().info);
+        Scenes.RunUntil(() => false, 150);
+        Assert.Empty(server.Acts);
+
+        server.BootCode = null;
+        server.MainVersion = "1.0.1";
+        Scenes.Start("Entrance", server.BaseUrl);
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIAlert") != null, 600), "no alert");
+        Assert.Equal(Lang.Get("alertUpdateVersion"), Active("UI_UIAlert").GetComponent<UIAlertView>().info);
+    }
+
+    [Fact]
+    public void BackKeyOnTheAreaMapReturnsToTheCover()
+    {
+        ReturningUser();
+        StartToAreaMap();
+        GameObject entrance = GameObject.Find("Entrance");
+
+        Input.PressKey(KeyCode.Escape);
+        Engine.RunFrame();
+        Input.ReleaseKey(KeyCode.Escape);
+        UIConfirmView confirm = Active("UI_UIConfirm").GetComponent<UIConfirmView>();
+        Assert.Equal(Lang.Get("confirmReturnToCover"), confirm.info);
+
+        Host.Tap(PathOf(confirm.okObject));
+        Assert.True(Scenes.RunUntil(() => entrance == null && Active("UI_UICover") != null, 60), "no reload");
+        Assert.NotNull(GameObject.Find("Entrance"));
+    }
+
+    static string PathOf(GameObject go)
+    {
+        string path = go.name;
+        for (Transform t = go.transform.parent; t != null; t = t.parent)
+            path = t.name + "/" + path;
+        return path;
+    }
+}
