@@ -12,7 +12,7 @@ namespace GameServer
     public class Journey
     {
         // Server-side keys of a user's state that are not part of the user payload.
-        static readonly string[] Private = { "device_id", "token", "messages", "energy_time", "battle", "last_play_id", "weekly_score", "product" };
+        static readonly string[] Private = { "device_id", "token", "messages", "energy_time", "battle", "last_play_id", "weekly_score", "product", "tb_end" };
 
         readonly Server server;
         readonly object gate = new object();
@@ -115,6 +115,13 @@ namespace GameServer
                     user["user_data"]["rating"] = 1;
                     user["user_data"]["premium_ticket"] = Int(user["user_data"]["premium_ticket"]) + Int(catalog["rating_bonus"]);
                     return new JsonObject { ["premium_ticket"] = Int(user["user_data"]["premium_ticket"]) };
+                case "user/startTimingBonus":
+                    user["user_data"]["tb_running_id"] = Int(req["clock_id"]);
+                    user["tb_end"] = Now() + Int(catalog["time_bonus_seconds"][Str(req["clock_id"])]);
+                    Recover(user);
+                    return new JsonObject { ["tb_running_id"] = Int(req["clock_id"]), ["tb_left_time"] = Int(user["user_data"]["tb_left_time"]) };
+                case "user/getTimingBonus":
+                    return TimeBonus(req, user);
                 case "user/battleStart":
                     return BattleStart(req, user);
                 case "user/battleComplete":
@@ -221,6 +228,58 @@ namespace GameServer
             ud["energy"] = energy;
             ud["energy_recover_sec"] = energy >= max ? 0 : (int)(step - (now - since));
             user["energy_time"] = since;
+            ud["tb_left_time"] = user["tb_end"] == null ? 0 : (int)Math.Max(0, long.Parse(Str(user["tb_end"])) - now);
+        }
+
+        /// <summary>The running time bonus, once its time is up: its item, or its follower (bonus id = job).</summary>
+        JsonNode TimeBonus(JsonObject req, JsonObject user)
+        {
+            JsonNode ud = user["user_data"];
+            int clock = Int(req["clock_id"]);
+            JsonNode row = Table("time_bonus").FirstOrDefault(r => Int(r["ClockId"]) == clock);
+            if (row == null || Int(ud["tb_running_id"]) != clock)
+                return Fail(1113, "no such time bonus");
+            if (Int(ud["tb_left_time"]) > 0)
+            {
+                code = 1112;
+                msg = "time bonus not ready";
+                return new JsonObject { ["tb_running_id"] = clock, ["tb_left_time"] = Int(ud["tb_left_time"]) };
+            }
+            JsonArray items = new JsonArray(), followers = new JsonArray();
+            int bonus = Int(row["BonusId"]), amount = Int(row["BonusAmount"]);
+            if (bonus < 1000)
+            {
+                JsonNode job = Table("job").FirstOrDefault(j => Int(j["Job"]) == bonus);
+                JsonArray owned = user["user_follower"].AsArray();
+                if (job != null && owned.All(f => Int(f["follower_id"]) != Int(job["FollowerId"])))
+                {
+                    owned.Add(new JsonObject { ["follower_id"] = Int(job["FollowerId"]), ["follower_level"] = 1, ["is_used"] = 0, ["order"] = 0, ["follower_plus_level"] = 0 });
+                    followers = (JsonArray)owned.DeepClone();
+                }
+            }
+            else
+            {
+                JsonNode item = user["item_data"].AsArray().FirstOrDefault(i => Int(i["item_id"]) == bonus);
+                if (item == null)
+                {
+                    item = new JsonObject { ["item_id"] = bonus, ["item_level"] = 0, ["item_count"] = 0, ["item_exp"] = 0, ["item_point"] = 0, ["max_flg"] = 0 };
+                    user["item_data"].AsArray().Add(item);
+                }
+                item["item_count"] = Int(item["item_count"]) + amount;
+                items.Add(item.DeepClone());
+            }
+            ud["time_bonuses"].AsArray().Add(clock);
+            ud["tb_running_id"] = 0;
+            user.Remove("tb_end");
+            return new JsonObject
+            {
+                ["data_sync"] = new JsonObject
+                {
+                    ["coin"] = Int(ud["coin"]), ["common_ticket"] = Int(ud["common_ticket"]), ["premium_ticket"] = Int(ud["premium_ticket"]),
+                    ["item_data"] = items, ["user_follower"] = followers, ["user_hero"] = new JsonArray()
+                },
+                ["clock_id"] = clock
+            };
         }
 
         JsonNode BattleStart(JsonObject req, JsonObject user)
