@@ -18,6 +18,7 @@ public class StartTests : IDisposable
 
     public StartTests()
     {
+        Engine.Reset();
         server.Start(0);
         Application.persistentDataPath = NewFolder();
         SystemInfo.deviceUniqueIdentifier = Guid.NewGuid().ToString("N");
