@@ -91,13 +91,15 @@ namespace GameServer
                 case "user/getAllRankingInfo":
                     return new JsonObject { ["all_ranking_data"] = Ranking(AllUsers()) };
                 case "user/getHelperInfo":
+                    // Other players on this server, then the players the server always has (catalog.json).
                     JsonArray helpers = new JsonArray();
-                    foreach (JsonObject other in AllUsers().Where(u => Int(u["user_data"]["uid"]) != Int(user["user_data"]["uid"])).Take(10))
+                    foreach (JsonObject other in AllUsers().Where(u => Int(u["user_data"]["uid"]) != Int(user["user_data"]["uid"])))
                         helpers.Add(new JsonObject { ["is_friend"] = 0, ["get_ticket"] = 0, ["user_data"] = Info(other) });
-                    return new JsonObject { ["helper_data"] = helpers };
+                    foreach (JsonNode other in catalog["helpers"].AsArray())
+                        helpers.Add(new JsonObject { ["is_friend"] = 0, ["get_ticket"] = 0, ["user_data"] = other.DeepClone() });
+                    return new JsonObject { ["helper_data"] = new JsonArray(helpers.Take(10).Select(n => n.DeepClone()).ToArray()) };
                 case "user/getOverviewInfo":
-                    JsonObject target = Load(Int(req["target_uid"]));
-                    return new JsonObject { ["user_data"] = target == null ? new JsonObject() : Info(target) };
+                    return new JsonObject { ["user_data"] = Player(Int(req["target_uid"])) ?? new JsonObject() };
                 case "user/getMessageInfo":
                     return new JsonObject { ["message_data"] = (user["messages"] ?? new JsonArray()).DeepClone() };
                 case "user/refreshSpecialEvent":
@@ -202,6 +204,16 @@ namespace GameServer
             return info;
         }
 
+        /// <summary>The summary of a user of this server or of a catalog player, or null.</summary>
+        JsonObject Player(int uid)
+        {
+            JsonObject user = Load(uid);
+            if (user != null)
+                return Info(user);
+            JsonNode other = catalog["helpers"].AsArray().FirstOrDefault(h => Int(h["uid"]) == uid);
+            return other == null ? null : other.DeepClone().AsObject();
+        }
+
         static JsonArray Ranking(IEnumerable<JsonObject> users)
         {
             JsonArray rows = new JsonArray();
@@ -304,7 +316,6 @@ namespace GameServer
             int playId = Int(user["last_play_id"]) + 1;
             user["last_play_id"] = playId;
             user["battle"] = new JsonObject { ["play_id"] = playId, ["stage_id"] = Int(req["stage_id"]), ["rank"] = Int(req["rank_id"]) };
-            JsonObject helper = Load(Int(req["friend_id"]));
             return new JsonObject
             {
                 ["user_data"] = new JsonObject
@@ -319,7 +330,7 @@ namespace GameServer
                     ["drop_boss_chest1"] = 0, ["drop_boss_chest2"] = 0, ["drop_boss_chest3"] = 0,
                     ["drop_exp"] = Int(catalog["battle_exp"]) * Math.Max(1, Int(rank["ExpMultiplier"])), ["drop_boss_exp"] = 0
                 },
-                ["helper"] = new JsonObject { ["user_data"] = helper == null ? new JsonObject { ["uid"] = 0 } : Info(helper) }
+                ["helper"] = new JsonObject { ["user_data"] = Player(Int(req["friend_id"])) ?? new JsonObject { ["uid"] = 0 } }
             };
         }
 
