@@ -27,6 +27,8 @@ public class StartTests : IDisposable
     public void Dispose()
     {
         server.Stop();
+        Directory.Delete(server.StateFolder, true);
+        Directory.Delete(Application.persistentDataPath, true);
     }
 
     static string NewFolder()
