@@ -18,6 +18,7 @@ public class StartTests : IDisposable
 
     public StartTests()
     {
+        Engine.Reset();
         server.Start(0);
         Application.persistentDataPath = NewFolder();
         SystemInfo.deviceUniqueIdentifier = Guid.NewGuid().ToString("N");
@@ -26,6 +27,8 @@ public class StartTests : IDisposable
     public void Dispose()
     {
         server.Stop();
+        Directory.Delete(server.StateFolder, true);
+        Directory.Delete(Application.persistentDataPath, true);
     }
 
     static string NewFolder()
