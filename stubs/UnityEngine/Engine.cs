@@ -254,7 +254,9 @@ namespace UnityEngine
 
         // Components and life cycle
 
-        internal static Component AddComponent(GameObject go, Type type)
+        // fill: the component stands in for one the placeholder prefab holds (see Placeholders.cs); a
+        // component the code adds itself starts with its object fields unset, as in Unity.
+        internal static Component AddComponent(GameObject go, Type type, bool fill = false)
         {
             if (go == null || go.m_Destroyed)
                 return null;
@@ -268,7 +270,7 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = go;
             go.m_Components.Add(c);
-            if (go.m_Placeholder)
+            if (fill && go.m_Placeholder)
                 Placeholders.Fill(c);
             if (!go.m_IsAsset && go.activeInHierarchy)
                 Awaken(c);

@@ -1,8 +1,9 @@
 // Part of the engine stand-in (stubs/UnityEngine): blank stand-ins for the art the project does not hold
 // (prefabs, textures, atlases, fonts, audio and animation clips). A placeholder GameObject stands in for a
 // prefab's contents: on it and its descendants (and their copies), GetComponent adds a missing component,
-// Find/FindChild adds a missing child, and an added component gets blank placeholders in its unset public
-// or [SerializeField] object fields, down to MaxDepth levels of children. As Unity's loading of a prefab
+// Find/FindChild adds a missing child, and a component so added gets blank placeholders in its unset public
+// or [SerializeField] object fields, down to MaxDepth levels of children (a component the code adds with
+// AddComponent is not the prefab's: its fields stay unset, as in Unity). As Unity's loading of a prefab
 // does, its unset serialized strings, arrays, lists and [Serializable] class fields become "", empty or
 // new. Objects the code creates itself are never placeholders.
 using System;
@@ -36,7 +37,7 @@ namespace UnityEngine
         public static Component AddMissing(GameObject go, Type type)
         {
             Type t = Concrete(type);
-            return t == null ? null : Engine.AddComponent(go, t);
+            return t == null ? null : Engine.AddComponent(go, t, true);
         }
 
         public static Transform AddChild(GameObject parent, string name)
