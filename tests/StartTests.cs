@@ -129,6 +129,7 @@ public class StartTests : IDisposable
         Host.Tap(PathOf(confirm.okObject));
         Assert.True(Scenes.RunUntil(() => entrance == null && Active("UI_UICover") != null, 60), "no reload");
         Assert.NotNull(GameObject.Find("Entrance"));
+        Assert.Equal(0, Engine.ExceptionCount);
     }
 
     static string PathOf(GameObject go)
