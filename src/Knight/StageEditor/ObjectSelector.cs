@@ -46,7 +46,7 @@ namespace Knight.StageEditor
         }
 
         /// <summary>
-        /// The target keeps its offset from the mouse and its depth while it is dragged.
+        /// The target keeps its depth and follows the mouse from where the button was pressed.
         /// </summary>
         public static void StartDrag(GameObject target)
         {
@@ -56,7 +56,7 @@ namespace Knight.StageEditor
             }
             instance.dragDepth = Global.GameCamera.WorldToScreenPoint(target.transform.position).z;
             instance.dragObj = target;
-            instance.dragOffset = target.transform.position - instance.MouseWorldPos();
+            instance.dragOffset = target.transform.position - instance.ScreenToWorld(instance.pressPos);
         }
 
         void Update()
@@ -78,7 +78,7 @@ namespace Knight.StageEditor
                 }
                 if (dragObj != null)
                 {
-                    Vector3 pos = MouseWorldPos() + dragOffset;
+                    Vector3 pos = ScreenToWorld(Input.mousePosition) + dragOffset;
                     dragObj.transform.position = new Vector3(pos.x, pos.y, dragObj.transform.position.z);
                 }
             }
@@ -124,10 +124,9 @@ namespace Knight.StageEditor
             }
         }
 
-        Vector3 MouseWorldPos()
+        Vector3 ScreenToWorld(Vector3 screenPos)
         {
-            Vector3 mouse = Input.mousePosition;
-            return Global.GameCamera.ScreenToWorldPoint(new Vector3(mouse.x, mouse.y, dragDepth));
+            return Global.GameCamera.ScreenToWorldPoint(new Vector3(screenPos.x, screenPos.y, dragDepth));
         }
     }
 }
