@@ -47,15 +47,8 @@ namespace UnityEngine
             Debug.Log("[engine] Java " + m_ClassName + "." + methodName + " (no stand-in)");
             return returnType != null && returnType.IsValueType ? Activator.CreateInstance(returnType) : null;
         }
-
-        public void Call(string methodName, params object[] args) { Dispatch(methodName, args, null); }
-        public T Call<T>(string methodName, params object[] args) { return (T)Dispatch(methodName, args, typeof(T)); }
         public void CallStatic(string methodName, params object[] args) { Dispatch(methodName, args, null); }
         public T CallStatic<T>(string methodName, params object[] args) { return (T)Dispatch(methodName, args, typeof(T)); }
-        public T Get<T>(string fieldName) { return (T)Dispatch("get_" + fieldName, null, typeof(T)); }
-        public T GetStatic<T>(string fieldName) { return (T)Dispatch("get_" + fieldName, null, typeof(T)); }
-        public void Set<T>(string fieldName, T val) { Dispatch("set_" + fieldName, new object[] { val }, null); }
-        public void SetStatic<T>(string fieldName, T val) { Dispatch("set_" + fieldName, new object[] { val }, null); }
 
         public void Dispose()
         {

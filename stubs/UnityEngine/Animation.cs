@@ -9,22 +9,11 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length { get; set; } = 1f;
-        public float frameRate { get; set; } = 30f;
-        public WrapMode wrapMode { get; set; }
-
-        public void AddEvent(AnimationEvent evt)
-        {
-        }
     }
 
     public class AnimationEvent
     {
-        public string functionName { get; set; }
         public float time { get; set; }
-        public float floatParameter { get; set; }
-        public int intParameter { get; set; }
-        public string stringParameter { get; set; }
-        public Object objectReferenceParameter { get; set; }
     }
 
     public class AnimationState
@@ -39,28 +28,14 @@ namespace UnityEngine
         public AnimationClip clip { get; internal set; }
         public string name { get; set; }
         public bool enabled { get; set; }
-        public float weight { get; set; } = 1f;
         public float speed { get; set; } = 1f;
         public float time { get; set; }
         public WrapMode wrapMode { get; set; }
         public int layer { get; set; }
-        public AnimationBlendMode blendMode { get; set; }
 
         public float length
         {
             get { return clip == null ? 0f : clip.length; }
-        }
-
-        public float normalizedTime
-        {
-            get { return length == 0f ? 0f : time / length; }
-            set { time = value * length; }
-        }
-
-        public float normalizedSpeed
-        {
-            get { return length == 0f ? 0f : speed / length; }
-            set { speed = value * length; }
         }
     }
 
@@ -69,10 +44,7 @@ namespace UnityEngine
         List<AnimationState> m_States = new List<AnimationState>();
 
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
-        public bool animatePhysics { get; set; }
-        public bool cullingType { get; set; }
 
         // A state that was never added stands for a clip of the prefab's art: it is made on first use.
         public AnimationState this[string name]
@@ -104,11 +76,6 @@ namespace UnityEngine
             m_States = copies;
         }
 
-        public int GetClipCount()
-        {
-            return m_States.Count;
-        }
-
         public void AddClip(AnimationClip clip, string newName)
         {
             AnimationState s = State(newName, false);
@@ -118,28 +85,6 @@ namespace UnityEngine
                 m_States.Add(s);
             }
             s.clip = clip;
-        }
-
-        public void RemoveClip(string clipName)
-        {
-            m_States.RemoveAll(s => s.name == clipName);
-        }
-
-        public AnimationClip GetClip(string name)
-        {
-            AnimationState s = State(name, false);
-            return s == null ? null : s.clip;
-        }
-
-        public bool isPlaying
-        {
-            get { return m_States.Exists(s => s.m_Playing); }
-        }
-
-        public bool IsPlaying(string name)
-        {
-            AnimationState s = State(name, false);
-            return s != null && s.m_Playing;
         }
 
         public bool Play()
@@ -171,44 +116,6 @@ namespace UnityEngine
             return true;
         }
 
-        public void CrossFade(string animation)
-        {
-            Play(animation);
-        }
-
-        public void CrossFade(string animation, float fadeLength)
-        {
-            Play(animation);
-        }
-
-        public void CrossFade(string animation, float fadeLength, PlayMode mode)
-        {
-            Play(animation, mode);
-        }
-
-        public AnimationState PlayQueued(string animation)
-        {
-            Play(animation);
-            return this[animation];
-        }
-
-        public AnimationState PlayQueued(string animation, QueueMode queue)
-        {
-            return PlayQueued(animation);
-        }
-
-        public void Blend(string animation)
-        {
-        }
-
-        public void Blend(string animation, float targetWeight)
-        {
-        }
-
-        public void Blend(string animation, float targetWeight, float fadeLength)
-        {
-        }
-
         static void StopState(AnimationState s)
         {
             s.m_Playing = false;
@@ -227,23 +134,6 @@ namespace UnityEngine
             AnimationState s = State(name, false);
             if (s != null)
                 StopState(s);
-        }
-
-        public void Rewind()
-        {
-            foreach (AnimationState s in m_States)
-                s.time = 0f;
-        }
-
-        public void Rewind(string name)
-        {
-            AnimationState s = State(name, false);
-            if (s != null)
-                s.time = 0f;
-        }
-
-        public void Sample()
-        {
         }
 
         public IEnumerator GetEnumerator()
@@ -274,14 +164,6 @@ namespace UnityEngine
         public float inTangent;
         public float outTangent;
 
-        public Keyframe(float time, float value)
-        {
-            this.time = time;
-            this.value = value;
-            inTangent = 0f;
-            outTangent = 0f;
-        }
-
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
             this.time = time;
@@ -289,8 +171,6 @@ namespace UnityEngine
             this.inTangent = inTangent;
             this.outTangent = outTangent;
         }
-
-        public int tangentMode { get; set; }
     }
 
     // A curve of Hermite segments between its keys (tangents as given), clamped at both ends.
@@ -301,40 +181,6 @@ namespace UnityEngine
         public AnimationCurve(params Keyframe[] keys)
         {
             this.keys = keys ?? new Keyframe[0];
-        }
-
-        public AnimationCurve()
-        {
-            keys = new Keyframe[0];
-        }
-
-        public int length
-        {
-            get { return keys.Length; }
-        }
-
-        public Keyframe this[int index]
-        {
-            get { return keys[index]; }
-        }
-
-        public WrapMode preWrapMode { get; set; }
-        public WrapMode postWrapMode { get; set; }
-
-        public int AddKey(float time, float value)
-        {
-            return AddKey(new Keyframe(time, value));
-        }
-
-        public int AddKey(Keyframe key)
-        {
-            List<Keyframe> list = new List<Keyframe>(keys);
-            int i = 0;
-            while (i < list.Count && list[i].time < key.time)
-                i++;
-            list.Insert(i, key);
-            keys = list.ToArray();
-            return i;
         }
 
         public float Evaluate(float time)
@@ -359,17 +205,6 @@ namespace UnityEngine
                     + (-2f * t3 + 3f * t2) * b.value + (t3 - t2) * dt * b.inTangent;
             }
             return last.value;
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
         }
     }
 }

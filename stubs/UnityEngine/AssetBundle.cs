@@ -40,16 +40,6 @@ namespace UnityEngine
             return b;
         }
 
-        public Object mainAsset
-        {
-            get { return null; }
-        }
-
-        public bool Contains(string name)
-        {
-            return m_Entries.ContainsKey(name);
-        }
-
         public Object Load(string name)
         {
             return Load(name, typeof(Object));
@@ -68,18 +58,6 @@ namespace UnityEngine
                 found = Placeholders.Blank(type, name);
             m_Loaded[key] = found;
             return found;
-        }
-
-        public T Load<T>(string name) where T : Object
-        {
-            return Load(name, typeof(T)) as T;
-        }
-
-        public AssetBundleRequest LoadAsync(string name, Type type)
-        {
-            AssetBundleRequest r = new AssetBundleRequest();
-            r.m_Asset = Load(name, type);
-            return r;
         }
 
         public Object[] LoadAll()
@@ -118,11 +96,6 @@ namespace UnityEngine
             r.m_Bundle = FromBytes(binary, "memory");
             return r;
         }
-
-        public static AssetBundle CreateFromFile(string path)
-        {
-            return File.Exists(path) ? FromBytes(File.ReadAllBytes(path), Path.GetFileNameWithoutExtension(path)) : null;
-        }
     }
 
     public class AssetBundleCreateRequest : AsyncOperation
@@ -137,11 +110,5 @@ namespace UnityEngine
 
     public class AssetBundleRequest : AsyncOperation
     {
-        internal Object m_Asset;
-
-        public Object asset
-        {
-            get { return m_Asset; }
-        }
     }
 }

@@ -14,10 +14,6 @@ namespace UnityEngine
     {
         internal byte[] m_Bytes = new byte[0];
 
-        public TextAsset()
-        {
-        }
-
         internal TextAsset(string name, byte[] bytes)
         {
             this.name = name;
@@ -50,22 +46,11 @@ namespace UnityEngine
     {
         internal int m_Width = 2;
         internal int m_Height = 2;
-
-        public virtual int width { get { return m_Width; } set { m_Width = value; } }
-        public virtual int height { get { return m_Height; } set { m_Height = value; } }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
-        public float mipMapBias { get; set; }
     }
 
     public class Texture2D : Texture
     {
         Color32[] m_Pixels;
-
-        public Texture2D() : this(2, 2)
-        {
-        }
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true)
         {
@@ -80,50 +65,6 @@ namespace UnityEngine
         }
 
         public TextureFormat format { get; private set; }
-        public int mipmapCount { get { return 1; } }
-
-        public Color GetPixel(int x, int y)
-        {
-            return m_Pixels[Mathf.Clamp(y, 0, m_Height - 1) * m_Width + Mathf.Clamp(x, 0, m_Width - 1)];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && y >= 0 && x < m_Width && y < m_Height)
-                m_Pixels[y * m_Width + x] = color;
-        }
-
-        public Color[] GetPixels()
-        {
-            Color[] res = new Color[m_Pixels.Length];
-            for (int i = 0; i < res.Length; i++)
-                res[i] = m_Pixels[i];
-            return res;
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            for (int i = 0; i < colors.Length && i < m_Pixels.Length; i++)
-                m_Pixels[i] = colors[i];
-        }
-
-        public Color32[] GetPixels32()
-        {
-            return (Color32[])m_Pixels.Clone();
-        }
-
-        public void SetPixels32(Color32[] colors)
-        {
-            Array.Copy(colors, m_Pixels, Math.Min(colors.Length, m_Pixels.Length));
-        }
-
-        public void Apply()
-        {
-        }
-
-        public void Apply(bool updateMipmaps)
-        {
-        }
 
         public bool Resize(int width, int height)
         {
@@ -204,17 +145,11 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth)
-        {
-            m_Width = width;
-            m_Height = height;
-        }
     }
 
     public class Shader : Object
     {
         public bool isSupported { get { return true; } }
-        public int maximumLOD { get; set; }
 
         public static Shader Find(string name)
         {
@@ -233,11 +168,6 @@ namespace UnityEngine
             shader = Shader.Find("Diffuse");
         }
 
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-        }
-
         public Material(Material source)
         {
             shader = source.shader;
@@ -246,60 +176,14 @@ namespace UnityEngine
         }
 
         public Shader shader { get; set; }
-        public int renderQueue { get; set; } = 2000;
-
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
-        public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
-
-        T Get<T>(string name, T defaultValue)
-        {
-            object v;
-            return m_Props.TryGetValue(name, out v) && v is T ? (T)v : defaultValue;
-        }
-
-        public bool HasProperty(string propertyName) { return m_Props.ContainsKey(propertyName); }
         public void SetFloat(string propertyName, float value) { m_Props[propertyName] = value; }
-        public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
-        public void SetColor(string propertyName, Color value) { m_Props[propertyName] = value; }
-        public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
         public void SetTexture(string propertyName, Texture value) { m_Props[propertyName] = value; }
-        public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
-        public void SetVector(string propertyName, Vector4 value) { m_Props[propertyName] = value; }
-        public Vector4 GetVector(string propertyName) { return Get(propertyName, Vector4.zero); }
-    }
-
-    public class Font : Object
-    {
-        public Material material { get; set; }
     }
 
     public class Mesh : Object
     {
         public Vector3[] vertices { get; set; } = new Vector3[0];
-        public int[] triangles { get; set; } = new int[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-        public Color[] colors { get; set; } = new Color[0];
         public Bounds bounds { get; set; }
-
-        public void Clear()
-        {
-            vertices = new Vector3[0];
-            triangles = new int[0];
-            uv = new Vector2[0];
-            colors = new Color[0];
-        }
 
         public void RecalculateBounds()
         {
@@ -309,26 +193,6 @@ namespace UnityEngine
             foreach (Vector3 v in vertices)
                 b.Encapsulate(v);
             bounds = b;
-        }
-
-        public void RecalculateNormals()
-        {
-        }
-    }
-
-    public class ScriptableObject : Object
-    {
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            ScriptableObject o = (ScriptableObject)Activator.CreateInstance(type, true);
-            Engine.CallMessageOn(o, "Awake");
-            Engine.CallMessageOn(o, "OnEnable");
-            return o;
-        }
-
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return (T)CreateInstance(typeof(T));
         }
     }
 
@@ -360,11 +224,6 @@ namespace UnityEngine
             return found;
         }
 
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path, typeof(T)) as T;
-        }
-
         static string FindText(string path)
         {
             string basePath = Path.Combine(Application.dataPath, "Resources", path);
@@ -374,26 +233,6 @@ namespace UnityEngine
                     return basePath + ext;
             }
             return null;
-        }
-
-        public static Object[] LoadAll(string path)
-        {
-            return LoadAll(path, typeof(Object));
-        }
-
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            List<Object> res = new List<Object>();
-            string dir = Path.Combine(Application.dataPath, "Resources", path);
-            if (Directory.Exists(dir) && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
-            {
-                foreach (string file in Directory.GetFiles(dir))
-                {
-                    if (Array.IndexOf(s_TextExtensions, Path.GetExtension(file)) >= 0)
-                        res.Add(Load(Path.Combine(path, Path.GetFileNameWithoutExtension(file)), typeof(TextAsset)));
-                }
-            }
-            return res.ToArray();
         }
 
         public static void UnloadAsset(Object assetToUnload)

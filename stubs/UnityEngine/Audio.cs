@@ -5,10 +5,6 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length { get; set; } = 1f;
-        public int samples { get { return (int)(length * frequency); } }
-        public int channels { get; set; } = 2;
-        public int frequency { get; set; } = 44100;
-        public bool isReadyToPlay { get { return true; } }
     }
 
     public class AudioSource : Behaviour
@@ -17,19 +13,9 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public float time { get; set; }
         public int priority { get; set; } = 128;
-        public float minDistance { get; set; } = 1f;
-        public float maxDistance { get; set; } = 500f;
-        public float panLevel { get; set; } = 1f;
-        public float pan { get; set; }
-        public float dopplerLevel { get; set; } = 1f;
-        public bool ignoreListenerVolume { get; set; }
-        public bool ignoreListenerPause { get; set; }
         public AudioRolloffMode rolloffMode { get; set; }
         public bool isPlaying { get; private set; }
 
@@ -45,30 +31,9 @@ namespace UnityEngine
             Play();
         }
 
-        public void PlayOneShot(AudioClip clip)
-        {
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-        }
-
         public void Stop()
         {
             isPlaying = false;
-        }
-
-        public void Pause()
-        {
-            isPlaying = false;
-        }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
-        {
-        }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
-        {
         }
 
         internal override void EngineTick()
@@ -92,7 +57,5 @@ namespace UnityEngine
 
     public class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }

@@ -39,13 +39,7 @@ namespace UnityEngine
             get { return m_Done; }
         }
 
-        public virtual float progress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
-
         public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public sealed class Coroutine : YieldInstruction

@@ -90,12 +90,6 @@ namespace UnityEngine
             LastException = null;
         }
 
-        public static void RunFrames(int n)
-        {
-            for (int i = 0; i < n; i++)
-                RunFrame();
-        }
-
         public static void RunFrame()
         {
             if (WaitForRequests)
@@ -208,11 +202,6 @@ namespace UnityEngine
         {
             bool found;
             return Messages.Call(c, name, null, false, out found);
-        }
-
-        internal static void CallMessageOn(object target, string name)
-        {
-            Messages.Call(target, name, null, false);
         }
 
         internal static void ReportException(Exception e)

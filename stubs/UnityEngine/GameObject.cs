@@ -23,12 +23,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components)
-                AddComponent(t);
-        }
-
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -60,11 +54,6 @@ namespace UnityEngine
 
         public bool isStatic { get; set; }
 
-        public bool CompareTag(string tag)
-        {
-            return m_Tag == tag;
-        }
-
         public bool activeSelf
         {
             get { return m_ActiveSelf; }
@@ -81,13 +70,6 @@ namespace UnityEngine
                 }
                 return true;
             }
-        }
-
-        // Unity 4's obsolete 'active' (same as activeInHierarchy to read, SetActive to write).
-        public bool active
-        {
-            get { return activeInHierarchy; }
-            set { SetActive(value); }
         }
 
         public void SetActive(bool value)
@@ -113,12 +95,6 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             return Engine.AddComponent(this, componentType);
-        }
-
-        public Component AddComponent(string className)
-        {
-            Type t = Engine.FindType(className);
-            return t == null ? null : AddComponent(t);
         }
 
         public T AddComponent<T>() where T : Component
@@ -221,11 +197,6 @@ namespace UnityEngine
             return Cast<T>(GetComponents(typeof(T)));
         }
 
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return GetComponentsInChildren(type, false);
-        }
-
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             List<Component> res = new List<Component>();
@@ -266,22 +237,6 @@ namespace UnityEngine
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-        public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-        public Light light { get { return GetComponent<Light>(); } }
-
-        // Messages
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
 
         public void SendMessage(string methodName, SendMessageOptions options)
         {
@@ -293,60 +248,6 @@ namespace UnityEngine
             bool received = Messages.Send(this, methodName, value);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool received = Broadcast(this, methodName, parameter);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
-
-        static bool Broadcast(GameObject go, string methodName, object parameter)
-        {
-            bool received = Messages.Send(go, methodName, parameter);
-            foreach (Transform child in go.m_Transform.m_Children.ToArray())
-                received |= Broadcast(child.m_GameObject, methodName, parameter);
-            return received;
-        }
-
-        public void SendMessageUpwards(string methodName)
-        {
-            SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, object value)
-        {
-            SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, SendMessageOptions options)
-        {
-            SendMessageUpwards(methodName, null, options);
-        }
-
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-                received |= Messages.Send(t.m_GameObject, methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
         }
 
         // Finding
@@ -384,17 +285,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)

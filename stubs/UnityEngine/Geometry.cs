@@ -17,28 +17,7 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
         }
-
-        public float xMin { get { return x; } set { width += x - value; x = value; } }
-        public float yMin { get { return y; } set { height += y - value; y = value; } }
-        public float xMax { get { return x + width; } set { width = value - x; } }
-        public float yMax { get { return y + height; } set { height = value - y; } }
-        public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
         public Vector2 size { get { return new Vector2(width, height); } }
-
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            return Contains((Vector2)point);
-        }
-
-        public bool Overlaps(Rect other)
-        {
-            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
-        }
 
         public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
         public static bool operator !=(Rect a, Rect b) { return !(a == b); }
@@ -64,7 +43,6 @@ namespace UnityEngine
 
         public Vector3 center { get { return m_Center; } set { m_Center = value; } }
         public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
-        public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
         public Vector3 min { get { return m_Center - m_Extents; } set { SetMinMax(value, max); } }
         public Vector3 max { get { return m_Center + m_Extents; } set { SetMinMax(min, value); } }
 
@@ -77,23 +55,6 @@ namespace UnityEngine
         public void Encapsulate(Vector3 point)
         {
             SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
-        }
-
-        public void Encapsulate(Bounds bounds)
-        {
-            Encapsulate(bounds.min);
-            Encapsulate(bounds.max);
-        }
-
-        public void Expand(float amount)
-        {
-            m_Extents += new Vector3(amount, amount, amount) * 0.5f;
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 a = min, b = max;
-            return point.x >= a.x && point.x <= b.x && point.y >= a.y && point.y <= b.y && point.z >= a.z && point.z <= b.z;
         }
 
         public bool Intersects(Bounds bounds)
@@ -132,12 +93,6 @@ namespace UnityEngine
                 return false;
             distance = tmin < 0f ? 0f : tmin;
             return true;
-        }
-
-        public bool IntersectRay(Ray ray)
-        {
-            float d;
-            return IntersectRay(ray, out d);
         }
 
         public override string ToString()

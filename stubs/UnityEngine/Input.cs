@@ -17,10 +17,6 @@ namespace UnityEngine
         // Characters typed this frame (the host sets it; cleared after the frame).
         public static string inputString { get; set; } = "";
         public static Vector3 mousePosition { get; set; }
-        public static Vector3 acceleration { get; set; }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool anyKey { get { return s_Held.Count > 0; } }
-        public static bool anyKeyDown { get { return s_Down.Count > 0; } }
 
         // Host setters
 
@@ -51,11 +47,6 @@ namespace UnityEngine
             s_Touches = touches ?? new Touch[0];
         }
 
-        public static void SetAxis(string axisName, float value)
-        {
-            s_Axes[axisName] = value;
-        }
-
         internal static void Reset()
         {
             s_Held.Clear();
@@ -78,38 +69,17 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-
-        public static float GetAxis(string axisName)
-        {
-            float v;
-            return s_Axes.TryGetValue(axisName, out v) ? v : 0f;
-        }
-
-        public static float GetAxisRaw(string axisName)
-        {
-            return GetAxis(axisName);
-        }
 
         public static int touchCount { get { return s_Touches.Length; } }
         public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
-
-        public static Touch GetTouch(int index)
-        {
-            return s_Touches[index];
-        }
     }
 
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 }

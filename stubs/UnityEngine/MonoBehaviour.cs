@@ -19,8 +19,6 @@ namespace UnityEngine
         internal List<Coroutine> m_Coroutines = new List<Coroutine>();
         internal bool m_Started;
 
-        public bool useGUILayout { get; set; } = true;
-
         public static void print(object message)
         {
             Debug.Log(message);
@@ -46,11 +44,6 @@ namespace UnityEngine
             m_Invokes.RemoveAll(i => i.name == methodName);
         }
 
-        public bool IsInvoking()
-        {
-            return m_Invokes.Count > 0;
-        }
-
         public bool IsInvoking(string methodName)
         {
             return m_Invokes.Exists(i => i.name == methodName);
@@ -59,11 +52,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Coroutines.Start(this, routine, null);
-        }
-
-        public Coroutine StartCoroutine_Auto(IEnumerator routine)
-        {
-            return StartCoroutine(routine);
         }
 
         public Coroutine StartCoroutine(string methodName)
@@ -89,21 +77,6 @@ namespace UnityEngine
                 if (c.m_MethodName == methodName)
                     Coroutines.Stop(c);
             }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in m_Coroutines.ToArray())
-            {
-                if (c.m_Routine == routine)
-                    Coroutines.Stop(c);
-            }
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-                Coroutines.Stop(routine);
         }
 
         public void StopAllCoroutines()

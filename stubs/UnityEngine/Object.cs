@@ -27,8 +27,6 @@ namespace UnityEngine
             set { m_Name = value; }
         }
 
-        public HideFlags hideFlags { get; set; }
-
         public int GetInstanceID()
         {
             return m_Id;
@@ -86,36 +84,9 @@ namespace UnityEngine
             Engine.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            DestroyImmediate(obj, false);
-        }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            if (IsNull(obj))
-                return;
-            Engine.DestroyNow(obj);
-        }
-
-        public static void DestroyObject(Object obj)
-        {
-            Destroy(obj, 0f);
-        }
-
-        public static void DestroyObject(Object obj, float t)
-        {
-            Destroy(obj, t);
-        }
-
         public static Object Instantiate(Object original)
         {
             return Cloner.Clone(original, null, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Clone(original, position, rotation);
         }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -135,59 +106,10 @@ namespace UnityEngine
             else
                 target.m_DontDestroyOnLoad = true;
         }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            Object[] all = FindObjectsOfType(type);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            List<Object> found = new List<Object>();
-            foreach (GameObject go in Engine.SceneObjects())
-            {
-                if (!go.activeInHierarchy)
-                    continue;
-                if (type.IsAssignableFrom(typeof(GameObject)))
-                    found.Add(go);
-                foreach (Component c in go.m_Components)
-                {
-                    if (type.IsInstanceOfType(c) && !c.m_Destroyed)
-                        found.Add(c);
-                }
-            }
-            return found.ToArray();
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            Object[] all = FindObjectsOfType(typeof(T));
-            T[] res = new T[all.Length];
-            for (int i = 0; i < all.Length; i++)
-                res[i] = (T)all[i];
-            return res;
-        }
-
-        public static Object[] FindSceneObjectsOfType(Type type)
-        {
-            return FindObjectsOfType(type);
-        }
     }
 
     [Flags]
     public enum HideFlags
     {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSave = 4,
-        NotEditable = 8,
-        HideAndDontSave = 13
     }
 }

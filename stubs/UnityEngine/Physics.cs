@@ -10,28 +10,12 @@ namespace UnityEngine
 {
     public class PhysicMaterial : Object
     {
-        public PhysicMaterial()
-        {
-        }
-
-        public PhysicMaterial(string name)
-        {
-            this.name = name;
-        }
 
         public float bounciness { get; set; }
-        public float dynamicFriction { get; set; } = 0.6f;
-        public float staticFriction { get; set; } = 0.6f;
-        public PhysicMaterialCombine frictionCombine { get; set; }
-        public PhysicMaterialCombine bounceCombine { get; set; }
     }
 
     public enum PhysicMaterialCombine
     {
-        Average = 0,
-        Multiply = 1,
-        Minimum = 2,
-        Maximum = 3
     }
 
     public class Rigidbody : Component
@@ -48,15 +32,6 @@ namespace UnityEngine
         public bool detectCollisions { get; set; } = true;
         public RigidbodyConstraints constraints { get; set; }
         public Vector3 angularVelocity { get; set; }
-        public Vector3 centerOfMass { get; set; }
-        public float sleepVelocity { get; set; } = 0.14f;
-        public float maxAngularVelocity { get; set; } = 7f;
-
-        public bool freezeRotation
-        {
-            get { return (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation; }
-            set { constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation; }
-        }
 
         public Vector3 velocity
         {
@@ -80,26 +55,6 @@ namespace UnityEngine
             set { transform.rotation = value; }
         }
 
-        public Vector3 worldCenterOfMass
-        {
-            get { return transform.TransformPoint(centerOfMass); }
-        }
-
-        public void AddForce(Vector3 force)
-        {
-            AddForce(force, ForceMode.Force);
-        }
-
-        public void AddForce(float x, float y, float z)
-        {
-            AddForce(new Vector3(x, y, z), ForceMode.Force);
-        }
-
-        public void AddForce(float x, float y, float z, ForceMode mode)
-        {
-            AddForce(new Vector3(x, y, z), mode);
-        }
-
         public void AddForce(Vector3 force, ForceMode mode)
         {
             m_Sleeping = false;
@@ -121,32 +76,6 @@ namespace UnityEngine
             }
         }
 
-        public void AddRelativeForce(Vector3 force)
-        {
-            AddForce(transform.TransformDirection(force), ForceMode.Force);
-        }
-
-        public void AddRelativeForce(Vector3 force, ForceMode mode)
-        {
-            AddForce(transform.TransformDirection(force), mode);
-        }
-
-        public void AddTorque(Vector3 torque)
-        {
-        }
-
-        public void AddTorque(Vector3 torque, ForceMode mode)
-        {
-        }
-
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
-        {
-            Vector3 d = transform.position - explosionPosition;
-            float dist = d.magnitude;
-            if (dist <= explosionRadius)
-                AddForce(d.normalized * explosionForce * (1f - dist / Mathf.Max(explosionRadius, 1E-6f)), ForceMode.Impulse);
-        }
-
         public void Sleep()
         {
             m_Sleeping = true;
@@ -157,21 +86,6 @@ namespace UnityEngine
         public void WakeUp()
         {
             m_Sleeping = false;
-        }
-
-        public bool IsSleeping()
-        {
-            return m_Sleeping;
-        }
-
-        public void MovePosition(Vector3 position)
-        {
-            transform.position = position;
-        }
-
-        public void MoveRotation(Quaternion rot)
-        {
-            transform.rotation = rot;
         }
 
         internal void Integrate(float dt)
@@ -200,7 +114,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
         public PhysicMaterial material { get; set; }
-        public PhysicMaterial sharedMaterial { get { return material; } set { material = value; } }
 
         public Rigidbody attachedRigidbody
         {
@@ -225,17 +138,6 @@ namespace UnityEngine
                 return b;
             }
         }
-
-        public Vector3 ClosestPointOnBounds(Vector3 position)
-        {
-            Bounds b = bounds;
-            return Vector3.Max(b.min, Vector3.Min(b.max, position));
-        }
-
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
-        {
-            return Physics.RaycastOne(this, ray, distance, out hitInfo);
-        }
     }
 
     public class BoxCollider : Collider
@@ -249,37 +151,9 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-
-        internal override Bounds LocalBox()
-        {
-            return new Bounds(center, Vector3.one * radius * 2f);
-        }
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        public int direction { get; set; } = 1;
-
-        internal override Bounds LocalBox()
-        {
-            Vector3 s = Vector3.one * radius * 2f;
-            s[direction] = Mathf.Max(height, radius * 2f);
-            return new Bounds(center, s);
-        }
-    }
-
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
-        public bool smoothSphereCollisions { get; set; }
 
         internal override Bounds LocalBox()
         {
@@ -298,10 +172,7 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
-        public Vector2 textureCoord { get { return Vector2.zero; } }
-        public Vector3 barycentricCoordinate { get { return Vector3.zero; } }
         public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
     }
 
     public struct ContactPoint
@@ -317,19 +188,12 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Vector3 relativeVelocity { get; internal set; }
         public ContactPoint[] contacts { get; internal set; } = new ContactPoint[0];
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
         public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
     }
 
     public static class Physics
     {
-        public const int kIgnoreRaycastLayer = 4;
-        public const int kDefaultRaycastLayers = -5;
-        public const int kAllLayers = -1;
-        public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
         public static float bounceThreshold { get; set; } = 2f;
@@ -338,37 +202,9 @@ namespace UnityEngine
         static HashSet<long> s_IgnoredPairs = new HashSet<long>();
         static Dictionary<long, KeyValuePair<Collider, Collider>> s_Contacts = new Dictionary<long, KeyValuePair<Collider, Collider>>();
 
-        public static void IgnoreLayerCollision(int layer1, int layer2)
-        {
-            IgnoreLayerCollision(layer1, layer2, true);
-        }
-
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
-        {
-            int key = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
-            if (ignore)
-                s_IgnoredLayers.Add(key);
-            else
-                s_IgnoredLayers.Remove(key);
-        }
-
         public static bool GetIgnoreLayerCollision(int layer1, int layer2)
         {
             return s_IgnoredLayers.Contains(Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2));
-        }
-
-        public static void IgnoreCollision(Collider collider1, Collider collider2)
-        {
-            IgnoreCollision(collider1, collider2, true);
-        }
-
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore)
-        {
-            long key = PairKey(collider1, collider2);
-            if (ignore)
-                s_IgnoredPairs.Add(key);
-            else
-                s_IgnoredPairs.Remove(key);
         }
 
         static long PairKey(Collider a, Collider b)
@@ -586,11 +422,6 @@ namespace UnityEngine
             return true;
         }
 
-        public static RaycastHit[] RaycastAll(Ray ray)
-        {
-            return RaycastAll(ray, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
         public static RaycastHit[] RaycastAll(Ray ray, float distance)
         {
             return RaycastAll(ray, distance, DefaultRaycastLayers);
@@ -611,19 +442,9 @@ namespace UnityEngine
             return hits.ToArray();
         }
 
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction)
-        {
-            return RaycastAll(new Ray(origin, direction));
-        }
-
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance)
         {
             return RaycastAll(new Ray(origin, direction), distance);
-        }
-
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance, int layerMask)
-        {
-            return RaycastAll(new Ray(origin, direction), distance, layerMask);
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
@@ -633,79 +454,9 @@ namespace UnityEngine
             return all.Length > 0;
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
-        {
-            return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers);
-        }
-
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Ray ray)
-        {
-            RaycastHit h;
-            return Raycast(ray, out h);
-        }
-
-        public static bool Raycast(Ray ray, float distance)
-        {
-            RaycastHit h;
-            return Raycast(ray, out h, distance);
-        }
-
-        public static bool Raycast(Ray ray, float distance, int layerMask)
-        {
-            RaycastHit h;
-            return Raycast(ray, out h, distance, layerMask);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, distance);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction)
-        {
-            return Raycast(new Ray(origin, direction));
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance)
-        {
-            return Raycast(new Ray(origin, direction), distance);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask)
-        {
-            return Raycast(new Ray(origin, direction), distance, layerMask);
-        }
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius)
-        {
-            return OverlapSphere(position, radius, AllLayers);
-        }
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
-        {
-            List<Collider> res = new List<Collider>();
-            Bounds s = new Bounds(position, Vector3.one * radius * 2f);
-            foreach (Collider c in LiveColliders())
-            {
-                if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.bounds.Intersects(s) && (c.ClosestPointOnBounds(position) - position).sqrMagnitude <= radius * radius)
-                    res.Add(c);
-            }
-            return res.ToArray();
         }
     }
 }

@@ -8,15 +8,6 @@ namespace UnityEngine
         Material[] m_Materials;
 
         public bool enabled { get; set; } = true;
-        public bool castShadows { get; set; }
-        public bool receiveShadows { get; set; }
-        public int sortingOrder { get; set; }
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-
-        public Bounds bounds
-        {
-            get { return new Bounds(transform.position, transform.lossyScale); }
-        }
 
         public Material[] sharedMaterials
         {
@@ -74,30 +65,6 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        public Mesh sharedMesh { get; set; }
-        public Transform[] bones { get; set; } = new Transform[0];
-    }
-
-    public class MeshFilter : Component
-    {
-        Mesh m_Mesh;
-
-        public Mesh mesh
-        {
-            get
-            {
-                if (m_Mesh == null)
-                    m_Mesh = new Mesh();
-                return m_Mesh;
-            }
-            set { m_Mesh = value; }
-        }
-
-        public Mesh sharedMesh
-        {
-            get { return mesh; }
-            set { m_Mesh = value; }
-        }
     }
 
     public class Camera : Behaviour
@@ -108,11 +75,7 @@ namespace UnityEngine
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public int cullingMask { get; set; } = -1;
-        public float depth { get; set; }
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-        public RenderTexture targetTexture { get; set; }
 
         public Rect pixelRect
         {
@@ -136,11 +99,6 @@ namespace UnityEngine
                 }
                 return null;
             }
-        }
-
-        public static Camera[] allCameras
-        {
-            get { return (Camera[])System.Array.ConvertAll(FindObjectsOfType(typeof(Camera)), o => (Camera)o); }
         }
 
         // Screen point (pixels, z = distance from the camera) to a point in the camera's local space.
@@ -167,47 +125,15 @@ namespace UnityEngine
             return new Vector3(r.x + (nx + 1f) * 0.5f * r.width, r.y + (ny + 1f) * 0.5f * r.height, l.z);
         }
 
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            Rect r = pixelRect;
-            return ScreenToWorldPoint(new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z));
-        }
-
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            Vector3 s = WorldToScreenPoint(position);
-            Rect r = pixelRect;
-            return new Vector3(r.width == 0f ? 0f : (s.x - r.x) / r.width, r.height == 0f ? 0f : (s.y - r.y) / r.height, s.z);
-        }
-
-        public Vector3 ScreenToViewportPoint(Vector3 position)
-        {
-            Rect r = pixelRect;
-            return new Vector3(r.width == 0f ? 0f : (position.x - r.x) / r.width, r.height == 0f ? 0f : (position.y - r.y) / r.height, position.z);
-        }
-
         public Ray ScreenPointToRay(Vector3 position)
         {
             Vector3 near = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
             Vector3 far = ScreenToWorldPoint(new Vector3(position.x, position.y, farClipPlane));
             return new Ray(near, far - near);
         }
-
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            Rect r = pixelRect;
-            return ScreenPointToRay(new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, 0f));
-        }
-
-        public void Render()
-        {
-        }
     }
 
     public class Light : Behaviour
     {
-        public Color color { get; set; } = Color.white;
-        public float intensity { get; set; } = 1f;
-        public float range { get; set; } = 10f;
     }
 }

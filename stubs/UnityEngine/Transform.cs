@@ -25,11 +25,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform p)
-        {
-            SetParent(p, true);
-        }
-
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == m_Parent)
@@ -79,45 +74,6 @@ namespace UnityEngine
         public Transform GetChild(int index)
         {
             return m_Children[index];
-        }
-
-        public int GetSiblingIndex()
-        {
-            return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (m_Parent == null)
-                return;
-            m_Parent.m_Children.Remove(this);
-            m_Parent.m_Children.Insert(Mathf.Clamp(index, 0, m_Parent.m_Children.Count), this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent)
-            {
-                if (t == parent)
-                    return true;
-            }
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_Children.ToArray())
-                child.parent = null;
         }
 
         public IEnumerator GetEnumerator()
@@ -183,12 +139,6 @@ namespace UnityEngine
             set { m_LocalScale = value; }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return m_LocalRotation.eulerAngles; }
-            set { m_LocalRotation = Quaternion.Euler(value); }
-        }
-
         // World values
 
         public Vector3 position
@@ -203,31 +153,9 @@ namespace UnityEngine
             set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 lossyScale
         {
             get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
-            set { rotation = Quaternion.LookRotation(value); }
         }
 
         public Vector3 TransformPoint(Vector3 p)
@@ -236,55 +164,12 @@ namespace UnityEngine
             return m_Parent == null ? local : m_Parent.TransformPoint(local);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
-        }
-
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             if (m_Parent != null)
                 p = m_Parent.InverseTransformPoint(p);
             Vector3 v = Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition);
             return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
-        }
-
-        public Vector3 InverseTransformPoint(float x, float y, float z)
-        {
-            return InverseTransformPoint(new Vector3(x, y, z));
-        }
-
-        public Vector3 TransformDirection(Vector3 d)
-        {
-            return rotation * d;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Quaternion.Inverse(rotation) * d;
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            if (relativeTo == Space.World)
-                position += translation;
-            else
-                position += TransformDirection(translation);
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z), Space.Self);
-        }
-
-        public void Translate(float x, float y, float z, Space relativeTo)
-        {
-            Translate(new Vector3(x, y, z), relativeTo);
         }
 
         public void Rotate(Vector3 eulerAngles)
@@ -323,30 +208,6 @@ namespace UnityEngine
                 m_LocalRotation = m_LocalRotation * q;
             else
                 rotation = q * rotation;
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position, Vector3.up);
-        }
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            LookAt(worldPosition, Vector3.up);
-        }
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-        {
-            Vector3 d = worldPosition - position;
-            if (d != Vector3.zero)
-                rotation = Quaternion.LookRotation(d, worldUp);
         }
     }
 }

@@ -37,14 +37,6 @@ namespace UnityEngine
         {
         }
 
-        public WWW(string url, byte[] postData) : this(url, postData, new Dictionary<string, string>())
-        {
-        }
-
-        public WWW(string url, byte[] postData, Hashtable headers) : this(url, postData, ToDictionary(headers))
-        {
-        }
-
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             m_Url = url;
@@ -54,17 +46,6 @@ namespace UnityEngine
                 s_InFlight.Add(this);
             }
             Task.Run(() => Fetch(url, postData, headers));
-        }
-
-        static Dictionary<string, string> ToDictionary(Hashtable h)
-        {
-            Dictionary<string, string> d = new Dictionary<string, string>();
-            if (h != null)
-            {
-                foreach (DictionaryEntry e in h)
-                    d[e.Key.ToString()] = e.Value == null ? "" : e.Value.ToString();
-            }
-            return d;
         }
 
         async Task Fetch(string url, byte[] postData, Dictionary<string, string> headers)
@@ -146,22 +127,12 @@ namespace UnityEngine
             }
         }
 
-        public string url
-        {
-            get { return m_Url; }
-        }
-
         public bool isDone
         {
             get { return m_Done; }
         }
 
         public float progress
-        {
-            get { return m_Done ? 1f : 0f; }
-        }
-
-        public float uploadProgress
         {
             get { return m_Done ? 1f : 0f; }
         }
@@ -184,11 +155,6 @@ namespace UnityEngine
         public string text
         {
             get { return m_Done ? TextAsset.Decode(m_Bytes) : ""; }
-        }
-
-        public Dictionary<string, string> responseHeaders
-        {
-            get { return m_Done ? m_ResponseHeaders : new Dictionary<string, string>(); }
         }
 
         public AssetBundle assetBundle
@@ -217,33 +183,13 @@ namespace UnityEngine
             }
         }
 
-        public void LoadImageIntoTexture(Texture2D tex)
-        {
-            tex.LoadImage(bytes);
-        }
-
         public void Dispose()
         {
-        }
-
-        public static WWW LoadFromCacheOrDownload(string url, int version)
-        {
-            return new WWW(url);
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
         {
             return new WWW(url);
-        }
-
-        public static string EscapeURL(string s)
-        {
-            return Uri.EscapeDataString(s);
-        }
-
-        public static string UnEscapeURL(string s)
-        {
-            return Uri.UnescapeDataString(s);
         }
     }
 
@@ -261,21 +207,6 @@ namespace UnityEngine
         public void AddField(string fieldName, int i)
         {
             AddField(fieldName, i.ToString());
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents)
-        {
-            AddBinaryData(fieldName, contents, "file.dat", "application/octet-stream");
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName)
-        {
-            AddBinaryData(fieldName, contents, fileName, "application/octet-stream");
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
-        {
-            m_Files.Add(Tuple.Create(fieldName, contents, fileName, mimeType ?? "application/octet-stream"));
         }
 
         public Dictionary<string, string> headers

@@ -14,7 +14,6 @@ public class UIButtonMessage : MonoBehaviour
         OnClick,
         OnPress,
         OnRelease,
-        OnDoubleClick,
     }
 
     [System.NonSerialized] public GameObject target;
@@ -25,14 +24,6 @@ public class UIButtonMessage : MonoBehaviour
     void OnClick()
     {
         if (enabled && trigger == Trigger.OnClick)
-        {
-            Send();
-        }
-    }
-
-    void OnDoubleClick()
-    {
-        if (enabled && trigger == Trigger.OnDoubleClick)
         {
             Send();
         }

@@ -9,11 +9,6 @@ public class UICenterOnChild : MonoBehaviour
 {
     GameObject mCenteredObject;
 
-    public GameObject centeredObject
-    {
-        get { return mCenteredObject; }
-    }
-
     void OnEnable()
     {
         Recenter();

@@ -10,7 +10,6 @@ public class UIGrid : MonoBehaviour
     public enum Arrangement
     {
         Horizontal,
-        Vertical,
     }
 
     public Arrangement arrangement = Arrangement.Horizontal;

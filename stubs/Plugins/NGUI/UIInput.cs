@@ -27,11 +27,6 @@ public class UIInput : MonoBehaviour
         set { mSelected = value; }
     }
 
-    void OnSelect(bool isSelected)
-    {
-        selected = isSelected;
-    }
-
     void OnClick()
     {
         selected = true;

@@ -7,20 +7,11 @@ public class UIWidget : MonoBehaviour
 {
     public enum Pivot
     {
-        TopLeft,
-        Top,
-        TopRight,
         Left,
-        Center,
         Right,
-        BottomLeft,
-        Bottom,
-        BottomRight,
     }
 
     [SerializeField] Color mColor = Color.white;
-    [SerializeField] Pivot mPivot = Pivot.Center;
-    [SerializeField] int mDepth = 0;
 
     public Color color
     {
@@ -37,18 +28,6 @@ public class UIWidget : MonoBehaviour
             c.a = value;
             mColor = c;
         }
-    }
-
-    public int depth
-    {
-        get { return mDepth; }
-        set { mDepth = value; }
-    }
-
-    public Pivot pivot
-    {
-        get { return mPivot; }
-        set { mPivot = value; }
     }
 
     /// <summary>

@@ -2,11 +2,5 @@
 // without naming anything from it; a namespace needs a type to exist in an assembly.
 namespace UnityEditor
 {
-    public static class EditorApplication
-    {
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
-    }
+    internal static class Placeholder { }
 }
