@@ -11,11 +11,6 @@ namespace UnityEngine
         public float length { get; set; } = 1f;
     }
 
-    public class AnimationEvent
-    {
-        public float time { get; set; }
-    }
-
     public class AnimationState
     {
         internal bool m_Playing;
@@ -42,8 +37,6 @@ namespace UnityEngine
     public class Animation : Behaviour, IEnumerable
     {
         List<AnimationState> m_States = new List<AnimationState>();
-
-        public AnimationClip clip { get; set; }
         public WrapMode wrapMode { get; set; }
 
         // A state that was never added stands for a clip of the prefab's art: it is made on first use.
@@ -87,19 +80,9 @@ namespace UnityEngine
             s.clip = clip;
         }
 
-        public bool Play()
-        {
-            return clip != null ? Play(clip.name) : m_States.Count > 0 && Play(m_States[0].name);
-        }
-
         public bool Play(string animation)
         {
             return Play(animation, PlayMode.StopSameLayer);
-        }
-
-        public bool Play(PlayMode mode)
-        {
-            return clip != null && Play(clip.name, mode);
         }
 
         public bool Play(string animation, PlayMode mode)

@@ -107,8 +107,4 @@ namespace UnityEngine
             get { return m_Bundle; }
         }
     }
-
-    public class AssetBundleRequest : AsyncOperation
-    {
-    }
 }

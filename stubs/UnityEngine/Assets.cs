@@ -143,10 +143,6 @@ namespace UnityEngine
         }
     }
 
-    public class RenderTexture : Texture
-    {
-    }
-
     public class Shader : Object
     {
         public bool isSupported { get { return true; } }

@@ -15,7 +15,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
         public float time { get; set; }
-        public int priority { get; set; } = 128;
         public AudioRolloffMode rolloffMode { get; set; }
         public bool isPlaying { get; private set; }
 
@@ -24,16 +23,6 @@ namespace UnityEngine
             isPlaying = clip != null;
             time = 0f;
             m_Left = clip == null ? 0f : clip.length;
-        }
-
-        public void Play(ulong delay)
-        {
-            Play();
-        }
-
-        public void Stop()
-        {
-            isPlaying = false;
         }
 
         internal override void EngineTick()

@@ -38,8 +38,6 @@ namespace UnityEngine
         {
             get { return m_Done; }
         }
-
-        public int priority { get; set; }
     }
 
     public sealed class Coroutine : YieldInstruction

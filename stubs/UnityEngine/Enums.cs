@@ -72,43 +72,13 @@ namespace UnityEngine
         StopAll = 4
     }
 
-    public enum QueueMode
-    {
-    }
-
-    public enum AnimationBlendMode
-    {
-    }
-
     public enum AudioRolloffMode
     {
         Linear = 1
     }
 
-    public enum FilterMode
-    {
-        Point = 0
-    }
-
-    public enum TextureWrapMode
-    {
-    }
-
     public enum TextureFormat
     {
         ARGB32 = 5
-    }
-
-    public enum CameraClearFlags
-    {
-    }
-
-    public enum LogType
-    {
-        Error = 0
-    }
-
-    public enum SystemLanguage
-    {
     }
 }

@@ -42,10 +42,6 @@ namespace UnityEngine
         public string text;
     }
 
-    public class GUIStyle
-    {
-    }
-
     public sealed class GUILayoutOption
     {
         internal GUILayoutOption()
@@ -57,10 +53,6 @@ namespace UnityEngine
     {
 
         public static bool Button(Rect position, string text) { return GUIPass.Button(text); }
-        public static bool Button(Rect position, Texture image) { return false; }
-        public static bool Button(Rect position, string text, GUIStyle style) { return GUIPass.Button(text); }
-        public static void Label(Rect position, string text) { GUIPass.Label(text); }
-        public static void Label(Rect position, string text, GUIStyle style) { GUIPass.Label(text); }
     }
 
     public static class GUILayout
@@ -69,15 +61,7 @@ namespace UnityEngine
         public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 
         public static bool Button(string text, params GUILayoutOption[] options) { return GUIPass.Button(text); }
-        public static bool Button(Texture image, params GUILayoutOption[] options) { return false; }
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUIPass.Button(text); }
         public static void Label(string text, params GUILayoutOption[] options) { GUIPass.Label(text); }
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { GUIPass.Label(text); }
-        public static void Label(Texture image, params GUILayoutOption[] options) { }
         public static void Space(float pixels) { }
-    }
-
-    public struct Matrix4x4
-    {
     }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
         }
-        public Vector2 size { get { return new Vector2(width, height); } }
 
         public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
         public static bool operator !=(Rect a, Rect b) { return !(a == b); }
@@ -42,7 +41,6 @@ namespace UnityEngine
         }
 
         public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-        public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
         public Vector3 min { get { return m_Center - m_Extents; } set { SetMinMax(value, max); } }
         public Vector3 max { get { return m_Center + m_Extents; } set { SetMinMax(min, value); } }
 

@@ -107,9 +107,4 @@ namespace UnityEngine
                 target.m_DontDestroyOnLoad = true;
         }
     }
-
-    [Flags]
-    public enum HideFlags
-    {
-    }
 }

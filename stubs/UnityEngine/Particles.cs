@@ -17,11 +17,7 @@ namespace UnityEngine
         {
             return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
         }
-
-        public void Play() { Play(true); }
         public void Play(bool withChildren) { foreach (ParticleSystem p in Tree(withChildren)) { p.isPlaying = true; p.isPaused = false; } }
-        public void Stop() { Stop(true); }
-        public void Stop(bool withChildren) { foreach (ParticleSystem p in Tree(withChildren)) { p.isPlaying = false; p.time = 0f; } }
 
         internal override void EngineTick()
         {

@@ -14,10 +14,6 @@ namespace UnityEngine
         public float bounciness { get; set; }
     }
 
-    public enum PhysicMaterialCombine
-    {
-    }
-
     public class Rigidbody : Component
     {
         Vector3 m_Velocity;
@@ -41,18 +37,6 @@ namespace UnityEngine
                 m_Velocity = value;
                 m_Sleeping = false;
             }
-        }
-
-        public Vector3 position
-        {
-            get { return transform.position; }
-            set { transform.position = value; }
-        }
-
-        public Quaternion rotation
-        {
-            get { return transform.rotation; }
-            set { transform.rotation = value; }
         }
 
         public void AddForce(Vector3 force, ForceMode mode)

@@ -132,8 +132,4 @@ namespace UnityEngine
             return new Ray(near, far - near);
         }
     }
-
-    public class Light : Behaviour
-    {
-    }
 }

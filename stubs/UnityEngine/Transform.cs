@@ -185,29 +185,5 @@ namespace UnityEngine
             else
                 rotation = q * rotation;
         }
-
-        public void Rotate(float x, float y, float z)
-        {
-            Rotate(new Vector3(x, y, z), Space.Self);
-        }
-
-        public void Rotate(float x, float y, float z, Space relativeTo)
-        {
-            Rotate(new Vector3(x, y, z), relativeTo);
-        }
-
-        public void Rotate(Vector3 axis, float angle)
-        {
-            Rotate(axis, angle, Space.Self);
-        }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self)
-                m_LocalRotation = m_LocalRotation * q;
-            else
-                rotation = q * rotation;
-        }
     }
 }

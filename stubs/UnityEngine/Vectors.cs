@@ -56,13 +56,6 @@ namespace UnityEngine
             }
         }
 
-        public void Scale(Vector3 s)
-        {
-            x *= s.x;
-            y *= s.y;
-            z *= s.z;
-        }
-
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
@@ -116,7 +109,6 @@ namespace UnityEngine
         public float sqrMagnitude { get { return x * x + y * y; } }
 
         public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-        public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }

@@ -147,11 +147,6 @@ namespace UnityEngine
             get { return m_Done ? m_Bytes : new byte[0]; }
         }
 
-        public int size
-        {
-            get { return bytes.Length; }
-        }
-
         public string text
         {
             get { return m_Done ? TextAsset.Decode(m_Bytes) : ""; }

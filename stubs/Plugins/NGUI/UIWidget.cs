@@ -5,11 +5,6 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-    public enum Pivot
-    {
-        Left,
-        Right,
-    }
 
     [SerializeField] Color mColor = Color.white;
 
