@@ -1,5 +1,5 @@
 // Part of the engine stand-in (stubs/UnityEngine): stands in for UnityEngine.Application, Screen,
-// SystemInfo, PlayerPrefs, Caching and Handheld. Host settings (plain static setters): Application.dataPath
+// SleepTimeout, SystemInfo and Caching. Host settings (plain static setters): Application.dataPath
 // (default: the repository's Assets/ folder, found upward from the working directory),
 // persistentDataPath (default: a folder under the system temp dir), platform (default Android),
 // internetReachability, SystemInfo.deviceUniqueIdentifier, Screen.width/height (default 960x640).
@@ -15,8 +15,6 @@ namespace UnityEngine
     {
         static string s_DataPath;
         static string s_PersistentDataPath;
-        internal static string s_LoadedLevelName = "";
-        internal static int s_LoadedLevel;
 
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;

@@ -1,5 +1,5 @@
 // Part of the engine stand-in (stubs/UnityEngine): stands in for the engine's asset types (TextAsset,
-// Texture, Texture2D, Material, Shader, Font, Mesh, ScriptableObject) and for Resources.Load, which reads
+// Texture, Texture2D, Material, Shader, Mesh) and for Resources.Load, which reads
 // text assets from Application.dataPath/Resources/<path>.txt|.json|.xml|.bytes and gives a blank
 // placeholder of the asked type (a placeholder GameObject when no type is asked) for anything else.
 using System;
@@ -60,11 +60,8 @@ namespace UnityEngine
         {
             m_Width = width;
             m_Height = height;
-            this.format = format;
             m_Pixels = new Color32[width * height];
         }
-
-        public TextureFormat format { get; private set; }
 
         public bool Resize(int width, int height)
         {

@@ -3,7 +3,6 @@
 //   Engine.RunFrame()            runs exactly one frame: fixed steps and physics, Start, Update, Invoke and
 //                                coroutine resumption, LateUpdate, OnGUI, end-of-frame coroutines, pending
 //                                Destroy calls, a pending Application.LoadLevel; then clears one-frame input.
-//   Engine.RunFrames(n)          n frames.
 //   Engine.FrameStep             simulated seconds a frame advances (default 1/30); nothing sleeps.
 //   Engine.PendingRequests       WWW requests in flight.
 //   Engine.WaitForRequests       when true (the default), RunFrame first waits (real time, at most
@@ -17,11 +16,11 @@
 //                                not hold, asked for by path (Resources.Load) or name (AssetBundle.Load);
 //                                it starts from Engine.NewPrefab(name) and returns it, or returns null
 //                                for a blank placeholder (see Placeholders.cs).
-//   Engine.LevelNames            names of the build's levels, for LoadLevel(int) and loadedLevel.
+//   Engine.LevelNames            names of the build's levels, for LoadLevel(int).
 //   Engine.Reset()               destroys every scene object and clears the loop's state (time, input,
 //                                pending destroys and level), for a host that starts over in one process.
 //   Host.PressButton(text)       an OnGUI button (demo scenes) answers "pressed" in the next OnGUI pass.
-//   Engine.ExceptionCount, LastException   exceptions thrown by game code the loop caught and logged.
+//   Engine.ExceptionCount        exceptions thrown by game code the loop caught and logged.
 //   Host.Tap(path), Host.Dump()  see Host.cs; settings: Application.dataPath, persistentDataPath, platform,
 //                                SystemInfo.deviceUniqueIdentifier, Screen.width/height, Input setters.
 using System;
@@ -40,7 +39,6 @@ namespace UnityEngine
         public static bool WaitForRequests = true;
         public static float RequestWaitSeconds = 60f;
         public static int ExceptionCount;
-        public static Exception LastException;
 
         static List<GameObject> s_Objects = new List<GameObject>();
         static List<MonoBehaviour> s_Scripts = new List<MonoBehaviour>();
@@ -84,10 +82,7 @@ namespace UnityEngine
             Coroutines.Clear();
             Time.Reset();
             Input.Reset();
-            Application.s_LoadedLevelName = "";
-            Application.s_LoadedLevel = 0;
             ExceptionCount = 0;
-            LastException = null;
         }
 
         public static void RunFrame()
@@ -209,7 +204,6 @@ namespace UnityEngine
             if (e is TargetInvocationException && e.InnerException != null)
                 e = e.InnerException;
             ExceptionCount++;
-            LastException = e;
             Debug.LogException(e);
         }
 
@@ -421,8 +415,6 @@ namespace UnityEngine
                 if (go.m_Transform.m_Parent == null && !go.m_DontDestroyOnLoad)
                     DestroyNow(go);
             }
-            Application.s_LoadedLevelName = level;
-            Application.s_LoadedLevel = Array.IndexOf(LevelNames, level);
             Debug.Log("[engine] level loaded: " + level);
             if (SceneBuilder != null)
                 SceneBuilder(level);

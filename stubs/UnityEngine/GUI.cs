@@ -1,5 +1,5 @@
 // Part of the engine stand-in (stubs/UnityEngine): stands in for the immediate-mode GUI (GUI, GUILayout,
-// GUIStyle, GUIContent, GUILayoutOption) that only the demo scenes' OnGUI use. Nothing is drawn: the frame
+// GUIContent, GUILayoutOption) that only the demo scenes' OnGUI use. Nothing is drawn: the frame
 // loop calls OnGUI once a frame, the labels and buttons it draws are kept (Host.Dump lists them), and a
 // button answers "pressed" once after the host asked for it by its text (Host.PressButton).
 using System.Collections.Generic;
@@ -51,7 +51,6 @@ namespace UnityEngine
 
     public static class GUI
     {
-
         public static bool Button(Rect position, string text) { return GUIPass.Button(text); }
     }
 

@@ -1,7 +1,7 @@
 // Part of the engine stand-in (stubs/UnityEngine): stands in for UnityEngine.Input and Touch. Nothing
-// reads a device: the host sets keys, mouse buttons, the mouse position, touches and axes with the setters
-// below (PressKey/ReleaseKey, PressMouseButton/ReleaseMouseButton, mousePosition, SetTouches, SetAxis,
-// acceleration); "Down"/"Up" states last for the next frame only.
+// reads a device: the host sets keys, mouse buttons, the mouse position, typed characters and touches
+// with the setters below (PressKey/ReleaseKey, PressMouseButton/ReleaseMouseButton, mousePosition,
+// inputString, SetTouches); "Down" states last for the next frame only.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,9 +10,7 @@ namespace UnityEngine
     {
         static HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
         static HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-        static HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
         static Touch[] s_Touches = new Touch[0];
-        static Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 
         // Characters typed this frame (the host sets it; cleared after the frame).
         public static string inputString { get; set; } = "";
@@ -28,8 +26,7 @@ namespace UnityEngine
 
         public static void ReleaseKey(KeyCode key)
         {
-            if (s_Held.Remove(key))
-                s_Up.Add(key);
+            s_Held.Remove(key);
         }
 
         public static void PressMouseButton(int button)
@@ -51,9 +48,7 @@ namespace UnityEngine
         {
             s_Held.Clear();
             s_Down.Clear();
-            s_Up.Clear();
             s_Touches = new Touch[0];
-            s_Axes.Clear();
             inputString = "";
             mousePosition = Vector3.zero;
         }
@@ -62,7 +57,6 @@ namespace UnityEngine
         {
             inputString = "";
             s_Down.Clear();
-            s_Up.Clear();
         }
 
         // Unity's API

@@ -5,7 +5,6 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
-        public bool isPaused { get; private set; }
         public bool enableEmission { get; set; } = true;
         public bool loop { get; set; } = true;
         public float duration { get; set; } = 5f;
@@ -17,7 +16,7 @@ namespace UnityEngine
         {
             return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
         }
-        public void Play(bool withChildren) { foreach (ParticleSystem p in Tree(withChildren)) { p.isPlaying = true; p.isPaused = false; } }
+        public void Play(bool withChildren) { foreach (ParticleSystem p in Tree(withChildren)) { p.isPlaying = true; } }
 
         internal override void EngineTick()
         {

@@ -1,6 +1,6 @@
 // Part of the engine stand-in (stubs/UnityEngine): stands in for the plain part of Unity's physics the
 // scripts use: Rigidbody (moves by velocity, forces, gravity and drag in the fixed step), colliders as
-// world-space boxes (BoxCollider, SphereCollider, CapsuleCollider, MeshCollider), overlaps raising
+// world-space boxes (BoxCollider, MeshCollider), overlaps raising
 // OnTriggerEnter/Stay/Exit(Collider) and OnCollisionEnter/Stay/Exit(Collision) as Unity does (a moving body
 // is pushed out of solid colliders), and Physics.Raycast/RaycastAll against those boxes.
 using System;
@@ -162,15 +162,11 @@ namespace UnityEngine
     public struct ContactPoint
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public Collider thisCollider { get; set; }
-        public Collider otherCollider { get; set; }
     }
 
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
         public ContactPoint[] contacts { get; internal set; } = new ContactPoint[0];
         public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
     }
@@ -305,13 +301,9 @@ namespace UnityEngine
         {
             Bounds a = self.bounds, b = other.bounds;
             Vector3 point = Vector3.Max(a.min, Vector3.Min(b.max, Vector3.Max(b.min, a.center)));
-            Vector3 normal = PushAxis(a, b).normalized;
-            Rigidbody rs = self.attachedRigidbody, ro = other.attachedRigidbody;
-            Vector3 rel = (rs == null ? Vector3.zero : rs.velocity) - (ro == null ? Vector3.zero : ro.velocity);
             Collision c = new Collision();
             c.collider = other;
-            c.relativeVelocity = rel;
-            c.contacts = new[] { new ContactPoint { point = point, normal = normal, thisCollider = self, otherCollider = other } };
+            c.contacts = new[] { new ContactPoint { point = point } };
             return c;
         }
 

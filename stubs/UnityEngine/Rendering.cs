@@ -1,5 +1,5 @@
 // Part of the engine stand-in (stubs/UnityEngine): stands in for Renderer, MeshRenderer,
-// SkinnedMeshRenderer, MeshFilter, Camera and Light. Nothing is drawn; the camera keeps its settings and
+// SkinnedMeshRenderer and Camera. Nothing is drawn; the camera keeps its settings and
 // maps screen points to rays (orthographic or perspective) for the game's ray casts.
 namespace UnityEngine
 {

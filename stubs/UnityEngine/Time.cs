@@ -7,7 +7,6 @@ namespace UnityEngine
         static float s_Time;
         static float s_DeltaTime;
         static float s_Unscaled;
-        static float s_UnscaledDelta;
         static int s_FrameCount;
         internal static float s_FixedTime;
         internal static bool s_InFixed;
@@ -22,7 +21,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            s_Time = s_DeltaTime = s_Unscaled = s_UnscaledDelta = s_FixedTime = 0f;
+            s_Time = s_DeltaTime = s_Unscaled = s_FixedTime = 0f;
             s_FrameCount = 0;
             s_InFixed = false;
             timeScale = 1f;
@@ -31,7 +30,6 @@ namespace UnityEngine
         internal static void BeginFrame(float step)
         {
             s_FrameCount++;
-            s_UnscaledDelta = step;
             s_Unscaled += step;
             s_DeltaTime = step * timeScale;
             s_Time += s_DeltaTime;

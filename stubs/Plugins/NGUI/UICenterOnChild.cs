@@ -7,8 +7,6 @@ using UnityEngine;
 
 public class UICenterOnChild : MonoBehaviour
 {
-    GameObject mCenteredObject;
-
     void OnEnable()
     {
         Recenter();
@@ -49,8 +47,6 @@ public class UICenterOnChild : MonoBehaviour
         {
             return;
         }
-        mCenteredObject = best.gameObject;
-
         Vector3 offset = bestPos - centre;
         offset = new Vector3(drag.scale.x != 0f ? offset.x : 0f, drag.scale.y != 0f ? offset.y : 0f, 0f);
         drag.transform.localPosition -= offset;

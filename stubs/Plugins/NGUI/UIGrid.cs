@@ -1,18 +1,12 @@
-// Stands in for NGUI 2.x UIGrid: lays its children out in cells of cellWidth x cellHeight, along x
-// (Horizontal) or down y (Vertical), starting a new line after maxPerLine children (0: one line),
-// sorted by name when sorted is set, skipping inactive children when hideInactive is set. It lays
-// out at Start and whenever repositionNow is set. Written from the callers in src/.
+// Stands in for NGUI 2.x UIGrid: lays its children out in cells of cellWidth x cellHeight along x,
+// starting a new line after maxPerLine children (0: one line), sorted by name when sorted is set,
+// skipping inactive children when hideInactive is set. It lays out at Start and whenever
+// repositionNow is set. Written from the callers in src/.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement
-    {
-        Horizontal,
-    }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
     public int maxPerLine = 0;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
@@ -54,14 +48,7 @@ public class UIGrid : MonoBehaviour
         foreach (Transform child in list)
         {
             float z = child.localPosition.z;
-            if (arrangement == Arrangement.Horizontal)
-            {
-                child.localPosition = new Vector3(cellWidth * x, -cellHeight * y, z);
-            }
-            else
-            {
-                child.localPosition = new Vector3(cellWidth * y, -cellHeight * x, z);
-            }
+            child.localPosition = new Vector3(cellWidth * x, -cellHeight * y, z);
             if (++x >= maxPerLine && maxPerLine > 0)
             {
                 x = 0;

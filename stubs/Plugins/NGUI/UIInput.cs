@@ -1,6 +1,6 @@
-// Stands in for NGUI 2.x UIInput: a text field. It keeps its text; it is selected by a click (or
-// NGUI's OnSelect message); while selected it takes the typed characters from Input and, on the
-// Return key, calls onSubmit with its text, with UIInput.current pointing at it during the call.
+// Stands in for NGUI 2.x UIInput: a text field. It keeps its text; it is selected by a click; while
+// selected it takes the typed characters from Input and, on the Return key, calls onSubmit with its
+// text, with UIInput.current pointing at it during the call.
 // Written from the callers in src/ (the stage editor panels, src/BattleInfoPanel.cs).
 using UnityEngine;
 

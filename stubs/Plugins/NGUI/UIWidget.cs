@@ -1,11 +1,10 @@
 // Stands in for NGUI 2.x UIWidget, the base of the drawn widgets (UILabel, UISprite, UITexture).
-// Nothing is drawn here: a widget keeps the values the scripts set and read (colour, alpha, depth,
-// pivot). Written from the callers in src/.
+// Nothing is drawn here: a widget keeps the values the scripts set and read (colour, alpha).
+// Written from the callers in src/.
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-
     [SerializeField] Color mColor = Color.white;
 
     public Color color
