@@ -95,20 +95,12 @@ public class iTween : MonoBehaviour
 
     public static void Stop(GameObject target)
     {
-        foreach (iTween tween in target.GetComponents<iTween>())
-        {
-            tween.Dispose();
-        }
+        Stop(target, false);
     }
 
     public static void Stop(GameObject target, bool includeChildren)
     {
-        if (!includeChildren)
-        {
-            Stop(target);
-            return;
-        }
-        foreach (iTween tween in target.GetComponentsInChildren<iTween>())
+        foreach (iTween tween in includeChildren ? target.GetComponentsInChildren<iTween>() : target.GetComponents<iTween>())
         {
             tween.Dispose();
         }
