@@ -47,6 +47,7 @@ namespace UnityEngine
             Debug.Log("[engine] Java " + m_ClassName + "." + methodName + " (no stand-in)");
             return returnType != null && returnType.IsValueType ? Activator.CreateInstance(returnType) : null;
         }
+
         public void CallStatic(string methodName, params object[] args) { Dispatch(methodName, args, null); }
         public T CallStatic<T>(string methodName, params object[] args) { return (T)Dispatch(methodName, args, typeof(T)); }
 

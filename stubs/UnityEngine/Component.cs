@@ -41,6 +41,7 @@ namespace UnityEngine
             get { return m_GameObject.tag; }
             set { m_GameObject.tag = value; }
         }
+
         public T GetComponent<T>() where T : Component { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
         public T GetComponentInChildren<T>() where T : Component { return m_GameObject.GetComponentInChildren<T>(); }

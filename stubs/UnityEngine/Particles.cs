@@ -16,6 +16,7 @@ namespace UnityEngine
         {
             return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
         }
+
         public void Play(bool withChildren) { foreach (ParticleSystem p in Tree(withChildren)) { p.isPlaying = true; } }
 
         internal override void EngineTick()

@@ -10,7 +10,6 @@ namespace UnityEngine
 {
     public class PhysicMaterial : Object
     {
-
         public float bounciness { get; set; }
     }
 
