@@ -5,42 +5,20 @@ using UnityEngine;
 /// thing it strikes (heroes excepted) is reported to onHitTarget and the arrow sticks there and
 /// vanishes shortly after; items are reported and flown through.
 /// </summary>
-public class BowArrow : MonoBehaviour
+public class BowArrow : ThrownWeaponBase
 {
-	public delegate void OnHitTargetDelegate(GameObject target, Vector3 hitPos);
-	public OnHitTargetDelegate onHitTarget;
-
-	private const float LIFE_TIME = 5f;
 	private const float STICK_TIME = 1f;
 
 	private bool isFlying = false;
 
-	void Awake()
-	{
-		if(rigidbody == null)
-		{
-			gameObject.AddComponent<Rigidbody>();
-		}
-		if(collider == null)
-		{
-			gameObject.AddComponent<BoxCollider>();
-		}
-		collider.isTrigger = true;
-	}
-
 	/// <summary>
 	/// Shoots along angle (degrees) with an impulse of power.
 	/// </summary>
-	public void Launch(float power, float angle)
+	public override void Launch(float power, float angle)
 	{
-		float ag = angle * Mathf.Deg2Rad;
-		rigidbody.useGravity = true;
-		rigidbody.isKinematic = false;
-		rigidbody.AddForce(new Vector3(Mathf.Cos(ag) * power, Mathf.Sin(ag) * power, 0), ForceMode.Impulse);
+		base.Launch(power, angle);
 		transform.localRotation = Quaternion.Euler(new Vector3(0, 0, angle));
 		isFlying = true;
-
-		Destroy(gameObject, LIFE_TIME);
 	}
 
 	public void SetScale(float scale)
@@ -60,7 +38,7 @@ public class BowArrow : MonoBehaviour
 		}
 	}
 
-	void OnTriggerEnter(Collider other)
+	protected override void OnTriggerEnterHandler(Collider other)
 	{
 		if(!isFlying || other.tag == "hero")
 		{
@@ -76,8 +54,7 @@ public class BowArrow : MonoBehaviour
 		{
 			// The arrow sticks in what it hit and rides along with it.
 			isFlying = false;
-			rigidbody.useGravity = false;
-			rigidbody.isKinematic = true;
+			UseGravity = false;
 			collider.enabled = false;
 			transform.parent = other.transform;
 			Destroy(gameObject, STICK_TIME);
