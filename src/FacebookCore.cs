@@ -1,8 +1,6 @@
-// Stands in for the Facebook sign-in SDK's core that src/UIMailChild.cs, src/UIMAILFBGift.cs and
-// src/UIMyInfoView.cs call. It lives in src/ and not in stubs/Plugins because its members use the
-// game's own FBFriend, FBResult and Facebook.FacebookDelegate (src/FBFriend.cs, src/FB.cs,
-// src/Facebook.cs). There is no Facebook here: nobody is signed in, no friend is known, no picture
-// of oneself is held, and a friend's picture is answered at once with an error.
+// Stands in for the Facebook sign-in SDK's core (in src/, as it uses the game's FBFriend, FBResult and
+// Facebook.FacebookDelegate). There is no Facebook here: nobody is signed in, no friend is known, no
+// picture of oneself is held, and a friend's picture is answered at once with an error.
 using UnityEngine;
 
 public class FacebookCore

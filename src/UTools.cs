@@ -46,24 +46,17 @@ public static class UTools
     /// </summary>
     public static string DisplayTypeAndAddress()
     {
-        try
+        foreach (NetworkInterface adapter in NetworkInterface.GetAllNetworkInterfaces())
         {
-            foreach (NetworkInterface adapter in NetworkInterface.GetAllNetworkInterfaces())
+            if (adapter.NetworkInterfaceType == NetworkInterfaceType.Loopback)
             {
-                if (adapter.NetworkInterfaceType == NetworkInterfaceType.Loopback)
-                {
-                    continue;
-                }
-                string address = adapter.GetPhysicalAddress().ToString();
-                if (!string.IsNullOrEmpty(address))
-                {
-                    return address;
-                }
+                continue;
             }
-        }
-        catch (System.Exception e)
-        {
-            Debug.Log("No network interface: " + e.Message);
+            string address = adapter.GetPhysicalAddress().ToString();
+            if (!string.IsNullOrEmpty(address))
+            {
+                return address;
+            }
         }
         return string.Empty;
     }
