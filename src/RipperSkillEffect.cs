@@ -5,11 +5,7 @@ using UnityEngine;
 /// </summary>
 public class RipperSkillEffect : ParticleEffectBase
 {
-	public float gateTime = 2f;
-	public float duration
-	{
-		get { return gateTime; }
-	}
+	public float duration = 2f;
 
 	public override void StartEffect()
 	{
