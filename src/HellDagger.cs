@@ -12,11 +12,7 @@ public class HellDagger : MotionBoxBase
 	private const float BIG_SCALE = 1.5f;
 	private const float LIFE_TIME = 2f;
 
-	private bool _isBigDagger = false;
-	public bool isBigDagger
-	{
-		set { _isBigDagger = value; }
-	}
+	public bool isBigDagger = false;
 
 	void Awake()
 	{
@@ -34,7 +30,7 @@ public class HellDagger : MotionBoxBase
 	public void StartMove(float power, float angle, float scale)
 	{
 		float ag = angle * Mathf.Deg2Rad;
-		if(_isBigDagger)
+		if(isBigDagger)
 		{
 			scale *= BIG_SCALE;
 		}
@@ -48,7 +44,7 @@ public class HellDagger : MotionBoxBase
 	{
 		if(isMoving && onHitTarget != null)
 		{
-			onHitTarget(other.gameObject, transform.position, _isBigDagger);
+			onHitTarget(other.gameObject, transform.position, isBigDagger);
 		}
 	}
 }
