@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Puts the game's shortcut on the Android home screen through the Java side of the plug-ins, in the
-/// way the other Android bridges call it.
+/// Puts the game's shortcut on the Android home screen through the plug-in's Java class.
 /// </summary>
 public static class ShortcutManager
 {
