@@ -150,6 +150,8 @@ public static class Config
 	public static Platform RunningPlatform = Platform.Android;								//当前运行平台
 	public static OperatingEnvironment GameOperatingEnvironment = OperatingEnvironment.Singapore;	//运行环境
 	public static string ServerUrl;		// Entrance.serverUrl; replaces the fixed hosts below when set
+	// A fixed test-server URL of the side scenes, moved onto ServerUrl (same path) when ServerUrl is set.
+	public static string OnServer(string url) { return string.IsNullOrEmpty(ServerUrl) ? url : ServerUrl + new System.Uri(url).PathAndQuery.Substring(1); }
 	/// <summary>
 	/// Worked out again on every read, so it picks up changes to GameRunMode, GameVersionPath and
 	/// GameVersion made after startup.

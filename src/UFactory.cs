@@ -27,7 +27,8 @@ public static class UFactory {
     public static CfgBattleVO CreateCfgBattleVOFromFile(int battleId) {
         string jsonStr = UFile.ReadFile("battle_" + battleId, "txt", "File/bundle_cfg_battle/");
         if (string.IsNullOrEmpty(jsonStr)) {
-            UnityEngine.Object obj = Resources.Load("Resources/BattleCFG/battle_" + battleId);
+            // Resources paths start below Assets/Resources/ (where the stage editor saves as "Resources/BattleCFG/").
+            UnityEngine.Object obj = Resources.Load("BattleCFG/battle_" + battleId);
             if (obj != null) {
                 // The loaded asset is instantiated before its text is read; a Resources object
                 // that is not a TextAsset would make this cast null and throw.

@@ -2,6 +2,7 @@
 // file would hold them, and runs frames. Shared by Program (the command loop) and the tests.
 using System;
 using UnityEngine;
+using Knight.StageEditor;
 
 namespace Play
 {
@@ -9,6 +10,9 @@ namespace Play
     {
         /// <summary>The build's levels: index 0 is the game's own entrance.</summary>
         public static readonly string[] Levels = { "Entrance" };
+
+        /// <summary>The side scenes (each started by name; none is reached from the game).</summary>
+        public static readonly string[] SideScenes = { "StageEditor" };
 
         /// <summary>The server's base URL that the Entrance object points the game at.</summary>
         public static string ServerUrl;
@@ -34,6 +38,9 @@ namespace Play
             {
                 case "Entrance":
                     Entrance();
+                    break;
+                case "StageEditor":
+                    StageEditor();
                     break;
                 default:
                     throw new ArgumentException("no builder for scene " + scene);
@@ -80,6 +87,78 @@ namespace Play
             entrance.channelId = string.Empty;
             entrance.serverUrl = ServerUrl;
             go.SetActive(true);
+        }
+
+        /// <summary>
+        /// The stage editor: the main camera, the editor's UI root (UI Root/Camera/Anchor) holding one
+        /// inactive panel a name (each named after its component, as EditorGUIRoot.ShowUI finds them),
+        /// the resource manager holding its templates (Stage/StartPoint, Stage/SelectionBox,
+        /// Stage/SelectedMark, UI/UnitListItem) and its cache, and the "StageEditorMain" object.
+        /// </summary>
+        public static void StageEditor()
+        {
+            Camera mainCamera = NewCamera("Main Camera", null);
+
+            GameObject uiRoot = new GameObject("UI Root");
+            uiRoot.SetActive(false);
+            Camera guiCamera = NewCamera("Camera", uiRoot.transform);
+            GameObject anchor = NewChild("Anchor", guiCamera.transform);
+            anchor.AddComponent<UIAnchor>();
+            // The panels' widgets are prefab contents (art) the project does not hold: placeholders.
+            Panel<EditorStartPanel>(anchor);
+            Panel<EditorMenuPanel>(anchor);
+            Panel<UnitSettingPanel>(anchor);
+            Panel<ItemSettingPanel>(anchor);
+            Panel<UnitReviewPanel>(anchor);
+            Panel<StartPosPanel>(anchor);
+            Panel<LauncherPanel>(anchor);
+            Panel<EditorGroupSetPanel>(anchor);
+            EditorGUIRoot guiRoot = uiRoot.AddComponent<EditorGUIRoot>();
+            guiRoot.Anchor = anchor.transform;
+            uiRoot.SetActive(true);
+
+            GameObject res = new GameObject("EditorResourceManager");
+            EditorResourceManager resManager = res.AddComponent<EditorResourceManager>();
+            resManager.cache = NewChild("Cache", res.transform).transform;
+            GameObject stage = NewChild("Stage", res.transform);
+            GameObject startPoint = NewChild("StartPoint", stage.transform);
+            startPoint.AddComponent<StartPoint>();
+            startPoint.AddComponent<BoxCollider>();
+            GameObject box = NewChild("SelectionBox", stage.transform);
+            box.AddComponent<BoxCollider>().isTrigger = true;
+            box.AddComponent<Rigidbody>().isKinematic = true;
+            box.AddComponent<EditorSelectionBox>();
+            GameObject mark = NewChild("SelectedMark", stage.transform);
+            EditorSeletedMark selectedMark = mark.AddComponent<EditorSeletedMark>();
+            selectedMark.L = NewChild("L", mark.transform);
+            selectedMark.R = NewChild("R", mark.transform);
+            GameObject item = NewChild("UnitListItem", NewChild("UI", res.transform).transform);
+            EditorUnitInfoItem info = item.AddComponent<EditorUnitInfoItem>();
+            info.titleLabel = NewChild("LabelTitle", item.transform).AddComponent<UILabel>();
+            info.infoLabel = NewChild("LabelInfo", item.transform).AddComponent<UILabel>();
+            info.selectButton = NewChild("ButtonSelect", item.transform).AddComponent<UIButton>();
+            info.selectButton.gameObject.AddComponent<UIButtonMessage>();
+            stage.SetActive(false);
+            item.SetActive(false);
+
+            GameObject go = new GameObject("StageEditorMain");
+            go.SetActive(false);
+            StageEditorMain main = go.AddComponent<StageEditorMain>();
+            main.guiRoot = guiRoot;
+            main.mainCamera = mainCamera;
+            main.resManager = resManager;
+            main.serverUrl = ServerUrl;
+            go.SetActive(true);
+        }
+
+        // A panel of a UI root: an inactive prefab instance under the anchor, named after its component.
+        static T Panel<T>(GameObject anchor) where T : Component
+        {
+            GameObject go = (GameObject)UnityEngine.Object.Instantiate(Engine.NewPrefab(typeof(T).Name));
+            go.name = typeof(T).Name;
+            go.SetActive(false);
+            go.transform.parent = anchor.transform;
+            return go.AddComponent<T>();
         }
 
         static Camera NewCamera(string name, Transform parent)

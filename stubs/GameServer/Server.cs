@@ -1,4 +1,4 @@
-// Stand-in of the game's server: the boot check (api/checkVersion.php), the asset bundle downloads
+// Stand-in of the game's server: the boot check (api/checkVersion.php, and the side scenes' pp/bootConfig*.txt), the asset bundle downloads
 // (bundles/<name>, zipped from Assets/Bundles/<name>/) and the journey API (api/journey.php), served
 // with HttpListener on 127.0.0.1 only. Start it in-process (new Server().Start(0)) or run Program.
 using System;
@@ -118,7 +118,9 @@ namespace GameServer
             try
             {
                 string path = ctx.Request.Url.AbsolutePath.TrimStart('/');
-                if (path == "api/checkVersion.php")
+                // The side scenes' test boot files (pp/bootConfig*.txt, <folder>/api/checkVersion.php) hold the
+                // same boot JSON (the client parses both with BootDataVO.Init).
+                if (path.EndsWith("api/checkVersion.php") || (path.StartsWith("pp/bootConfig") && path.EndsWith(".txt")))
                     Reply(ctx, 200, "application/json", Encoding.UTF8.GetBytes(BootText()));
                 else if (path.StartsWith("bundles/"))
                 {

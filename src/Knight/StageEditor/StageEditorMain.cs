@@ -41,6 +41,8 @@ public class StageEditorMain : MonoBehaviour {
 
     private AssetBundle chestMonsterBundle;
     public EditorResourceManager resManager;
+    // The test server's base URL ("http://host:port/"); when set, Config.ServerUrl takes it in place of the fixed hosts.
+    public string serverUrl;
     private EditorSelectionBox selectionBox;
 
     public static StageEditorMain Instance{
@@ -67,6 +69,7 @@ public class StageEditorMain : MonoBehaviour {
 
         //Config Editor Flag
         Config.isEditor = true;
+        Config.ServerUrl = serverUrl;
 
         //Global Camera
         Global.GameCamera = mainCamera;
