@@ -32,6 +32,8 @@ public class MainOffline : UBehaviour {
 			// A null callback keeps any earlier one rather than clearing it.
 			systemLoadCallBack = callback;
 		}
+		// As Entrance.Awake does for the game: the side scenes' battles read their layouts through it.
+		Global.BattleCfgLib = new BattleConfigLib();
 		// Delayed so BootURL and GameVersion can be set by the caller before loading starts.
 		Invoke( "LoadBootLoad", 0.1f );
 	}

@@ -12,6 +12,8 @@ public class SandBoxEntrance : UBehaviour {
 	public SandBoxBootData bootData;
 	
 	public TextAsset fontAsset;
+	// The test server's base URL ("http://host:port/"); when set, Config.ServerUrl takes it in place of the fixed hosts.
+	public string serverUrl;
 
 	private BattleItem item;
 	
@@ -24,6 +26,7 @@ public class SandBoxEntrance : UBehaviour {
 	void Start () {
 		// Globals are set before the boot starts because later systems read them.
 		Config.isSandBox = true;
+		Config.ServerUrl = serverUrl;
 		Global.GameCamera = gameCamera;
 		Global.GUICamera = guiCamera;
 		Global.ChannelId = string.Empty;

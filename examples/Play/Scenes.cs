@@ -12,7 +12,7 @@ namespace Play
         public static readonly string[] Levels = { "Entrance" };
 
         /// <summary>The side scenes (each started by name; none is reached from the game).</summary>
-        public static readonly string[] SideScenes = { "StageEditor" };
+        public static readonly string[] SideScenes = { "StageEditor", "SandBox" };
 
         /// <summary>The server's base URL that the Entrance object points the game at.</summary>
         public static string ServerUrl;
@@ -42,6 +42,9 @@ namespace Play
                 case "StageEditor":
                     StageEditor();
                     break;
+                case "SandBox":
+                    SandBox();
+                    break;
                 default:
                     throw new ArgumentException("no builder for scene " + scene);
             }
@@ -57,12 +60,7 @@ namespace Play
             Camera gameCamera = NewCamera("GameCamera", null);
             Camera effectCamera = NewCamera("EffectCamera", null);
 
-            GameObject uiRoot = new GameObject("UI Root");
-            Camera guiCamera = NewCamera("Camera", uiRoot.transform);
-            GameObject anchor = NewChild("Anchor", guiCamera.transform);
-            anchor.AddComponent<UIAnchor>();
-            NewChild("Active", anchor.transform);
-            NewChild("Cache", anchor.transform);
+            Camera guiCamera = NewUIRoot();
 
             // Inactive in the scene: Entrance.Start turns it on.
             GameObject uiAreaRoot = new GameObject("UI Area Root");
@@ -158,7 +156,40 @@ namespace Play
             go.name = typeof(T).Name;
             go.SetActive(false);
             go.transform.parent = anchor.transform;
-            return go.AddComponent<T>();
+            // The prefab's own component: the placeholder gives it with its widgets filled in.
+            return go.GetComponent<T>();
+        }
+
+        /// <summary>
+        /// The sandbox: the game and UI cameras (the UI root as the game's), the "[ Boot Data ]" object
+        /// (its values come from Assets/Sandbox/Data/ at start) and the "SandBoxEntrance" object.
+        /// </summary>
+        public static void SandBox()
+        {
+            Camera gameCamera = NewCamera("GameCamera", null);
+            Camera guiCamera = NewUIRoot();
+            SandBoxBootData bootData = new GameObject(SandBoxBootData.InstanceName).AddComponent<SandBoxBootData>();
+
+            GameObject go = new GameObject("SandBoxEntrance");
+            go.SetActive(false);
+            SandBoxEntrance entrance = go.AddComponent<SandBoxEntrance>();
+            entrance.gameCamera = gameCamera;
+            entrance.guiCamera = guiCamera;
+            entrance.bootData = bootData;
+            entrance.serverUrl = ServerUrl;
+            go.SetActive(true);
+        }
+
+        // The game's UI root: UI Root/Camera/Anchor/Active|Cache; returns its camera.
+        static Camera NewUIRoot()
+        {
+            GameObject uiRoot = new GameObject("UI Root");
+            Camera guiCamera = NewCamera("Camera", uiRoot.transform);
+            GameObject anchor = NewChild("Anchor", guiCamera.transform);
+            anchor.AddComponent<UIAnchor>();
+            NewChild("Active", anchor.transform);
+            NewChild("Cache", anchor.transform);
+            return guiCamera;
         }
 
         static Camera NewCamera(string name, Transform parent)
