@@ -379,7 +379,8 @@ public class SandBoxBootData : MonoBehaviour {
 		LoadData();
 
 		StageInfoVO stage_info = new StageInfoVO();
-		stage_info.rank_id =  rankNum;
+		// rankNum is the rank's number within the stage (BattleController reads it so); rank_id is the rank's id.
+		stage_info.rank_id =  GameConfig.GetRankByStageAndLevel(stageId, rankNum).Id;
 		stage_info.stage_id = stageId;
 		stage_info.exp = battleExp;
 		stage_info.chest1 = battleChest1;
