@@ -38,6 +38,8 @@ public class BossIntroDisplayEntrance : MonoBehaviour {
 	public CustomBootLoader.ServerType Server;
 	
 	public CustomBootLoader bootLoader;
+	// The test server's base URL ("http://host:port/"); when set, Config.ServerUrl takes it in place of the fixed hosts.
+	public string serverUrl;
 
 	public BossEnum BossIndex;
 
@@ -79,6 +81,7 @@ public class BossIntroDisplayEntrance : MonoBehaviour {
 
 	private void Start()
 	{
+		Config.ServerUrl = serverUrl;
 		isSceneReady = false;
 		isAutoStart = false;
 

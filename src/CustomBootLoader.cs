@@ -56,7 +56,8 @@ public class CustomBootLoader : MonoBehaviour {
 
 		// An unrecognised server type leaves the URL empty, and the request then fails with a
 		// logged error.
-		StartCoroutine("RequestBootConfig", url);
+		// Config.ServerUrl, when the scene's entrance sets it, takes the fixed test host's place.
+		StartCoroutine("RequestBootConfig", Config.OnServer(url));
 	}
 
 	// Request The Boot Config

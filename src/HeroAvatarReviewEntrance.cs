@@ -8,6 +8,8 @@ using System.Collections.Generic;
 /// </summary>
 public class HeroAvatarReviewEntrance : MonoBehaviour {
 	public CustomBootLoader bootLoader;
+	// The test server's base URL ("http://host:port/"); when set, Config.ServerUrl takes it in place of the fixed hosts.
+	public string serverUrl;
 	private BattleResourceManager resManager;
 	private List<GameObject> heroList;
 	private string[] bootLoadList = new string[]{
@@ -25,6 +27,7 @@ public class HeroAvatarReviewEntrance : MonoBehaviour {
 	};
 	// Use this for initialization
 	void Start () {
+		Config.ServerUrl = serverUrl;
 		bootLoader.StartBootLoad(new CustomBootLoader.OnBootLoadOverHandle(OnBootLoadOver));
 	}
 	

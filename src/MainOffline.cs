@@ -40,7 +40,8 @@ public class MainOffline : UBehaviour {
 	
 	private void LoadBootLoad(){
 		Config.GameVersion = GameVersion;
-		BootManager.Instance.StartBootLoad( BootURL, BootLoad_Complete );
+		// Config.ServerUrl, when the scene's entrance sets it, takes the fixed test host's place.
+		BootManager.Instance.StartBootLoad( Config.OnServer( BootURL ), BootLoad_Complete );
 	}
 	
 	private void BootLoad_Complete( int code, string error ){

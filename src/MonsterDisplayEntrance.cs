@@ -37,9 +37,12 @@ public class MonsterDisplayEntrance : MonoBehaviour {
 
 	public MonsterDisplayConfig config;
 	public UnitDisplayController controller;
+	// The test server's base URL ("http://host:port/"); when set, Config.ServerUrl takes it in place of the fixed hosts.
+	public string serverUrl;
 	
 	// Use this for initialization
 	void Start () {
+		Config.ServerUrl = serverUrl;
 		isSceneReady = false;
 		Config.GameVersion = gameVersion;
 		bundleManager = BundleManager.Instance;

@@ -9,6 +9,8 @@ public class OfflineEntrance : UBehaviour {
 	private static OfflineEntrance _instance;
 	public OnInitCompleteDelegate onInitComplete;
 	public ServerType serverType;
+	// The test server's base URL ("http://host:port/"); when set, Config.ServerUrl takes it in place of the fixed hosts.
+	public string serverUrl;
 	
 	private string[] BOOT_URL_LIST = new string[]{
 		"http://203.0.113.10:9999/pp/bootConfig.txt",
@@ -27,6 +29,7 @@ public class OfflineEntrance : UBehaviour {
 	}
 	
 	void Awake () {
+		Config.ServerUrl = serverUrl;
 		// Instance is valid only after this Awake has run; readers in other Start methods rely on
 		// that order.
 		_instance = this;

@@ -32,8 +32,7 @@ public class SandBoxBootData : MonoBehaviour {
 	/// as one parsed from the XML.
 	/// </summary>
 	public string bootServerURL {
-		// Config.ServerUrl, when set (by the scene's entrance), takes the listed host's place.
-		get { return Config.OnServer(BootServerList[(int)bootServer]); }
+		get { return BootServerList[(int)bootServer]; }
 	}
 
 	public const string InstanceName = "[ Boot Data ]";

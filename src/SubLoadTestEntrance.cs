@@ -8,9 +8,12 @@ public class SubLoadTestEntrance : MonoBehaviour {
 	private const string bootURL = "http://192.168.1.10:9999/pp/bootConfig.txt";
 
 	private BundleManager bundleManager;
+	// The test server's base URL ("http://host:port/"); when set, Config.ServerUrl takes it in place of the fixed hosts.
+	public string serverUrl;
 	private string TestBundleName = "bundle_hero_1";
 
 	private void Start(){
+		Config.ServerUrl = serverUrl;
 
 	}
 
@@ -35,7 +38,7 @@ public class SubLoadTestEntrance : MonoBehaviour {
 	private void StartBootLoad(){
 		Debug.Log("---------------Start Boot Load --------------------");
 
-		BootManager.Instance.StartBootLoad(bootURL, OnBootLoadOver);
+		BootManager.Instance.StartBootLoad(Config.OnServer(bootURL), OnBootLoadOver);
 	}
 
 	/// <summary>

@@ -12,7 +12,8 @@ namespace Play
         public static readonly string[] Levels = { "Entrance" };
 
         /// <summary>The side scenes (each started by name; none is reached from the game).</summary>
-        public static readonly string[] SideScenes = { "StageEditor", "SandBox" };
+        public static readonly string[] SideScenes = { "StageEditor", "SandBox", "MonsterDisplay", "HeroAvatarReview", "BossIntroDisplay",
+            "BossIntroLocalDisplayer", "SkillScene", "SubLoadTest", "AppUpgrade" };
 
         /// <summary>The server's base URL that the Entrance object points the game at.</summary>
         public static string ServerUrl;
@@ -44,6 +45,33 @@ namespace Play
                     break;
                 case "SandBox":
                     SandBox();
+                    break;
+                case "MonsterDisplay":
+                    MonsterDisplay();
+                    break;
+                case "HeroAvatarReview":
+                    HeroAvatarReview();
+                    break;
+                case "BossIntroDisplay":
+                    BossIntroDisplay();
+                    break;
+                case "BossIntroLocalDisplayer":
+                    NewCamera("Main Camera", null);
+                    NewEntrance<BossIntroLocalDisplayerEntrance>();
+                    ActivateEntrance();
+                    break;
+                case "SkillScene":
+                    SkillScene();
+                    break;
+                case "SubLoadTest":
+                    NewCamera("Main Camera", null);
+                    NewEntrance<SubLoadTestEntrance>().serverUrl = ServerUrl;
+                    ActivateEntrance();
+                    break;
+                case "AppUpgrade":
+                    NewCamera("Main Camera", null);
+                    NewEntrance<AppUpgradeEntrance>().serverUrl = ServerUrl;
+                    ActivateEntrance();
                     break;
                 default:
                     throw new ArgumentException("no builder for scene " + scene);
@@ -178,6 +206,98 @@ namespace Play
             entrance.bootData = bootData;
             entrance.serverUrl = ServerUrl;
             go.SetActive(true);
+        }
+
+        /// <summary>
+        /// The monster viewer: its camera, the display controller with its hero, monster and effect
+        /// layers, and the entrance with its display config (boot from the listed test server, monster
+        /// 3001 of bundle_monster_1, the config's other defaults).
+        /// </summary>
+        public static void MonsterDisplay()
+        {
+            Camera camera = NewCamera("Main Camera", null);
+            GameObject display = new GameObject("UnitDisplayController");
+            UnitDisplayController controller = display.AddComponent<UnitDisplayController>();
+            controller.sceneCamera = camera;
+            controller.heroContainer = NewChild("HeroContainer", display.transform);
+            controller.monsterContainer = NewChild("MonsterContainer", display.transform);
+            controller.effectLayer = NewChild("EffectLayer", display.transform);
+
+            MonsterDisplayEntrance entrance = NewEntrance<MonsterDisplayEntrance>();
+            entrance.config = entrance.gameObject.AddComponent<MonsterDisplayConfig>();
+            entrance.config.bootType = MonsterDisplayConfig.BootType.Local_Eric;
+            entrance.config.monsterId = 3001;
+            entrance.controller = controller;
+            entrance.serverUrl = ServerUrl;
+            ActivateEntrance();
+        }
+
+        /// <summary>The hero viewer: its camera and the entrance with its boot loader (the listed test server).</summary>
+        public static void HeroAvatarReview()
+        {
+            NewCamera("Main Camera", null);
+            HeroAvatarReviewEntrance entrance = NewEntrance<HeroAvatarReviewEntrance>();
+            entrance.bootLoader = entrance.gameObject.AddComponent<CustomBootLoader>();
+            entrance.bootLoader.BootServerType = CustomBootLoader.ServerType.Local_Eric;
+            entrance.serverUrl = ServerUrl;
+            ActivateEntrance();
+        }
+
+        /// <summary>The boss-intro viewer: its camera and the entrance (area 101, first boss, the listed test server).</summary>
+        public static void BossIntroDisplay()
+        {
+            NewCamera("Main Camera", null);
+            BossIntroDisplayEntrance entrance = NewEntrance<BossIntroDisplayEntrance>();
+            entrance.bootLoader = entrance.gameObject.AddComponent<CustomBootLoader>();
+            entrance.Server = CustomBootLoader.ServerType.Local_Eric;
+            entrance.AreaNum = BossIntroDisplayEntrance.AreaEnum.Area_101;
+            entrance.BossIndex = BossIntroDisplayEntrance.BossEnum.Boss1;
+            entrance.serverUrl = ServerUrl;
+            ActivateEntrance();
+        }
+
+        /// <summary>
+        /// The skill showcase: the offline boot (OfflineEntrance, the listed test server), the skill
+        /// display with its camera and layers, and SkillSceneMain showing hero 1001's skill at level 1.
+        /// </summary>
+        public static void SkillScene()
+        {
+            Camera camera = NewCamera("Main Camera", null);
+            GameObject boot = new GameObject("OfflineEntrance");
+            boot.SetActive(false);
+            OfflineEntrance offline = boot.AddComponent<OfflineEntrance>();
+            offline.serverType = OfflineEntrance.ServerType.Local_Eric;
+            offline.serverUrl = ServerUrl;
+            boot.SetActive(true);
+
+            GameObject display = new GameObject("HeroSkillDisplay");
+            HeroSkillDisplay skill = display.AddComponent<HeroSkillDisplay>();
+            skill.gameCamera = camera;
+            skill.effectsLayer = NewChild("EffectsLayer", display.transform);
+            skill.heroContainer = NewChild("HeroContainer", display.transform);
+            skill.monsterContainer = NewChild("MonsterContainer", display.transform);
+
+            SkillSceneMain main = NewEntrance<SkillSceneMain>();
+            main.skillScene = skill;
+            main.heroId = 1001;
+            main.skillLevel = 1;
+            ActivateEntrance();
+        }
+
+        static GameObject s_Entrance;
+
+        // A scene's entrance object, named after its class, built inactive so its Awake runs after
+        // the inspector values are in (ActivateEntrance), as a scene load does.
+        static T NewEntrance<T>() where T : Component
+        {
+            s_Entrance = new GameObject(typeof(T).Name);
+            s_Entrance.SetActive(false);
+            return s_Entrance.AddComponent<T>();
+        }
+
+        static void ActivateEntrance()
+        {
+            s_Entrance.SetActive(true);
         }
 
         // The game's UI root: UI Root/Camera/Anchor/Active|Cache; returns its camera.
