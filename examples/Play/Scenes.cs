@@ -232,23 +232,23 @@ namespace Play
             ActivateEntrance();
         }
 
-        /// <summary>The hero viewer: its camera and the entrance with its boot loader (the listed test server).</summary>
+        /// <summary>The hero viewer: its camera, the "Main" object with the boot loader (the listed test server), the entrance.</summary>
         public static void HeroAvatarReview()
         {
             NewCamera("Main Camera", null);
             HeroAvatarReviewEntrance entrance = NewEntrance<HeroAvatarReviewEntrance>();
-            entrance.bootLoader = entrance.gameObject.AddComponent<CustomBootLoader>();
+            entrance.bootLoader = NewMain().AddComponent<CustomBootLoader>();
             entrance.bootLoader.BootServerType = CustomBootLoader.ServerType.Local_Eric;
             entrance.serverUrl = ServerUrl;
             ActivateEntrance();
         }
 
-        /// <summary>The boss-intro viewer: its camera and the entrance (area 101, first boss, the listed test server).</summary>
+        /// <summary>The boss-intro viewer: its camera, the "Main" object with the boot loader, the entrance (area 101, first boss, the listed test server).</summary>
         public static void BossIntroDisplay()
         {
             NewCamera("Main Camera", null);
             BossIntroDisplayEntrance entrance = NewEntrance<BossIntroDisplayEntrance>();
-            entrance.bootLoader = entrance.gameObject.AddComponent<CustomBootLoader>();
+            entrance.bootLoader = NewMain().AddComponent<CustomBootLoader>();
             entrance.Server = CustomBootLoader.ServerType.Local_Eric;
             entrance.AreaNum = BossIntroDisplayEntrance.AreaEnum.Area_101;
             entrance.BossIndex = BossIntroDisplayEntrance.BossEnum.Boss1;
@@ -282,6 +282,12 @@ namespace Play
             main.heroId = 1001;
             main.skillLevel = 1;
             ActivateEntrance();
+        }
+
+        // The scene's "Main" object, which the game's singletons (GameConfig, AudioController ...) join.
+        static GameObject NewMain()
+        {
+            return new GameObject("Main");
         }
 
         static GameObject s_Entrance;
