@@ -4,12 +4,15 @@ using UnityEngine;
 public class AlipayDemoEntrance : MonoBehaviour
 {
     string logText = string.Empty;
+    // The test server's base URL ("http://host:port/"); when set, Config.ServerUrl takes it in place of the fixed hosts.
+    public string serverUrl;
 
     // Use this for initialization
     void Start ()
     {
         // Set server callback
-        AlipayKeys.SERVER = "http://203.0.113.10/alipay/callback.php";
+        Config.ServerUrl = serverUrl;
+        AlipayKeys.SERVER = Config.OnServer ("http://203.0.113.10/alipay/callback.php");
 
         // Alipay init
         AlipayManager.Init ();

@@ -13,7 +13,8 @@ namespace Play
 
         /// <summary>The side scenes (each started by name; none is reached from the game).</summary>
         public static readonly string[] SideScenes = { "StageEditor", "SandBox", "MonsterDisplay", "HeroAvatarReview", "BossIntroDisplay",
-            "BossIntroLocalDisplayer", "SkillScene", "SubLoadTest", "AppUpgrade" };
+            "BossIntroLocalDisplayer", "SkillScene", "SubLoadTest", "AppUpgrade", "AlipayDemo", "GAITrackerDemo",
+            "LocalNotificationDemo" };
 
         /// <summary>The server's base URL that the Entrance object points the game at.</summary>
         public static string ServerUrl;
@@ -71,6 +72,21 @@ namespace Play
                 case "AppUpgrade":
                     NewCamera("Main Camera", null);
                     NewEntrance<AppUpgradeEntrance>().serverUrl = ServerUrl;
+                    ActivateEntrance();
+                    break;
+                case "AlipayDemo":
+                    NewCamera("Main Camera", null);
+                    NewEntrance<AlipayDemoEntrance>().serverUrl = ServerUrl;
+                    ActivateEntrance();
+                    break;
+                case "GAITrackerDemo":
+                    NewCamera("Main Camera", null);
+                    NewEntrance<GAITrackerDemoEntrance>();
+                    ActivateEntrance();
+                    break;
+                case "LocalNotificationDemo":
+                    NewCamera("Main Camera", null);
+                    NewEntrance<LocalNotificationDemoEntrance>();
                     ActivateEntrance();
                     break;
                 default:
