@@ -90,7 +90,7 @@ namespace Play
                     ActivateEntrance();
                     break;
                 default:
-                    throw new ArgumentException("no builder for scene " + scene);
+                    throw new ArgumentException("no builder for scene " + scene + " (scenes: Entrance, " + string.Join(", ", SideScenes) + ")");
             }
         }
 
