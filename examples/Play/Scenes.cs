@@ -2,6 +2,7 @@
 // file would hold them, and runs frames. Shared by Program (the command loop) and the tests.
 using System;
 using UnityEngine;
+using Knight.StageEditor;
 
 namespace Play
 {
@@ -9,6 +10,11 @@ namespace Play
     {
         /// <summary>The build's levels: index 0 is the game's own entrance.</summary>
         public static readonly string[] Levels = { "Entrance" };
+
+        /// <summary>The side scenes (each started by name; none is reached from the game).</summary>
+        public static readonly string[] SideScenes = { "StageEditor", "SandBox", "MonsterDisplay", "HeroAvatarReview", "BossIntroDisplay",
+            "BossIntroLocalDisplayer", "SkillScene", "SubLoadTest", "AppUpgrade", "AlipayDemo", "GAITrackerDemo",
+            "LocalNotificationDemo" };
 
         /// <summary>The server's base URL that the Entrance object points the game at.</summary>
         public static string ServerUrl;
@@ -35,8 +41,56 @@ namespace Play
                 case "Entrance":
                     Entrance();
                     break;
+                case "StageEditor":
+                    StageEditor();
+                    break;
+                case "SandBox":
+                    SandBox();
+                    break;
+                case "MonsterDisplay":
+                    MonsterDisplay();
+                    break;
+                case "HeroAvatarReview":
+                    HeroAvatarReview();
+                    break;
+                case "BossIntroDisplay":
+                    BossIntroDisplay();
+                    break;
+                case "BossIntroLocalDisplayer":
+                    NewCamera("Main Camera", null);
+                    NewEntrance<BossIntroLocalDisplayerEntrance>();
+                    ActivateEntrance();
+                    break;
+                case "SkillScene":
+                    SkillScene();
+                    break;
+                case "SubLoadTest":
+                    NewCamera("Main Camera", null);
+                    NewEntrance<SubLoadTestEntrance>().serverUrl = ServerUrl;
+                    ActivateEntrance();
+                    break;
+                case "AppUpgrade":
+                    NewCamera("Main Camera", null);
+                    NewEntrance<AppUpgradeEntrance>().serverUrl = ServerUrl;
+                    ActivateEntrance();
+                    break;
+                case "AlipayDemo":
+                    NewCamera("Main Camera", null);
+                    NewEntrance<AlipayDemoEntrance>().serverUrl = ServerUrl;
+                    ActivateEntrance();
+                    break;
+                case "GAITrackerDemo":
+                    NewCamera("Main Camera", null);
+                    NewEntrance<GAITrackerDemoEntrance>();
+                    ActivateEntrance();
+                    break;
+                case "LocalNotificationDemo":
+                    NewCamera("Main Camera", null);
+                    NewEntrance<LocalNotificationDemoEntrance>();
+                    ActivateEntrance();
+                    break;
                 default:
-                    throw new ArgumentException("no builder for scene " + scene);
+                    throw new ArgumentException("no builder for scene " + scene + " (scenes: Entrance, " + string.Join(", ", SideScenes) + ")");
             }
         }
 
@@ -50,12 +104,7 @@ namespace Play
             Camera gameCamera = NewCamera("GameCamera", null);
             Camera effectCamera = NewCamera("EffectCamera", null);
 
-            GameObject uiRoot = new GameObject("UI Root");
-            Camera guiCamera = NewCamera("Camera", uiRoot.transform);
-            GameObject anchor = NewChild("Anchor", guiCamera.transform);
-            anchor.AddComponent<UIAnchor>();
-            NewChild("Active", anchor.transform);
-            NewChild("Cache", anchor.transform);
+            Camera guiCamera = NewUIRoot();
 
             // Inactive in the scene: Entrance.Start turns it on.
             GameObject uiAreaRoot = new GameObject("UI Area Root");
@@ -80,6 +129,209 @@ namespace Play
             entrance.channelId = string.Empty;
             entrance.serverUrl = ServerUrl;
             go.SetActive(true);
+        }
+
+        /// <summary>
+        /// The stage editor: the main camera, the editor's UI root (UI Root/Camera/Anchor) holding one
+        /// inactive panel a name (each named after its component, as EditorGUIRoot.ShowUI finds them),
+        /// the resource manager holding its templates (Stage/StartPoint, Stage/SelectionBox,
+        /// Stage/SelectedMark, UI/UnitListItem) and its cache, and the "StageEditorMain" object.
+        /// </summary>
+        public static void StageEditor()
+        {
+            Camera mainCamera = NewCamera("Main Camera", null);
+
+            GameObject uiRoot = new GameObject("UI Root");
+            uiRoot.SetActive(false);
+            Camera guiCamera = NewCamera("Camera", uiRoot.transform);
+            GameObject anchor = NewChild("Anchor", guiCamera.transform);
+            anchor.AddComponent<UIAnchor>();
+            // The panels' widgets are prefab contents (art) the project does not hold: placeholders.
+            Panel<EditorStartPanel>(anchor);
+            Panel<EditorMenuPanel>(anchor);
+            Panel<UnitSettingPanel>(anchor);
+            Panel<ItemSettingPanel>(anchor);
+            Panel<UnitReviewPanel>(anchor);
+            Panel<StartPosPanel>(anchor);
+            Panel<LauncherPanel>(anchor);
+            Panel<EditorGroupSetPanel>(anchor);
+            EditorGUIRoot guiRoot = uiRoot.AddComponent<EditorGUIRoot>();
+            guiRoot.Anchor = anchor.transform;
+            uiRoot.SetActive(true);
+
+            GameObject res = new GameObject("EditorResourceManager");
+            EditorResourceManager resManager = res.AddComponent<EditorResourceManager>();
+            resManager.cache = NewChild("Cache", res.transform).transform;
+            GameObject stage = NewChild("Stage", res.transform);
+            GameObject startPoint = NewChild("StartPoint", stage.transform);
+            startPoint.AddComponent<StartPoint>();
+            startPoint.AddComponent<BoxCollider>();
+            GameObject box = NewChild("SelectionBox", stage.transform);
+            box.AddComponent<BoxCollider>().isTrigger = true;
+            box.AddComponent<Rigidbody>().isKinematic = true;
+            box.AddComponent<EditorSelectionBox>();
+            GameObject mark = NewChild("SelectedMark", stage.transform);
+            EditorSeletedMark selectedMark = mark.AddComponent<EditorSeletedMark>();
+            selectedMark.L = NewChild("L", mark.transform);
+            selectedMark.R = NewChild("R", mark.transform);
+            GameObject item = NewChild("UnitListItem", NewChild("UI", res.transform).transform);
+            EditorUnitInfoItem info = item.AddComponent<EditorUnitInfoItem>();
+            info.titleLabel = NewChild("LabelTitle", item.transform).AddComponent<UILabel>();
+            info.infoLabel = NewChild("LabelInfo", item.transform).AddComponent<UILabel>();
+            info.selectButton = NewChild("ButtonSelect", item.transform).AddComponent<UIButton>();
+            info.selectButton.gameObject.AddComponent<UIButtonMessage>();
+            stage.SetActive(false);
+            item.SetActive(false);
+
+            GameObject go = new GameObject("StageEditorMain");
+            go.SetActive(false);
+            StageEditorMain main = go.AddComponent<StageEditorMain>();
+            main.guiRoot = guiRoot;
+            main.mainCamera = mainCamera;
+            main.resManager = resManager;
+            main.serverUrl = ServerUrl;
+            go.SetActive(true);
+        }
+
+        // A panel of a UI root: an inactive prefab instance under the anchor, named after its component.
+        static T Panel<T>(GameObject anchor) where T : Component
+        {
+            GameObject go = (GameObject)UnityEngine.Object.Instantiate(Engine.NewPrefab(typeof(T).Name));
+            go.name = typeof(T).Name;
+            go.SetActive(false);
+            go.transform.parent = anchor.transform;
+            // The prefab's own component: the placeholder gives it with its widgets filled in.
+            return go.GetComponent<T>();
+        }
+
+        /// <summary>
+        /// The sandbox: the game and UI cameras (the UI root as the game's), the "[ Boot Data ]" object
+        /// (its values come from Assets/Sandbox/Data/ at start) and the "SandBoxEntrance" object.
+        /// </summary>
+        public static void SandBox()
+        {
+            Camera gameCamera = NewCamera("GameCamera", null);
+            Camera guiCamera = NewUIRoot();
+            SandBoxBootData bootData = new GameObject(SandBoxBootData.InstanceName).AddComponent<SandBoxBootData>();
+
+            GameObject go = new GameObject("SandBoxEntrance");
+            go.SetActive(false);
+            SandBoxEntrance entrance = go.AddComponent<SandBoxEntrance>();
+            entrance.gameCamera = gameCamera;
+            entrance.guiCamera = guiCamera;
+            entrance.bootData = bootData;
+            entrance.serverUrl = ServerUrl;
+            go.SetActive(true);
+        }
+
+        /// <summary>
+        /// The monster viewer: its camera, the display controller with its hero, monster and effect
+        /// layers, and the entrance with its display config (boot from the listed test server, monster
+        /// 3001 of bundle_monster_1, the config's other defaults).
+        /// </summary>
+        public static void MonsterDisplay()
+        {
+            Camera camera = NewCamera("Main Camera", null);
+            GameObject display = new GameObject("UnitDisplayController");
+            UnitDisplayController controller = display.AddComponent<UnitDisplayController>();
+            controller.sceneCamera = camera;
+            controller.heroContainer = NewChild("HeroContainer", display.transform);
+            controller.monsterContainer = NewChild("MonsterContainer", display.transform);
+            controller.effectLayer = NewChild("EffectLayer", display.transform);
+
+            MonsterDisplayEntrance entrance = NewEntrance<MonsterDisplayEntrance>();
+            entrance.config = entrance.gameObject.AddComponent<MonsterDisplayConfig>();
+            entrance.config.bootType = MonsterDisplayConfig.BootType.Local_Eric;
+            entrance.config.monsterId = 3001;
+            entrance.controller = controller;
+            entrance.serverUrl = ServerUrl;
+            ActivateEntrance();
+        }
+
+        /// <summary>The hero viewer: its camera, the "Main" object with the boot loader (the listed test server), the entrance.</summary>
+        public static void HeroAvatarReview()
+        {
+            NewCamera("Main Camera", null);
+            HeroAvatarReviewEntrance entrance = NewEntrance<HeroAvatarReviewEntrance>();
+            entrance.bootLoader = NewMain().AddComponent<CustomBootLoader>();
+            entrance.bootLoader.BootServerType = CustomBootLoader.ServerType.Local_Eric;
+            entrance.serverUrl = ServerUrl;
+            ActivateEntrance();
+        }
+
+        /// <summary>The boss-intro viewer: its camera, the "Main" object with the boot loader, the entrance (area 101, first boss, the listed test server).</summary>
+        public static void BossIntroDisplay()
+        {
+            NewCamera("Main Camera", null);
+            BossIntroDisplayEntrance entrance = NewEntrance<BossIntroDisplayEntrance>();
+            entrance.bootLoader = NewMain().AddComponent<CustomBootLoader>();
+            entrance.Server = CustomBootLoader.ServerType.Local_Eric;
+            entrance.AreaNum = BossIntroDisplayEntrance.AreaEnum.Area_101;
+            entrance.BossIndex = BossIntroDisplayEntrance.BossEnum.Boss1;
+            entrance.serverUrl = ServerUrl;
+            ActivateEntrance();
+        }
+
+        /// <summary>
+        /// The skill showcase: the offline boot (OfflineEntrance, the listed test server), the skill
+        /// display with its camera and layers, and SkillSceneMain showing hero 1001's skill at level 1.
+        /// </summary>
+        public static void SkillScene()
+        {
+            Camera camera = NewCamera("Main Camera", null);
+            GameObject boot = new GameObject("OfflineEntrance");
+            boot.SetActive(false);
+            OfflineEntrance offline = boot.AddComponent<OfflineEntrance>();
+            offline.serverType = OfflineEntrance.ServerType.Local_Eric;
+            offline.serverUrl = ServerUrl;
+            boot.SetActive(true);
+
+            GameObject display = new GameObject("HeroSkillDisplay");
+            HeroSkillDisplay skill = display.AddComponent<HeroSkillDisplay>();
+            skill.gameCamera = camera;
+            skill.effectsLayer = NewChild("EffectsLayer", display.transform);
+            skill.heroContainer = NewChild("HeroContainer", display.transform);
+            skill.monsterContainer = NewChild("MonsterContainer", display.transform);
+
+            SkillSceneMain main = NewEntrance<SkillSceneMain>();
+            main.skillScene = skill;
+            main.heroId = 1001;
+            main.skillLevel = 1;
+            ActivateEntrance();
+        }
+
+        // The scene's "Main" object, which the game's singletons (GameConfig, AudioController ...) join.
+        static GameObject NewMain()
+        {
+            return new GameObject("Main");
+        }
+
+        static GameObject s_Entrance;
+
+        // A scene's entrance object, named after its class, built inactive so its Awake runs after
+        // the inspector values are in (ActivateEntrance), as a scene load does.
+        static T NewEntrance<T>() where T : Component
+        {
+            s_Entrance = new GameObject(typeof(T).Name);
+            s_Entrance.SetActive(false);
+            return s_Entrance.AddComponent<T>();
+        }
+
+        static void ActivateEntrance()
+        {
+            s_Entrance.SetActive(true);
+        }
+
+        // The game's UI root: UI Root/Camera/Anchor/Active|Cache; returns its camera.
+        static Camera NewUIRoot()
+        {
+            GameObject uiRoot = new GameObject("UI Root");
+            Camera guiCamera = NewCamera("Camera", uiRoot.transform);
+            GameObject anchor = NewChild("Anchor", guiCamera.transform);
+            anchor.AddComponent<UIAnchor>();
+            NewChild("Active", anchor.transform);
+            NewChild("Cache", anchor.transform);
+            return guiCamera;
         }
 
         static Camera NewCamera(string name, Transform parent)
