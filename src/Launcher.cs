@@ -64,7 +64,7 @@ public class Launcher : UBehaviour
 	private OnTutorialLaunchedHandler onTutorialLaunched;
 	private OnTutorialCanceledHandler onTutorialCanceled;
 
-	public void Init()
+	public override void Init()
 	{
 		state = State.Idle;
 		if(pointHint != null)
