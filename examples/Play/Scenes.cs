@@ -180,8 +180,9 @@ namespace Play
             info.infoLabel = NewChild("LabelInfo", item.transform).AddComponent<UILabel>();
             info.selectButton = NewChild("ButtonSelect", item.transform).AddComponent<UIButton>();
             info.selectButton.gameObject.AddComponent<UIButtonMessage>();
+            // The templates' containers are inactive; a copy (at the scene root) is active.
             stage.SetActive(false);
-            item.SetActive(false);
+            item.transform.parent.gameObject.SetActive(false);
 
             GameObject go = new GameObject("StageEditorMain");
             go.SetActive(false);
