@@ -149,7 +149,7 @@ public static class Config
 	public static RunModel GameRunMode = RunModel.Debug;									//服务器模式
 	public static Platform RunningPlatform = Platform.Android;								//当前运行平台
 	public static OperatingEnvironment GameOperatingEnvironment = OperatingEnvironment.Singapore;	//运行环境
-	public static string ServerUrl;		// Entrance.serverUrl; replaces the fixed hosts below when set
+	public static string ServerUrl;		// Entrance.serverUrl (or a side scene entrance's); replaces the fixed hosts below when set
 	// A fixed test-server URL of the side scenes, moved onto ServerUrl (same path) when ServerUrl is set.
 	public static string OnServer(string url) { return string.IsNullOrEmpty(ServerUrl) ? url : ServerUrl + new System.Uri(url).PathAndQuery.Substring(1); }
 	/// <summary>
