@@ -32,13 +32,16 @@ public class MainOffline : UBehaviour {
 			// A null callback keeps any earlier one rather than clearing it.
 			systemLoadCallBack = callback;
 		}
+		// As Entrance.Awake does for the game: the side scenes' battles read their layouts through it.
+		Global.BattleCfgLib = new BattleConfigLib();
 		// Delayed so BootURL and GameVersion can be set by the caller before loading starts.
 		Invoke( "LoadBootLoad", 0.1f );
 	}
 	
 	private void LoadBootLoad(){
 		Config.GameVersion = GameVersion;
-		BootManager.Instance.StartBootLoad( BootURL, BootLoad_Complete );
+		// Config.ServerUrl, when the scene's entrance sets it, takes the fixed test host's place.
+		BootManager.Instance.StartBootLoad( Config.OnServer( BootURL ), BootLoad_Complete );
 	}
 	
 	private void BootLoad_Complete( int code, string error ){
