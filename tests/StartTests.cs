@@ -132,6 +132,22 @@ public class StartTests : IDisposable
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
+    [Fact]
+    public void MainButtonOnTheHomeScreenOpensTheMenuAndPausesTheGame()
+    {
+        ReturningUser();
+        UIMainview main = StartToAreaMap();
+        GameState.State before = Global.GameState;
+
+        Host.Tap(PathOf(main.mainObject));
+        Engine.RunFrame();
+        Assert.NotNull(Active("UI_UIMenu"));
+        Assert.Same(main.menuObject, Active("UI_UIMenu"));
+        Assert.Equal(GameState.State.GameStart, before);
+        Assert.Equal(GameState.State.GamePause, Global.GameState);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
     static string PathOf(GameObject go)
     {
         string path = go.name;

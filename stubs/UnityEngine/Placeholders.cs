@@ -3,11 +3,15 @@
 // prefab's contents: on it and its descendants (and their copies), GetComponent adds a missing component,
 // Find/FindChild adds a missing child, and a component so added gets blank placeholders in its unset public
 // or [SerializeField] object fields, down to MaxDepth levels of children (a component the code adds with
-// AddComponent is not the prefab's: its fields stay unset, as in Unity). As Unity's loading of a prefab
-// does, its unset serialized strings, arrays, lists and [Serializable] class fields become "", empty or
-// new. Objects the code creates itself are never placeholders.
+// AddComponent is not the prefab's: its fields stay unset, as in Unity). An object field that the
+// component's own class stores (a stfld in a method of that class or its nested types, property setters
+// aside) is one the script sets itself, often lazily: it stays unset, as the prefab would leave it. As
+// Unity's loading of a prefab does, its unset serialized strings, arrays, lists and [Serializable] class
+// fields become "", empty or new. Objects the code creates itself are never placeholders.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
+using System.Reflection.Emit;
 
 namespace UnityEngine
 {
@@ -79,6 +83,7 @@ namespace UnityEngine
         public static void Fill(Component c)
         {
             GameObject go = c.m_GameObject;
+            HashSet<FieldInfo> setByCode = StoredByCode(c.GetType());
             for (Type t = c.GetType(); t != null && t.Assembly != typeof(Placeholders).Assembly; t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -92,7 +97,7 @@ namespace UnityEngine
                     Type ft = f.FieldType;
                     if (typeof(Object).IsAssignableFrom(ft))
                     {
-                        if (go.m_PlaceholderDepth < MaxDepth)
+                        if (go.m_PlaceholderDepth < MaxDepth && !setByCode.Contains(f))
                             f.SetValue(c, Make(go, ft, f.Name));
                     }
                     else if (ft == typeof(string))
@@ -105,6 +110,56 @@ namespace UnityEngine
                         f.SetValue(c, Activator.CreateInstance(ft));
                 }
             }
+        }
+
+        static readonly Dictionary<Type, HashSet<FieldInfo>> s_StoredByCode = new Dictionary<Type, HashSet<FieldInfo>>();
+        static readonly Dictionary<short, OpCode> s_OpCodes = new Dictionary<short, OpCode>();
+
+        // The instance fields that the code of the component's own class (with its nested types: closures,
+        // coroutines) stores, read from the methods' IL. A base class's code serves many prefabs, some of
+        // which set the field (a close button), so its stores do not count; nor do a property setter's,
+        // which only keep the caller's value, as the inspector would.
+        static HashSet<FieldInfo> StoredByCode(Type type)
+        {
+            HashSet<FieldInfo> set;
+            if (!s_StoredByCode.TryGetValue(type, out set))
+            {
+                set = new HashSet<FieldInfo>();
+                AddStores(type, set);
+                s_StoredByCode[type] = set;
+            }
+            return set;
+        }
+
+        static void AddStores(Type t, HashSet<FieldInfo> set)
+        {
+            if (s_OpCodes.Count == 0)
+                foreach (FieldInfo o in typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static))
+                    s_OpCodes[((OpCode)o.GetValue(null)).Value] = (OpCode)o.GetValue(null);
+            const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            foreach (MethodInfo m in t.GetMethods(all))
+            {
+                MethodBody body = m.IsSpecialName && m.Name.StartsWith("set_") ? null : m.GetMethodBody();
+                byte[] il = body == null ? null : body.GetILAsByteArray();
+                for (int i = 0; il != null && i < il.Length; )
+                {
+                    OpCode op = s_OpCodes[il[i] == 0xFE ? (short)(0xFE00 | il[i + 1]) : (short)il[i]];
+                    i += op.Size;
+                    if (op.Value == OpCodes.Stfld.Value)
+                        set.Add(t.Module.ResolveField(BitConverter.ToInt32(il, i), t.IsGenericType ? t.GetGenericArguments() : null, m.IsGenericMethod ? m.GetGenericArguments() : null));
+                    switch (op.OperandType)
+                    {
+                        case OperandType.InlineNone: break;
+                        case OperandType.ShortInlineBrTarget: case OperandType.ShortInlineI: case OperandType.ShortInlineVar: i += 1; break;
+                        case OperandType.InlineVar: i += 2; break;
+                        case OperandType.InlineI8: case OperandType.InlineR: i += 8; break;
+                        case OperandType.InlineSwitch: i += 4 + 4 * BitConverter.ToInt32(il, i); break;
+                        default: i += 4; break;
+                    }
+                }
+            }
+            foreach (Type nested in t.GetNestedTypes(BindingFlags.Public | BindingFlags.NonPublic))
+                AddStores(nested, set);
         }
 
         // A class of the game or its plug-ins (not of the framework, whose collections Unity does not keep).
