@@ -2,12 +2,13 @@
 // (prefabs, textures, atlases, fonts, audio and animation clips). A placeholder GameObject stands in for a
 // prefab's contents: on it and its descendants (and their copies), GetComponent adds a missing component,
 // Find/FindChild adds a missing child, and a component so added gets blank placeholders in its unset public
-// or [SerializeField] object fields, down to MaxDepth levels of children (a component the code adds with
-// AddComponent is not the prefab's: its fields stay unset, as in Unity). An object field that the
-// component's own class stores (a stfld in a method of that class or its nested types, property setters
-// aside) is one the script sets itself, often lazily: it stays unset, as the prefab would leave it. As
-// Unity's loading of a prefab does, its unset serialized strings, arrays, lists and [Serializable] class
-// fields become "", empty or new. Objects the code creates itself are never placeholders.
+// or [SerializeField] object fields, down to MaxDepth levels of such field children (a child found by path
+// stands at its parent's level; a component the code adds with AddComponent is not the prefab's: its
+// fields stay unset, as in Unity). An object field that the component's own class stores (a stfld in a
+// method of that class or its nested types, property setters aside) is one the script sets itself, often
+// lazily: it stays unset, as the prefab would leave it. As Unity's loading of a prefab does, its unset
+// serialized strings, arrays, lists and [Serializable] class fields become "", empty or new. Objects the
+// code creates itself are never placeholders.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

@@ -113,6 +113,8 @@ namespace UnityEngine
                     if (!addMissing)
                         return null;
                     next = Placeholders.AddChild(t.m_GameObject, part);
+                    // A child named by path is the prefab's own: it does not count toward the fill depth.
+                    next.m_GameObject.m_PlaceholderDepth = t.m_GameObject.m_PlaceholderDepth;
                 }
                 t = next;
             }
