@@ -1,4 +1,4 @@
-// Part of the engine stand-in (stubs/UnityEngine): stands in for Animation, AnimationState, AnimationClip,
+// Part of the engine stand-in (stubs/UnityEngine): stands in for Animation, AnimationState,
 // AnimationCurve and Keyframe. Nothing is drawn: an Animation keeps its states (by clip name) and their
 // time; a played state advances with scaled time each frame and stops at its end unless it loops.
 using System.Collections;
@@ -6,11 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class AnimationClip : Object
-    {
-        public float length { get; set; } = 1f;
-    }
-
     public class AnimationState
     {
         internal bool m_Playing;
@@ -20,7 +15,6 @@ namespace UnityEngine
             return MemberwiseClone();
         }
 
-        public AnimationClip clip { get; internal set; }
         public string name { get; set; }
         public bool enabled { get; set; }
         public float speed { get; set; } = 1f;
@@ -28,9 +22,10 @@ namespace UnityEngine
         public WrapMode wrapMode { get; set; }
         public int layer { get; set; }
 
+        // The clips are the prefabs' art, which is not here: each lasts one second.
         public float length
         {
-            get { return clip == null ? 0f : clip.length; }
+            get { return 1f; }
         }
     }
 
@@ -54,10 +49,9 @@ namespace UnityEngine
             }
             if (!create)
                 return null;
-            AnimationClip c = new AnimationClip();
-            c.name = name;
-            AddClip(c, name);
-            return m_States[m_States.Count - 1];
+            AnimationState made = new AnimationState { name = name, wrapMode = wrapMode };
+            m_States.Add(made);
+            return made;
         }
 
         // After Instantiate: the copy gets states of its own.
@@ -67,17 +61,6 @@ namespace UnityEngine
             foreach (AnimationState s in m_States)
                 copies.Add((AnimationState)s.MemberwiseCopy());
             m_States = copies;
-        }
-
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            AnimationState s = State(newName, false);
-            if (s == null)
-            {
-                s = new AnimationState { name = newName, wrapMode = wrapMode };
-                m_States.Add(s);
-            }
-            s.clip = clip;
         }
 
         public bool Play(string animation)

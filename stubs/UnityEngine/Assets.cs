@@ -1,5 +1,5 @@
 // Part of the engine stand-in (stubs/UnityEngine): stands in for the engine's asset types (TextAsset,
-// Texture, Texture2D, Material, Shader, Mesh) and for Resources.Load, which reads
+// Texture, Texture2D, Material, Shader) and for Resources.Load, which reads
 // text assets from Application.dataPath/Resources/<path>.txt|.json|.xml|.bytes and gives a blank
 // placeholder of the asked type (a placeholder GameObject when no type is asked) for anything else.
 using System;
@@ -50,25 +50,10 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        Color32[] m_Pixels;
-
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true)
-        {
-        }
-
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+        public Texture2D(int width, int height)
         {
             m_Width = width;
             m_Height = height;
-            m_Pixels = new Color32[width * height];
-        }
-
-        public bool Resize(int width, int height)
-        {
-            m_Width = width;
-            m_Height = height;
-            m_Pixels = new Color32[width * height];
-            return true;
         }
 
         // Reads the size of a PNG; the pixels are not decoded (nothing is drawn).
@@ -76,25 +61,19 @@ namespace UnityEngine
         {
             if (data == null || data.Length < 24 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G')
                 return false;
-            Resize((data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19], (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23]);
+            m_Width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
+            m_Height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
             return true;
         }
 
-        // A real PNG of the pixels (RGBA, 8 bits a channel).
+        // A real PNG of the texture's size (RGBA, 8 bits a channel); no pixel is ever set, so all are clear.
         public byte[] EncodeToPNG()
         {
             MemoryStream raw = new MemoryStream();
             for (int y = m_Height - 1; y >= 0; y--)
             {
                 raw.WriteByte(0);
-                for (int x = 0; x < m_Width; x++)
-                {
-                    Color32 c = m_Pixels[y * m_Width + x];
-                    raw.WriteByte(c.r);
-                    raw.WriteByte(c.g);
-                    raw.WriteByte(c.b);
-                    raw.WriteByte(c.a);
-                }
+                raw.Write(new byte[m_Width * 4], 0, m_Width * 4);
             }
             MemoryStream z = new MemoryStream();
             using (ZLibStream zs = new ZLibStream(z, CompressionLevel.Optimal, true))
@@ -171,22 +150,6 @@ namespace UnityEngine
         public Shader shader { get; set; }
         public void SetFloat(string propertyName, float value) { m_Props[propertyName] = value; }
         public void SetTexture(string propertyName, Texture value) { m_Props[propertyName] = value; }
-    }
-
-    public class Mesh : Object
-    {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public Bounds bounds { get; set; }
-
-        public void RecalculateBounds()
-        {
-            if (vertices.Length == 0)
-                return;
-            Bounds b = new Bounds(vertices[0], Vector3.zero);
-            foreach (Vector3 v in vertices)
-                b.Encapsulate(v);
-            bounds = b;
-        }
     }
 
     public static class Resources

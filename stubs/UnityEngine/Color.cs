@@ -1,4 +1,4 @@
-// Part of the engine stand-in (stubs/UnityEngine): stands in for UnityEngine.Color and Color32.
+// Part of the engine stand-in (stubs/UnityEngine): stands in for UnityEngine.Color.
 using System.Globalization;
 
 namespace UnityEngine
@@ -45,19 +45,6 @@ namespace UnityEngine
         public override string ToString()
         {
             return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-        }
-    }
-
-    public struct Color32
-    {
-        public byte r;
-        public byte g;
-        public byte b;
-        public byte a;
-
-        public override string ToString()
-        {
-            return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a);
         }
     }
 }

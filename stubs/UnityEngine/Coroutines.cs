@@ -1,7 +1,7 @@
 // Part of the engine stand-in (stubs/UnityEngine): stands in for Unity's coroutines (Coroutine,
-// YieldInstruction, WaitForSeconds, WaitForEndOfFrame, WaitForFixedUpdate, AsyncOperation) and runs them.
-// Yields understood: null or any other value (next frame), WaitForSeconds (scaled time), WaitForEndOfFrame,
-// WaitForFixedUpdate, a WWW or AsyncOperation (until isDone), a Coroutine or IEnumerator (until it ends).
+// YieldInstruction, WaitForSeconds, AsyncOperation) and runs them, after Update.
+// Yields understood: null or any other value (next frame), WaitForSeconds (scaled time), a WWW or
+// AsyncOperation (until isDone), a Coroutine or IEnumerator (until it ends).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,14 +20,6 @@ namespace UnityEngine
         {
             m_Seconds = seconds;
         }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
     }
 
     public class AsyncOperation : YieldInstruction
@@ -58,13 +50,6 @@ namespace UnityEngine
 
     internal static class Coroutines
     {
-        public enum Phase
-        {
-            Fixed,
-            Update,
-            EndOfFrame
-        }
-
         static List<Coroutine> s_All = new List<Coroutine>();
 
         public static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string name)
@@ -158,16 +143,12 @@ namespace UnityEngine
             }
         }
 
-        static bool Ready(Coroutine c, Phase phase)
+        static bool Ready(Coroutine c)
         {
             object w = c.m_Wait;
             if (w is Coroutine)
                 return false;
-            if (w is WaitForEndOfFrame)
-                return phase == Phase.EndOfFrame;
-            if (w is WaitForFixedUpdate)
-                return phase == Phase.Fixed;
-            if (phase != Phase.Update || Time.frameCount <= c.m_WaitFrame)
+            if (Time.frameCount <= c.m_WaitFrame)
                 return false;
             if (w is WaitForSeconds)
                 return Time.time + 1E-4f >= c.m_WaitUntil;
@@ -178,7 +159,7 @@ namespace UnityEngine
             return true;
         }
 
-        public static void Resume(Phase phase)
+        public static void Resume()
         {
             foreach (Coroutine c in s_All.ToArray())
             {
@@ -189,7 +170,7 @@ namespace UnityEngine
                     Stop(c);
                     continue;
                 }
-                if (Ready(c, phase))
+                if (Ready(c))
                     Step(c);
             }
         }

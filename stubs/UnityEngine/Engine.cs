@@ -1,8 +1,8 @@
 // Part of the engine stand-in (stubs/UnityEngine): the engine's own loop, which Unity runs by itself and
 // which here the host (the example or a test) drives. Host-facing API:
 //   Engine.RunFrame()            runs exactly one frame: fixed steps and physics, Start, Update, Invoke and
-//                                coroutine resumption, LateUpdate, OnGUI, end-of-frame coroutines, pending
-//                                Destroy calls, a pending Application.LoadLevel; then clears one-frame input.
+//                                coroutine resumption, LateUpdate, OnGUI, pending Destroy calls,
+//                                a pending Application.LoadLevel; then clears one-frame input.
 //   Engine.FrameStep             simulated seconds a frame advances (default 1/30); nothing sleeps.
 //   Engine.PendingRequests       WWW requests in flight.
 //   Engine.WaitForRequests       when true (the default), RunFrame first waits (real time, at most
@@ -102,7 +102,6 @@ namespace UnityEngine
                         CallMessage(mb, "FixedUpdate");
                 }
                 Physics.Step(Time.fixedDeltaTime);
-                Coroutines.Resume(Coroutines.Phase.Fixed);
                 Time.s_InFixed = false;
             }
 
@@ -121,7 +120,7 @@ namespace UnityEngine
             }
 
             RunInvokes();
-            Coroutines.Resume(Coroutines.Phase.Update);
+            Coroutines.Resume();
 
             foreach (MonoBehaviour mb in Live())
             {
@@ -137,7 +136,6 @@ namespace UnityEngine
             }
             GUIPass.End();
 
-            Coroutines.Resume(Coroutines.Phase.EndOfFrame);
             RunDestroys();
             if (s_PendingLevel != null)
                 LoadPendingLevel();

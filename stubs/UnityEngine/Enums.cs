@@ -35,11 +35,6 @@ namespace UnityEngine
         LandscapeLeft = 3
     }
 
-    public enum Space
-    {
-        Self = 1
-    }
-
     public enum ForceMode
     {
         Force = 0,
@@ -75,10 +70,5 @@ namespace UnityEngine
     public enum AudioRolloffMode
     {
         Linear = 1
-    }
-
-    public enum TextureFormat
-    {
-        ARGB32 = 5
     }
 }

@@ -136,17 +136,6 @@ namespace UnityEngine
 
     public class MeshCollider : Collider
     {
-        public Mesh sharedMesh { get; set; }
-
-        internal override Bounds LocalBox()
-        {
-            if (sharedMesh != null && sharedMesh.vertices.Length > 0)
-            {
-                sharedMesh.RecalculateBounds();
-                return sharedMesh.bounds;
-            }
-            return base.LocalBox();
-        }
     }
 
     public struct RaycastHit

@@ -176,16 +176,7 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulerAngles)
         {
-            Rotate(eulerAngles, Space.Self);
-        }
-
-        public void Rotate(Vector3 eulerAngles, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulerAngles);
-            if (relativeTo == Space.Self)
-                m_LocalRotation = m_LocalRotation * q;
-            else
-                rotation = q * rotation;
+            m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulerAngles);
         }
     }
 }
