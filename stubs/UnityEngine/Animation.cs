@@ -1,26 +1,20 @@
 // Part of the engine stand-in (stubs/UnityEngine): stands in for Animation, AnimationState,
-// AnimationCurve and Keyframe. Nothing is drawn: an Animation keeps its states (by clip name) and their
-// time; a played state advances with scaled time each frame and stops at its end unless it loops.
-using System.Collections;
+// AnimationCurve and Keyframe. Nothing is drawn or played: an Animation keeps its states (by clip
+// name) and the settings the scripts give them.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class AnimationState
     {
-        internal bool m_Playing;
-
         internal object MemberwiseCopy()
         {
             return MemberwiseClone();
         }
 
         public string name { get; set; }
-        public bool enabled { get; set; }
         public float speed { get; set; } = 1f;
-        public float time { get; set; }
         public WrapMode wrapMode { get; set; }
-        public int layer { get; set; }
 
         // The clips are the prefabs' art, which is not here: each lasts one second.
         public float length
@@ -29,29 +23,24 @@ namespace UnityEngine
         }
     }
 
-    public class Animation : Behaviour, IEnumerable
+    public class Animation : Behaviour
     {
         List<AnimationState> m_States = new List<AnimationState>();
-        public WrapMode wrapMode { get; set; }
 
         // A state that was never added stands for a clip of the prefab's art: it is made on first use.
         public AnimationState this[string name]
         {
-            get { return State(name, true); }
-        }
-
-        AnimationState State(string name, bool create)
-        {
-            foreach (AnimationState s in m_States)
+            get
             {
-                if (s.name == name)
-                    return s;
+                foreach (AnimationState s in m_States)
+                {
+                    if (s.name == name)
+                        return s;
+                }
+                AnimationState made = new AnimationState { name = name };
+                m_States.Add(made);
+                return made;
             }
-            if (!create)
-                return null;
-            AnimationState made = new AnimationState { name = name, wrapMode = wrapMode };
-            m_States.Add(made);
-            return made;
         }
 
         // After Instantiate: the copy gets states of its own.
@@ -65,61 +54,20 @@ namespace UnityEngine
 
         public bool Play(string animation)
         {
-            return Play(animation, PlayMode.StopSameLayer);
+            return this[animation] != null;
         }
 
         public bool Play(string animation, PlayMode mode)
         {
-            AnimationState s = this[animation];
-            foreach (AnimationState o in m_States)
-            {
-                if (o != s && (mode == PlayMode.StopAll || o.layer == s.layer))
-                    StopState(o);
-            }
-            s.time = 0f;
-            s.enabled = true;
-            s.m_Playing = true;
-            return true;
-        }
-
-        static void StopState(AnimationState s)
-        {
-            s.m_Playing = false;
-            s.enabled = false;
-            s.time = 0f;
+            return this[animation] != null;
         }
 
         public void Stop()
         {
-            foreach (AnimationState s in m_States)
-                StopState(s);
         }
 
         public void Stop(string name)
         {
-            AnimationState s = State(name, false);
-            if (s != null)
-                StopState(s);
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return m_States.ToArray().GetEnumerator();
-        }
-
-        internal override void EngineTick()
-        {
-            if (!enabled)
-                return;
-            foreach (AnimationState s in m_States)
-            {
-                if (!s.m_Playing)
-                    continue;
-                s.time += Time.deltaTime * s.speed;
-                WrapMode w = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
-                if (s.time >= s.length && w != WrapMode.Loop && w != WrapMode.PingPong && w != WrapMode.ClampForever)
-                    StopState(s);
-            }
         }
     }
 

@@ -1,46 +1,20 @@
 // Part of the engine stand-in (stubs/UnityEngine): stands in for AudioSource, AudioClip and AudioListener.
-// Nothing is heard: a source keeps its settings and "plays" its clip for the clip's length in scaled time.
+// Nothing is heard: a source keeps the settings the scripts give it; Play has nothing to play.
 namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        public float length { get; set; } = 1f;
     }
 
     public class AudioSource : Behaviour
     {
-        float m_Left;
-
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-        public float time { get; set; }
         public AudioRolloffMode rolloffMode { get; set; }
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
-            isPlaying = clip != null;
-            time = 0f;
-            m_Left = clip == null ? 0f : clip.length;
-        }
-
-        internal override void EngineTick()
-        {
-            if (!isPlaying || !enabled)
-                return;
-            time += Time.deltaTime;
-            m_Left -= Time.deltaTime;
-            if (m_Left <= 0f)
-            {
-                if (loop && clip != null)
-                {
-                    time = 0f;
-                    m_Left = clip.length;
-                }
-                else
-                    isPlaying = false;
-            }
         }
     }
 

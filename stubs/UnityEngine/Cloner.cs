@@ -44,7 +44,6 @@ namespace UnityEngine
             g.m_ActiveSelf = src.m_ActiveSelf;
             g.tag = src.tag;
             g.layer = src.layer;
-            g.isStatic = src.isStatic;
             g.m_Placeholder = src.m_Placeholder;
             g.m_PlaceholderDepth = src.m_PlaceholderDepth;
             Transform t = g.m_Transform;

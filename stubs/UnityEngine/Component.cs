@@ -9,11 +9,6 @@ namespace UnityEngine
         internal GameObject m_GameObject;
         internal bool m_Awoken;
 
-        // Per-frame work of the engine's own components (animation, audio), run after the scripts' Update.
-        internal virtual void EngineTick()
-        {
-        }
-
         public GameObject gameObject
         {
             get { return m_GameObject; }

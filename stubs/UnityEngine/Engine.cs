@@ -111,14 +111,6 @@ namespace UnityEngine
                     CallMessage(mb, "Update");
             }
 
-            foreach (GameObject go in SceneObjects())
-            {
-                if (!go.activeInHierarchy)
-                    continue;
-                foreach (Component c in go.m_Components.ToArray())
-                    c.EngineTick();
-            }
-
             RunInvokes();
             Coroutines.Resume();
 

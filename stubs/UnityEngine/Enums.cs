@@ -54,16 +54,12 @@ namespace UnityEngine
 
     public enum WrapMode
     {
-        Default = 0,
         Once = 1,
-        Loop = 2,
-        PingPong = 4,
-        ClampForever = 8
+        Loop = 2
     }
 
     public enum PlayMode
     {
-        StopSameLayer = 0,
         StopAll = 4
     }
 

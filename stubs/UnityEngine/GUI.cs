@@ -1,5 +1,5 @@
 // Part of the engine stand-in (stubs/UnityEngine): stands in for the immediate-mode GUI (GUI, GUILayout,
-// GUIContent, GUILayoutOption) that only the demo scenes' OnGUI use. Nothing is drawn: the frame
+// GUILayoutOption) that only the demo scenes' OnGUI use. Nothing is drawn: the frame
 // loop calls OnGUI once a frame, the labels and buttons it draws are kept (Host.Dump lists them), and a
 // button answers "pressed" once after the host asked for it by its text (Host.PressButton).
 using System.Collections.Generic;
@@ -35,11 +35,6 @@ namespace UnityEngine
             Pressed = null;
             return true;
         }
-    }
-
-    public class GUIContent
-    {
-        public string text;
     }
 
     public sealed class GUILayoutOption

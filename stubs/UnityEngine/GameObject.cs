@@ -52,7 +52,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public bool isStatic { get; set; }
 
         public bool activeSelf
         {

@@ -8,11 +8,9 @@
 //   Host.SendNativeLater(...)       the same, delivered at the start of the next frame (as Unity's bridge
 //                                   delivers UnitySendMessage on the main thread).
 //   Host.Dump()                     the active object tree as text, one object a line, indented, with the
-//                                   texts of its components (see TextHook), then what OnGUI last drew.
+//                                   texts of its components (a public "text" property or field of type
+//                                   string, read by reflection), then what OnGUI last drew.
 //   Host.PressButton(text)          the OnGUI button with that text answers "pressed" in the next frame.
-//   Host.TextHook                   Func<Component, string>: a component's text for the dump (plug-ins set
-//                                   it); when unset, or when it answers null, a public "text" property or
-//                                   field of type string is read by reflection.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -22,8 +20,6 @@ namespace UnityEngine
 {
     public static class Host
     {
-        public static Func<Component, string> TextHook;
-
         public static GameObject Find(string path)
         {
             string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
@@ -126,9 +122,6 @@ namespace UnityEngine
         {
             if (c is Transform)
                 return null;
-            string text = TextHook == null ? null : TextHook(c);
-            if (text != null)
-                return text;
             Type t = c.GetType();
             PropertyInfo p = t.GetProperty("text", BindingFlags.Public | BindingFlags.Instance);
             if (p != null && p.PropertyType == typeof(string) && p.GetIndexParameters().Length == 0)

@@ -6,26 +6,11 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
         public bool enableEmission { get; set; } = true;
-        public bool loop { get; set; } = true;
-        public float duration { get; set; } = 5f;
-        public float time { get; set; }
-        public float startLifetime { get; set; } = 5f;
-        public float playbackSpeed { get; set; } = 1f;
 
-        ParticleSystem[] Tree(bool withChildren)
+        public void Play(bool withChildren)
         {
-            return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
-        }
-
-        public void Play(bool withChildren) { foreach (ParticleSystem p in Tree(withChildren)) { p.isPlaying = true; } }
-
-        internal override void EngineTick()
-        {
-            if (!isPlaying)
-                return;
-            time += Time.deltaTime * playbackSpeed;
-            if (!loop && time >= duration + startLifetime)
-                isPlaying = false;
+            foreach (ParticleSystem p in withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this })
+                p.isPlaying = true;
         }
     }
 

@@ -10,7 +10,6 @@ namespace UnityEngine
 {
     public class PhysicMaterial : Object
     {
-        public float bounciness { get; set; }
     }
 
     public class Rigidbody : Component
@@ -24,9 +23,7 @@ namespace UnityEngine
         public float angularDrag { get; set; } = 0.05f;
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
-        public bool detectCollisions { get; set; } = true;
         public RigidbodyConstraints constraints { get; set; }
-        public Vector3 angularVelocity { get; set; }
 
         public Vector3 velocity
         {
@@ -63,7 +60,6 @@ namespace UnityEngine
         {
             m_Sleeping = true;
             m_Velocity = Vector3.zero;
-            angularVelocity = Vector3.zero;
         }
 
         public void WakeUp()
@@ -164,7 +160,6 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = -5;
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-        public static float bounceThreshold { get; set; } = 2f;
 
         static HashSet<int> s_IgnoredLayers = new HashSet<int>();
         static HashSet<long> s_IgnoredPairs = new HashSet<long>();
@@ -229,8 +224,6 @@ namespace UnityEngine
                     if (a.m_Destroyed || b.m_Destroyed || !a.enabled || !b.enabled)
                         continue;
                     if (GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer) || s_IgnoredPairs.Contains(PairKey(a, b)))
-                        continue;
-                    if ((ra != null && !ra.detectCollisions) || (rb != null && !rb.detectCollisions))
                         continue;
                     if (!a.bounds.Intersects(b.bounds))
                         continue;
@@ -330,22 +323,17 @@ namespace UnityEngine
             else if (ma)
             {
                 ra.transform.position += push;
-                Stop(ra, push, Bounce(a, b));
+                Stop(ra, push);
             }
             else
             {
                 rb.transform.position -= push;
-                Stop(rb, -push, Bounce(a, b));
+                Stop(rb, -push);
             }
         }
 
-        static float Bounce(Collider a, Collider b)
-        {
-            return Mathf.Max(a.material == null ? 0f : a.material.bounciness, b.material == null ? 0f : b.material.bounciness);
-        }
-
-        // Removes the velocity that goes against the push direction (reflected by the bounciness).
-        static void Stop(Rigidbody r, Vector3 push, float bounce = 0f)
+        // Removes the velocity that goes against the push direction.
+        static void Stop(Rigidbody r, Vector3 push)
         {
             Vector3 n = push.normalized;
             if (n == Vector3.zero)
@@ -353,7 +341,7 @@ namespace UnityEngine
             Vector3 v = r.velocity;
             float into = Vector3.Dot(v, n);
             if (into < 0f)
-                r.velocity = v - n * into * (1f + (-into > bounceThreshold ? bounce : 0f));
+                r.velocity = v - n * into;
         }
 
         internal static bool RaycastOne(Collider c, Ray ray, float distance, out RaycastHit hit)

@@ -1,5 +1,5 @@
 // Stands in for NGUI 2.x UICheckbox: a click toggles it; when its state changes it calls
-// onStateChange and sends functionName ("OnActivate") with the new state to eventReceiver.
+// onStateChange and sends "OnActivate" with the new state to eventReceiver.
 // startsChecked is the state it starts in. Written from the callers in src/
 // (src/UIChooseNickName.cs, src/BattleInfoPanel.cs).
 // eventReceiver is [NonSerialized] only so that the engine stand-in does not fill it with a blank
@@ -12,7 +12,6 @@ public class UICheckbox : MonoBehaviour
 
     public bool startsChecked = true;
     [System.NonSerialized] public GameObject eventReceiver;
-    public string functionName = "OnActivate";
     public OnStateChange onStateChange;
 
     bool mChecked = true;
@@ -38,9 +37,9 @@ public class UICheckbox : MonoBehaviour
             {
                 onStateChange(mChecked);
             }
-            if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+            if (eventReceiver != null)
             {
-                eventReceiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
+                eventReceiver.SendMessage("OnActivate", mChecked, SendMessageOptions.DontRequireReceiver);
             }
         }
     }

@@ -1,5 +1,5 @@
 // Stands in for NGUI 2.x UISlider: keeps a value from 0 to 1 (snapped to numberOfSteps when that is
-// above 1) and, when the value changes, sends functionName ("OnSliderChange") with the new value to
+// above 1) and, when the value changes, sends "OnSliderChange" with the new value to
 // eventReceiver. Nothing is drawn. Written from the callers in src/ (src/UIStuffInfoView.cs,
 // src/UISellItemPop.cs handle OnSliderChange).
 // eventReceiver is [NonSerialized] only so that the engine stand-in does not fill it with a blank
@@ -9,7 +9,6 @@ using UnityEngine;
 public class UISlider : MonoBehaviour
 {
     [System.NonSerialized] public GameObject eventReceiver;
-    public string functionName = "OnSliderChange";
     public int numberOfSteps = 0;
 
     [SerializeField] float rawValue = 1f;
@@ -29,9 +28,9 @@ public class UISlider : MonoBehaviour
             float before = sliderValue;
             rawValue = Mathf.Clamp01(value);
             float after = sliderValue;
-            if (after != before && eventReceiver != null && !string.IsNullOrEmpty(functionName))
+            if (after != before && eventReceiver != null)
             {
-                eventReceiver.SendMessage(functionName, after, SendMessageOptions.DontRequireReceiver);
+                eventReceiver.SendMessage("OnSliderChange", after, SendMessageOptions.DontRequireReceiver);
             }
         }
     }
