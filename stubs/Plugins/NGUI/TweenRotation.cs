@@ -7,21 +7,15 @@ public class TweenRotation : UITweener
     public Vector3 from;
     public Vector3 to;
 
-    public Quaternion rotation
-    {
-        get { return transform.localRotation; }
-        set { transform.localRotation = value; }
-    }
-
     protected override void OnUpdate(float factor, bool isFinished)
     {
-        rotation = Quaternion.Euler(from * (1f - factor) + to * factor);
+        transform.localRotation = Quaternion.Euler(from * (1f - factor) + to * factor);
     }
 
     public static TweenRotation Begin(GameObject go, float duration, Quaternion rot)
     {
         TweenRotation comp = Begin<TweenRotation>(go, duration);
-        comp.from = comp.rotation.eulerAngles;
+        comp.from = comp.transform.localRotation.eulerAngles;
         comp.to = rot.eulerAngles;
         FinishAtOnce(comp);
         return comp;
