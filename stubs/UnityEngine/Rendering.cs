@@ -1,15 +1,16 @@
 // Part of the engine stand-in (stubs/UnityEngine): stands in for Renderer, MeshRenderer,
 // SkinnedMeshRenderer and Camera. Nothing is drawn; the camera keeps its settings and
-// maps screen points to rays (orthographic or perspective) for the game's ray casts.
+// maps screen points to rays (perspective, over the whole screen) for the game's ray casts.
 namespace UnityEngine
 {
     public class Renderer : Component
     {
         Material[] m_Materials;
+        bool m_OwnMaterial;
 
         public bool enabled { get; set; } = true;
 
-        public Material[] sharedMaterials
+        public Material[] materials
         {
             get
             {
@@ -20,40 +21,26 @@ namespace UnityEngine
             set { m_Materials = value; }
         }
 
-        public Material[] materials
-        {
-            get { return sharedMaterials; }
-            set { m_Materials = value; }
-        }
-
-        public Material sharedMaterial
-        {
-            get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; }
-            set
-            {
-                if (m_Materials == null || m_Materials.Length == 0)
-                    m_Materials = new Material[1];
-                m_Materials[0] = value;
-            }
-        }
-
-        bool m_OwnMaterial;
-
         // As in Unity, the first read gives this renderer a copy of its shared material.
         public Material material
         {
             get
             {
-                if (!m_OwnMaterial && sharedMaterial != null)
+                Material[] m = materials;
+                if (m.Length == 0 || m[0] == null)
+                    return null;
+                if (!m_OwnMaterial)
                 {
-                    sharedMaterial = new Material(sharedMaterial);
+                    m[0] = new Material(m[0]);
                     m_OwnMaterial = true;
                 }
-                return sharedMaterial;
+                return m[0];
             }
             set
             {
-                sharedMaterial = value;
+                if (materials.Length == 0)
+                    m_Materials = new Material[1];
+                m_Materials[0] = value;
                 m_OwnMaterial = true;
             }
         }
@@ -70,21 +57,16 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 1f;
-        public bool orthographic { get; set; }
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public int cullingMask { get; set; } = -1;
-        public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
-        public Rect pixelRect
+        // The view covers the whole screen.
+        static float Aspect()
         {
-            get { Rect r = rect; return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); }
+            return Screen.height == 0 ? 1f : (float)Screen.width / Screen.height;
         }
-
-        public float pixelWidth { get { return pixelRect.width; } }
-        public float pixelHeight { get { return pixelRect.height; } }
-        public float aspect { get { return pixelHeight == 0f ? 1f : pixelWidth / pixelHeight; } }
 
         // The first enabled camera tagged "MainCamera".
         public static Camera main
@@ -104,11 +86,10 @@ namespace UnityEngine
         // Screen point (pixels, z = distance from the camera) to a point in the camera's local space.
         Vector3 ScreenToLocal(Vector3 p)
         {
-            Rect r = pixelRect;
-            float nx = r.width == 0f ? 0f : (p.x - r.x) / r.width * 2f - 1f;
-            float ny = r.height == 0f ? 0f : (p.y - r.y) / r.height * 2f - 1f;
-            float halfH = orthographic ? orthographicSize : p.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-            return new Vector3(nx * halfH * aspect, ny * halfH, p.z);
+            float nx = Screen.width == 0 ? 0f : p.x / Screen.width * 2f - 1f;
+            float ny = Screen.height == 0 ? 0f : p.y / Screen.height * 2f - 1f;
+            float halfH = p.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            return new Vector3(nx * halfH * Aspect(), ny * halfH, p.z);
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
@@ -119,10 +100,9 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 l = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            float halfH = orthographic ? orthographicSize : Mathf.Max(l.z, 1E-6f) * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-            Rect r = pixelRect;
-            float nx = l.x / (halfH * aspect), ny = l.y / halfH;
-            return new Vector3(r.x + (nx + 1f) * 0.5f * r.width, r.y + (ny + 1f) * 0.5f * r.height, l.z);
+            float halfH = Mathf.Max(l.z, 1E-6f) * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            float nx = l.x / (halfH * Aspect()), ny = l.y / halfH;
+            return new Vector3((nx + 1f) * 0.5f * Screen.width, (ny + 1f) * 0.5f * Screen.height, l.z);
         }
 
         public Ray ScreenPointToRay(Vector3 position)
