@@ -27,7 +27,6 @@ namespace UnityEngine
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
         public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
         public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
-        public static implicit operator Vector4(Color c) { return new Vector4(c.r, c.g, c.b, c.a); }
 
         public override bool Equals(object other)
         {
@@ -39,7 +38,7 @@ namespace UnityEngine
 
         public override int GetHashCode()
         {
-            return ((Vector4)this).GetHashCode();
+            return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
         }
 
         public override string ToString()
