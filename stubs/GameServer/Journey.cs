@@ -31,7 +31,7 @@ namespace GameServer
         {
             lock (gate)
             {
-                server.Acts.Add(mod + "/" + act);
+                server.Acts.Enqueue(mod + "/" + act);
                 JsonObject req = string.IsNullOrEmpty(dataText) ? new JsonObject() : JsonNode.Parse(dataText).AsObject();
                 int uid;
                 int.TryParse(uidText, out uid);
@@ -486,12 +486,15 @@ namespace GameServer
 
         public void Save(JsonObject user)
         {
-            File.WriteAllText(UserFile(Int(user["user_data"]["uid"])), user.ToJsonString());
+            lock (gate)
+                File.WriteAllText(UserFile(Int(user["user_data"]["uid"])), user.ToJsonString());
         }
 
         public IEnumerable<JsonObject> AllUsers()
         {
-            return Directory.GetFiles(server.StateFolder, "user_*.json").Select(f => JsonNode.Parse(File.ReadAllText(f)).AsObject()).ToList();
+            // Under the gate: a host may read while a request thread writes.
+            lock (gate)
+                return Directory.GetFiles(server.StateFolder, "user_*.json").Select(f => JsonNode.Parse(File.ReadAllText(f)).AsObject()).ToList();
         }
 
         public JsonObject FindByDevice(string deviceId)

@@ -29,8 +29,8 @@ namespace GameServer
         public string MainVersion;
         /// <summary>Billing answers unpaid unless a test sets this.</summary>
         public bool PaymentsPaid;
-        /// <summary>"mod/act" of every journey request, in order of arrival.</summary>
-        public readonly List<string> Acts = new List<string>();
+        /// <summary>"mod/act" of every journey request, in order of arrival (read while requests still arrive).</summary>
+        public readonly System.Collections.Concurrent.ConcurrentQueue<string> Acts = new System.Collections.Concurrent.ConcurrentQueue<string>();
 
         public Journey Journey { get; private set; }
 
