@@ -1,6 +1,7 @@
 // Part of the engine stand-in (stubs/UnityEngine): stands in for UnityEngine.AssetBundle and its requests.
 // An asset bundle here is a zip archive: each entry is an asset named by its file name without extension,
-// loaded as a TextAsset; a name the bundle does not hold gives a blank placeholder of the asked type.
+// loaded as a TextAsset, or a prefab file <name>.prefab.txt (see Placeholders.cs) loaded as that prefab; a
+// name the bundle does not hold gives a blank placeholder of the asked type.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +12,7 @@ namespace UnityEngine
     public class AssetBundle : Object
     {
         Dictionary<string, byte[]> m_Entries = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
+        Dictionary<string, string> m_Prefabs = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         Dictionary<string, Object> m_Loaded = new Dictionary<string, Object>();
 
         internal static AssetBundle FromBytes(byte[] data, string name)
@@ -28,7 +30,10 @@ namespace UnityEngine
                         MemoryStream ms = new MemoryStream();
                         using (Stream s = e.Open())
                             s.CopyTo(ms);
-                        b.m_Entries[Path.GetFileNameWithoutExtension(e.Name)] = ms.ToArray();
+                        if (e.Name.EndsWith(PrefabFiles.Extension, StringComparison.OrdinalIgnoreCase))
+                            b.m_Prefabs[e.Name.Substring(0, e.Name.Length - PrefabFiles.Extension.Length)] = TextAsset.Decode(ms.ToArray());
+                        else
+                            b.m_Entries[Path.GetFileNameWithoutExtension(e.Name)] = ms.ToArray();
                     }
                 }
             }
@@ -55,7 +60,7 @@ namespace UnityEngine
             if (m_Entries.TryGetValue(name, out bytes) && type.IsAssignableFrom(typeof(TextAsset)))
                 found = new TextAsset(name, bytes);
             else
-                found = Placeholders.Blank(type, name);
+                found = Placeholders.Blank(type, name, m_Prefabs.ContainsKey(name) ? PrefabFiles.Read(m_Prefabs[name], this.name + "/" + name + PrefabFiles.Extension) : null);
             m_Loaded[key] = found;
             return found;
         }
@@ -88,6 +93,7 @@ namespace UnityEngine
             }
             m_Loaded.Clear();
             m_Entries.Clear();
+            m_Prefabs.Clear();
         }
 
         public static AssetBundleCreateRequest CreateFromMemory(byte[] binary)

@@ -1,7 +1,8 @@
 // Part of the engine stand-in (stubs/UnityEngine): stands in for the engine's asset types (TextAsset,
 // Texture, Texture2D, Material, Shader) and for Resources.Load, which reads
-// text assets from Application.dataPath/Resources/<path>.txt|.json|.xml|.bytes and gives a blank
-// placeholder of the asked type (a placeholder GameObject when no type is asked) for anything else.
+// text assets from Application.dataPath/Resources/<path>.txt|.json|.xml|.bytes, a prefab from its prefab file
+// <path>.prefab.txt there (see Placeholders.cs), and gives a blank placeholder of the asked type (a
+// placeholder GameObject when no type is asked) for anything else.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -175,7 +176,11 @@ namespace UnityEngine
                     found = new TextAsset(Path.GetFileName(path), File.ReadAllBytes(file));
             }
             if (found == null)
-                found = Placeholders.Blank(systemTypeInstance, Path.GetFileName(path), path);
+            {
+                string prefab = Path.Combine(Application.dataPath, "Resources", path + PrefabFiles.Extension);
+                found = Placeholders.Blank(systemTypeInstance, Path.GetFileName(path),
+                    File.Exists(prefab) ? PrefabFiles.Read(File.ReadAllText(prefab), prefab) : null);
+            }
             s_Loaded[key] = found;
             return found;
         }

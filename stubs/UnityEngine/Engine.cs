@@ -12,10 +12,6 @@
 //   Engine.SceneBuilder          Action<string> called by Application.LoadLevel (end of frame) with the new
 //                                level's name, after the old scene's root objects are destroyed. A host may
 //                                start its first scene the same way: Application.LoadLevel(name), RunFrame.
-//   Engine.PrefabBuilder         Func<string, GameObject>: builds the contents of a prefab the project does
-//                                not hold, asked for by path (Resources.Load) or name (AssetBundle.Load);
-//                                it starts from Engine.NewPrefab(name) and returns it, or returns null
-//                                for a blank placeholder (see Placeholders.cs).
 //   Engine.LevelNames            names of the build's levels, for LoadLevel(int).
 //   Engine.Reset()               destroys every scene object and clears the loop's state (time, input,
 //                                pending destroys and level), for a host that starts over in one process.
@@ -34,7 +30,6 @@ namespace UnityEngine
     {
         public static float FrameStep = 1f / 30f;
         public static Action<string> SceneBuilder;
-        public static Func<string, GameObject> PrefabBuilder;
         public static string[] LevelNames = new string[0];
         public static bool WaitForRequests = true;
         public static float RequestWaitSeconds = 60f;

@@ -55,24 +55,16 @@ namespace UnityEngine
             return child.m_Transform;
         }
 
-        // A blank asset of the asked type (a placeholder prefab for GameObject or Object; the host's
-        // Engine.PrefabBuilder may build that prefab's contents first).
-        public static Object Blank(Type type, string name)
-        {
-            return Blank(type, name, name);
-        }
-
-        public static Object Blank(Type type, string name, string path)
+        // A blank asset of the asked type: for GameObject or Object a placeholder prefab, the one a prefab
+        // file gives where there is one; for a component type that prefab's component.
+        public static Object Blank(Type type, string name, GameObject prefab = null)
         {
             if (type == null || type == typeof(Object) || type == typeof(GameObject))
-            {
-                GameObject built = Engine.PrefabBuilder == null ? null : Engine.PrefabBuilder(path);
-                return built ?? NewPrefab(name);
-            }
+                return prefab ?? NewPrefab(name);
             if (typeof(Component).IsAssignableFrom(type))
             {
                 Type t = Concrete(type);
-                return t == null ? null : NewPrefab(name).GetComponent(t);
+                return prefab != null ? prefab.GetComponent(type) : t == null ? null : NewPrefab(name).GetComponent(t);
             }
             if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type))
                 return null;
