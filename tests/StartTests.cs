@@ -72,12 +72,33 @@ public class StartTests : IDisposable
         Scenes.Start("Entrance", server.BaseUrl);
         Assert.True(Scenes.RunUntil(() => Active("UI_UICover") != null, 10), "no cover");
 
-        Assert.True(Scenes.RunUntil(() => GameObject.Find("[Battle Controller]") != null, 3000), "no battle");
+        // The opening comic plays its panels and closes by itself before the tutorial battle loads.
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIAnimation1") != null, 3000), "no opening comic");
+        UIAnimation1View comic = Active("UI_UIAnimation1").GetComponent<UIAnimation1View>();
+        Assert.All(comic.objList, panel => Assert.False(panel.activeSelf));
+        Assert.True(Scenes.RunUntil(() => comic.objList[6].activeSelf, 600), "the comic's last panel never shows");
+        Assert.True(Scenes.RunUntil(() => GameObject.Find("[Battle Controller]") != null, 600), "no battle");
         Assert.Contains("other/createNew", server.Acts);
         JsonObject user = server.Journey.FindByDevice(SystemInfo.deviceUniqueIdentifier);
         Assert.Equal(1, (int)user["user_data"]["tutorial"]);
         Assert.Equal((int)user["user_data"]["uid"], Global.UserData.uid);
-        Assert.Equal(10101, GameController.Instance.battleController.stageVO.Id);
+        BattleController battle = GameController.Instance.battleController;
+        Assert.Equal(10101, battle.stageVO.Id);
+
+        // The first launch turn: the launcher ready, holding the user's hero at the start position,
+        // and the monsters of the first battle's layout placed and alive.
+        Assert.True(Scenes.RunUntil(() => battle.selectedHero != null && battle.launcher.Active && battle.launcher.state == Launcher.State.Idle, 900), "no launch turn");
+        Assert.Null(GameObject.Find("UI_UIAnimation1"));
+        Assert.Equal(BattleTurnController.State.Launch, battle.turnController.state);
+        Hero hero = battle.selectedHero.GetComponent<Hero>();
+        Assert.Equal(1001, hero.heroId);
+        Assert.Same(battle.selectedHero, battle.turnController.LaunchList[0]);
+        Assert.Equal(battle.heroStartPos.x, hero.transform.localPosition.x, 1);
+        CfgBattleVO layout = Global.BattleCfgLib.GetCfgVo(1010101);
+        Assert.Equal(layout.MonsterList.Count, battle.monsterList.Count);
+        Assert.All(battle.monsterList, m => Assert.True(m.GetComponent<Monster>().remainingHp > 0));
+        Assert.Equal(layout.MonsterList[0].PosX, battle.monsterList[0].transform.localPosition.x, 1);
+        Assert.Equal(0, Engine.ExceptionCount);
     }
 
     [Fact]

@@ -9,6 +9,17 @@
 // lazily: it stays unset, as the prefab would leave it. As Unity's loading of a prefab does, its unset
 // serialized strings, arrays, lists and [Serializable] class fields become "", empty or new. Objects the
 // code creates itself are never placeholders.
+// Prefab files: what a placeholder can't guess (the subclass where the code asks for a base class, the
+// objects of an object array, an inspector value) ships as a prefab file, Resources/<path>.prefab.txt or
+// <name>.prefab.txt in a bundle, which Resources.Load and AssetBundle.Load build (PrefabFiles.cs) before
+// these rules fill the rest. One line a thing, tab-indented under its owner; '#' starts a comment:
+//   Name                  an object: the first is the root, each other a child of the object above it
+//   +Class                a component of that class (by name) on the object above it
+//   member = value        a field or property of the component above it: a number, boolean, enum name or
+//                         text as written; an object by its path from the root ("." the root), for a
+//                         component type that object's component; nothing written leaves an object
+//                         field unset; an array or list its values split by ','
+// The file's objects stand at the root's fill depth.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -73,7 +84,7 @@ namespace UnityEngine
             return o;
         }
 
-        public static void Fill(Component c)
+        public static void Fill(Component c, HashSet<string> keep = null)
         {
             GameObject go = c.m_GameObject;
             HashSet<FieldInfo> setByCode = StoredByCode(c.GetType());
@@ -85,7 +96,7 @@ namespace UnityEngine
                         continue;
                     if (!f.IsPublic && f.GetCustomAttribute(typeof(SerializeField)) == null)
                         continue;
-                    if (f.GetValue(c) != null)
+                    if (f.GetValue(c) != null || (keep != null && keep.Contains(f.Name)))
                         continue;
                     Type ft = f.FieldType;
                     if (typeof(Object).IsAssignableFrom(ft))

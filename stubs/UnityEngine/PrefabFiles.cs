@@ -72,10 +72,17 @@ namespace UnityEngine
             }
             if (root == null)
                 throw new FormatException(file + ": no root object");
-            foreach (KeyValuePair<Component, string[]> v in values)
-                Set(v.Key, v.Value[0], v.Value[1], root, v.Value[2]);
+            Dictionary<Component, HashSet<string>> set = new Dictionary<Component, HashSet<string>>();
             foreach (Component c in components)
-                Placeholders.Fill(c);
+                set[c] = new HashSet<string>();
+            foreach (KeyValuePair<Component, string[]> v in values)
+            {
+                Set(v.Key, v.Value[0], v.Value[1], root, v.Value[2]);
+                set[v.Key].Add(v.Value[0]);
+            }
+            // What the file leaves unset ("member =") stays so; the rest is filled as on any placeholder.
+            foreach (Component c in components)
+                Placeholders.Fill(c, set[c]);
             return root;
         }
 
@@ -101,8 +108,9 @@ namespace UnityEngine
         }
 
         // A value by the member's type: numbers, booleans, enum names and text as written; an object by its
-        // path from the root ("." the root itself), a component being the one of that type on that object;
-        // another asset type a blank of that name; an array or a list one such value after another, split by ','.
+        // path from the root ("." the root itself), a component being the one of that type on that object,
+        // or none when nothing is written; another asset type a blank of that name; an array or a list one
+        // such value after another, split by ','.
         static object Value(string text, Type type, GameObject root, string where)
         {
             if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
@@ -124,6 +132,8 @@ namespace UnityEngine
                 return text;
             if (type.IsEnum)
                 return Enum.Parse(type, text, true);
+            if (text.Length == 0 && typeof(Object).IsAssignableFrom(type))
+                return null;
             if (typeof(GameObject) == type || typeof(Component).IsAssignableFrom(type))
             {
                 Transform t = text == "." ? root.m_Transform : root.m_Transform.FindPath(text, false);
