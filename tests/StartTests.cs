@@ -1,71 +1,13 @@
-using System;
-using System.IO;
-using System.Text.Json.Nodes;
 using Play;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// The engine stand-in is one static world: the tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 /// <summary>
-/// The jobs of the start (jobs.md 1 and 2.1), each through the game's own code from its Entrance scene,
-/// against the server stand-in on a free loopback port.
+/// The jobs of the start (jobs.md 1 and 2.1), each through the game's own code from its Entrance scene.
 /// </summary>
-public class StartTests : IDisposable
+public class StartTests : GameTest
 {
-    readonly GameServer.Server server = new GameServer.Server { StateFolder = NewFolder() };
-
-    public StartTests()
-    {
-        Engine.Reset();
-        server.Start(0);
-        Application.persistentDataPath = NewFolder();
-        SystemInfo.deviceUniqueIdentifier = Guid.NewGuid().ToString("N");
-    }
-
-    public void Dispose()
-    {
-        server.Stop();
-        Directory.Delete(server.StateFolder, true);
-        Directory.Delete(Application.persistentDataPath, true);
-    }
-
-    static string NewFolder()
-    {
-        string dir = Path.Combine(Path.GetTempPath(), "start-tests", Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        return dir;
-    }
-
-    static GameObject Active(string name)
-    {
-        GameObject go = GameObject.Find(name);
-        return go != null && go.activeInHierarchy ? go : null;
-    }
-
-    /// <summary>A user past the tutorial on the server, kept for this device.</summary>
-    JsonObject ReturningUser()
-    {
-        server.Journey.Handle("other", "createNew", "0", "{\"device_id\":\"" + SystemInfo.deviceUniqueIdentifier + "\"}");
-        JsonObject user = server.Journey.FindByDevice(SystemInfo.deviceUniqueIdentifier);
-        user["user_data"]["tutorial"] = 8;
-        user["user_data"]["level"] = 9;
-        user["user_data"]["coin"] = 3456;
-        user["user_data"]["energy"] = 7;
-        server.Journey.Save(user);
-        server.Acts.Clear();
-        return user;
-    }
-
-    /// <summary>Starts the game and runs it to the home screen on the area map.</summary>
-    UIMainview StartToAreaMap()
-    {
-        Scenes.Start("Entrance", server.BaseUrl);
-        Assert.True(Scenes.RunUntil(() => Active("UI_UIMain") != null && Active("Area") != null, 3000), "no area map");
-        return Active("UI_UIMain").GetComponent<UIMainview>();
-    }
-
     [Fact]
     public void FirstStartCreatesTheUserAndBeginsTheTutorialBattle()
     {
@@ -167,13 +109,5 @@ public class StartTests : IDisposable
         Assert.Equal(GameState.State.GameStart, before);
         Assert.Equal(GameState.State.GamePause, Global.GameState);
         Assert.Equal(0, Engine.ExceptionCount);
-    }
-
-    static string PathOf(GameObject go)
-    {
-        string path = go.name;
-        for (Transform t = go.transform.parent; t != null; t = t.parent)
-            path = t.name + "/" + path;
-        return path;
     }
 }
