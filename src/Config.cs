@@ -149,8 +149,8 @@ public static class Config
 	public static RunModel GameRunMode = RunModel.Debug;									//服务器模式
 	public static Platform RunningPlatform = Platform.Android;								//当前运行平台
 	public static OperatingEnvironment GameOperatingEnvironment = OperatingEnvironment.Singapore;	//运行环境
-	public static string ServerUrl;		// Entrance.serverUrl (or a side scene entrance's); replaces the fixed hosts below when set
-	// A fixed test-server URL of the side scenes, moved onto ServerUrl (same path) when ServerUrl is set.
+	public static string ServerUrl;		// Entrance.serverUrl (or a side scene entrance's); replaces the host of the fixed URLs below when set (OnServer)
+	// A fixed server URL (the run mode's, or a side scene's test server), moved onto ServerUrl (same path) when ServerUrl is set.
 	public static string OnServer(string url) { return string.IsNullOrEmpty(ServerUrl) ? url : ServerUrl + new System.Uri(url).PathAndQuery.Substring(1); }
 	/// <summary>
 	/// Worked out again on every read, so it picks up changes to GameRunMode, GameVersionPath and
@@ -160,7 +160,6 @@ public static class Config
 		get{
 			string url = string.Empty;
 			string fold = string.Empty;
-			if( !string.IsNullOrEmpty(ServerUrl) )	{return ServerUrl;}
 			
 			fold = "journey_cn_a/";
 			
@@ -218,7 +217,7 @@ public static class Config
 					}
 				}
 			}
-			return url;
+			return OnServer(url);
 		}
 	}
 	

@@ -31,7 +31,7 @@ public class Entrance : UBehaviour
 	public string channelId;
 	public int assetServerCode = 4000;
 	public int assignUserId;
-	// The game server's base URL ("http://host:port/"); when set, Config.baseUrl uses it in place of the fixed hosts.
+	// The game server's base URL ("http://host:port/"); when set, Config.baseUrl puts it in place of the run mode's fixed host (Config.OnServer).
 	public string serverUrl;
 	
 	private GameObject coverObject;

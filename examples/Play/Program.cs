@@ -1,7 +1,8 @@
-// The start: dotnet run --project examples/Play -- <scene> [--server URL]
+// The start: dotnet run --project examples/Play -- <scene> [--server URL] [--mode Manually|Debug|AdHoc|Release|QATest] [--kgf-debug]
+// (--mode and --kgf-debug set the Entrance scene's GameRunMode and isKGFDebug; default Release, off).
 // Starts the server stand-in on a free loopback port (unless --server is given), builds the scene and runs
 // frames while reading commands from standard input: frames N, tap <object path>, drag <object path> <dx> <dy>,
-// key <KeyCode>, press <OnGUI button text>, dump, quit. It stops at the end of input.
+// key <KeyCode>, type <text>, press <OnGUI button text>, dump, quit. It stops at the end of input.
 using System;
 using UnityEngine;
 
@@ -12,9 +13,13 @@ namespace Play
         public static int Main(string[] args)
         {
             string scene = "Entrance", serverUrl = null;
+            Config.RunModel runMode = Config.RunModel.Release;
+            bool kgfDebug = false;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--server" && i + 1 < args.Length) serverUrl = args[++i];
+                else if (args[i] == "--mode" && i + 1 < args.Length) runMode = (Config.RunModel)Enum.Parse(typeof(Config.RunModel), args[++i], true);
+                else if (args[i] == "--kgf-debug") kgfDebug = true;
                 else scene = args[i];
             }
             GameServer.Server server = null;
@@ -25,7 +30,7 @@ namespace Play
                 serverUrl = server.BaseUrl;
                 Console.WriteLine("server stand-in: " + serverUrl);
             }
-            Scenes.Start(scene, serverUrl);
+            Scenes.Start(scene, serverUrl, runMode, kgfDebug);
 
             string line;
             while (!Application.quitRequested && (line = Console.ReadLine()) != null)
@@ -65,6 +70,11 @@ namespace Play
                         Engine.RunFrame();
                         Input.ReleaseKey(key);
                         break;
+                    case "type":
+                        // Characters typed on the keyboard: a selected (tapped) UIInput takes them in the next frame.
+                        Input.inputString = rest;
+                        Engine.RunFrame();
+                        break;
                     case "press":
                         // An OnGUI button (the side scenes' demos): pressed in the next frame's OnGUI pass.
                         Host.PressButton(rest);
@@ -77,7 +87,7 @@ namespace Play
                         if (server != null) server.Stop();
                         return 0;
                     default:
-                        Console.WriteLine("commands: frames N, tap <path>, drag <path> <dx> <dy>, key <KeyCode>, press <button text>, dump, quit");
+                        Console.WriteLine("commands: frames N, tap <path>, drag <path> <dx> <dy>, key <KeyCode>, type <text>, press <button text>, dump, quit");
                         break;
                 }
             }

@@ -19,14 +19,20 @@ namespace Play
         /// <summary>The server's base URL that the Entrance object points the game at.</summary>
         public static string ServerUrl;
 
+        /// <summary>The Entrance object's GameRunMode and isKGFDebug (the start's --mode and --kgf-debug; default Release, off).</summary>
+        public static Config.RunModel RunMode;
+        public static bool KGFDebug;
+
         /// <summary>
         /// Hooks the builders to the engine (Application.LoadLevel builds the named level) and loads the
         /// scene, as a start of the application or the game's own reload does: one frame, at whose end
         /// the objects of the scene before are gone and the new scene's are built.
         /// </summary>
-        public static void Start(string scene, string serverUrl)
+        public static void Start(string scene, string serverUrl, Config.RunModel runMode = Config.RunModel.Release, bool kgfDebug = false)
         {
             ServerUrl = serverUrl;
+            RunMode = runMode;
+            KGFDebug = kgfDebug;
             Application.platform = RuntimePlatform.Android;
             Engine.LevelNames = Levels;
             Engine.SceneBuilder = Build;
@@ -97,7 +103,7 @@ namespace Play
         /// <summary>
         /// The game scene: the four cameras, the UI root (UI Root/Camera/Anchor/Active|Cache), the area
         /// UI root holding the area camera and its Anchor, and the "Entrance" object with its inspector
-        /// values (release run mode, Android, the game's default environment and language).
+        /// values (the chosen run mode and debug overlay flag, Android, the game's default environment and language).
         /// </summary>
         public static void Entrance()
         {
@@ -118,7 +124,8 @@ namespace Play
             Entrance entrance = go.AddComponent<Entrance>();
             entrance.Platform = Config.Platform.Android;
             entrance.Version = "1.0.0";
-            entrance.GameRunMode = Config.RunModel.Release;
+            entrance.GameRunMode = RunMode;
+            entrance.isKGFDebug = KGFDebug;
             entrance.gameCamera = gameCamera;
             entrance.guiCamera = guiCamera;
             entrance.areaCamera = areaCamera;

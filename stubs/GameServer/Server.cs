@@ -128,7 +128,7 @@ namespace GameServer
                     if (zip == null) Reply(ctx, 404, "text/plain", Encoding.UTF8.GetBytes("404 Not Found"));
                     else Reply(ctx, 200, "application/zip", zip);
                 }
-                else if (path == "api/journey.php" && ctx.Request.HttpMethod == "POST")
+                else if (path.EndsWith("api/journey.php") && ctx.Request.HttpMethod == "POST")
                 {
                     Dictionary<string, string> form = ReadForm(ctx.Request);
                     string text = Journey.Handle(Get(form, "mod"), Get(form, "act"), Get(form, "uid"), Get(form, "data"));
