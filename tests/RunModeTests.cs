@@ -69,4 +69,21 @@ public class RunModeTests : GameTest
         Assert.StartsWith("Loading User Data Error", Active("UI_UIAlert").GetComponent<UIAlertView>().info);
         Assert.DoesNotContain("other/createNew", server.Acts);
     }
+
+    [Fact]
+    public void DebugOverlayIsOnInDebugWithTheFlagTakingTheLogsAndOffInRelease()
+    {
+        Scenes.Start("Entrance", server.BaseUrl, Config.RunModel.Debug, true);
+        Engine.RunFrame();
+        Assert.NotNull(Active(KGFDebugManager.MANAGER_NAME));
+        Assert.True(KGFDebugManager.Instance.Active);
+        // The overlay's log view takes the game's logs from then on: the boot request's among them.
+        Assert.True(Scenes.RunUntil(() => !server.Acts.IsEmpty, 300), "no boot");
+        Assert.Contains(KGFDebugManager.Instance.GetComponent<KGFDebugGUI>().logs, l => l.StartsWith("Boot URL:"));
+
+        Scenes.Start("Entrance", server.BaseUrl, Config.RunModel.Release, true);
+        Engine.RunFrame();
+        Assert.Null(GameObject.Find(KGFDebugManager.MANAGER_NAME));
+        Assert.NotNull(Active("Entrance"));
+    }
 }

@@ -3,7 +3,8 @@
 // (default: the repository's Assets/ folder, found upward from the working directory),
 // persistentDataPath (default: a folder under the system temp dir), platform (default Android),
 // internetReachability, SystemInfo.deviceUniqueIdentifier, Screen.width/height (default 960x640).
-// Application.quitRequested tells the host that Quit was called.
+// Application.quitRequested tells the host that Quit was called. RegisterLogCallback hands what Debug logs to
+// one handler (the KGF debug overlay's stand-in registers one).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -75,6 +76,16 @@ namespace UnityEngine
         {
             Debug.Log("[engine] Application.Quit");
             quitRequested = true;
+        }
+
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        internal static LogCallback s_LogCallback;
+
+        // As Unity 4: one handler, replaced by the next call; null removes it.
+        public static void RegisterLogCallback(LogCallback handler)
+        {
+            s_LogCallback = handler;
         }
     }
 

@@ -67,4 +67,12 @@ namespace UnityEngine
     {
         Linear = 1
     }
+
+    public enum LogType
+    {
+        Error = 0,
+        Warning = 2,
+        Log = 3,
+        Exception = 4
+    }
 }
