@@ -86,4 +86,32 @@ public class RunModeTests : GameTest
         Assert.Null(GameObject.Find(KGFDebugManager.MANAGER_NAME));
         Assert.NotNull(Active("Entrance"));
     }
+
+    // A new user's first battle (the tutorial's), at its first launch turn: the battle HUD.
+    UIStage StartToFirstBattle(Config.RunModel mode)
+    {
+        Scenes.Start("Entrance", server.BaseUrl, mode);
+        Assert.True(Scenes.RunUntil(() => GameObject.Find("[Battle Controller]") != null, 3000), "no battle");
+        BattleController battle = GameController.Instance.battleController;
+        Assert.True(Scenes.RunUntil(() => battle.selectedHero != null && battle.launcher.state == Launcher.State.Idle, 900), "no launch turn");
+        return Active("UI_UIStage").GetComponent<UIStage>();
+    }
+
+    [Fact]
+    public void DoomButtonShowsOutsideReleaseAndEndsEveryMonster()
+    {
+        UIStage hud = StartToFirstBattle(Config.RunModel.Debug);
+        BattleController battle = GameController.Instance.battleController;
+        Assert.NotEmpty(battle.monsterList);
+        Assert.True(hud.doomBtn.activeInHierarchy);
+
+        Assert.True(Host.Tap(PathOf(hud.doomBtn)));
+        Assert.True(Doom.Instance.Active);
+        Assert.True(Scenes.RunUntil(() => !Doom.Instance.Active, 10), "doom never ended");
+        // Each monster takes its death (the death sound is the blank Audio/Sound/Monster/Monster death 2.wav).
+        Assert.All(battle.monsterList, m => Assert.Equal(0, m.GetComponent<Monster>().remainingHp));
+
+        hud = StartToFirstBattle(Config.RunModel.Release);
+        Assert.False(hud.doomBtn.activeSelf);
+    }
 }
