@@ -19,6 +19,8 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Engine.Reset();
+        // A new start of the program: no caller of an earlier test waits for a reply (GameAPI keeps them in a static list).
+        typeof(GameAPI).GetField("requestList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         server.Start(0);
         Application.persistentDataPath = NewFolder();
         SystemInfo.deviceUniqueIdentifier = Guid.NewGuid().ToString("N");

@@ -128,6 +128,9 @@ namespace GameServer
                     return BattleStart(req, user);
                 case "user/battleComplete":
                     return BattleComplete(req, user);
+                // Shop, gacha, energy, missions, bonuses and the boat (issue 15).
+                case "user/buyEnergy":
+                    return BuyEnergy(user);
                 case "payment/buyTicketStep1":
                 case "payment/buyTicketStep2":
                 case "payment/alipayOrderCheck":
@@ -444,6 +447,19 @@ namespace GameServer
                     .OrderBy(s => Int(s["AreaId"])).FirstOrDefault();
         }
 
+        /// <summary>Fills the energy for energy_ticket premium tickets; 1106 when the user has too few.</summary>
+        JsonNode BuyEnergy(JsonObject user)
+        {
+            JsonNode ud = user["user_data"];
+            int cost = Int(catalog["energy_ticket"]);
+            if (Int(ud["premium_ticket"]) < cost)
+                return Fail(1106, "not enough premium tickets");
+            ud["premium_ticket"] = Int(ud["premium_ticket"]) - cost;
+            ud["energy"] = Math.Max(Int(ud["energy"]), Int(ud["max_energy"]));
+            Recover(user);
+            return new JsonObject { ["premium_ticket"] = Int(ud["premium_ticket"]), ["energy"] = Int(ud["energy"]), ["energy_recover_sec"] = Int(ud["energy_recover_sec"]) };
+        }
+
         /// <summary>Billing is not available unless the host set PaymentsPaid.</summary>
         JsonNode Payment(string name, JsonObject req, JsonObject user)
         {
@@ -481,7 +497,9 @@ namespace GameServer
         public JsonObject Load(int uid)
         {
             string file = UserFile(uid);
-            return uid > 0 && File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file)).AsObject() : null;
+            // Under the gate: a host may read while a request thread writes.
+            lock (gate)
+                return uid > 0 && File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file)).AsObject() : null;
         }
 
         public void Save(JsonObject user)
