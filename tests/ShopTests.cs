@@ -76,4 +76,57 @@ public class ShopTests : GameTest
         Assert.Equal(7, (int)server.Journey.Load((int)user["user_data"]["uid"])["user_data"]["energy"]);
         Assert.Equal(0, Engine.ExceptionCount);
     }
+
+    UIShopView OpenShop(UIMainview main)
+    {
+        Host.Tap(PathOf(main.shopObject));
+        Engine.RunFrame();
+        UIShopView shop = Active("UI_UIShop").GetComponent<UIShopView>();
+        Assert.Equal(new[] { "1", "6", "12" }, shop.contentObject.GetComponentsInChildren<UIShopChild>().Select(c => c.countLab.text));
+        return shop;
+    }
+
+    [Fact]
+    public void ShopPurchaseEndsUnpaidAndGrantsNothing()
+    {
+        JsonObject user = ReturningUser();
+        UIMainview main = StartToAreaMap();
+        UIShopView shop = OpenShop(main);
+
+        Host.Tap(PathOf(shop.contentObject.GetComponentsInChildren<UIShopChild>()[0].btnObject));
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("payment/buyTicketStep1") && GUIController.Instance.loadingObject == null, 300), "the order never ends");
+        Scenes.RunUntil(() => false, 200);
+
+        Assert.DoesNotContain("payment/alipayOrderCheck", server.Acts);
+        Assert.False(PurchaseAndroid.Instance.isBilling);
+        Assert.Equal(5, Global.UserData.premium_ticket);
+        Assert.Equal(5, (int)server.Journey.Load((int)user["user_data"]["uid"])["user_data"]["premium_ticket"]);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void PaidShopPurchaseGetsItsTicketsFromTheOrderCheck()
+    {
+        JsonObject user = ReturningUser();
+        UIMainview main = StartToAreaMap();
+        UIShopView shop = OpenShop(main);
+        server.PaymentsPaid = true;
+        AlipayUnityInterface.Paid = true;
+        try
+        {
+            Host.Tap(PathOf(shop.contentObject.GetComponentsInChildren<UIShopChild>()[0].btnObject));
+            Assert.True(Scenes.RunUntil(() => server.Acts.Contains("payment/alipayOrderCheck") && !PurchaseAndroid.Instance.isBilling, 600), "no order check");
+        }
+        finally
+        {
+            AlipayUnityInterface.Paid = false;
+        }
+
+        UIPopupAnimationView popup = GUIController.Instance.popupAnimationObject.GetComponent<UIPopupAnimationView>();
+        Assert.Equal(UIPopupAnimationView.TitleType.BuyTicket, popup.titleName);
+        Assert.Equal(1, popup.vo.item_count);
+        Assert.Equal(6, Global.UserData.premium_ticket);
+        Assert.Equal(6, (int)server.Journey.Load((int)user["user_data"]["uid"])["user_data"]["premium_ticket"]);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
 }

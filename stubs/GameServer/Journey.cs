@@ -1,6 +1,6 @@
 // Stand-in of the game server's journey API (api/journey.php): answers each mod/act with the data keys
 // the client reads, from per-user state files that start from newuser.json and that the plain acts
-// change plainly. Billing answers unpaid unless the host's PaymentsPaid is set.
+// change plainly. Billing answers unpaid (an order opens, its check refuses) unless the host's PaymentsPaid is set.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -460,21 +460,22 @@ namespace GameServer
             return new JsonObject { ["premium_ticket"] = Int(ud["premium_ticket"]), ["energy"] = Int(ud["energy"]), ["energy_recover_sec"] = Int(ud["energy_recover_sec"]) };
         }
 
-        /// <summary>Billing is not available unless the host set PaymentsPaid.</summary>
+        /// <summary>Step 1 opens an order; the order is never paid unless the host set PaymentsPaid.</summary>
         JsonNode Payment(string name, JsonObject req, JsonObject user)
         {
-            if (!server.PaymentsPaid)
-                return Fail(1201, "payment not available");
             if (name == "payment/buyTicketStep1")
             {
                 user["product"] = Str(req["product_id"]);
                 return new JsonObject { ["nonce"] = Guid.NewGuid().ToString("N") };
             }
+            if (!server.PaymentsPaid)
+                return Fail(1201, "payment not available");
             JsonNode product = catalog["shop"]["detail"].AsArray().FirstOrDefault(p => Str(p["product_id"]) == Str(req["product_id"] ?? user["product"]));
             if (product == null)
                 return Fail(1202, "no such product");
             JsonNode ud = user["user_data"];
             ud["premium_ticket"] = Int(ud["premium_ticket"]) + Int(product["ticket_count"]) + Int(product["ticket_bonus_count"]);
+            user.Remove("product");
             return new JsonObject
             {
                 ["coin"] = Int(ud["coin"]), ["common_ticket"] = Int(ud["common_ticket"]), ["premium_ticket"] = Int(ud["premium_ticket"]),
