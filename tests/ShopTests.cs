@@ -129,4 +129,81 @@ public class ShopTests : GameTest
         Assert.Equal(6, (int)server.Journey.Load((int)user["user_data"]["uid"])["user_data"]["premium_ticket"]);
         Assert.Equal(0, Engine.ExceptionCount);
     }
+
+    /// <summary>The home shop icon, the shop's gacha button and the gacha's premium button, to the premium gacha.</summary>
+    UIGachaInfoView OpenPremiumGacha(UIMainview main)
+    {
+        Host.Tap(PathOf(OpenShop(main).gachaObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIGacha") != null && Active("UI_UIShop") == null, 120), "no gacha");
+        UIGachaView gacha = Active("UI_UIGacha").GetComponent<UIGachaView>();
+        Scenes.RunUntil(() => false, 30);
+        Host.Tap(PathOf(gacha.goldObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIGachaInfo") != null, 60), "no premium gacha");
+        return Active("UI_UIGachaInfo").GetComponent<UIGachaInfoView>();
+    }
+
+    [Fact]
+    public void OneGachaDrawAddsItsResult()
+    {
+        JsonObject user = ReturningUser();
+        server.DrawSeed = 2;
+        UIMainview main = StartToAreaMap();
+        UIGachaInfoView info = OpenPremiumGacha(main);
+        Assert.Equal("5", info.balanceTicketsLab.text);
+
+        Host.Tap(PathOf(info.oneBtnObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UISummon") != null, 120), "no reveal");
+        UISummonView summon = Active("UI_UISummon").GetComponent<UISummonView>();
+        UserGachaVO result = Assert.Single(summon.summonVoList);
+        Assert.Equal(2, result.type);
+        Assert.Equal(0, Global.UserData.premium_ticket);
+        JsonObject stored = server.Journey.Load((int)user["user_data"]["uid"]);
+        Assert.Equal(0, (int)stored["user_data"]["premium_ticket"]);
+        int count = (int)stored["item_data"].AsArray().First(i => (int)i["item_id"] == result.target_id)["item_count"];
+        Assert.Equal(count, Global.UserData.GetUserWeaponById(result.target_id).item_count);
+
+        // The card opens on a tap once it is in place, and the reward pop-up shows the drawn item.
+        UIGachaChild card = summon.cardGroup.GetComponentsInChildren<UIGachaChild>(true).First(c => c.vo == result);
+        Assert.True(Scenes.RunUntil(() => card.Touchable, 120), "the card never lands");
+        Host.Tap(PathOf(card.UIButton.gameObject));
+        Assert.True(Scenes.RunUntil(() => GUIController.Instance.popupAnimationObject != null, 120), "no reward pop-up");
+        UIPopupAnimationView popup = GUIController.Instance.popupAnimationObject.GetComponent<UIPopupAnimationView>();
+        Assert.Equal(UIPopupAnimationView.TitleType.ItemGet, popup.titleName);
+        Assert.Equal(result.target_id, popup.vo.item_id);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void TenGachaDrawsGiveElevenResultsWithTheirFollowers()
+    {
+        JsonObject user = ReturningUser();
+        user["user_data"]["premium_ticket"] = 50;
+        server.Journey.Save(user);
+        server.DrawSeed = 1;
+        UIMainview main = StartToAreaMap();
+        UIGachaInfoView info = OpenPremiumGacha(main);
+
+        Host.Tap(PathOf(info.repeatedlyBtnObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UISummon") != null, 120), "no reveal");
+        UISummonView summon = Active("UI_UISummon").GetComponent<UISummonView>();
+        Assert.Equal(11, summon.summonVoList.Count);
+        Assert.Contains(summon.summonVoList, r => r.type == 3);
+        Assert.Equal(0, Global.UserData.premium_ticket);
+        JsonObject stored = server.Journey.Load((int)user["user_data"]["uid"]);
+        foreach (UserGachaVO r in summon.summonVoList.Where(r => r.type == 3))
+        {
+            UserFollowerVO follower = Global.UserData.GetFollowerByJob(r.target_id);
+            Assert.NotNull(follower);
+            Assert.Contains(stored["user_follower"].AsArray(), f => (int)f["follower_id"] == follower.follower_id);
+        }
+        foreach (UserGachaVO r in summon.summonVoList.Where(r => r.type == 2))
+            Assert.Equal((int)stored["item_data"].AsArray().First(i => (int)i["item_id"] == r.target_id)["item_count"], Global.UserData.GetUserWeaponById(r.target_id).item_count);
+
+        // The ten cards land together and open one by one; the eleventh follows the continue button.
+        Assert.True(Scenes.RunUntil(() => summon.cardGroup.GetComponentsInChildren<UIGachaChild>().Count(c => c.Touchable) == 10, 120), "the cards never land");
+        foreach (UIGachaChild card in summon.cardGroup.GetComponentsInChildren<UIGachaChild>())
+            Host.Tap(PathOf(card.UIButton.gameObject));
+        Assert.True(Scenes.RunUntil(() => summon.continueObject.activeSelf, 60), "no continue button");
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
 }

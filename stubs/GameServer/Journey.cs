@@ -19,6 +19,7 @@ namespace GameServer
         readonly JsonObject catalog;
         int code;
         string msg;
+        Random draw;
 
         public Journey(Server server)
         {
@@ -131,6 +132,8 @@ namespace GameServer
                 // Shop, gacha, energy, missions, bonuses and the boat (issue 15).
                 case "user/buyEnergy":
                     return BuyEnergy(user);
+                case "user/playGacha":
+                    return PlayGacha(req, user);
                 case "payment/buyTicketStep1":
                 case "payment/buyTicketStep2":
                 case "payment/alipayOrderCheck":
@@ -458,6 +461,66 @@ namespace GameServer
             ud["energy"] = Math.Max(Int(ud["energy"]), Int(ud["max_energy"]));
             Recover(user);
             return new JsonObject { ["premium_ticket"] = Int(ud["premium_ticket"]), ["energy"] = Int(ud["energy"]), ["energy_recover_sec"] = Int(ud["energy_recover_sec"]) };
+        }
+
+        /// <summary>
+        /// One draw (or ten and one more) of the gacha type's catalog row, paid in its currency: each result a
+        /// follower (job) at the row's follower rate, else an equipment item of the weapon table.
+        /// </summary>
+        JsonNode PlayGacha(JsonObject req, JsonObject user)
+        {
+            JsonNode ud = user["user_data"], row = catalog["gacha"][Str(req["gacha_type"])];
+            int times = Int(req["draw_times"]);
+            if (row == null || (times != 1 && times != 10))
+                return Fail(1107, "no such gacha");
+            string pay = Str(row["pay"]);
+            int cost = Int(row["cost"]) * times;
+            if (Int(ud[pay]) < cost)
+                return Fail(1106, "not enough " + pay);
+            ud[pay] = Int(ud[pay]) - cost;
+            if (draw == null)
+                draw = server.DrawSeed.HasValue ? new Random(server.DrawSeed.Value) : new Random();
+            List<JsonNode> items = Table("weapon").Where(w => Int(w["WeaponId"]) / 1000000 <= 3).ToList(), jobs = Table("job").ToList();
+            JsonArray drawnItems = new JsonArray(), drawnJobs = new JsonArray(), changedItems = new JsonArray(), followers = new JsonArray();
+            for (int i = times == 10 ? 11 : 1; i > 0; i--)
+            {
+                if (draw.NextDouble() < (double)row["follower_rate"])
+                {
+                    JsonNode job = jobs[draw.Next(jobs.Count)];
+                    JsonArray owned = user["user_follower"].AsArray();
+                    JsonNode follower = owned.FirstOrDefault(f => Int(f["follower_id"]) == Int(job["FollowerId"]));
+                    if (follower == null)
+                        owned.Add(new JsonObject { ["follower_id"] = Int(job["FollowerId"]), ["follower_level"] = 1, ["is_used"] = 0, ["order"] = 0, ["follower_plus_level"] = 0 });
+                    else
+                        follower["follower_plus_level"] = Int(follower["follower_plus_level"]) + 1;
+                    followers = (JsonArray)owned.DeepClone();
+                    drawnJobs.Add(Int(job["Job"]));
+                }
+                else
+                {
+                    int id = Int(items[draw.Next(items.Count)]["WeaponId"]);
+                    JsonNode item = user["item_data"].AsArray().FirstOrDefault(it => Int(it["item_id"]) == id);
+                    if (item == null)
+                    {
+                        item = new JsonObject { ["item_id"] = id, ["item_level"] = 0, ["item_count"] = 0, ["item_exp"] = 0, ["item_point"] = 0, ["max_flg"] = 0 };
+                        user["item_data"].AsArray().Add(item);
+                    }
+                    item["item_count"] = Int(item["item_count"]) + 1;
+                    drawnItems.Add(id);
+                }
+            }
+            foreach (int id in drawnItems.Select(n => Int(n)).Distinct())
+                changedItems.Add(user["item_data"].AsArray().First(it => Int(it["item_id"]) == id).DeepClone());
+            return new JsonObject
+            {
+                ["draw_result"] = new JsonObject { ["coin"] = new JsonArray(), ["item"] = drawnItems, ["job"] = drawnJobs },
+                ["data_sync"] = new JsonObject
+                {
+                    ["item_data"] = changedItems, ["user_hero"] = new JsonArray(), ["user_follower"] = followers,
+                    ["coin"] = Int(ud["coin"]), ["common_ticket"] = Int(ud["common_ticket"]), ["premium_ticket"] = Int(ud["premium_ticket"])
+                },
+                ["mission_data"] = new JsonObject()
+            };
         }
 
         /// <summary>Step 1 opens an order; the order is never paid unless the host set PaymentsPaid.</summary>

@@ -29,6 +29,8 @@ namespace GameServer
         public string MainVersion;
         /// <summary>Billing answers unpaid unless a test sets this.</summary>
         public bool PaymentsPaid;
+        /// <summary>When set, the gacha draws follow this seed (a test's fixed draw).</summary>
+        public int? DrawSeed;
         /// <summary>"mod/act" of every journey request, in order of arrival (read while requests still arrive).</summary>
         public readonly System.Collections.Concurrent.ConcurrentQueue<string> Acts = new System.Collections.Concurrent.ConcurrentQueue<string>();
 
