@@ -1,7 +1,7 @@
 // The start: dotnet run --project examples/Play -- <scene> [--server URL]
 // Starts the server stand-in on a free loopback port (unless --server is given), builds the scene and runs
 // frames while reading commands from standard input: frames N, tap <object path>, drag <object path> <dx> <dy>,
-// key <KeyCode>, press <OnGUI button text>, dump, quit. It stops at the end of input.
+// key <KeyCode>, type <text>, press <OnGUI button text>, dump, quit. It stops at the end of input.
 using System;
 using UnityEngine;
 
@@ -65,6 +65,11 @@ namespace Play
                         Engine.RunFrame();
                         Input.ReleaseKey(key);
                         break;
+                    case "type":
+                        // Characters typed this frame: a text field selected by a tap takes them.
+                        Input.inputString = rest;
+                        Engine.RunFrame();
+                        break;
                     case "press":
                         // An OnGUI button (the side scenes' demos): pressed in the next frame's OnGUI pass.
                         Host.PressButton(rest);
@@ -77,7 +82,7 @@ namespace Play
                         if (server != null) server.Stop();
                         return 0;
                     default:
-                        Console.WriteLine("commands: frames N, tap <path>, drag <path> <dx> <dy>, key <KeyCode>, press <button text>, dump, quit");
+                        Console.WriteLine("commands: frames N, tap <path>, drag <path> <dx> <dy>, key <KeyCode>, type <text>, press <button text>, dump, quit");
                         break;
                 }
             }

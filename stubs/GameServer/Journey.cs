@@ -5,6 +5,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -12,7 +14,7 @@ namespace GameServer
     public class Journey
     {
         // Server-side keys of a user's state that are not part of the user payload.
-        static readonly string[] Private = { "device_id", "token", "messages", "energy_time", "battle", "last_play_id", "weekly_score", "product", "tb_end" };
+        static readonly string[] Private = { "device_id", "token", "messages", "energy_time", "battle", "last_play_id", "weekly_score", "product", "tb_end", "friends", "password" };
 
         readonly Server server;
         readonly object gate = new object();
@@ -43,7 +45,7 @@ namespace GameServer
                 JsonNode data = (mod == "user" || mod == "payment") && user == null
                     ? Fail(1001, "no such user: " + uid)
                     : Act(mod + "/" + act, req, user);
-                if (user != null)
+                if (user != null && File.Exists(UserFile(uid)))
                     Save(user);
                 JsonObject reply = new JsonObject
                 {
@@ -87,19 +89,20 @@ namespace GameServer
                         user["user_data"]["tutorial"] = Int(req["param_3"]);
                     return new JsonObject();
                 case "user/getFriendRankingInfo":
-                    return new JsonObject { ["ranking_data"] = Ranking(new[] { user }) };
+                    return new JsonObject { ["ranking_data"] = Ranking(Friends(user).Append(user)) };
                 case "user/getAllRankingInfo":
                     return new JsonObject { ["all_ranking_data"] = Ranking(AllUsers()) };
                 case "user/getHelperInfo":
                     // Other players on this server, then the players the server always has (catalog.json).
                     JsonArray helpers = new JsonArray();
                     foreach (JsonObject other in AllUsers().Where(u => Int(u["user_data"]["uid"]) != Int(user["user_data"]["uid"])))
-                        helpers.Add(new JsonObject { ["is_friend"] = 0, ["get_ticket"] = 0, ["user_data"] = Info(other) });
+                        helpers.Add(new JsonObject { ["is_friend"] = Friends(user).Any(f => Int(f["user_data"]["uid"]) == Int(other["user_data"]["uid"])) ? 1 : 0, ["get_ticket"] = 0, ["user_data"] = Info(other) });
                     foreach (JsonNode other in catalog["helpers"].AsArray())
                         helpers.Add(new JsonObject { ["is_friend"] = 0, ["get_ticket"] = 0, ["user_data"] = other.DeepClone() });
                     return new JsonObject { ["helper_data"] = new JsonArray(helpers.Take(10).Select(n => n.DeepClone()).ToArray()) };
                 case "user/getOverviewInfo":
-                    return new JsonObject { ["user_data"] = Player(Int(req["target_uid"])) ?? new JsonObject() };
+                    // No such player: an empty list, as the client counts it (its reader leaves an empty object unset).
+                    return new JsonObject { ["user_data"] = Player(Int(req["target_uid"])) ?? (JsonNode)new JsonArray() };
                 case "user/getMessageInfo":
                     return new JsonObject { ["message_data"] = (user["messages"] ?? new JsonArray()).DeepClone() };
                 case "user/refreshSpecialEvent":
@@ -110,6 +113,22 @@ namespace GameServer
                 case "user/changeTitle":
                     user["user_data"]["title_id"] = Int(req["new_title_id"]);
                     return new JsonObject();
+                // Friends, mail, password, account and share rewards.
+                case "user/applyForFriend":
+                case "user/acceptForFriend":
+                case "user/deleteFriend":
+                case "user/sendMessage":
+                case "user/removeMessage":
+                case "user/getSystemReward":
+                case "user/getHelperBonus":
+                case "user/getHelperBonusAll":
+                case "user/getFBGift":
+                case "user/getFBGiftAll":
+                case "user/getPassword":
+                case "user/winBonusAchieveByPT":
+                case "other/changeAccount":
+                case "other/deleteAccount":
+                    return Social(name, req, user);
                 case "user/changeWeapon":
                     user["user_equiped"] = new JsonObject { ["weapon_id"] = Int(req["weapon_id"]), ["acce_id"] = Int(req["acce_id"]), ["princess_id"] = Int(req["princess_id"]) };
                     return new JsonObject { ["mission_data"] = new JsonObject() };
@@ -464,6 +483,177 @@ namespace GameServer
                 ["coin"] = Int(ud["coin"]), ["common_ticket"] = Int(ud["common_ticket"]), ["premium_ticket"] = Int(ud["premium_ticket"]),
                 ["new_item"] = new JsonArray(), ["user_hero"] = new JsonArray(), ["user_follower"] = new JsonArray()
             };
+        }
+
+        /// <summary>
+        /// Friends and mail: a request is a type 1 mail in the other user's list, accepting makes both friends; a
+        /// message is a type 2 mail; rewards (4 system, 6 helper bonus, 7 gift) are taken once and leave the list.
+        /// The password is sent encrypted as the client decrypts it (DES, ECB, its key).
+        /// </summary>
+        JsonNode Social(string name, JsonObject req, JsonObject user)
+        {
+            JsonNode ud = user == null ? null : user["user_data"];
+            int uid = user == null ? 0 : Int(ud["uid"]);
+            JsonArray box = user == null ? null : (JsonArray)(user["messages"] ??= new JsonArray());
+            JsonNode mail = box == null ? null : box.FirstOrDefault(m => Int(m["msg_id"]) == Int(req["msg_id"]));
+            JsonObject other = Int(req["friend_id"]) == uid ? null : Load(Int(req["friend_id"]));
+            switch (name)
+            {
+                case "user/applyForFriend":
+                    if (other == null)
+                        return Player(Int(req["friend_id"])) == null || Int(req["friend_id"]) == uid ? Fail(1301, "no such user") : new JsonObject();
+                    if (FriendIds(user).Contains(Int(req["friend_id"])))
+                        return Fail(1302, "already friends");
+                    JsonArray theirs = (JsonArray)(other["messages"] ??= new JsonArray());
+                    if (!theirs.Any(m => Int(m["msg_type"]) == 1 && Int(m["user_data"]["uid"]) == uid))
+                        theirs.Add(Mail(1, Info(user), string.Empty, 0, 0));
+                    Save(other);
+                    return new JsonObject();
+                case "user/acceptForFriend":
+                    if (mail == null || Int(mail["msg_type"]) != 1)
+                        return Fail(1303, "no such request");
+                    box.Remove(mail);
+                    other = Load(Int(mail["user_data"]["uid"]));
+                    if (other != null)
+                    {
+                        Befriend(user, Int(other["user_data"]["uid"]), true);
+                        Befriend(other, uid, true);
+                        Save(other);
+                    }
+                    return new JsonObject { ["ranking_data"] = Ranking(Friends(user).Append(user)) };
+                case "user/deleteFriend":
+                    Befriend(user, Int(req["friend_id"]), false);
+                    if (other != null)
+                    {
+                        Befriend(other, uid, false);
+                        Save(other);
+                    }
+                    return new JsonObject();
+                case "user/sendMessage":
+                    if (other == null)
+                        return Fail(1301, "no such user");
+                    ((JsonArray)(other["messages"] ??= new JsonArray())).Add(Mail(2, Info(user), Str(req["msg_content"]), 0, 0));
+                    Save(other);
+                    return new JsonObject();
+                case "user/removeMessage":
+                    if (mail == null)
+                        return Fail(1304, "no such mail");
+                    box.Remove(mail);
+                    return new JsonObject();
+                case "user/getSystemReward":
+                    if (mail == null || Int(mail["msg_type"]) != 4)
+                        return Fail(1304, "no such mail");
+                    box.Remove(mail);
+                    JsonArray got = new JsonArray();
+                    if (Int(mail["msg_reward_id"]) > 0)
+                        got.Add(AddItem(user, Int(mail["msg_reward_id"]), Int(mail["msg_value"])));
+                    else
+                        ud["common_ticket"] = Int(ud["common_ticket"]) + Int(mail["msg_value"]);
+                    return new JsonObject
+                    {
+                        ["new_item"] = got, ["premium_ticket"] = Int(ud["premium_ticket"]),
+                        ["common_ticket"] = Int(ud["common_ticket"]), ["coin"] = Int(ud["coin"])
+                    };
+                case "user/getHelperBonus":
+                case "user/getHelperBonusAll":
+                case "user/getFBGift":
+                case "user/getFBGiftAll":
+                    int type = name.StartsWith("user/getHelperBonus") ? 6 : 7;
+                    List<JsonNode> taken = name.EndsWith("All") ? box.Where(m => Int(m["msg_type"]) == type).ToList() : new List<JsonNode> { mail };
+                    if (taken.Any(m => m == null || Int(m["msg_type"]) != type))
+                        return Fail(1304, "no such mail");
+                    foreach (JsonNode m in taken)
+                    {
+                        box.Remove(m);
+                        // A gift's value is its kind: 1 energy, 2 a friend ticket, 3 2000 coins (the mail's texts).
+                        if (type == 6 || Int(m["msg_value"]) == 2)
+                            ud["common_ticket"] = Int(ud["common_ticket"]) + (type == 6 ? Int(m["msg_value"]) : 1);
+                        else if (Int(m["msg_value"]) == 1)
+                            ud["energy"] = Int(ud["energy"]) + 1;
+                        else if (Int(m["msg_value"]) == 3)
+                            ud["coin"] = Int(ud["coin"]) + 2000;
+                    }
+                    Recover(user);
+                    return new JsonObject { ["common_ticket"] = Int(ud["common_ticket"]), ["energy"] = Int(ud["energy"]), ["energy_recover_sec"] = Int(ud["energy_recover_sec"]) };
+                case "user/getPassword":
+                    if (user["password"] == null)
+                        user["password"] = Guid.NewGuid().ToString("N").Substring(0, 8);
+                    using (DES des = DES.Create())
+                    {
+                        des.Key = Encoding.UTF8.GetBytes("CHANGEME");
+                        byte[] plain = Encoding.UTF8.GetBytes(Str(user["password"]));
+                        return new JsonObject { ["password"] = Convert.ToBase64String(des.EncryptEcb(plain, PaddingMode.PKCS7)) };
+                    }
+                case "user/winBonusAchieveByPT":
+                    JsonArray shared = (JsonArray)(user[Str(req["platform"]) + "_achieved"] ??= new JsonArray());
+                    if (!ud["achievements"].AsArray().Any(a => Int(a) == Int(req["achieve_id"])) || shared.Any(a => Int(a) == Int(req["achieve_id"])))
+                        return Fail(1305, "no share reward for this achievement");
+                    shared.Add(Int(req["achieve_id"]));
+                    ud["common_ticket"] = Int(ud["common_ticket"]) + Int(catalog["achieve_share_bonus"]);
+                    return new JsonObject { ["common_ticket"] = Int(ud["common_ticket"]) };
+                case "other/changeAccount":
+                    JsonObject target = Load(Int(req["target_uid"]));
+                    if (target == null || target["password"] == null || Str(target["password"]) != Str(req["password"]))
+                        return Fail(1306, "wrong id or password");
+                    foreach (JsonObject u in AllUsers().Where(u => Str(u["device_id"]) == Str(req["device_id"])))
+                    {
+                        JsonObject same = Int(u["user_data"]["uid"]) == uid ? user : u;
+                        same["device_id"] = string.Empty;
+                        Save(same);
+                    }
+                    target = Int(target["user_data"]["uid"]) == uid ? user : target;
+                    target["device_id"] = Str(req["device_id"]);
+                    Save(target);
+                    return new JsonObject();
+                case "other/deleteAccount":
+                    foreach (JsonObject u in AllUsers().Where(u => Str(u["device_id"]) == Str(req["device_id"])))
+                        File.Delete(UserFile(Int(u["user_data"]["uid"])));
+                    return new JsonObject();
+            }
+            return Fail(1, "not served by the stand-in: " + name);
+        }
+
+        JsonObject Mail(int type, JsonObject from, string content, int rewardId, int value)
+        {
+            string counter = Path.Combine(server.StateFolder, "last_msg_id");
+            int id = (File.Exists(counter) ? int.Parse(File.ReadAllText(counter)) : 0) + 1;
+            File.WriteAllText(counter, id.ToString());
+            return new JsonObject
+            {
+                ["msg_id"] = id, ["msg_type"] = type, ["msg_value"] = value, ["msg_reward_id"] = rewardId,
+                ["msg_time"] = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm"), ["msg_content"] = content, ["user_data"] = from
+            };
+        }
+
+        static List<int> FriendIds(JsonObject user)
+        {
+            return (user["friends"] ?? new JsonArray()).AsArray().Select(Int).ToList();
+        }
+
+        /// <summary>The user's friends that are still on this server.</summary>
+        IEnumerable<JsonObject> Friends(JsonObject user)
+        {
+            return FriendIds(user).Select(Load).Where(f => f != null).ToList();
+        }
+
+        static void Befriend(JsonObject user, int friendId, bool add)
+        {
+            List<int> ids = FriendIds(user).Where(f => f != friendId).ToList();
+            if (add)
+                ids.Add(friendId);
+            user["friends"] = new JsonArray(ids.Select(f => (JsonNode)f).ToArray());
+        }
+
+        static JsonNode AddItem(JsonObject user, int itemId, int count)
+        {
+            JsonNode item = user["item_data"].AsArray().FirstOrDefault(i => Int(i["item_id"]) == itemId);
+            if (item == null)
+            {
+                item = new JsonObject { ["item_id"] = itemId, ["item_level"] = 0, ["item_count"] = 0, ["item_exp"] = 0, ["item_point"] = 0, ["max_flg"] = 0 };
+                user["item_data"].AsArray().Add(item);
+            }
+            item["item_count"] = Int(item["item_count"]) + count;
+            return item.DeepClone();
         }
 
         /// <summary>A config table of bundle_cfg_main, as the client reads it.</summary>

@@ -1,0 +1,169 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using Play;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Friends, mail and ranking (jobs.md 8.1-8.4), each from the home screen's menu of a user past the tutorial.
+/// </summary>
+public class SocialTests : GameTest
+{
+    const string Ui = "UI Root/Camera/Anchor/Active/";
+
+    /// <summary>A second user past the tutorial on the server, on another device.</summary>
+    JsonObject OtherUser(string name)
+    {
+        string device = System.Guid.NewGuid().ToString("N");
+        server.Journey.Handle("other", "createNew", "0", "{\"device_id\":\"" + device + "\"}");
+        JsonObject user = server.Journey.FindByDevice(device);
+        user["user_data"]["tutorial"] = 8;
+        user["user_data"]["name"] = name;
+        server.Journey.Save(user);
+        return user;
+    }
+
+    static int Uid(JsonObject user)
+    {
+        return (int)user["user_data"]["uid"];
+    }
+
+    JsonObject Stored(JsonObject user)
+    {
+        return server.Journey.Load(Uid(user));
+    }
+
+    /// <summary>Starts to the home screen and runs until the start's friend list and mail have loaded.</summary>
+    UIMainview Home()
+    {
+        UIMainview main = StartToAreaMap();
+        server.Acts.Clear();
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/getMessageInfo"), 600), "no mail loaded");
+        Engine.RunFrame();
+        return main;
+    }
+
+    /// <summary>Opens the menu and taps a group's icon: "friendObject/Icon3" ...</summary>
+    static void Menu(UIMainview main, string group, string icon)
+    {
+        Host.Tap(PathOf(main.mainObject));
+        Engine.RunFrame();
+        UIMenuView menu = Active("UI_UIMenu").GetComponent<UIMenuView>();
+        Host.Tap(PathOf(group == "friendObject" ? menu.mainIcon4Object : menu.mainIcon5Object));
+        Engine.RunFrame();
+        Host.Tap(PathOf(menu.gameObject) + "/" + group + "/" + icon);
+    }
+
+    static GameObject Wait(string name, int frames = 300)
+    {
+        Assert.True(Scenes.RunUntil(() => Active(name) != null, frames), "no " + name);
+        return Active(name);
+    }
+
+    static void Type(string text)
+    {
+        Input.inputString = text;
+        Engine.RunFrame();
+    }
+
+    [Fact]
+    public void FriendRequestByIdReachesTheOthersMailAndAcceptingMakesBothFriends()
+    {
+        JsonObject me = ReturningUser();
+        JsonObject bea = OtherUser("Bea");
+        UIMainview main = Home();
+
+        Menu(main, "friendObject", "Icon2");
+        Host.Tap(Ui + "UI_UIAddFriendList/idObject");
+        UIAddFriendIDView search = Wait("UI_UIAddFriendID").GetComponent<UIAddFriendIDView>();
+        Host.Tap(PathOf(search.idIpt.gameObject));
+        Type("99x");
+        Scenes.RunUntil(() => false, 30);
+        Assert.Equal("99", search.idIpt.text);    // digits only
+        Host.Tap(PathOf(search.addObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIAlert") != null, 300), "an unknown id is not reported");
+        Assert.Equal(Lang.Get("alertInputIDError"), Active("UI_UIAlert").GetComponent<UIAlertView>().info);
+        Host.Tap(PathOf(Active("UI_UIAlert").GetComponent<UIAlertView>().closeObject));
+
+        search.idIpt.text = string.Empty;
+        Type(Uid(bea).ToString());
+        Scenes.RunUntil(() => false, 30);
+        Host.Tap(PathOf(search.addObject));
+        UIApplyFriend apply = Wait("UI_UIApplyFriend").GetComponent<UIApplyFriend>();
+        Assert.Equal("Bea", apply.vo.name);
+        Host.Tap(PathOf(apply.okObject));
+        Assert.True(Scenes.RunUntil(() => Stored(bea)["messages"].AsArray().Count == 1, 300), "no request mail");
+        Assert.Equal(1, (int)Stored(bea)["messages"][0]["msg_type"]);
+
+        // Bea starts on her device: the request waits in her mail; accepting makes both friends.
+        SystemInfo.deviceUniqueIdentifier = (string)bea["device_id"];
+        main = Home();
+        Menu(main, "friendObject", "Icon3");
+        Wait("UI_UIMail");
+        UIMailChild child = Wait("UI_UIMailChild").GetComponent<UIMailChild>();
+        Assert.Equal(1, child.vo.msg_type);
+        Assert.Equal(Uid(me), child.vo.user_info.uid);
+        Host.Tap(PathOf(child.gameObject));
+        UIMailInfo info = Wait("UI_UIMailInfo").GetComponent<UIMailInfo>();
+        Host.Tap(PathOf(info.okObject));
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/acceptForFriend") && Global.UserData.user_friend.Count == 1, 300), "not accepted");
+        Assert.Equal(Uid(me), Global.UserData.user_friend[0].user_info.uid);
+        Assert.Equal(new[] { Uid(me) }, Stored(bea)["friends"].AsArray().Select(f => (int)f));
+        Assert.Equal(new[] { Uid(bea) }, Stored(me)["friends"].AsArray().Select(f => (int)f));
+        Assert.Empty(Stored(bea)["messages"].AsArray());
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    void MakeFriends(JsonObject a, JsonObject b)
+    {
+        foreach (JsonObject u in new[] { a, b })
+        {
+            JsonObject stored = Stored(u);
+            stored["friends"] = new JsonArray(Uid(u == a ? b : a));
+            server.Journey.Save(stored);
+        }
+    }
+
+    [Fact]
+    public void FriendListShowsTheCountAndAFriendCanBeMessagedAndRemoved()
+    {
+        JsonObject me = ReturningUser();
+        JsonObject bea = OtherUser("Bea");
+        MakeFriends(me, bea);
+        UIMainview main = Home();
+
+        Menu(main, "friendObject", "Icon1");
+        UIFriendListView list = Wait("UI_UIFriendList").GetComponent<UIFriendListView>();
+        Assert.Equal("1/99", list.transform.FindChild("titleObject/countContent/Label").GetComponent<UILabel>().text);
+        Assert.False(list.noFriendTipsObject.activeSelf);
+        UIUserFriend card = list.listObject.GetComponentInChildren<UIUserFriend>();
+        Assert.Equal("Bea", card.nameLab.text);
+
+        Host.Tap(PathOf(card.gameObject));
+        UIFriendInfoView info = Wait("UI_UIFriendInfo").GetComponent<UIFriendInfoView>();
+        Host.Tap(PathOf(info.sendMsgObject));
+        UISendMessage send = Wait("UI_UISendMessage").GetComponent<UISendMessage>();
+        Host.Tap(PathOf(send.txtIpt.gameObject));
+        Type("Hello Bea");
+        Host.Tap(PathOf(send.okObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIAlert") != null, 300), "no sent alert");
+        Assert.Equal(Lang.Get("alertSendMessageSuccess"), Active("UI_UIAlert").GetComponent<UIAlertView>().info);
+        JsonNode mail = Stored(bea)["messages"][0];
+        Assert.Equal(2, (int)mail["msg_type"]);
+        Assert.Equal("Hello Bea", (string)mail["msg_content"]);
+        Assert.Equal(Uid(me), (int)mail["user_data"]["uid"]);
+        Host.Tap(PathOf(Active("UI_UIAlert").GetComponent<UIAlertView>().closeObject));
+        Assert.True(Scenes.RunUntil(() => GameObject.Find("UI_UISendMessage") == null, 120), "the message pop-up stays");
+
+        Host.Tap(PathOf(info.deleteObject));
+        UIConfirmView confirm = Wait("UI_UIConfirm").GetComponent<UIConfirmView>();
+        Assert.Contains("Bea", confirm.info);
+        Host.Tap(PathOf(confirm.okObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIFriendInfo") == null && list.noFriendTipsObject.activeSelf, 300), "the friend stays");
+        Assert.Empty(Global.UserData.user_friend);
+        Assert.Equal("0/99", list.transform.FindChild("titleObject/countContent/Label").GetComponent<UILabel>().text);
+        Assert.Empty(Stored(me)["friends"].AsArray());
+        Assert.Empty(Stored(bea)["friends"].AsArray());
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+}
