@@ -166,4 +166,105 @@ public class SocialTests : GameTest
         Assert.Empty(Stored(bea)["friends"].AsArray());
         Assert.Equal(0, Engine.ExceptionCount);
     }
+
+    /// <summary>A mail in the user's stored list, by default from a player always on the server (catalog.json).</summary>
+    void GiveMail(JsonObject user, int id, int type, int value, int rewardId = 0, string content = "", int from = 1)
+    {
+        string sender = server.Journey.Handle("user", "getOverviewInfo", Uid(user).ToString(), "{\"target_uid\":" + from + "}");
+        JsonObject stored = Stored(user);
+        JsonArray box = (JsonArray)(stored["messages"] ??= new JsonArray());
+        box.Add(new JsonObject
+        {
+            ["msg_id"] = id, ["msg_type"] = type, ["msg_value"] = value, ["msg_reward_id"] = rewardId,
+            ["msg_time"] = "2026-12-01 10:00", ["msg_content"] = content, ["user_data"] = JsonNode.Parse(sender)["data"]["user_data"].DeepClone()
+        });
+        server.Journey.Save(stored);
+    }
+
+    static UIMailChild MailChild(int id)
+    {
+        GameObject list = Active("UI_UIMailDragList");
+        return list == null ? null : list.GetComponentsInChildren<UIMailChild>().FirstOrDefault(c => c.vo.msg_id == id);
+    }
+
+    [Fact]
+    public void MailRewardsAreTakenFromTheServerAndLeaveTheList()
+    {
+        JsonObject me = ReturningUser();
+        GiveMail(me, 1, 4, 2, 1021001, "For the new season");
+        GiveMail(me, 2, 6, 3);
+        GiveMail(me, 3, 6, 4);
+        UIMainview main = Home();
+
+        Menu(main, "friendObject", "Icon3");
+        UIMailView mail = Wait("UI_UIMail").GetComponent<UIMailView>();
+        Assert.True(Scenes.RunUntil(() => MailChild(1) != null, 300), "no mail list");
+        Assert.Equal("2", mail.cate6Object.transform.FindChild("Count").GetComponentInChildren<UILabel>().text);
+        Assert.Equal("1", mail.cate4Object.transform.FindChild("Count").GetComponentInChildren<UILabel>().text);
+        Assert.False(mail.cate1Object.transform.FindChild("Count").gameObject.activeSelf);
+
+        // A system reward: its item, counted on the server and in the user's items.
+        Host.Tap(PathOf(MailChild(1).gameObject));
+        UIMailInfo info = Wait("UI_UIMailInfo").GetComponent<UIMailInfo>();
+        Assert.Equal("For the new season", info.contentLab.text);
+        Host.Tap(PathOf(info.okObject));
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/getSystemReward"), 300), "no reward act");
+        Assert.True(Scenes.RunUntil(() => GameObject.Find("UI_UIMailInfo") == null || !GameObject.Find("UI_UIMailInfo").activeInHierarchy, 300), "the mail stays open");
+        Assert.Equal(2, Global.UserData.user_weapon.First(w => w.item_id == 1021001).item_count);
+        Assert.Equal(2, (int)Stored(me)["item_data"].AsArray().First(i => (int)i["item_id"] == 1021001)["item_count"]);
+
+        // The helper bonuses, all at once from their tab.
+        Host.Tap(PathOf(mail.cate6Object));
+        Engine.RunFrame();
+        Assert.NotNull(MailChild(2));
+        Host.Tap(PathOf(mail.allObject));
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/getHelperBonusAll") && MailChild(2) == null && MailChild(3) == null, 300), "the bonuses stay");
+        Assert.Equal(7, Global.UserData.common_ticket);
+        Assert.Equal(7, (int)Stored(me)["user_data"]["common_ticket"]);
+        Assert.Empty(Stored(me)["messages"].AsArray());
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void MailIsRepliedToDeletedAndAllMarkedRead()
+    {
+        JsonObject me = ReturningUser();
+        JsonObject bea = OtherUser("Bea");
+        GiveMail(me, 1, 2, 0, 0, "Hi there", Uid(bea));
+        GiveMail(me, 2, 3, 0, 0, "Maintenance tonight");
+        GiveMail(me, 3, 2, 0, 0, "Still there?", Uid(bea));
+        UIMainview main = Home();
+        Menu(main, "friendObject", "Icon3");
+        UIMailView mail = Wait("UI_UIMail").GetComponent<UIMailView>();
+        Assert.True(Scenes.RunUntil(() => MailChild(3) != null, 300), "no mail list");
+
+        // A message is answered through the message pop-up, to its sender's mail.
+        Host.Tap(PathOf(MailChild(1).gameObject));
+        UIMailInfo info = Wait("UI_UIMailInfo").GetComponent<UIMailInfo>();
+        Assert.Equal(Lang.Get("btnReply"), info.okObject.GetComponentInChildren<UILabel>().text);
+        Host.Tap(PathOf(info.okObject));
+        UISendMessage send = Wait("UI_UISendMessage").GetComponent<UISendMessage>();
+        Assert.Equal("Bea", send.nameLab.text);
+        Host.Tap(PathOf(send.txtIpt.gameObject));
+        Type("Hi Bea");
+        Host.Tap(PathOf(send.okObject));
+        Assert.True(Scenes.RunUntil(() => (Stored(bea)["messages"] ?? new JsonArray()).AsArray().Count == 1, 300), "no reply");
+        Assert.Equal("Hi Bea", (string)Stored(bea)["messages"][0]["msg_content"]);
+        Assert.True(Scenes.RunUntil(() => GameObject.Find("UI_UISendMessage") == null && MailChild(2) != null, 300), "the list does not come back");
+
+        // A notice is deleted on the server.
+        Host.Tap(PathOf(MailChild(2).gameObject));
+        info = Wait("UI_UIMailInfo").GetComponent<UIMailInfo>();
+        Assert.Equal("Maintenance tonight", info.contentLab.text);
+        Host.Tap(PathOf(info.deleteObject));
+        Assert.True(Scenes.RunUntil(() => Stored(me)["messages"].AsArray().All(m => (int)m["msg_id"] != 2) && Active("UI_UIMailInfo") == null, 300), "not deleted");
+
+        // The rest is marked read, locally: the "all" tab lists new mail only.
+        Host.Tap(PathOf(mail.allObject));
+        Engine.RunFrame();
+        Assert.Contains("3", Global.UserData.local_data.readMessage.Split(','));
+        Assert.Null(MailChild(3));
+        Assert.Equal(3, Stored(me)["messages"].AsArray().Count + 1);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
 }

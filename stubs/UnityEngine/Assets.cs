@@ -1,8 +1,9 @@
 // Part of the engine stand-in (stubs/UnityEngine): stands in for the engine's asset types (TextAsset,
 // Texture, Texture2D, Material, Shader) and for Resources.Load, which reads
 // text assets from Application.dataPath/Resources/<path>.txt|.json|.xml|.bytes, a prefab from its prefab file
-// <path>.prefab.txt there (see Placeholders.cs), and gives a blank placeholder of the asked type (a
-// placeholder GameObject when no type is asked) for anything else.
+// <path>.prefab.txt there (see Placeholders.cs), blank art from an empty file whose extension names its type
+// (<path>.wav an AudioClip, .png a Texture2D) when no type is asked, and gives a blank placeholder of the asked
+// type (a placeholder GameObject when no type is asked) for anything else.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -156,6 +157,7 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly string[] s_TextExtensions = { ".txt", ".json", ".xml", ".bytes" };
+        static readonly Dictionary<string, Type> s_ArtExtensions = new Dictionary<string, Type> { { ".wav", typeof(AudioClip) }, { ".png", typeof(Texture2D) } };
         static Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
 
         public static Object Load(string path)
@@ -174,6 +176,11 @@ namespace UnityEngine
                 string file = FindText(path);
                 if (file != null)
                     found = new TextAsset(Path.GetFileName(path), File.ReadAllBytes(file));
+            }
+            foreach (KeyValuePair<string, Type> art in s_ArtExtensions)
+            {
+                if (found == null && systemTypeInstance == null && File.Exists(Path.Combine(Application.dataPath, "Resources", path + art.Key)))
+                    found = Placeholders.Blank(art.Value, Path.GetFileName(path));
             }
             if (found == null)
             {
