@@ -26,6 +26,9 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
+        // A reply still in flight is answered in this test's world: the game keeps its pending
+        // requests in statics, where a stale one would take the next test's reply.
+        Engine.RunFrame();
         server.Stop();
         Directory.Delete(server.StateFolder, true);
         Directory.Delete(Application.persistentDataPath, true);

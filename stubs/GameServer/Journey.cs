@@ -111,8 +111,7 @@ namespace GameServer
                     user["user_data"]["title_id"] = Int(req["new_title_id"]);
                     return new JsonObject();
                 case "user/changeWeapon":
-                    user["user_equiped"] = new JsonObject { ["weapon_id"] = Int(req["weapon_id"]), ["acce_id"] = Int(req["acce_id"]), ["princess_id"] = Int(req["princess_id"]) };
-                    return new JsonObject { ["mission_data"] = new JsonObject() };
+                    return ChangeWeapon(req, user);
                 case "user/rateThisGame":
                     user["user_data"]["rating"] = 1;
                     user["user_data"]["premium_ticket"] = Int(user["user_data"]["premium_ticket"]) + Int(catalog["rating_bonus"]);
@@ -400,6 +399,34 @@ namespace GameServer
                 ["new_achieve"] = new JsonArray(),
                 ["mission_data"] = new JsonObject()
             };
+        }
+
+        /// <summary>The equipped ids; the weapon's effect is the AP of the equipment, the accessory's its HP,
+        /// and the weapon's kind names the hero (1000 + the last two digits of its atlas).</summary>
+        JsonNode ChangeWeapon(JsonObject req, JsonObject user)
+        {
+            user["user_equiped"] = new JsonObject { ["weapon_id"] = Int(req["weapon_id"]), ["acce_id"] = Int(req["acce_id"]), ["princess_id"] = Int(req["princess_id"]) };
+            JsonNode value = user["chara_basic_value"];
+            int ap = Effect(user, Int(req["weapon_id"])), hp = Effect(user, Int(req["acce_id"]));
+            value["ap_total"] = Int(value["ap_total"]) + ap - Int(value["ap_equiped"]);
+            value["hp_total"] = Int(value["hp_total"]) + hp - Int(value["hp_equiped"]);
+            value["ap_equiped"] = ap;
+            value["hp_equiped"] = hp;
+            user["user_data"]["hero_id"] = 1000 + Int(req["weapon_id"]) / 10000 % 100;
+            return new JsonObject { ["mission_data"] = new JsonObject() };
+        }
+
+        /// <summary>An owned item's row of the weapon table, and its effect at the item's level.</summary>
+        JsonNode Weapon(int itemId)
+        {
+            return Table("weapon").FirstOrDefault(w => Int(w["WeaponId"]) == itemId);
+        }
+
+        int Effect(JsonObject user, int itemId)
+        {
+            JsonNode item = user["item_data"].AsArray().FirstOrDefault(i => Int(i["item_id"]) == itemId), row = Weapon(itemId);
+            int level = item == null ? 0 : Int(item["item_level"]);
+            return row == null ? 0 : Int(row[level == 0 ? "Effect" : "Effect" + level]);
         }
 
         JsonNode Level(int level)

@@ -308,7 +308,7 @@ namespace UnityEngine
             s_PendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
         }
 
-        static void RunDestroys()
+        internal static void RunDestroys()
         {
             List<KeyValuePair<Object, float>> due = s_PendingDestroy.FindAll(p => p.Value <= Time.time + 1E-4f);
             s_PendingDestroy.RemoveAll(p => p.Value <= Time.time + 1E-4f);

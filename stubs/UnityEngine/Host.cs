@@ -3,7 +3,8 @@
 //   Host.Find(path)                 an object by path among all scene objects, active or not ("a/b/c").
 //   Host.Tap(path)                  an NGUI-style tap: "OnPress"(true), "OnPress"(false), "OnClick" sent to
 //                                   the object, as NGUI's camera does after its ray cast; false when absent
-//                                   or inactive.
+//                                   or inactive. The tap ends the frame it falls in: what it destroyed is gone
+//                                   before the next frame, as Unity's input comes within a frame.
 //   Host.SendNative(name, method, arg)   a native plug-in's reply: GameObject.Find(name).SendMessage(...).
 //   Host.SendNativeLater(...)       the same, delivered at the start of the next frame (as Unity's bridge
 //                                   delivers UnitySendMessage on the main thread).
@@ -49,6 +50,7 @@ namespace UnityEngine
                 go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             if (go != null && go.activeInHierarchy)
                 go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            Engine.RunDestroys();
             return true;
         }
 
