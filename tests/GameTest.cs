@@ -19,6 +19,9 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Engine.Reset();
+        // A new start of the application: the game's list of API requests awaiting their answer (static) starts
+        // empty, so an answer an earlier test left pending is not handed to this test's callers.
+        typeof(GameAPI).GetField("requestList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         server.Start(0);
         Application.persistentDataPath = NewFolder();
         SystemInfo.deviceUniqueIdentifier = Guid.NewGuid().ToString("N");
