@@ -2,7 +2,7 @@
 // (--mode and --kgf-debug set the Entrance scene's GameRunMode and isKGFDebug; default Release, off).
 // Starts the server stand-in on a free loopback port (unless --server is given), builds the scene and runs
 // frames while reading commands from standard input: frames N, tap <object path>, drag <object path> <dx> <dy>,
-// key <KeyCode>, type <text>, press <OnGUI button text>, dump, quit. It stops at the end of input.
+// key <KeyCode>, type <text>, pause, resume, press <OnGUI button text>, dump, quit. It stops at the end of input.
 using System;
 using UnityEngine;
 
@@ -75,6 +75,11 @@ namespace Play
                         Input.inputString = rest;
                         Engine.RunFrame();
                         break;
+                    case "pause":
+                    case "resume":
+                        // The device sends the game to the background, or brings it back.
+                        Host.Pause(words[0] == "pause");
+                        break;
                     case "press":
                         // An OnGUI button (the side scenes' demos): pressed in the next frame's OnGUI pass.
                         Host.PressButton(rest);
@@ -87,7 +92,7 @@ namespace Play
                         if (server != null) server.Stop();
                         return 0;
                     default:
-                        Console.WriteLine("commands: frames N, tap <path>, drag <path> <dx> <dy>, key <KeyCode>, type <text>, press <button text>, dump, quit");
+                        Console.WriteLine("commands: frames N, tap <path>, drag <path> <dx> <dy>, key <KeyCode>, type <text>, pause, resume, press <button text>, dump, quit");
                         break;
                 }
             }

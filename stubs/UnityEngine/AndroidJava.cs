@@ -3,7 +3,9 @@
 // AndroidJavaClass.Registry (class name -> handler object, filled by the stand-ins under stubs/ or by the
 // host; a handler registered under the class's short name serves any package); a handler's public
 // method of the Java method's name is called with the arguments. A class or method without a stand-in
-// does nothing and returns the default value. Java stand-ins kept here: Java/AlipayUnityInterface.cs. Native replies reach the game
+// does nothing and returns the default value. Java stand-ins kept here: Java/AlipayUnityInterface.cs,
+// Java/GAIUnityInterface.cs, Java/TrackingUnityInterface.cs, Java/WeixinUnityInterface.cs; what they are sent
+// (class, method, arguments) is recorded in AndroidJavaObject.Sent. Native replies reach the game
 // as Unity's bridge sends them: GameObject.Find(name).SendMessage(method, arg) (see Host.SendNative).
 using System;
 using System.Collections.Generic;
@@ -15,8 +17,14 @@ namespace UnityEngine
     {
         public static readonly Dictionary<string, object> Registry = new Dictionary<string, object>
         {
-            { "AlipayUnityInterface", new AlipayUnityInterface() }
+            { "AlipayUnityInterface", new AlipayUnityInterface() },
+            { "GAIUnityInterface", new GAIUnityInterface() },
+            { "TrackingUnityInterface", new TrackingUnityInterface() },
+            { "WeixinUnityInterface", new WeixinUnityInterface() }
         };
+
+        // Each call a Java stand-in was sent, in order: the class name, the method name, then the arguments.
+        public static readonly List<object[]> Sent = new List<object[]>();
 
         internal readonly string m_ClassName;
 
@@ -37,6 +45,12 @@ namespace UnityEngine
                 {
                     if (m.Name == methodName && m.GetParameters().Length == args.Length)
                     {
+                        object[] call = new object[args.Length + 2];
+                        call[0] = m_ClassName;
+                        call[1] = methodName;
+                        args.CopyTo(call, 2);
+                        Sent.Add(call);
+                        Debug.Log("[engine] Java " + m_ClassName + "." + methodName + "(" + string.Join(", ", args) + ")");
                         object r = m.Invoke(m.IsStatic ? null : handler, args);
                         if (returnType == null || r == null)
                             return r;

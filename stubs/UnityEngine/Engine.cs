@@ -16,6 +16,7 @@
 //   Engine.Reset()               destroys every scene object and clears the loop's state (time, input,
 //                                pending destroys and level), for a host that starts over in one process.
 //   Host.PressButton(text)       an OnGUI button (demo scenes) answers "pressed" in the next OnGUI pass.
+//   Host.Pause(paused)           the application goes to the background (true) or comes back (false).
 //   Engine.ExceptionCount        exceptions thrown by game code the loop caught and logged.
 //   Host.Tap(path), Host.Dump()  see Host.cs; settings: Application.dataPath, persistentDataPath, platform,
 //                                SystemInfo.deviceUniqueIdentifier, Screen.width/height, Input setters.
@@ -77,6 +78,7 @@ namespace UnityEngine
             Coroutines.Clear();
             Time.Reset();
             Input.Reset();
+            AndroidJavaObject.Sent.Clear();
             ExceptionCount = 0;
         }
 
@@ -130,7 +132,7 @@ namespace UnityEngine
         }
 
         // The awake, enabled, active behaviours, in the order they woke.
-        static List<MonoBehaviour> Live()
+        internal static List<MonoBehaviour> Live()
         {
             s_Scripts.RemoveAll(m => m.m_Destroyed);
             List<MonoBehaviour> res = new List<MonoBehaviour>();

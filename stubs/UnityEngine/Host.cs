@@ -11,6 +11,8 @@
 //                                   texts of its components (a public "text" property or field of type
 //                                   string, read by reflection), then what OnGUI last drew.
 //   Host.PressButton(text)          the OnGUI button with that text answers "pressed" in the next frame.
+//   Host.Pause(paused)              the application goes to the background (true) or comes back (false):
+//                                   OnApplicationPause(paused) to every active script, as Unity sends it.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -82,6 +84,12 @@ namespace UnityEngine
                 if (!SendNative(m[0], m[1], m[2]))
                     Debug.Log("[engine] native message " + m[1] + ": no object " + m[0]);
             }
+        }
+
+        public static void Pause(bool paused)
+        {
+            foreach (MonoBehaviour mb in Engine.Live())
+                Messages.Call(mb, "OnApplicationPause", paused, true);
         }
 
         public static void PressButton(string text)

@@ -1,5 +1,5 @@
 // Stands in for the Kogarasi.WebView plug-in's WebViewBehavior. There is no web view on this
-// machine: a URL asked for is not loaded, and the next frame the callback (if any) hears that it
+// machine: a URL asked for is not loaded (the log says so), and the next frame the callback (if any) hears that it
 // failed; showing, hiding and placing the (absent) view do nothing. Written from the callers in src/
 // (src/WebViewController.cs).
 using UnityEngine;
@@ -13,6 +13,7 @@ namespace Kogarasi.WebView
 
         public void LoadURL(string url)
         {
+            Debug.Log("[web view] no web view: " + url + " is not loaded");
             pendingUrl = url;
         }
 
