@@ -43,6 +43,6 @@ public class UIAdWallView : UIContainer {
     void OnGetTap()
     {
         // The result of the request is not handled here.
-        LiMeiManager.instance.RequestAdWall();
+        LiMeiManager.Instance.RequestAdWall();
     }
 }

@@ -206,4 +206,23 @@ public class ShopTests : GameTest
         Assert.True(Scenes.RunUntil(() => summon.continueObject.activeSelf, 60), "no continue button");
         Assert.Equal(0, Engine.ExceptionCount);
     }
+
+    [Fact]
+    public void FreeTicketIconOpensTheAdWallWhichHasNoAd()
+    {
+        ReturningUser();
+        UIMainview main = StartToAreaMap();
+        Assert.True(Global.BootData.AdWallIsOpen);
+        Assert.True(main.freeTicketObject.activeSelf);
+
+        Host.Tap(PathOf(main.freeTicketObject));
+        Engine.RunFrame();
+        UIAdWallView wall = Active("UI_UIAdWall").GetComponent<UIAdWallView>();
+        Host.Tap(PathOf(wall.getObject));
+        Scenes.RunUntil(() => false, 60);
+
+        Assert.NotNull(GameObject.Find("Main").GetComponent<LimeiAd>());
+        Assert.Equal(5, Global.UserData.premium_ticket);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
 }
