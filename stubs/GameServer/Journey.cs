@@ -12,7 +12,7 @@ namespace GameServer
     public class Journey
     {
         // Server-side keys of a user's state that are not part of the user payload.
-        static readonly string[] Private = { "device_id", "token", "messages", "energy_time", "battle", "last_play_id", "weekly_score", "product", "tb_end" };
+        static readonly string[] Private = { "device_id", "token", "messages", "energy_time", "battle", "last_play_id", "weekly_score", "product", "tb_end", "mission_id" };
 
         readonly Server server;
         readonly object gate = new object();
@@ -69,7 +69,7 @@ namespace GameServer
                 case "user/getAllInfo":
                     JsonObject all = Payload(user);
                     all["new_achieve"] = new JsonArray();
-                    all["mission_data"] = new JsonObject();
+                    all["mission_data"] = MissionData(user);
                     return all;
                 case "other/showShopInfo":
                     return catalog["shop"].DeepClone();
@@ -113,7 +113,7 @@ namespace GameServer
                     return new JsonObject();
                 case "user/changeWeapon":
                     user["user_equiped"] = new JsonObject { ["weapon_id"] = Int(req["weapon_id"]), ["acce_id"] = Int(req["acce_id"]), ["princess_id"] = Int(req["princess_id"]) };
-                    return new JsonObject { ["mission_data"] = new JsonObject() };
+                    return new JsonObject { ["mission_data"] = MissionData(user) };
                 case "user/rateThisGame":
                     user["user_data"]["rating"] = 1;
                     user["user_data"]["premium_ticket"] = Int(user["user_data"]["premium_ticket"]) + Int(catalog["rating_bonus"]);
@@ -134,6 +134,12 @@ namespace GameServer
                     return BuyEnergy(user);
                 case "user/playGacha":
                     return PlayGacha(req, user);
+                case "user/startMission":
+                    if (Int(req["mission_type"]) == 1 && user["mission_id"] == null)
+                        user["mission_id"] = Int(Table("mission_main").First()["MissionId"]);
+                    return new JsonObject { ["mission_data"] = MissionData(user) };
+                case "user/getMissionReward":
+                    return MissionReward(req, user);
                 case "payment/buyTicketStep1":
                 case "payment/buyTicketStep2":
                 case "payment/alipayOrderCheck":
@@ -277,12 +283,7 @@ namespace GameServer
             }
             else
             {
-                JsonNode item = user["item_data"].AsArray().FirstOrDefault(i => Int(i["item_id"]) == bonus);
-                if (item == null)
-                {
-                    item = new JsonObject { ["item_id"] = bonus, ["item_level"] = 0, ["item_count"] = 0, ["item_exp"] = 0, ["item_point"] = 0, ["max_flg"] = 0 };
-                    user["item_data"].AsArray().Add(item);
-                }
+                JsonNode item = OwnItem(user, bonus);
                 item["item_count"] = Int(item["item_count"]) + amount;
                 items.Add(item.DeepClone());
             }
@@ -404,7 +405,7 @@ namespace GameServer
                 ["chara_basic_value"] = new JsonObject { ["ap_level"] = Int(value["ap_level"]), ["hp_level"] = Int(value["hp_level"]) },
                 ["get_item_detail"] = new JsonObject { ["chest1"] = new JsonArray(), ["chest2"] = new JsonArray(), ["chest3"] = new JsonArray() },
                 ["new_achieve"] = new JsonArray(),
-                ["mission_data"] = new JsonObject()
+                ["mission_data"] = MissionData(user)
             };
         }
 
@@ -499,12 +500,7 @@ namespace GameServer
                 else
                 {
                     int id = Int(items[draw.Next(items.Count)]["WeaponId"]);
-                    JsonNode item = user["item_data"].AsArray().FirstOrDefault(it => Int(it["item_id"]) == id);
-                    if (item == null)
-                    {
-                        item = new JsonObject { ["item_id"] = id, ["item_level"] = 0, ["item_count"] = 0, ["item_exp"] = 0, ["item_point"] = 0, ["max_flg"] = 0 };
-                        user["item_data"].AsArray().Add(item);
-                    }
+                    JsonNode item = OwnItem(user, id);
                     item["item_count"] = Int(item["item_count"]) + 1;
                     drawnItems.Add(id);
                 }
@@ -519,7 +515,61 @@ namespace GameServer
                     ["item_data"] = changedItems, ["user_hero"] = new JsonArray(), ["user_follower"] = followers,
                     ["coin"] = Int(ud["coin"]), ["common_ticket"] = Int(ud["common_ticket"]), ["premium_ticket"] = Int(ud["premium_ticket"])
                 },
-                ["mission_data"] = new JsonObject()
+                ["mission_data"] = MissionData(user)
+            };
+        }
+
+        /// <summary>The user's item of this id, added with count 0 when not owned.</summary>
+        static JsonNode OwnItem(JsonObject user, int id)
+        {
+            JsonNode item = user["item_data"].AsArray().FirstOrDefault(i => Int(i["item_id"]) == id);
+            if (item == null)
+            {
+                item = new JsonObject { ["item_id"] = id, ["item_level"] = 0, ["item_count"] = 0, ["item_exp"] = 0, ["item_point"] = 0, ["max_flg"] = 0 };
+                user["item_data"].AsArray().Add(item);
+            }
+            return item;
+        }
+
+        /// <summary>
+        /// The story mission under way ({} when none): its goal is to clear the stage the catalog names for it.
+        /// A finished story keeps mission_id 0.
+        /// </summary>
+        JsonObject MissionData(JsonObject user)
+        {
+            int id = Int(user["mission_id"]);
+            JsonNode goal = id > 0 ? catalog["missions"][id.ToString()] : null;
+            if (goal == null)
+                return new JsonObject();
+            bool cleared = user["user_stage"].AsArray().Any(st => Int(st["stage_id"]) == Int(goal["stage_id"]) && Int(st["cleared"]) == 1);
+            return new JsonObject { ["main_mission"] = new JsonObject { ["mission_id"] = id, ["processing"] = cleared ? 1 : 0, ["goal"] = 1 } };
+        }
+
+        /// <summary>The finished story mission's reward (tickets count as tickets, else an item), then the next mission.</summary>
+        JsonNode MissionReward(JsonObject req, JsonObject user)
+        {
+            JsonNode ud = user["user_data"], main = MissionData(user)["main_mission"];
+            if (main == null || Int(main["mission_id"]) != Int(req["mission_id"]) || Int(main["processing"]) < Int(main["goal"]))
+                return Fail(1108, "mission not finished");
+            JsonNode row = Table("mission_main").First(m => Int(m["MissionId"]) == Int(main["mission_id"]));
+            JsonArray items = new JsonArray();
+            int reward = Int(row["RewardId"]), amount = Int(row["RewardAmount"]);
+            string kind = Str(Table("weapon").First(w => Int(w["WeaponId"]) == reward)["Type"]);
+            if (kind == "ticket")
+                ud["common_ticket"] = Int(ud["common_ticket"]) + amount;
+            else if (kind == "premium")
+                ud["premium_ticket"] = Int(ud["premium_ticket"]) + amount;
+            else
+            {
+                JsonNode item = OwnItem(user, reward);
+                item["item_count"] = Int(item["item_count"]) + amount;
+                items.Add(item.DeepClone());
+            }
+            user["mission_id"] = Int(row["NextId"]);
+            return new JsonObject
+            {
+                ["data_sync"] = new JsonObject { ["coin"] = Int(ud["coin"]), ["common_ticket"] = Int(ud["common_ticket"]), ["premium_ticket"] = Int(ud["premium_ticket"]), ["item_data"] = items },
+                ["mission_data"] = MissionData(user)
             };
         }
 
