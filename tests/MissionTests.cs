@@ -39,4 +39,56 @@ public class MissionTests : GameTest
         Assert.False(panel.btnFinish.gameObject.activeSelf);
         Assert.Equal(0, Engine.ExceptionCount);
     }
+
+    /// <summary>A returning user whose first clock (600 s) ran out a second ago.</summary>
+    JsonObject UserWithFinishedClock()
+    {
+        JsonObject user = ReturningUser();
+        user["user_data"]["tb_running_id"] = 1;
+        user["tb_end"] = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 1;
+        server.Journey.Save(user);
+        return user;
+    }
+
+    [Fact]
+    public void FinishedClockGivesItsBonusAndTheNextClockStarts()
+    {
+        JsonObject user = UserWithFinishedClock();
+        UIMainview main = StartToAreaMap();
+        Assert.True(main.timeBonusObject.activeSelf);
+        Assert.Equal(Lang.Get("labTimeBonusGet"), main.timeBonusObject.transform.FindChild("Get/Label").GetComponent<UILabel>().text);
+        Assert.DoesNotContain("user/startTimingBonus", server.Acts);
+
+        Host.Tap(PathOf(main.timeBonusObject));
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/startTimingBonus") && main.timeBonusObject.activeSelf, 120), "no next clock");
+        UIPopupAnimationView popup = GUIController.Instance.popupAnimationObject.GetComponent<UIPopupAnimationView>();
+        Assert.Equal(4011001, popup.vo.item_id);
+        Assert.Equal(1, Global.UserData.GetUserWeaponById(4011001).item_count);
+        Assert.Equal(2, Global.UserData.user_time_bonus.runTimeBonus);
+        Assert.InRange(Global.UserData.user_time_bonus.leftTIme, 3590, 3600);
+        Assert.Equal("1", Global.UserData.user_time_bonus.completeTimeBonus);
+        JsonObject stored = server.Journey.Load((int)user["user_data"]["uid"]);
+        Assert.Equal(2, (int)stored["user_data"]["tb_running_id"]);
+        Assert.Equal(1, (int)stored["item_data"].AsArray().First(i => (int)i["item_id"] == 4011001)["item_count"]);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void ClockTheServerStillRunsIsResynced()
+    {
+        JsonObject user = UserWithFinishedClock();
+        UIMainview main = StartToAreaMap();
+        // The server's clock runs on (another device took the bonus and started it again): it answers 1112.
+        JsonObject stored = server.Journey.Load((int)user["user_data"]["uid"]);
+        stored["tb_end"] = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 300;
+        server.Journey.Save(stored);
+
+        Host.Tap(PathOf(main.timeBonusObject));
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/getTimingBonus") && GUIController.Instance.loadingObject == null, 120), "no reply");
+        Assert.Null(GUIController.Instance.popupAnimationObject);
+        Assert.Equal(1, Global.UserData.user_time_bonus.runTimeBonus);
+        Assert.InRange(Global.UserData.user_time_bonus.leftTIme, 290, 300);
+        Assert.True(Scenes.RunUntil(() => main.timeBonusObject.transform.FindChild("Time").GetComponent<UILabel>().text.StartsWith("00:0"), 60), "the clock does not count");
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
 }
