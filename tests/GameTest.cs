@@ -60,6 +60,12 @@ public abstract class GameTest : IDisposable
         return user;
     }
 
+    /// <summary>The user's state as the server keeps it now.</summary>
+    protected JsonObject Stored(JsonObject user)
+    {
+        return server.Journey.Load((int)user["user_data"]["uid"]);
+    }
+
     /// <summary>Starts the game and runs it to the home screen on the area map.</summary>
     protected UIMainview StartToAreaMap()
     {

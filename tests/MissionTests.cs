@@ -30,7 +30,7 @@ public class MissionTests : GameTest
         UIPopupAnimationView popup = GUIController.Instance.popupAnimationObject.GetComponent<UIPopupAnimationView>();
         Assert.Equal(4011001, popup.vo.item_id);
         Assert.Equal(1, Global.UserData.common_ticket);
-        JsonObject stored = server.Journey.Load((int)user["user_data"]["uid"]);
+        JsonObject stored = Stored(user);
         Assert.Equal(1, (int)stored["user_data"]["common_ticket"]);
 
         // The next story mission follows, not yet done.
@@ -67,7 +67,7 @@ public class MissionTests : GameTest
         Assert.Equal(2, Global.UserData.user_time_bonus.runTimeBonus);
         Assert.InRange(Global.UserData.user_time_bonus.leftTIme, 3590, 3600);
         Assert.Equal("1", Global.UserData.user_time_bonus.completeTimeBonus);
-        JsonObject stored = server.Journey.Load((int)user["user_data"]["uid"]);
+        JsonObject stored = Stored(user);
         Assert.Equal(2, (int)stored["user_data"]["tb_running_id"]);
         Assert.Equal(1, (int)stored["item_data"].AsArray().First(i => (int)i["item_id"] == 4011001)["item_count"]);
         Assert.Equal(0, Engine.ExceptionCount);
@@ -79,7 +79,7 @@ public class MissionTests : GameTest
         JsonObject user = UserWithFinishedClock();
         UIMainview main = StartToAreaMap();
         // The server's clock runs on (another device took the bonus and started it again): it answers 1112.
-        JsonObject stored = server.Journey.Load((int)user["user_data"]["uid"]);
+        JsonObject stored = Stored(user);
         stored["tb_end"] = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 300;
         server.Journey.Save(stored);
 

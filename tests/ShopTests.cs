@@ -39,7 +39,7 @@ public class ShopTests : GameTest
         Assert.Contains("user/buyEnergy", server.Acts);
         Assert.Equal(10, Global.UserData.energy);
         Assert.Equal(4, Global.UserData.premium_ticket);
-        JsonObject stored = server.Journey.Load((int)user["user_data"]["uid"]);
+        JsonObject stored = Stored(user);
         Assert.Equal(10, (int)stored["user_data"]["energy"]);
         Assert.Equal(4, (int)stored["user_data"]["premium_ticket"]);
         Assert.True(Scenes.RunUntil(() => main.energyLab.text == "10/10", 120), "the home energy stays " + main.energyLab.text);
@@ -63,7 +63,7 @@ public class ShopTests : GameTest
         JsonObject user = ReturningUser();
         UIMainview main = StartToAreaMap();
         // The server knows of fewer tickets than the client: it answers 1106.
-        JsonObject stored = server.Journey.Load((int)user["user_data"]["uid"]);
+        JsonObject stored = Stored(user);
         stored["user_data"]["premium_ticket"] = 0;
         server.Journey.Save(stored);
 
@@ -73,7 +73,7 @@ public class ShopTests : GameTest
         Assert.True(Scenes.RunUntil(() => Active("UI_UIShop") != null, 300), "no shop");
         Assert.Contains("user/buyEnergy", server.Acts);
         Assert.Equal(7, Global.UserData.energy);
-        Assert.Equal(7, (int)server.Journey.Load((int)user["user_data"]["uid"])["user_data"]["energy"]);
+        Assert.Equal(7, (int)Stored(user)["user_data"]["energy"]);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
@@ -100,7 +100,7 @@ public class ShopTests : GameTest
         Assert.DoesNotContain("payment/alipayOrderCheck", server.Acts);
         Assert.False(PurchaseAndroid.Instance.isBilling);
         Assert.Equal(5, Global.UserData.premium_ticket);
-        Assert.Equal(5, (int)server.Journey.Load((int)user["user_data"]["uid"])["user_data"]["premium_ticket"]);
+        Assert.Equal(5, (int)Stored(user)["user_data"]["premium_ticket"]);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
@@ -126,7 +126,7 @@ public class ShopTests : GameTest
         Assert.Equal(UIPopupAnimationView.TitleType.BuyTicket, popup.titleName);
         Assert.Equal(1, popup.vo.item_count);
         Assert.Equal(6, Global.UserData.premium_ticket);
-        Assert.Equal(6, (int)server.Journey.Load((int)user["user_data"]["uid"])["user_data"]["premium_ticket"]);
+        Assert.Equal(6, (int)Stored(user)["user_data"]["premium_ticket"]);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
@@ -157,7 +157,7 @@ public class ShopTests : GameTest
         UserGachaVO result = Assert.Single(summon.summonVoList);
         Assert.Equal(2, result.type);
         Assert.Equal(0, Global.UserData.premium_ticket);
-        JsonObject stored = server.Journey.Load((int)user["user_data"]["uid"]);
+        JsonObject stored = Stored(user);
         Assert.Equal(0, (int)stored["user_data"]["premium_ticket"]);
         int count = (int)stored["item_data"].AsArray().First(i => (int)i["item_id"] == result.target_id)["item_count"];
         Assert.Equal(count, Global.UserData.GetUserWeaponById(result.target_id).item_count);
@@ -189,7 +189,7 @@ public class ShopTests : GameTest
         Assert.Equal(11, summon.summonVoList.Count);
         Assert.Contains(summon.summonVoList, r => r.type == 3);
         Assert.Equal(0, Global.UserData.premium_ticket);
-        JsonObject stored = server.Journey.Load((int)user["user_data"]["uid"]);
+        JsonObject stored = Stored(user);
         foreach (UserGachaVO r in summon.summonVoList.Where(r => r.type == 3))
         {
             UserFollowerVO follower = Global.UserData.GetFollowerByJob(r.target_id);
