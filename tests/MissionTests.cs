@@ -91,4 +91,47 @@ public class MissionTests : GameTest
         Assert.True(Scenes.RunUntil(() => main.timeBonusObject.transform.FindChild("Time").GetComponent<UILabel>().text.StartsWith("00:0"), 60), "the clock does not count");
         Assert.Equal(0, Engine.ExceptionCount);
     }
+
+    [Fact]
+    public void NextDaysLoginShowsTheDailyBonusAndTheBonusListShowsItDone()
+    {
+        JsonObject user = ReturningUser();
+        user["login_day"] = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400 - 1;
+        user["user_data"]["continuous_login"] = 2;
+        server.Journey.Save(user);
+        UIMainview main = StartToAreaMap();
+
+        // Day 3 of the catalog's seven: one evolve stone.
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIDailyBonus") != null, 120), "no daily bonus");
+        UIDailyBonusView daily = Active("UI_UIDailyBonus").GetComponent<UIDailyBonusView>();
+        Assert.Equal(3, Global.UserData.continuous_login);
+        Assert.Equal(0, Global.UserData.got_daily_bonus);
+        Assert.Equal("X1", daily.countLab.text);
+        Assert.Equal(GameConfig.GetItemById(4013002).Name, daily.info2Lab.text);
+        Assert.Equal(Lang.Get("labContinousLogin").Replace("%num%", "3"), daily.info1Lab.text);
+        Assert.Equal("Day 7", daily.rewardList[6].GetComponent<UIDailyBonusChild>().timeLab.text);
+        Assert.Equal(1, Global.UserData.GetUserWeaponById(4013002).item_count);
+        Assert.Equal(1, (int)Stored(user)["item_data"].AsArray().First(i => (int)i["item_id"] == 4013002)["item_count"]);
+
+        // The bonus list, from the menu's "other" group, marks the daily bonus done.
+        Host.Tap(PathOf(daily.closeObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIDailyBonus") == null, 120), "the daily bonus stays");
+        Host.Tap(PathOf(main.mainObject));
+        Engine.RunFrame();
+        UIMenuView menu = Active("UI_UIMenu").GetComponent<UIMenuView>();
+        Host.Tap(PathOf(menu.mainIcon5Object));
+        Host.Tap(PathOf(menu.otherObject.transform.FindChild("Icon3").gameObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIBonus") != null, 60), "no bonus list");
+        UIBonusCateChild[] rows = Active("UI_UIBonus").GetComponentsInChildren<UIBonusCateChild>();
+        Assert.Equal(new[] { "Level bonus", "Sign-in bonus", "Rating bonus", "Daily bonus" }, rows.Select(r => r.infoLab.text));
+        Assert.Equal(new[] { false, false, false, true }, rows.Select(r => r.doneObject.activeSelf));
+
+        // A second start the same day shows no daily bonus.
+        Scenes.Start("Entrance", server.BaseUrl);
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIMain") != null && Active("Area") != null, 3000), "no area map");
+        Scenes.RunUntil(() => false, 60);
+        Assert.Null(Active("UI_UIDailyBonus"));
+        Assert.Equal(3, Global.UserData.continuous_login);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
 }

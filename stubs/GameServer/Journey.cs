@@ -12,7 +12,7 @@ namespace GameServer
     public class Journey
     {
         // Server-side keys of a user's state that are not part of the user payload.
-        static readonly string[] Private = { "device_id", "token", "messages", "energy_time", "battle", "last_play_id", "weekly_score", "product", "tb_end", "mission_id" };
+        static readonly string[] Private = { "device_id", "token", "messages", "energy_time", "battle", "last_play_id", "weekly_score", "product", "tb_end", "mission_id", "login_day" };
 
         readonly Server server;
         readonly object gate = new object();
@@ -67,6 +67,7 @@ namespace GameServer
                 case "other/createNew":
                     return CreateNew(req);
                 case "user/getAllInfo":
+                    DailyBonus(user);
                     JsonObject all = Payload(user);
                     all["new_achieve"] = new JsonArray();
                     all["mission_data"] = MissionData(user);
@@ -177,6 +178,7 @@ namespace GameServer
             user["user_data"]["uid"] = uid;
             user["device_id"] = Str(req["device_id"]);
             user["energy_time"] = Now();
+            user["login_day"] = Now() / 86400;
             user["messages"] = new JsonArray();
             Recover(user);
             Save(user);
@@ -519,6 +521,44 @@ namespace GameServer
             };
         }
 
+        /// <summary>A reward of the weapon table: tickets count as tickets, anything else as items (added to items).</summary>
+        void Grant(JsonObject user, int id, int amount, JsonArray items)
+        {
+            JsonNode ud = user["user_data"];
+            string kind = Str(Table("weapon").First(w => Int(w["WeaponId"]) == id)["Type"]);
+            if (kind == "ticket")
+                ud["common_ticket"] = Int(ud["common_ticket"]) + amount;
+            else if (kind == "premium")
+                ud["premium_ticket"] = Int(ud["premium_ticket"]) + amount;
+            else
+            {
+                JsonNode item = OwnItem(user, id);
+                item["item_count"] = Int(item["item_count"]) + amount;
+                items.Add(item.DeepClone());
+            }
+        }
+
+        /// <summary>
+        /// The first login of a day (UTC) counts on from yesterday's (else from 1, after the last day from 1
+        /// again) and grants that day's catalog reward; got_daily_bonus tells the client to show it.
+        /// </summary>
+        void DailyBonus(JsonObject user)
+        {
+            JsonNode ud = user["user_data"];
+            JsonArray days = catalog["daily_bonus"].AsArray();
+            long today = Now() / 86400, last = user["login_day"] == null ? 0 : long.Parse(Str(user["login_day"]));
+            ud["daily_bonus_detail"] = days.DeepClone();
+            ud["got_daily_bonus"] = 0;
+            if (last == today)
+                return;
+            int day = last == today - 1 && Int(ud["continuous_login"]) < days.Count ? Int(ud["continuous_login"]) + 1 : 1;
+            JsonNode row = days.First(d => Int(d["day"]) == day);
+            Grant(user, Int(row["id"]), Int(row["amount"]), new JsonArray());
+            ud["continuous_login"] = day;
+            ud["got_daily_bonus"] = 1;
+            user["login_day"] = today;
+        }
+
         /// <summary>The user's item of this id, added with count 0 when not owned.</summary>
         static JsonNode OwnItem(JsonObject user, int id)
         {
@@ -553,18 +593,7 @@ namespace GameServer
                 return Fail(1108, "mission not finished");
             JsonNode row = Table("mission_main").First(m => Int(m["MissionId"]) == Int(main["mission_id"]));
             JsonArray items = new JsonArray();
-            int reward = Int(row["RewardId"]), amount = Int(row["RewardAmount"]);
-            string kind = Str(Table("weapon").First(w => Int(w["WeaponId"]) == reward)["Type"]);
-            if (kind == "ticket")
-                ud["common_ticket"] = Int(ud["common_ticket"]) + amount;
-            else if (kind == "premium")
-                ud["premium_ticket"] = Int(ud["premium_ticket"]) + amount;
-            else
-            {
-                JsonNode item = OwnItem(user, reward);
-                item["item_count"] = Int(item["item_count"]) + amount;
-                items.Add(item.DeepClone());
-            }
+            Grant(user, Int(row["RewardId"]), Int(row["RewardAmount"]), items);
             user["mission_id"] = Int(row["NextId"]);
             return new JsonObject
             {
