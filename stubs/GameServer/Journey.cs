@@ -14,7 +14,7 @@ namespace GameServer
     public class Journey
     {
         // Server-side keys of a user's state that are not part of the user payload.
-        static readonly string[] Private = { "device_id", "token", "messages", "energy_time", "battle", "last_play_id", "weekly_score", "product", "tb_end", "friends", "password" };
+        static readonly string[] Private = { "device_id", "token", "messages", "energy_time", "battle", "last_play_id", "weekly_score", "product", "tb_end", "friends", "password", "mission_id", "login_day" };
 
         readonly Server server;
         readonly object gate = new object();
@@ -69,9 +69,10 @@ namespace GameServer
                 case "other/createNew":
                     return CreateNew(req);
                 case "user/getAllInfo":
+                    DailyBonus(user);
                     JsonObject all = Payload(user);
                     all["new_achieve"] = new JsonArray();
-                    all["mission_data"] = new JsonObject();
+                    all["mission_data"] = MissionData(user);
                     return all;
                 case "other/showShopInfo":
                     return catalog["shop"].DeepClone();
@@ -152,6 +153,12 @@ namespace GameServer
                     return BuyEnergy(user);
                 case "user/playGacha":
                     return PlayGacha(req, user);
+                case "user/startMission":
+                    if (Int(req["mission_type"]) == 1 && user["mission_id"] == null)
+                        user["mission_id"] = Int(Table("mission_main").First()["MissionId"]);
+                    return new JsonObject { ["mission_data"] = MissionData(user) };
+                case "user/getMissionReward":
+                    return MissionReward(req, user);
                 case "payment/buyTicketStep1":
                 case "payment/buyTicketStep2":
                 case "payment/alipayOrderCheck":
@@ -189,6 +196,7 @@ namespace GameServer
             user["user_data"]["uid"] = uid;
             user["device_id"] = Str(req["device_id"]);
             user["energy_time"] = Now();
+            user["login_day"] = Now() / 86400;
             user["messages"] = new JsonArray();
             Recover(user);
             Save(user);
@@ -295,12 +303,7 @@ namespace GameServer
             }
             else
             {
-                JsonNode item = user["item_data"].AsArray().FirstOrDefault(i => Int(i["item_id"]) == bonus);
-                if (item == null)
-                {
-                    item = new JsonObject { ["item_id"] = bonus, ["item_level"] = 0, ["item_count"] = 0, ["item_exp"] = 0, ["item_point"] = 0, ["max_flg"] = 0 };
-                    user["item_data"].AsArray().Add(item);
-                }
+                JsonNode item = OwnItem(user, bonus);
                 item["item_count"] = Int(item["item_count"]) + amount;
                 items.Add(item.DeepClone());
             }
@@ -422,7 +425,7 @@ namespace GameServer
                 ["chara_basic_value"] = new JsonObject { ["ap_level"] = Int(value["ap_level"]), ["hp_level"] = Int(value["hp_level"]) },
                 ["get_item_detail"] = new JsonObject { ["chest1"] = new JsonArray(), ["chest2"] = new JsonArray(), ["chest3"] = new JsonArray() },
                 ["new_achieve"] = new JsonArray(),
-                ["mission_data"] = new JsonObject()
+                ["mission_data"] = MissionData(user)
             };
         }
 
@@ -438,7 +441,7 @@ namespace GameServer
             value["ap_equiped"] = ap;
             value["hp_equiped"] = hp;
             user["user_data"]["hero_id"] = 1000 + Int(req["weapon_id"]) / 10000 % 100;
-            return new JsonObject { ["mission_data"] = new JsonObject() };
+            return new JsonObject { ["mission_data"] = MissionData(user) };
         }
 
         /// <summary>An owned item's row of the weapon table, and its effect at the item's level.</summary>
@@ -545,12 +548,7 @@ namespace GameServer
                 else
                 {
                     int id = Int(items[draw.Next(items.Count)]["WeaponId"]);
-                    JsonNode item = user["item_data"].AsArray().FirstOrDefault(it => Int(it["item_id"]) == id);
-                    if (item == null)
-                    {
-                        item = new JsonObject { ["item_id"] = id, ["item_level"] = 0, ["item_count"] = 0, ["item_exp"] = 0, ["item_point"] = 0, ["max_flg"] = 0 };
-                        user["item_data"].AsArray().Add(item);
-                    }
+                    JsonNode item = OwnItem(user, id);
                     item["item_count"] = Int(item["item_count"]) + 1;
                     drawnItems.Add(id);
                 }
@@ -565,7 +563,88 @@ namespace GameServer
                     ["item_data"] = changedItems, ["user_hero"] = new JsonArray(), ["user_follower"] = followers,
                     ["coin"] = Int(ud["coin"]), ["common_ticket"] = Int(ud["common_ticket"]), ["premium_ticket"] = Int(ud["premium_ticket"])
                 },
-                ["mission_data"] = new JsonObject()
+                ["mission_data"] = MissionData(user)
+            };
+        }
+
+        /// <summary>A reward of the weapon table: tickets count as tickets, anything else as items (added to items).</summary>
+        void Grant(JsonObject user, int id, int amount, JsonArray items)
+        {
+            JsonNode ud = user["user_data"];
+            string kind = Str(Table("weapon").First(w => Int(w["WeaponId"]) == id)["Type"]);
+            if (kind == "ticket")
+                ud["common_ticket"] = Int(ud["common_ticket"]) + amount;
+            else if (kind == "premium")
+                ud["premium_ticket"] = Int(ud["premium_ticket"]) + amount;
+            else
+            {
+                JsonNode item = OwnItem(user, id);
+                item["item_count"] = Int(item["item_count"]) + amount;
+                items.Add(item.DeepClone());
+            }
+        }
+
+        /// <summary>
+        /// The first login of a day (UTC) counts on from yesterday's (else from 1, after the last day from 1
+        /// again) and grants that day's catalog reward; got_daily_bonus tells the client to show it.
+        /// </summary>
+        void DailyBonus(JsonObject user)
+        {
+            JsonNode ud = user["user_data"];
+            JsonArray days = catalog["daily_bonus"].AsArray();
+            long today = Now() / 86400, last = user["login_day"] == null ? 0 : long.Parse(Str(user["login_day"]));
+            ud["daily_bonus_detail"] = days.DeepClone();
+            ud["got_daily_bonus"] = 0;
+            if (last == today)
+                return;
+            int day = last == today - 1 && Int(ud["continuous_login"]) < days.Count ? Int(ud["continuous_login"]) + 1 : 1;
+            JsonNode row = days.First(d => Int(d["day"]) == day);
+            Grant(user, Int(row["id"]), Int(row["amount"]), new JsonArray());
+            ud["continuous_login"] = day;
+            ud["got_daily_bonus"] = 1;
+            user["login_day"] = today;
+        }
+
+        /// <summary>The user's item of this id, added with count 0 when not owned.</summary>
+        static JsonNode OwnItem(JsonObject user, int id)
+        {
+            JsonNode item = user["item_data"].AsArray().FirstOrDefault(i => Int(i["item_id"]) == id);
+            if (item == null)
+            {
+                item = new JsonObject { ["item_id"] = id, ["item_level"] = 0, ["item_count"] = 0, ["item_exp"] = 0, ["item_point"] = 0, ["max_flg"] = 0 };
+                user["item_data"].AsArray().Add(item);
+            }
+            return item;
+        }
+
+        /// <summary>
+        /// The story mission under way ({} when none): its goal is to clear the stage the catalog names for it.
+        /// A finished story keeps mission_id 0.
+        /// </summary>
+        JsonObject MissionData(JsonObject user)
+        {
+            int id = Int(user["mission_id"]);
+            JsonNode goal = id > 0 ? catalog["missions"][id.ToString()] : null;
+            if (goal == null)
+                return new JsonObject();
+            bool cleared = user["user_stage"].AsArray().Any(st => Int(st["stage_id"]) == Int(goal["stage_id"]) && Int(st["cleared"]) == 1);
+            return new JsonObject { ["main_mission"] = new JsonObject { ["mission_id"] = id, ["processing"] = cleared ? 1 : 0, ["goal"] = 1 } };
+        }
+
+        /// <summary>The finished story mission's reward (tickets count as tickets, else an item), then the next mission.</summary>
+        JsonNode MissionReward(JsonObject req, JsonObject user)
+        {
+            JsonNode ud = user["user_data"], main = MissionData(user)["main_mission"];
+            if (main == null || Int(main["mission_id"]) != Int(req["mission_id"]) || Int(main["processing"]) < Int(main["goal"]))
+                return Fail(1108, "mission not finished");
+            JsonNode row = Table("mission_main").First(m => Int(m["MissionId"]) == Int(main["mission_id"]));
+            JsonArray items = new JsonArray();
+            Grant(user, Int(row["RewardId"]), Int(row["RewardAmount"]), items);
+            user["mission_id"] = Int(row["NextId"]);
+            return new JsonObject
+            {
+                ["data_sync"] = new JsonObject { ["coin"] = Int(ud["coin"]), ["common_ticket"] = Int(ud["common_ticket"]), ["premium_ticket"] = Int(ud["premium_ticket"]), ["item_data"] = items },
+                ["mission_data"] = MissionData(user)
             };
         }
 
