@@ -121,4 +121,101 @@ public class HeroTests : GameTest
         Assert.Equal(20, (int)user["chara_basic_value"]["ap_equiped"]);
         Assert.Equal(0, Engine.ExceptionCount);
     }
+
+    /// <summary>Evolve from the menu: the SwordMan's weapon (ready to evolve, 6 copies) with count copies of
+    /// itself chosen in the item pop-up.</summary>
+    UIEvolveView ChooseEvolveCopies(int count)
+    {
+        OpenFromMenu(1, "infoObject", 2);
+        UIEvolveView evolve = View<UIEvolveView>("UI_UIEvolve");
+        Host.Tap(PathOf(evolve.weaponsObjectList[0][0]) + "/btnObject");
+        Host.Tap(PathOf(evolve.btnObject));
+        Engine.RunFrame();
+        Assert.True(Host.Tap(PathOf(evolve.stuffContentObject) + "/UI_UIWeaponDrag/UI_UIUserStuffWeapon/btnObject"));
+        UIStuffInfoView stuff = View<UIStuffInfoView>("UI_UIStuffInfo");
+        for (int i = 1; i < count; i++)
+            Host.Tap(PathOf(stuff.addtionObject));
+        Assert.Equal(count.ToString(), stuff.chooseCountLab.text);
+        Host.Tap(PathOf(stuff.okObject));
+        Scenes.RunUntil(() => Active("UI_UIStuffInfo") == null, 60);
+        return evolve;
+    }
+
+    JsonObject EvolveUser()
+    {
+        JsonObject user = HeroUser();
+        user["item_data"][0] = JsonNode.Parse(Item(1011001, 0, 6).Replace("\"max_flg\":0", "\"max_flg\":1"));
+        server.Journey.Save(user);
+        return user;
+    }
+
+    [Fact]
+    public void EvolvingAWeaponSpendsCopiesAndCoinsRaisesItsLevelAndOffersToEquipIt()
+    {
+        EvolveUser();
+        // Five copies of the weapon itself: 5 x 2 x SelfPoint 10 reach EvolvePoint1 100, so the confirm opens.
+        ChooseEvolveCopies(5);
+        UIEvolveConfirm confirm = View<UIEvolveConfirm>("UI_UIEvolveConfirm");
+        Assert.Equal("100/100", confirm.ptLab.text);
+        Assert.Equal("1500", confirm.countLab.text);   // 5 x EvolveCost1 300
+
+        Host.Tap(PathOf(confirm.okObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIPopupAnimation") != null, 60), "no power-up pop-up");
+        UserWeaponVO weapon = Global.UserData.GetUserWeaponById(1011001);
+        Assert.Equal(1, weapon.item_level);
+        Assert.Equal(1, weapon.item_count);
+        Assert.Equal(3456 - 1500, Global.UserData.coin);
+        UILabel level = View<UIPopupAnimationView>("UI_UIPopupAnimation").levelLab;
+        Assert.True(Scenes.RunUntil(() => level.gameObject.activeInHierarchy && level.text == "+1", 300), "the new level is not shown");
+        JsonNode stored = Stored()["item_data"][0];
+        Assert.Equal(1, (int)stored["item_level"]);
+        Assert.Equal(1, (int)stored["item_count"]);
+        Assert.Equal(0, (int)stored["max_flg"]);
+        Assert.Equal(3456 - 1500, (int)Stored()["user_data"]["coin"]);
+
+        // Closing the pop-up offers to equip the evolved weapon, which is sent at once.
+        Host.Tap(PathOf(Active("UI_UIPopupAnimation").GetComponent<UIPopupAnimationView>().closeObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIEquipConfirm") != null, 120), "no equip confirm");
+        Host.Tap(PathOf(View<UIEquipConfirm>("UI_UIEquipConfirm").okObject));
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/changeWeapon") && GUIController.Instance.loadingObject == null, 120), "not equipped");
+        Assert.Equal(1011001, (int)Stored()["user_equiped"]["weapon_id"]);
+        Assert.Equal(15, (int)Stored()["chara_basic_value"]["ap_equiped"]);   // Effect1 of the weapon
+        Assert.Equal(1011001, Global.UserData.user_equiped.weapon_id);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void EvolveCostsCoinsPerCopyAndIsRefusedWhenCoinsAreShort()
+    {
+        EvolveUser();
+        // Three copies: 60 of 100 points, no level; the confirm is opened by the evolve button.
+        UIEvolveView evolve = ChooseEvolveCopies(3);
+        Assert.Null(Active("UI_UIEvolveConfirm"));
+        Assert.Equal("60/100", evolve.ptLab.text);
+        Assert.Equal("900", evolve.priceLab.text);
+        Host.Tap(PathOf(evolve.btnObject));
+        UIEvolveConfirm confirm = View<UIEvolveConfirm>("UI_UIEvolveConfirm");
+
+        // The server holds fewer coins than the client knows: it refuses with 1015, nothing changes.
+        JsonObject user = Stored();
+        user["user_data"]["coin"] = 899;
+        server.Journey.Save(user);
+        Host.Tap(PathOf(confirm.okObject));
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/upgradeItem") && GUIController.Instance.loadingObject == null, 60), "not sent");
+        Assert.Equal(6, (int)Stored()["item_data"][0]["item_count"]);
+        Assert.Equal(0, (int)Stored()["item_data"][0]["item_point"]);
+        Assert.Equal(6, Global.UserData.GetUserWeaponById(1011001).item_count);
+        Assert.NotNull(Active("UI_UIEvolveConfirm"));
+
+        // With the coins there, the points are kept toward the next level and 900 coins are taken.
+        user["user_data"]["coin"] = 900;
+        server.Journey.Save(user);
+        Host.Tap(PathOf(confirm.okObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIEvolveConfirm") == null, 60), "the confirm stays");
+        Assert.Equal(0, (int)Stored()["user_data"]["coin"]);
+        Assert.Equal(60, (int)Stored()["item_data"][0]["item_point"]);
+        Assert.Equal(3, (int)Stored()["item_data"][0]["item_count"]);
+        Assert.Equal(60, Global.UserData.GetUserWeaponById(1011001).item_point);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
 }

@@ -112,6 +112,8 @@ namespace GameServer
                     return new JsonObject();
                 case "user/changeWeapon":
                     return ChangeWeapon(req, user);
+                case "user/upgradeItem":
+                    return UpgradeItem(req, user);
                 case "user/rateThisGame":
                     user["user_data"]["rating"] = 1;
                     user["user_data"]["premium_ticket"] = Int(user["user_data"]["premium_ticket"]) + Int(catalog["rating_bonus"]);
@@ -405,6 +407,8 @@ namespace GameServer
         /// and the weapon's kind names the hero (1000 + the last two digits of its atlas).</summary>
         JsonNode ChangeWeapon(JsonObject req, JsonObject user)
         {
+            if (user["user_hero"].AsArray().All(h => Int(h["hero_id"]) != 1000 + Int(req["weapon_id"]) / 10000 % 100))
+                return Fail(1018, "no hero for this weapon");
             user["user_equiped"] = new JsonObject { ["weapon_id"] = Int(req["weapon_id"]), ["acce_id"] = Int(req["acce_id"]), ["princess_id"] = Int(req["princess_id"]) };
             JsonNode value = user["chara_basic_value"];
             int ap = Effect(user, Int(req["weapon_id"])), hp = Effect(user, Int(req["acce_id"]));
@@ -416,6 +420,68 @@ namespace GameServer
             return new JsonObject { ["mission_data"] = new JsonObject() };
         }
 
+        /// <summary>Evolve: each spent copy gives its SelfPoint (twice for copies of the target) and costs the
+        /// target's next EvolveCost through the market event rule (event 13); the points reaching the next
+        /// EvolvePoint raise the level, whose exp starts over (max_flg: ready to evolve, or at level 5).</summary>
+        JsonNode UpgradeItem(JsonObject req, JsonObject user)
+        {
+            JsonNode ud = user["user_data"], target = Owned(user, Int(req["target_id"]));
+            if (target == null || Int(target["max_flg"]) != 1 || Int(target["item_level"]) >= 5)
+                return Fail(1016, "item cannot evolve");
+            JsonNode row = Weapon(Int(req["target_id"]));
+            int level = Int(target["item_level"]), points = 0, coins = 0;
+            JsonArray cost = (req["cost_item_info"] as JsonArray) ?? new JsonArray();
+            foreach (JsonNode c in cost)
+            {
+                JsonNode item = Owned(user, Int(c["item_id"]));
+                if (item == null || Int(c["cost_count"]) < 1 || Int(c["cost_count"]) >= Int(item["item_count"]))
+                    return Fail(1017, "not enough items");
+                points += Int(Weapon(Int(c["item_id"]))["SelfPoint"]) * Int(c["cost_count"]) * (item == target ? 2 : 1);
+                coins += Market(13, Int(row["EnvolveCost" + (level + 1)])) * Int(c["cost_count"]);
+            }
+            if (Int(ud["coin"]) < coins)
+                return Fail(1015, "not enough coin");
+            ud["coin"] = Int(ud["coin"]) - coins;
+            JsonArray changed = new JsonArray();
+            foreach (JsonNode c in cost)
+            {
+                JsonNode item = Owned(user, Int(c["item_id"]));
+                item["item_count"] = Int(item["item_count"]) - Int(c["cost_count"]);
+                if (item != target)
+                    changed.Add(item.DeepClone());
+            }
+            target["item_point"] = Int(target["item_point"]) + points;
+            if (Int(target["item_point"]) >= Int(row["EnvolvePoint" + (level + 1)]))
+            {
+                target["item_level"] = level + 1;
+                target["item_point"] = 0;
+                target["item_exp"] = 0;
+                target["max_flg"] = level + 1 >= 5 ? 1 : 0;
+            }
+            changed.Add(target.DeepClone());
+            return new JsonObject { ["coin"] = Int(ud["coin"]), ["item_data"] = changed, ["new_achieve"] = new JsonArray(), ["mission_data"] = new JsonObject() };
+        }
+
+        JsonNode Owned(JsonObject user, int itemId)
+        {
+            return user["item_data"].AsArray().FirstOrDefault(i => Int(i["item_id"]) == itemId);
+        }
+
+        /// <summary>A value through the market event of this id in the catalog (=, + or * its offset), as the client
+        /// reckons it; the value itself when no such event runs.</summary>
+        int Market(int eventId, int value)
+        {
+            JsonNode e = catalog["market_events"].AsArray().FirstOrDefault(m => Int(m["event_id"]) == eventId);
+            double offset = e == null ? 0 : double.Parse(Str(e["offset"]), System.Globalization.CultureInfo.InvariantCulture);
+            switch (e == null ? "" : Str(e["calculate"]))
+            {
+                case "=": return (int)Math.Ceiling(offset);
+                case "+": return (int)Math.Ceiling(value + offset);
+                case "*": return (int)Math.Ceiling(value * offset);
+            }
+            return value;
+        }
+
         /// <summary>An owned item's row of the weapon table, and its effect at the item's level.</summary>
         JsonNode Weapon(int itemId)
         {
@@ -424,7 +490,7 @@ namespace GameServer
 
         int Effect(JsonObject user, int itemId)
         {
-            JsonNode item = user["item_data"].AsArray().FirstOrDefault(i => Int(i["item_id"]) == itemId), row = Weapon(itemId);
+            JsonNode item = Owned(user, itemId), row = Weapon(itemId);
             int level = item == null ? 0 : Int(item["item_level"]);
             return row == null ? 0 : Int(row[level == 0 ? "Effect" : "Effect" + level]);
         }

@@ -1,7 +1,8 @@
 // Part of the engine stand-in (stubs/UnityEngine): stands in for the engine's asset types (TextAsset,
 // Texture, Texture2D, Material, Shader) and for Resources.Load, which reads
-// text assets from Application.dataPath/Resources/<path>.txt|.json|.xml|.bytes, a prefab from its prefab file
-// <path>.prefab.txt there (see Placeholders.cs), and gives a blank placeholder of the asked type (a
+// text assets from Application.dataPath/Resources/<path>.txt|.json|.xml|.bytes, a blank AudioClip or Texture2D
+// where an empty <path>.wav or .png stands there, a prefab from its prefab file <path>.prefab.txt there (see
+// Placeholders.cs), and gives a blank placeholder of the asked type (a
 // placeholder GameObject when no type is asked) for anything else.
 using System;
 using System.Collections.Generic;
@@ -176,6 +177,8 @@ namespace UnityEngine
                     found = new TextAsset(Path.GetFileName(path), File.ReadAllBytes(file));
             }
             if (found == null)
+                found = BlankArt(path, systemTypeInstance);
+            if (found == null)
             {
                 string prefab = Path.Combine(Application.dataPath, "Resources", path + PrefabFiles.Extension);
                 found = Placeholders.Blank(systemTypeInstance, Path.GetFileName(path),
@@ -183,6 +186,17 @@ namespace UnityEngine
             }
             s_Loaded[key] = found;
             return found;
+        }
+
+        // Art the code loads untyped and then casts ships as an empty file whose extension names its type.
+        static Object BlankArt(string path, Type type)
+        {
+            string basePath = Path.Combine(Application.dataPath, "Resources", path);
+            if (File.Exists(basePath + ".wav") && (type == null || type.IsAssignableFrom(typeof(AudioClip))))
+                return Placeholders.Blank(typeof(AudioClip), Path.GetFileName(path));
+            if (File.Exists(basePath + ".png") && (type == null || type.IsAssignableFrom(typeof(Texture2D))))
+                return new Texture2D(2, 2) { name = Path.GetFileName(path) };
+            return null;
         }
 
         static string FindText(string path)
