@@ -218,4 +218,27 @@ public class HeroTests : GameTest
         Assert.Equal(60, Global.UserData.GetUserWeaponById(1011001).item_point);
         Assert.Equal(0, Engine.ExceptionCount);
     }
+
+    [Fact]
+    public void SellingTheLowItemsOfAPageKeepsOneCopyAndPaysTheirPrice()
+    {
+        EvolveUser();
+        OpenFromMenu(1, "infoObject", 3);
+        UISellItemView sell = View<UISellItemView>("UI_UISellItem");
+
+        // "Choose low" takes every item of rarity 2 or less on the page but one copy: 5 x SoldPrice 100.
+        Host.Tap(PathOf(sell.chooseObject));
+        Assert.Equal("+500", sell.addNumberLab.text);
+        Host.Tap(PathOf(sell.sellObject));
+        UISellConfirmPop confirm = View<UISellConfirmPop>("UI_UISellConfirmPop");
+        Host.Tap(PathOf(confirm.okObject));
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/sellItem") && GUIController.Instance.loadingObject == null, 60), "not sold");
+
+        Assert.Equal(3456 + 500, (int)Stored()["user_data"]["coin"]);
+        Assert.Equal(1, (int)Stored()["item_data"][0]["item_count"]);
+        Assert.Equal(3456 + 500, Global.UserData.coin);
+        Assert.Equal(1, Global.UserData.GetUserWeaponById(1011001).item_count);
+        Assert.Equal("", sell.addNumberLab.text);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
 }

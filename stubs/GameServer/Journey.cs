@@ -114,6 +114,8 @@ namespace GameServer
                     return ChangeWeapon(req, user);
                 case "user/upgradeItem":
                     return UpgradeItem(req, user);
+                case "user/sellItem":
+                    return SellItem(req, user);
                 case "user/rateThisGame":
                     user["user_data"]["rating"] = 1;
                     user["user_data"]["premium_ticket"] = Int(user["user_data"]["premium_ticket"]) + Int(catalog["rating_bonus"]);
@@ -460,6 +462,27 @@ namespace GameServer
             }
             changed.Add(target.DeepClone());
             return new JsonObject { ["coin"] = Int(ud["coin"]), ["item_data"] = changed, ["new_achieve"] = new JsonArray(), ["mission_data"] = new JsonObject() };
+        }
+
+        /// <summary>Sell: each copy brings its SoldPrice; one copy of an item is always kept.</summary>
+        JsonNode SellItem(JsonObject req, JsonObject user)
+        {
+            JsonArray info = (req["info"] as JsonArray) ?? new JsonArray(), changed = new JsonArray();
+            foreach (JsonNode c in info)
+            {
+                JsonNode item = Owned(user, Int(c["item_id"]));
+                if (item == null || Int(c["sell_count"]) < 1 || Int(c["sell_count"]) >= Int(item["item_count"]))
+                    return Fail(1017, "not enough items");
+            }
+            JsonNode ud = user["user_data"];
+            foreach (JsonNode c in info)
+            {
+                JsonNode item = Owned(user, Int(c["item_id"]));
+                item["item_count"] = Int(item["item_count"]) - Int(c["sell_count"]);
+                ud["coin"] = Int(ud["coin"]) + Int(Weapon(Int(c["item_id"]))["SoldPrice"]) * Int(c["sell_count"]);
+                changed.Add(item.DeepClone());
+            }
+            return new JsonObject { ["coin"] = Int(ud["coin"]), ["item_data"] = changed };
         }
 
         JsonNode Owned(JsonObject user, int itemId)
