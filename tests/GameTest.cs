@@ -69,11 +69,17 @@ public abstract class GameTest : IDisposable
         return Active("UI_UIMain").GetComponent<UIMainview>();
     }
 
+    /// <summary>The object's path as the start's commands name it ("b#2" for the second of same-named siblings).</summary>
     protected static string PathOf(GameObject go)
     {
-        string path = go.name;
-        for (Transform t = go.transform.parent; t != null; t = t.parent)
-            path = t.name + "/" + path;
+        string path = null;
+        for (Transform t = go.transform; t != null; t = t.parent)
+        {
+            int nth = 1;
+            for (int i = 0; t.parent != null && t.parent.GetChild(i) != t; i++)
+                nth += t.parent.GetChild(i).name == t.name ? 1 : 0;
+            path = t.name + (nth > 1 ? "#" + nth : "") + (path == null ? "" : "/" + path);
+        }
         return path;
     }
 }

@@ -241,4 +241,46 @@ public class HeroTests : GameTest
         Assert.Equal("", sell.addNumberLab.text);
         Assert.Equal(0, Engine.ExceptionCount);
     }
+
+    /// <summary>A returning user with five followers at level 1: 2001-2004 in the four slots, 2005 on the bench.</summary>
+    JsonObject FollowerUser()
+    {
+        JsonObject user = HeroUser();
+        JsonArray followers = new JsonArray();
+        for (int i = 1; i <= 5; i++)
+            followers.Add(JsonNode.Parse("{\"follower_id\":" + (2000 + i) + ",\"follower_level\":1,\"is_used\":" + (i < 5 ? 1 : 0)
+                + ",\"order\":" + (i < 5 ? i : 0) + ",\"follower_plus_level\":0}"));
+        user["user_follower"] = followers;
+        server.Journey.Save(user);
+        return user;
+    }
+
+    static JsonNode Follower(JsonObject user, int id)
+    {
+        return user["user_follower"].AsArray().First(f => (int)f["follower_id"] == id);
+    }
+
+    [Fact]
+    public void ArrangingThePartySwapsABenchedFollowerIntoASlotAndIsSentOnClose()
+    {
+        FollowerUser();
+        OpenFromMenu(2, "memberObject", 1);
+        UIFollowerView party = View<UIFollowerView>("UI_UIFollower");
+
+        // The first follower slot (after the hero's image), then the benched 2005 in the list.
+        Host.Tap(PathOf(party.playObject) + "/UI_UIUserImage#2");
+        Host.Tap(PathOf(party.followerListContent) + "/UI_UIUserFollower#5");
+        Assert.Equal(2005, party.playObject.transform.GetChild(1).GetComponent<UIUserImage>().cid);
+        Assert.DoesNotContain("user/changeFollower", server.Acts);
+
+        Host.Tap(PathOf(party.closeObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIMain") != null && server.Acts.Contains("user/changeFollower"), 120), "not sent");
+        JsonObject user = Stored();
+        Assert.Equal(1, (int)Follower(user, 2005)["order"]);
+        Assert.Equal(1, (int)Follower(user, 2005)["is_used"]);
+        Assert.Equal(0, (int)Follower(user, 2001)["order"]);
+        Assert.Equal(0, (int)Follower(user, 2001)["is_used"]);
+        Assert.Equal(2, (int)Follower(user, 2002)["order"]);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
 }

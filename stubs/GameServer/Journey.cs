@@ -116,6 +116,16 @@ namespace GameServer
                     return UpgradeItem(req, user);
                 case "user/sellItem":
                     return SellItem(req, user);
+                case "user/changeFollower":
+                    foreach (JsonNode c in (req["info"] as JsonArray) ?? new JsonArray())
+                    {
+                        JsonNode follower = user["user_follower"].AsArray().FirstOrDefault(f => Int(f["follower_id"]) == Int(c["follower_id"]));
+                        if (follower == null)
+                            return Fail(1019, "no such follower");
+                        follower["is_used"] = Int(c["follower_is_used"]);
+                        follower["order"] = Int(c["follower_order"]);
+                    }
+                    return new JsonObject();
                 case "user/rateThisGame":
                     user["user_data"]["rating"] = 1;
                     user["user_data"]["premium_ticket"] = Int(user["user_data"]["premium_ticket"]) + Int(catalog["rating_bonus"]);

@@ -1,6 +1,7 @@
 // Part of the engine stand-in (stubs/UnityEngine): what the host (the example or a test) does in place
 // of a player's device and screen.
-//   Host.Find(path)                 an object by path among all scene objects, active or not ("a/b/c").
+//   Host.Find(path)                 an object by path among all scene objects, active or not ("a/b/c"); "b#2"
+//                                   names the second of the same-named siblings b (list rows built from one prefab).
 //   Host.Tap(path)                  an NGUI-style tap: "OnPress"(true), "OnPress"(false), "OnClick" sent to
 //                                   the object, as NGUI's camera does after its ray cast; false when absent
 //                                   or inactive. The tap ends the frame it falls in: what it destroyed is gone
@@ -14,6 +15,7 @@
 //   Host.PressButton(text)          the OnGUI button with that text answers "pressed" in the next frame.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 
@@ -30,7 +32,14 @@ namespace UnityEngine
                     continue;
                 if (parts.Length == 1)
                     return go;
-                Transform t = go.m_Transform.FindPath(parts[1], false);
+                Transform t = go.m_Transform;
+                foreach (string part in parts[1].Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    int hash = part.LastIndexOf('#'), nth = 1;
+                    if (hash < 0 || !int.TryParse(part.Substring(hash + 1), out nth))
+                        hash = part.Length;
+                    t = t == null ? null : t.m_Children.Where(c => c.m_GameObject.name == part.Substring(0, hash) && !c.m_Destroyed).Skip(nth - 1).FirstOrDefault();
+                }
                 if (t != null)
                     return t.m_GameObject;
             }
