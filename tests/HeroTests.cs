@@ -283,4 +283,56 @@ public class HeroTests : GameTest
         Assert.Equal(2, (int)Follower(user, 2002)["order"]);
         Assert.Equal(0, Engine.ExceptionCount);
     }
+
+    [Fact]
+    public void UpgradingAFollowerTakesTheNextLevelsCostAndIsSentOnClose()
+    {
+        FollowerUser();
+        OpenFromMenu(2, "memberObject", 2);
+        UIFollowerUpgradeView upgrade = View<UIFollowerUpgradeView>("UI_UIFollowerUpgrade");
+        Assert.True(Scenes.RunUntil(() => upgrade.upgradePriceLab.text == "400", 60), "no price of level 2");
+
+        // The centred follower (2001): level 2 costs 400, level 3 600, taken at once and sent on close.
+        Host.Tap(PathOf(upgrade.upgradeObject));
+        Host.Tap(PathOf(upgrade.upgradeObject));
+        Assert.Equal(3, Global.UserData.GetFollowerById(2001).follower_level);
+        Assert.Equal(3456 - 1000, Global.UserData.coin);
+        Assert.DoesNotContain("user/upgradeFollower", server.Acts);
+
+        Host.Tap(PathOf(upgrade.closeObject));
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/upgradeFollower") && GUIController.Instance.loadingObject == null, 120), "not sent");
+        JsonObject user = Stored();
+        Assert.Equal(3, (int)Follower(user, 2001)["follower_level"]);
+        Assert.Equal(3456 - 1000, (int)user["user_data"]["coin"]);
+        Assert.Equal(3456 - 1000, Global.UserData.coin);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void AFollowerCannotPassThePlayersLevelNorBeUpgradedWithoutTheCoins()
+    {
+        JsonObject user = FollowerUser();
+        Follower(user, 2001)["follower_level"] = 9;   // the player is level 9
+        user["user_data"]["coin"] = 500;
+        server.Journey.Save(user);
+        OpenFromMenu(2, "memberObject", 2);
+        UIFollowerUpgradeView upgrade = View<UIFollowerUpgradeView>("UI_UIFollowerUpgrade");
+        Assert.True(Scenes.RunUntil(() => upgrade.followerContentObject.GetComponentsInChildren<UIFollowerDrag>().Length == 5, 60), "no followers");
+
+        Host.Tap(PathOf(upgrade.upgradeObject));
+        Assert.Equal(Lang.Get("alertMaxLevelAllowed"), View<UIAlertView>("UI_UIAlert").info);
+        Assert.Equal(9, Global.UserData.GetFollowerById(2001).follower_level);
+        Host.Tap(PathOf(View<UIAlertView>("UI_UIAlert").closeObject));
+        Scenes.RunUntil(() => Active("UI_UIAlert") == null, 60);
+
+        // The next follower (2002, level 1): level 2 costs 400 of the 500 coins, level 3 another 600.
+        Host.Tap(PathOf(upgrade.followerContentObject.GetComponent<UIScrollList>().nextObject));
+        Scenes.RunUntil(() => false, 60);
+        Host.Tap(PathOf(upgrade.upgradeObject));
+        Host.Tap(PathOf(upgrade.upgradeObject));
+        Assert.Equal(Lang.Get("alertNoCoin"), View<UIAlertView>("UI_UIAlert").info);
+        Assert.Equal(2, Global.UserData.GetFollowerById(2002).follower_level);
+        Assert.Equal(100, Global.UserData.coin);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
 }

@@ -116,6 +116,8 @@ namespace GameServer
                     return UpgradeItem(req, user);
                 case "user/sellItem":
                     return SellItem(req, user);
+                case "user/upgradeFollower":
+                    return UpgradeFollower(req, user);
                 case "user/changeFollower":
                     foreach (JsonNode c in (req["info"] as JsonArray) ?? new JsonArray())
                     {
@@ -493,6 +495,38 @@ namespace GameServer
                 changed.Add(item.DeepClone());
             }
             return new JsonObject { ["coin"] = Int(ud["coin"]), ["item_data"] = changed };
+        }
+
+        /// <summary>Follower upgrades: each level costs the Cost of its row in follower_&lt;id&gt; and is allowed up to
+        /// the player's level (200 at most).</summary>
+        JsonNode UpgradeFollower(JsonObject req, JsonObject user)
+        {
+            JsonNode ud = user["user_data"];
+            JsonArray info = (req["info"] as JsonArray) ?? new JsonArray(), changed = new JsonArray();
+            int coins = 0;
+            foreach (JsonNode c in info)
+            {
+                JsonNode follower = user["user_follower"].AsArray().FirstOrDefault(f => Int(f["follower_id"]) == Int(c["follower_id"]));
+                if (follower == null)
+                    return Fail(1019, "no such follower");
+                for (int level = Int(follower["follower_level"]) + 1; level <= Int(c["follower_level"]); level++)
+                {
+                    JsonNode row = Table("follower_" + Int(c["follower_id"])).FirstOrDefault(r => Int(r["Level"]) == level);
+                    if (row == null || level > Int(ud["level"]) || level > 200)
+                        return Fail(1020, "follower level not allowed");
+                    coins += Int(row["Cost"]);
+                }
+            }
+            if (Int(ud["coin"]) < coins)
+                return Fail(1015, "not enough coin");
+            ud["coin"] = Int(ud["coin"]) - coins;
+            foreach (JsonNode c in info)
+            {
+                JsonNode follower = user["user_follower"].AsArray().First(f => Int(f["follower_id"]) == Int(c["follower_id"]));
+                follower["follower_level"] = Math.Max(Int(follower["follower_level"]), Int(c["follower_level"]));
+                changed.Add(new JsonObject { ["follower_id"] = Int(follower["follower_id"]), ["follower_level"] = Int(follower["follower_level"]), ["is_used"] = Int(follower["is_used"]), ["order"] = Int(follower["order"]) });
+            }
+            return new JsonObject { ["coin"] = Int(ud["coin"]), ["follower_data"] = changed, ["new_achieve"] = new JsonArray(), ["mission_data"] = new JsonObject() };
         }
 
         JsonNode Owned(JsonObject user, int itemId)
