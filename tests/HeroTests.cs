@@ -121,4 +121,218 @@ public class HeroTests : GameTest
         Assert.Equal(20, (int)user["chara_basic_value"]["ap_equiped"]);
         Assert.Equal(0, Engine.ExceptionCount);
     }
+
+    /// <summary>Evolve from the menu: the SwordMan's weapon (ready to evolve, 6 copies) with count copies of
+    /// itself chosen in the item pop-up.</summary>
+    UIEvolveView ChooseEvolveCopies(int count)
+    {
+        OpenFromMenu(1, "infoObject", 2);
+        UIEvolveView evolve = View<UIEvolveView>("UI_UIEvolve");
+        Host.Tap(PathOf(evolve.weaponsObjectList[0][0]) + "/btnObject");
+        Host.Tap(PathOf(evolve.btnObject));
+        Engine.RunFrame();
+        Assert.True(Host.Tap(PathOf(evolve.stuffContentObject) + "/UI_UIWeaponDrag/UI_UIUserStuffWeapon/btnObject"));
+        UIStuffInfoView stuff = View<UIStuffInfoView>("UI_UIStuffInfo");
+        for (int i = 1; i < count; i++)
+            Host.Tap(PathOf(stuff.addtionObject));
+        Assert.Equal(count.ToString(), stuff.chooseCountLab.text);
+        Host.Tap(PathOf(stuff.okObject));
+        Scenes.RunUntil(() => Active("UI_UIStuffInfo") == null, 60);
+        return evolve;
+    }
+
+    JsonObject EvolveUser()
+    {
+        JsonObject user = HeroUser();
+        user["item_data"][0] = JsonNode.Parse(Item(1011001, 0, 6).Replace("\"max_flg\":0", "\"max_flg\":1"));
+        server.Journey.Save(user);
+        return user;
+    }
+
+    [Fact]
+    public void EvolvingAWeaponSpendsCopiesAndCoinsRaisesItsLevelAndOffersToEquipIt()
+    {
+        EvolveUser();
+        // Five copies of the weapon itself: 5 x 2 x SelfPoint 10 reach EvolvePoint1 100, so the confirm opens.
+        ChooseEvolveCopies(5);
+        UIEvolveConfirm confirm = View<UIEvolveConfirm>("UI_UIEvolveConfirm");
+        Assert.Equal("100/100", confirm.ptLab.text);
+        Assert.Equal("1500", confirm.countLab.text);   // 5 x EvolveCost1 300
+
+        Host.Tap(PathOf(confirm.okObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIPopupAnimation") != null, 60), "no power-up pop-up");
+        UserWeaponVO weapon = Global.UserData.GetUserWeaponById(1011001);
+        Assert.Equal(1, weapon.item_level);
+        Assert.Equal(1, weapon.item_count);
+        Assert.Equal(3456 - 1500, Global.UserData.coin);
+        UILabel level = View<UIPopupAnimationView>("UI_UIPopupAnimation").levelLab;
+        Assert.True(Scenes.RunUntil(() => level.gameObject.activeInHierarchy && level.text == "+1", 300), "the new level is not shown");
+        JsonNode stored = Stored()["item_data"][0];
+        Assert.Equal(1, (int)stored["item_level"]);
+        Assert.Equal(1, (int)stored["item_count"]);
+        Assert.Equal(0, (int)stored["max_flg"]);
+        Assert.Equal(3456 - 1500, (int)Stored()["user_data"]["coin"]);
+
+        // Closing the pop-up offers to equip the evolved weapon, which is sent at once.
+        Host.Tap(PathOf(Active("UI_UIPopupAnimation").GetComponent<UIPopupAnimationView>().closeObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIEquipConfirm") != null, 120), "no equip confirm");
+        Host.Tap(PathOf(View<UIEquipConfirm>("UI_UIEquipConfirm").okObject));
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/changeWeapon") && GUIController.Instance.loadingObject == null, 120), "not equipped");
+        Assert.Equal(1011001, (int)Stored()["user_equiped"]["weapon_id"]);
+        Assert.Equal(15, (int)Stored()["chara_basic_value"]["ap_equiped"]);   // Effect1 of the weapon
+        Assert.Equal(1011001, Global.UserData.user_equiped.weapon_id);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void EvolveCostsCoinsPerCopyAndIsRefusedWhenCoinsAreShort()
+    {
+        EvolveUser();
+        // Three copies: 60 of 100 points, no level; the confirm is opened by the evolve button.
+        UIEvolveView evolve = ChooseEvolveCopies(3);
+        Assert.Null(Active("UI_UIEvolveConfirm"));
+        Assert.Equal("60/100", evolve.ptLab.text);
+        Assert.Equal("900", evolve.priceLab.text);
+        Host.Tap(PathOf(evolve.btnObject));
+        UIEvolveConfirm confirm = View<UIEvolveConfirm>("UI_UIEvolveConfirm");
+
+        // The server holds fewer coins than the client knows: it refuses with 1015, nothing changes.
+        JsonObject user = Stored();
+        user["user_data"]["coin"] = 899;
+        server.Journey.Save(user);
+        Host.Tap(PathOf(confirm.okObject));
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/upgradeItem") && GUIController.Instance.loadingObject == null, 60), "not sent");
+        Assert.Equal(6, (int)Stored()["item_data"][0]["item_count"]);
+        Assert.Equal(0, (int)Stored()["item_data"][0]["item_point"]);
+        Assert.Equal(6, Global.UserData.GetUserWeaponById(1011001).item_count);
+        Assert.NotNull(Active("UI_UIEvolveConfirm"));
+
+        // With the coins there, the points are kept toward the next level and 900 coins are taken.
+        user["user_data"]["coin"] = 900;
+        server.Journey.Save(user);
+        Host.Tap(PathOf(confirm.okObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIEvolveConfirm") == null, 60), "the confirm stays");
+        Assert.Equal(0, (int)Stored()["user_data"]["coin"]);
+        Assert.Equal(60, (int)Stored()["item_data"][0]["item_point"]);
+        Assert.Equal(3, (int)Stored()["item_data"][0]["item_count"]);
+        Assert.Equal(60, Global.UserData.GetUserWeaponById(1011001).item_point);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void SellingTheLowItemsOfAPageKeepsOneCopyAndPaysTheirPrice()
+    {
+        EvolveUser();
+        OpenFromMenu(1, "infoObject", 3);
+        UISellItemView sell = View<UISellItemView>("UI_UISellItem");
+
+        // "Choose low" takes every item of rarity 2 or less on the page but one copy: 5 x SoldPrice 100.
+        Host.Tap(PathOf(sell.chooseObject));
+        Assert.Equal("+500", sell.addNumberLab.text);
+        Host.Tap(PathOf(sell.sellObject));
+        UISellConfirmPop confirm = View<UISellConfirmPop>("UI_UISellConfirmPop");
+        Host.Tap(PathOf(confirm.okObject));
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/sellItem") && GUIController.Instance.loadingObject == null, 60), "not sold");
+
+        Assert.Equal(3456 + 500, (int)Stored()["user_data"]["coin"]);
+        Assert.Equal(1, (int)Stored()["item_data"][0]["item_count"]);
+        Assert.Equal(3456 + 500, Global.UserData.coin);
+        Assert.Equal(1, Global.UserData.GetUserWeaponById(1011001).item_count);
+        Assert.Equal("", sell.addNumberLab.text);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    /// <summary>A returning user with five followers at level 1: 2001-2004 in the four slots, 2005 on the bench.</summary>
+    JsonObject FollowerUser()
+    {
+        JsonObject user = HeroUser();
+        JsonArray followers = new JsonArray();
+        for (int i = 1; i <= 5; i++)
+            followers.Add(JsonNode.Parse("{\"follower_id\":" + (2000 + i) + ",\"follower_level\":1,\"is_used\":" + (i < 5 ? 1 : 0)
+                + ",\"order\":" + (i < 5 ? i : 0) + ",\"follower_plus_level\":0}"));
+        user["user_follower"] = followers;
+        server.Journey.Save(user);
+        return user;
+    }
+
+    static JsonNode Follower(JsonObject user, int id)
+    {
+        return user["user_follower"].AsArray().First(f => (int)f["follower_id"] == id);
+    }
+
+    [Fact]
+    public void ArrangingThePartySwapsABenchedFollowerIntoASlotAndIsSentOnClose()
+    {
+        FollowerUser();
+        OpenFromMenu(2, "memberObject", 1);
+        UIFollowerView party = View<UIFollowerView>("UI_UIFollower");
+
+        // The first follower slot (after the hero's image), then the benched 2005 in the list.
+        Host.Tap(PathOf(party.playObject) + "/UI_UIUserImage#2");
+        Host.Tap(PathOf(party.followerListContent) + "/UI_UIUserFollower#5");
+        Assert.Equal(2005, party.playObject.transform.GetChild(1).GetComponent<UIUserImage>().cid);
+        Assert.DoesNotContain("user/changeFollower", server.Acts);
+
+        Host.Tap(PathOf(party.closeObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIMain") != null && server.Acts.Contains("user/changeFollower"), 120), "not sent");
+        JsonObject user = Stored();
+        Assert.Equal(1, (int)Follower(user, 2005)["order"]);
+        Assert.Equal(1, (int)Follower(user, 2005)["is_used"]);
+        Assert.Equal(0, (int)Follower(user, 2001)["order"]);
+        Assert.Equal(0, (int)Follower(user, 2001)["is_used"]);
+        Assert.Equal(2, (int)Follower(user, 2002)["order"]);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void UpgradingAFollowerTakesTheNextLevelsCostAndIsSentOnClose()
+    {
+        FollowerUser();
+        OpenFromMenu(2, "memberObject", 2);
+        UIFollowerUpgradeView upgrade = View<UIFollowerUpgradeView>("UI_UIFollowerUpgrade");
+        Assert.True(Scenes.RunUntil(() => upgrade.upgradePriceLab.text == "400", 60), "no price of level 2");
+
+        // The centred follower (2001): level 2 costs 400, level 3 600, taken at once and sent on close.
+        Host.Tap(PathOf(upgrade.upgradeObject));
+        Host.Tap(PathOf(upgrade.upgradeObject));
+        Assert.Equal(3, Global.UserData.GetFollowerById(2001).follower_level);
+        Assert.Equal(3456 - 1000, Global.UserData.coin);
+        Assert.DoesNotContain("user/upgradeFollower", server.Acts);
+
+        Host.Tap(PathOf(upgrade.closeObject));
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/upgradeFollower") && GUIController.Instance.loadingObject == null, 120), "not sent");
+        JsonObject user = Stored();
+        Assert.Equal(3, (int)Follower(user, 2001)["follower_level"]);
+        Assert.Equal(3456 - 1000, (int)user["user_data"]["coin"]);
+        Assert.Equal(3456 - 1000, Global.UserData.coin);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void AFollowerCannotPassThePlayersLevelNorBeUpgradedWithoutTheCoins()
+    {
+        JsonObject user = FollowerUser();
+        Follower(user, 2001)["follower_level"] = 9;   // the player is level 9
+        user["user_data"]["coin"] = 500;
+        server.Journey.Save(user);
+        OpenFromMenu(2, "memberObject", 2);
+        UIFollowerUpgradeView upgrade = View<UIFollowerUpgradeView>("UI_UIFollowerUpgrade");
+        Assert.True(Scenes.RunUntil(() => upgrade.followerContentObject.GetComponentsInChildren<UIFollowerDrag>().Length == 5, 60), "no followers");
+
+        Host.Tap(PathOf(upgrade.upgradeObject));
+        Assert.Equal(Lang.Get("alertMaxLevelAllowed"), View<UIAlertView>("UI_UIAlert").info);
+        Assert.Equal(9, Global.UserData.GetFollowerById(2001).follower_level);
+        Host.Tap(PathOf(View<UIAlertView>("UI_UIAlert").closeObject));
+        Scenes.RunUntil(() => Active("UI_UIAlert") == null, 60);
+
+        // The next follower (2002, level 1): level 2 costs 400 of the 500 coins, level 3 another 600.
+        Host.Tap(PathOf(upgrade.followerContentObject.GetComponent<UIScrollList>().nextObject));
+        Scenes.RunUntil(() => false, 60);
+        Host.Tap(PathOf(upgrade.upgradeObject));
+        Host.Tap(PathOf(upgrade.upgradeObject));
+        Assert.Equal(Lang.Get("alertNoCoin"), View<UIAlertView>("UI_UIAlert").info);
+        Assert.Equal(2, Global.UserData.GetFollowerById(2002).follower_level);
+        Assert.Equal(100, Global.UserData.coin);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
 }

@@ -133,6 +133,22 @@ namespace GameServer
                     return Social(name, req, user);
                 case "user/changeWeapon":
                     return ChangeWeapon(req, user);
+                case "user/upgradeItem":
+                    return UpgradeItem(req, user);
+                case "user/sellItem":
+                    return SellItem(req, user);
+                case "user/upgradeFollower":
+                    return UpgradeFollower(req, user);
+                case "user/changeFollower":
+                    foreach (JsonNode c in (req["info"] as JsonArray) ?? new JsonArray())
+                    {
+                        JsonNode follower = user["user_follower"].AsArray().FirstOrDefault(f => Int(f["follower_id"]) == Int(c["follower_id"]));
+                        if (follower == null)
+                            return Fail(1019, "no such follower");
+                        follower["is_used"] = Int(c["follower_is_used"]);
+                        follower["order"] = Int(c["follower_order"]);
+                    }
+                    return new JsonObject();
                 case "user/rateThisGame":
                     user["user_data"]["rating"] = 1;
                     user["user_data"]["premium_ticket"] = Int(user["user_data"]["premium_ticket"]) + Int(catalog["rating_bonus"]);
@@ -433,6 +449,8 @@ namespace GameServer
         /// and the weapon's kind names the hero (1000 + the last two digits of its atlas).</summary>
         JsonNode ChangeWeapon(JsonObject req, JsonObject user)
         {
+            if (user["user_hero"].AsArray().All(h => Int(h["hero_id"]) != 1000 + Int(req["weapon_id"]) / 10000 % 100))
+                return Fail(1018, "no hero for this weapon");
             user["user_equiped"] = new JsonObject { ["weapon_id"] = Int(req["weapon_id"]), ["acce_id"] = Int(req["acce_id"]), ["princess_id"] = Int(req["princess_id"]) };
             JsonNode value = user["chara_basic_value"];
             int ap = Effect(user, Int(req["weapon_id"])), hp = Effect(user, Int(req["acce_id"]));
@@ -444,6 +462,121 @@ namespace GameServer
             return new JsonObject { ["mission_data"] = MissionData(user) };
         }
 
+        /// <summary>Evolve: each spent copy gives its SelfPoint (twice for copies of the target) and costs the
+        /// target's next EvolveCost through the market event rule (event 13); the points reaching the next
+        /// EvolvePoint raise the level, whose exp starts over (max_flg: ready to evolve, or at level 5).</summary>
+        JsonNode UpgradeItem(JsonObject req, JsonObject user)
+        {
+            JsonNode ud = user["user_data"], target = Owned(user, Int(req["target_id"]));
+            if (target == null || Int(target["max_flg"]) != 1 || Int(target["item_level"]) >= 5)
+                return Fail(1016, "item cannot evolve");
+            JsonNode row = Weapon(Int(req["target_id"]));
+            int level = Int(target["item_level"]), points = 0, coins = 0;
+            JsonArray cost = (req["cost_item_info"] as JsonArray) ?? new JsonArray();
+            foreach (JsonNode c in cost)
+            {
+                JsonNode item = Owned(user, Int(c["item_id"]));
+                if (item == null || Int(c["cost_count"]) < 1 || Int(c["cost_count"]) >= Int(item["item_count"]))
+                    return Fail(1017, "not enough items");
+                points += Int(Weapon(Int(c["item_id"]))["SelfPoint"]) * Int(c["cost_count"]) * (item == target ? 2 : 1);
+                coins += Market(13, Int(row["EnvolveCost" + (level + 1)])) * Int(c["cost_count"]);
+            }
+            if (Int(ud["coin"]) < coins)
+                return Fail(1015, "not enough coin");
+            ud["coin"] = Int(ud["coin"]) - coins;
+            JsonArray changed = new JsonArray();
+            foreach (JsonNode c in cost)
+            {
+                JsonNode item = Owned(user, Int(c["item_id"]));
+                item["item_count"] = Int(item["item_count"]) - Int(c["cost_count"]);
+                if (item != target)
+                    changed.Add(item.DeepClone());
+            }
+            target["item_point"] = Int(target["item_point"]) + points;
+            if (Int(target["item_point"]) >= Int(row["EnvolvePoint" + (level + 1)]))
+            {
+                target["item_level"] = level + 1;
+                target["item_point"] = 0;
+                target["item_exp"] = 0;
+                target["max_flg"] = level + 1 >= 5 ? 1 : 0;
+            }
+            changed.Add(target.DeepClone());
+            return new JsonObject { ["coin"] = Int(ud["coin"]), ["item_data"] = changed, ["new_achieve"] = new JsonArray(), ["mission_data"] = new JsonObject() };
+        }
+
+        /// <summary>Sell: each copy brings its SoldPrice; one copy of an item is always kept.</summary>
+        JsonNode SellItem(JsonObject req, JsonObject user)
+        {
+            JsonArray info = (req["info"] as JsonArray) ?? new JsonArray(), changed = new JsonArray();
+            foreach (JsonNode c in info)
+            {
+                JsonNode item = Owned(user, Int(c["item_id"]));
+                if (item == null || Int(c["sell_count"]) < 1 || Int(c["sell_count"]) >= Int(item["item_count"]))
+                    return Fail(1017, "not enough items");
+            }
+            JsonNode ud = user["user_data"];
+            foreach (JsonNode c in info)
+            {
+                JsonNode item = Owned(user, Int(c["item_id"]));
+                item["item_count"] = Int(item["item_count"]) - Int(c["sell_count"]);
+                ud["coin"] = Int(ud["coin"]) + Int(Weapon(Int(c["item_id"]))["SoldPrice"]) * Int(c["sell_count"]);
+                changed.Add(item.DeepClone());
+            }
+            return new JsonObject { ["coin"] = Int(ud["coin"]), ["item_data"] = changed };
+        }
+
+        /// <summary>Follower upgrades: each level costs the Cost of its row in follower_&lt;id&gt; and is allowed up to
+        /// the player's level (200 at most).</summary>
+        JsonNode UpgradeFollower(JsonObject req, JsonObject user)
+        {
+            JsonNode ud = user["user_data"];
+            JsonArray info = (req["info"] as JsonArray) ?? new JsonArray(), changed = new JsonArray();
+            int coins = 0;
+            foreach (JsonNode c in info)
+            {
+                JsonNode follower = user["user_follower"].AsArray().FirstOrDefault(f => Int(f["follower_id"]) == Int(c["follower_id"]));
+                if (follower == null)
+                    return Fail(1019, "no such follower");
+                for (int level = Int(follower["follower_level"]) + 1; level <= Int(c["follower_level"]); level++)
+                {
+                    JsonNode row = Table("follower_" + Int(c["follower_id"])).FirstOrDefault(r => Int(r["Level"]) == level);
+                    if (row == null || level > Int(ud["level"]) || level > 200)
+                        return Fail(1020, "follower level not allowed");
+                    coins += Int(row["Cost"]);
+                }
+            }
+            if (Int(ud["coin"]) < coins)
+                return Fail(1015, "not enough coin");
+            ud["coin"] = Int(ud["coin"]) - coins;
+            foreach (JsonNode c in info)
+            {
+                JsonNode follower = user["user_follower"].AsArray().First(f => Int(f["follower_id"]) == Int(c["follower_id"]));
+                follower["follower_level"] = Math.Max(Int(follower["follower_level"]), Int(c["follower_level"]));
+                changed.Add(new JsonObject { ["follower_id"] = Int(follower["follower_id"]), ["follower_level"] = Int(follower["follower_level"]), ["is_used"] = Int(follower["is_used"]), ["order"] = Int(follower["order"]) });
+            }
+            return new JsonObject { ["coin"] = Int(ud["coin"]), ["follower_data"] = changed, ["new_achieve"] = new JsonArray(), ["mission_data"] = new JsonObject() };
+        }
+
+        JsonNode Owned(JsonObject user, int itemId)
+        {
+            return user["item_data"].AsArray().FirstOrDefault(i => Int(i["item_id"]) == itemId);
+        }
+
+        /// <summary>A value through the market event of this id in the catalog (=, + or * its offset), as the client
+        /// reckons it; the value itself when no such event runs.</summary>
+        int Market(int eventId, int value)
+        {
+            JsonNode e = catalog["market_events"].AsArray().FirstOrDefault(m => Int(m["event_id"]) == eventId);
+            double offset = e == null ? 0 : double.Parse(Str(e["offset"]), System.Globalization.CultureInfo.InvariantCulture);
+            switch (e == null ? "" : Str(e["calculate"]))
+            {
+                case "=": return (int)Math.Ceiling(offset);
+                case "+": return (int)Math.Ceiling(value + offset);
+                case "*": return (int)Math.Ceiling(value * offset);
+            }
+            return value;
+        }
+
         /// <summary>An owned item's row of the weapon table, and its effect at the item's level.</summary>
         JsonNode Weapon(int itemId)
         {
@@ -452,7 +585,7 @@ namespace GameServer
 
         int Effect(JsonObject user, int itemId)
         {
-            JsonNode item = user["item_data"].AsArray().FirstOrDefault(i => Int(i["item_id"]) == itemId), row = Weapon(itemId);
+            JsonNode item = Owned(user, itemId), row = Weapon(itemId);
             int level = item == null ? 0 : Int(item["item_level"]);
             return row == null ? 0 : Int(row[level == 0 ? "Effect" : "Effect" + level]);
         }
