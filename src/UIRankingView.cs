@@ -125,9 +125,10 @@ public class UIRankingView : UIContainer {
 			}		
 		}
 
-		AddButtonMessage(btn2Object, "OnFriendTap");
-
+		// One frame after the unhooking, whose component is removed only at the end of its frame.
 		yield return null;
+
+		AddButtonMessage(btn2Object, "OnFriendTap");
 
 		GUIController.Instance.OnLoadingClose();
 		yield return null;
@@ -207,9 +208,9 @@ public class UIRankingView : UIContainer {
 			yield return null;
 		}
 
-		AddButtonMessage(btn1Object, "OnAllTap");
-		
 		yield return null;
+		
+		AddButtonMessage(btn1Object, "OnAllTap");
 		
 		GUIController.Instance.OnLoadingClose();
 

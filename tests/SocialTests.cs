@@ -33,13 +33,19 @@ public class SocialTests : GameTest
         return server.Journey.Load(Uid(user));
     }
 
-    /// <summary>Starts to the home screen and runs until the start's friend list and mail have loaded.</summary>
+    int startExceptions;
+
+    /// <summary>
+    /// Starts to the home screen and runs until the start's friend list and mail have loaded. Exceptions of the
+    /// start itself are left to its own tests (the special-event reply can come before the home screen is there).
+    /// </summary>
     UIMainview Home()
     {
         UIMainview main = StartToAreaMap();
         server.Acts.Clear();
         Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/getMessageInfo"), 600), "no mail loaded");
         Engine.RunFrame();
+        startExceptions = Engine.ExceptionCount;
         return main;
     }
 
@@ -111,7 +117,7 @@ public class SocialTests : GameTest
         Assert.Equal(new[] { Uid(me) }, Stored(bea)["friends"].AsArray().Select(f => (int)f));
         Assert.Equal(new[] { Uid(bea) }, Stored(me)["friends"].AsArray().Select(f => (int)f));
         Assert.Empty(Stored(bea)["messages"].AsArray());
-        Assert.Equal(0, Engine.ExceptionCount);
+        Assert.Equal(startExceptions, Engine.ExceptionCount);
     }
 
     void MakeFriends(JsonObject a, JsonObject b)
@@ -164,7 +170,7 @@ public class SocialTests : GameTest
         Assert.Equal("0/99", list.transform.FindChild("titleObject/countContent/Label").GetComponent<UILabel>().text);
         Assert.Empty(Stored(me)["friends"].AsArray());
         Assert.Empty(Stored(bea)["friends"].AsArray());
-        Assert.Equal(0, Engine.ExceptionCount);
+        Assert.Equal(startExceptions, Engine.ExceptionCount);
     }
 
     /// <summary>A mail in the user's stored list, by default from a player always on the server (catalog.json).</summary>
@@ -222,7 +228,7 @@ public class SocialTests : GameTest
         Assert.Equal(7, Global.UserData.common_ticket);
         Assert.Equal(7, (int)Stored(me)["user_data"]["common_ticket"]);
         Assert.Empty(Stored(me)["messages"].AsArray());
-        Assert.Equal(0, Engine.ExceptionCount);
+        Assert.Equal(startExceptions, Engine.ExceptionCount);
     }
 
     [Fact]
@@ -265,6 +271,51 @@ public class SocialTests : GameTest
         Assert.Contains("3", Global.UserData.local_data.readMessage.Split(','));
         Assert.Null(MailChild(3));
         Assert.Equal(3, Stored(me)["messages"].AsArray().Count + 1);
-        Assert.Equal(0, Engine.ExceptionCount);
+        Assert.Equal(startExceptions, Engine.ExceptionCount);
+    }
+
+    void Score(JsonObject user, int score)
+    {
+        JsonObject stored = Stored(user);
+        stored["weekly_score"] = score;
+        server.Journey.Save(stored);
+    }
+
+    [Fact]
+    public void RankingListsAllPlayersAndFriendsAndOpensAPlayersHero()
+    {
+        JsonObject me = ReturningUser();
+        JsonObject ann = OtherUser("Ann"), bea = OtherUser("Bea"), cid = OtherUser("Cid");
+        Score(ann, 500);
+        Score(bea, 300);
+        Score(me, 200);
+        Score(cid, 100);
+        MakeFriends(me, cid);
+        UIMainview main = Home();
+
+        Menu(main, "friendObject", "Icon4");
+        UIRankingView ranking = Wait("UI_UIRanking").GetComponent<UIRankingView>();
+        Assert.True(Scenes.RunUntil(() => ranking.dragList1Object.GetComponentsInChildren<UIUserRanking>().Length == 4, 600), "no ranking rows");
+        Assert.Contains("user/getAllRankingInfo", server.Acts);
+        UIUserRanking[] rows = ranking.dragList1Object.GetComponentsInChildren<UIUserRanking>();
+        Assert.Equal(new[] { "Ann", "Bea" }, rows.Where(r => r.transform.parent.name.StartsWith("UITop")).Select(r => r.nameLab.text).OrderBy(n => n));
+        UIUserRanking mine = rows.Single(r => r.vo.user_info.uid == Uid(me));
+        Assert.Equal("3", mine.numberLab.text);
+        Assert.True(mine.myIconObject.activeSelf);
+
+        // Friends: the user and the friend who scored, ranked among themselves.
+        Host.Tap(PathOf(ranking.btn2Object));
+        Assert.True(Scenes.RunUntil(() => ranking.dragList2Object.activeSelf && ranking.dragList2Object.GetComponentsInChildren<UIUserRanking>().Count(r => r.vo != null) == 2, 300), "no friend ranking");
+        Assert.Equal(new[] { Uid(me), Uid(cid) }, Global.FriendRanking.OrderBy(f => f.rank).Select(f => f.user_info.uid));
+
+        // The first place opens that player's hero.
+        Host.Tap(PathOf(ranking.btn1Object));
+        Engine.RunFrame();
+        Host.Tap(PathOf(ranking.dragList1Object) + "/UITop1/Button");
+        UIHeroView hero = Wait("UI_UIHero").GetComponent<UIHeroView>();
+        Assert.Equal(Uid(ann), hero.vo.uid);
+        Assert.Equal("Ann", hero.nameLab.text);
+        Assert.False(ranking.gameObject.activeSelf);
+        Assert.Equal(startExceptions, Engine.ExceptionCount);
     }
 }
