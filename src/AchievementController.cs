@@ -35,6 +35,9 @@ public class AchievementController : UBehaviour {
 	/// 檢查是否有新成就
 	/// </summary>
 	public void CheckNewAchievement(){
+		CancelInvoke("CheckNewAchievement");
+		ContinueCheckNewAchievement();
+		Invoke("CheckNewAchievement", 1f);
 	}
 	
 	/// <summary>

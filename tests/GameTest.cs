@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using Play;
 using UnityEngine;
@@ -72,5 +73,44 @@ public abstract class GameTest : IDisposable
         for (Transform t = go.transform.parent; t != null; t = t.parent)
             path = t.name + "/" + path;
         return path;
+    }
+
+    protected int startExceptions;
+
+    /// <summary>
+    /// Starts to the home screen and runs until the start's friend list and mail have loaded. Exceptions of the
+    /// start itself are left to its own tests (the special-event reply can come before the home screen is there).
+    /// </summary>
+    protected UIMainview Home()
+    {
+        UIMainview main = StartToAreaMap();
+        server.Acts.Clear();
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/getMessageInfo"), 600), "no mail loaded");
+        Engine.RunFrame();
+        startExceptions = Engine.ExceptionCount;
+        return main;
+    }
+
+    /// <summary>Opens the menu and taps a group's icon: "friendObject/Icon3" ...</summary>
+    protected static void Menu(UIMainview main, string group, string icon)
+    {
+        Host.Tap(PathOf(main.mainObject));
+        Engine.RunFrame();
+        UIMenuView menu = Active("UI_UIMenu").GetComponent<UIMenuView>();
+        Host.Tap(PathOf(group == "friendObject" ? menu.mainIcon4Object : menu.mainIcon5Object));
+        Engine.RunFrame();
+        Host.Tap(PathOf(menu.gameObject) + "/" + group + "/" + icon);
+    }
+
+    protected static GameObject Wait(string name, int frames = 300)
+    {
+        Assert.True(Scenes.RunUntil(() => Active(name) != null, frames), "no " + name);
+        return Active(name);
+    }
+
+    protected static void Type(string text)
+    {
+        Input.inputString = text;
+        Engine.RunFrame();
     }
 }

@@ -33,45 +33,6 @@ public class SocialTests : GameTest
         return server.Journey.Load(Uid(user));
     }
 
-    int startExceptions;
-
-    /// <summary>
-    /// Starts to the home screen and runs until the start's friend list and mail have loaded. Exceptions of the
-    /// start itself are left to its own tests (the special-event reply can come before the home screen is there).
-    /// </summary>
-    UIMainview Home()
-    {
-        UIMainview main = StartToAreaMap();
-        server.Acts.Clear();
-        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/getMessageInfo"), 600), "no mail loaded");
-        Engine.RunFrame();
-        startExceptions = Engine.ExceptionCount;
-        return main;
-    }
-
-    /// <summary>Opens the menu and taps a group's icon: "friendObject/Icon3" ...</summary>
-    static void Menu(UIMainview main, string group, string icon)
-    {
-        Host.Tap(PathOf(main.mainObject));
-        Engine.RunFrame();
-        UIMenuView menu = Active("UI_UIMenu").GetComponent<UIMenuView>();
-        Host.Tap(PathOf(group == "friendObject" ? menu.mainIcon4Object : menu.mainIcon5Object));
-        Engine.RunFrame();
-        Host.Tap(PathOf(menu.gameObject) + "/" + group + "/" + icon);
-    }
-
-    static GameObject Wait(string name, int frames = 300)
-    {
-        Assert.True(Scenes.RunUntil(() => Active(name) != null, frames), "no " + name);
-        return Active(name);
-    }
-
-    static void Type(string text)
-    {
-        Input.inputString = text;
-        Engine.RunFrame();
-    }
-
     [Fact]
     public void FriendRequestByIdReachesTheOthersMailAndAcceptingMakesBothFriends()
     {

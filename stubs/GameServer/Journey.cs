@@ -69,7 +69,7 @@ namespace GameServer
                     return CreateNew(req);
                 case "user/getAllInfo":
                     JsonObject all = Payload(user);
-                    all["new_achieve"] = new JsonArray();
+                    all["new_achieve"] = Achieve(user);
                     all["mission_data"] = new JsonObject();
                     return all;
                 case "other/showShopInfo":
@@ -613,6 +613,32 @@ namespace GameServer
             return Fail(1, "not served by the stand-in: " + name);
         }
 
+        /// <summary>
+        /// Grants the open achievements of the table whose condition the user meets (a "stage" cleared, a "level"
+        /// reached) and whose prerequisite is held; the ids granted now.
+        /// </summary>
+        JsonArray Achieve(JsonObject user)
+        {
+            JsonArray held = user["user_data"]["achievements"].AsArray(), granted = new JsonArray();
+            bool more = true;
+            while (more)
+            {
+                more = false;
+                foreach (JsonNode a in Table("achievement").Where(a => Int(a["IsOpen"]) == 1 && !held.Any(h => Int(h) == Int(a["Aid"]))))
+                {
+                    bool met = Str(a["Type"]) == "level" ? Int(user["user_data"]["level"]) >= Int(a["Value"])
+                        : Str(a["Type"]) == "stage" && user["user_stage"].AsArray().Any(s => Int(s["stage_id"]) == Int(a["Param"]) && Int(s["cleared"]) == 1);
+                    if (met && (Int(a["UnlockAId"]) == 0 || held.Any(h => Int(h) == Int(a["UnlockAId"]))))
+                    {
+                        held.Add(Int(a["Aid"]));
+                        granted.Add(Int(a["Aid"]));
+                        more = true;
+                    }
+                }
+            }
+            return granted;
+        }
+
         JsonObject Mail(int type, JsonObject from, string content, int rewardId, int value)
         {
             string counter = Path.Combine(server.StateFolder, "last_msg_id");
@@ -671,7 +697,8 @@ namespace GameServer
         public JsonObject Load(int uid)
         {
             string file = UserFile(uid);
-            return uid > 0 && File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file)).AsObject() : null;
+            lock (gate)
+                return uid > 0 && File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file)).AsObject() : null;
         }
 
         public void Save(JsonObject user)
