@@ -38,9 +38,9 @@ public class ServicesTests : GameTest
 
         Assert.Contains(SentTo("com.jaltalia.android.tracking.TrackingUnityInterface"),
             c => (string)c[1] == "initTalkingData" && (string)c[2] == TrackingConst.TALKINGDATA_APP_ID && (string)c[3] == "");
-        // Weixin's init is answered "not available": nothing will be shared.
+        // Weixin's plug-in starts (a share is answered cancelled).
         Assert.Contains(SentTo("com.jaltalia.android.weixin.WeixinUnityInterface"), c => (string)c[1] == "wxInitApp");
-        Assert.False(SocialManager.Instance.initWeixin);
+        Assert.True(SocialManager.Instance.initWeixin);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
