@@ -19,8 +19,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Engine.Reset();
-        // A new start of the application: the game's list of API requests awaiting their answer (static) starts
-        // empty, so an answer an earlier test left pending is not handed to this test's callers.
+        // A new start of the program: no caller of an earlier test waits for a reply (GameAPI keeps them in a static list).
         typeof(GameAPI).GetField("requestList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         server.Start(0);
         Application.persistentDataPath = NewFolder();
@@ -29,6 +28,9 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
+        // A reply still in flight is answered in this test's world: the game keeps its pending
+        // requests in statics, where a stale one would take the next test's reply.
+        Engine.RunFrame();
         server.Stop();
         Directory.Delete(server.StateFolder, true);
         Directory.Delete(Application.persistentDataPath, true);
