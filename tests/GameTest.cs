@@ -19,6 +19,8 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Engine.Reset();
+        // A fresh start of the game: no request of a test before waits for its reply here.
+        typeof(GameAPI).GetField("requestList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         server.Start(0);
         Application.persistentDataPath = NewFolder();
         SystemInfo.deviceUniqueIdentifier = Guid.NewGuid().ToString("N");

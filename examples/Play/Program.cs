@@ -45,18 +45,12 @@ namespace Play
                         if (!Host.Tap(rest)) Console.WriteLine("no active object at " + rest);
                         break;
                     case "drag":
-                        // As NGUI's camera does for a touch that moves: OnPress, OnDrag with the delta, OnPress(false).
+                        // A finger drag from the object: NGUI's messages, and finger 0 moved over frames (Host.Drag).
                         string[] d = rest.Split(' ');
                         float dx = 0, dy = 0;
-                        GameObject target = d.Length < 3 ? null : Host.Find(string.Join(" ", d, 0, d.Length - 2));
-                        if (target == null || !target.activeInHierarchy || !float.TryParse(d[d.Length - 2], out dx) || !float.TryParse(d[d.Length - 1], out dy))
-                        {
+                        if (d.Length < 3 || !float.TryParse(d[d.Length - 2], out dx) || !float.TryParse(d[d.Length - 1], out dy)
+                            || !Host.Drag(string.Join(" ", d, 0, d.Length - 2), dx, dy))
                             Console.WriteLine("drag <active object path> <dx> <dy>");
-                            break;
-                        }
-                        target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-                        target.SendMessage("OnDrag", new Vector2(dx, dy), SendMessageOptions.DontRequireReceiver);
-                        target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
                         break;
                     case "key":
                         KeyCode key;

@@ -4,6 +4,11 @@
 //   Host.Tap(path)                  an NGUI-style tap: "OnPress"(true), "OnPress"(false), "OnClick" sent to
 //                                   the object, as NGUI's camera does after its ray cast; false when absent
 //                                   or inactive.
+//   Host.Drag(path, dx, dy)         a finger drag from the object by (dx, dy) screen pixels: NGUI's "OnPress"(true),
+//                                   "OnDrag"(delta), "OnPress"(false) sent to the object, and the mouse's left
+//                                   button (finger 0) pressed at the object's screen point, moved there over
+//                                   DragFrames frames and released, a frame each (the camera that shows it: the
+//                                   nearest camera above it, else the first enabled root camera).
 //   Host.SendNative(name, method, arg)   a native plug-in's reply: GameObject.Find(name).SendMessage(...).
 //   Host.SendNativeLater(...)       the same, delivered at the start of the next frame (as Unity's bridge
 //                                   delivers UnitySendMessage on the main thread).
@@ -50,6 +55,60 @@ namespace UnityEngine
             if (go != null && go.activeInHierarchy)
                 go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
             return true;
+        }
+
+        public const int DragFrames = 10;
+
+        public static bool Drag(string path, float dx, float dy)
+        {
+            GameObject go = Find(path);
+            if (go == null || !go.activeInHierarchy)
+            {
+                Debug.Log("[engine] drag: no active object " + path);
+                return false;
+            }
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnDrag", new Vector2(dx, dy), SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            Camera cam = CameraOf(go);
+            if (cam == null)
+                return true;
+            Vector3 start = cam.WorldToScreenPoint(go.transform.position);
+            Input.mousePosition = new Vector3(start.x, start.y, 0f);
+            Input.PressMouseButton(0);
+            Engine.RunFrame();
+            for (int i = 1; i <= DragFrames; i++)
+            {
+                Input.mousePosition = new Vector3(start.x + dx * i / DragFrames, start.y + dy * i / DragFrames, 0f);
+                Engine.RunFrame();
+            }
+            Input.ReleaseMouseButton(0);
+            Engine.RunFrame();
+            return true;
+        }
+
+        // Read from the components held, as a placeholder's GetComponent would add one.
+        static Camera CameraOf(GameObject go)
+        {
+            for (Transform t = go.m_Transform; t != null; t = t.m_Parent)
+            {
+                foreach (Component c in t.m_GameObject.m_Components)
+                {
+                    if (c is Camera)
+                        return (Camera)c;
+                }
+            }
+            foreach (GameObject root in Engine.SceneObjects())
+            {
+                if (root.m_Transform.m_Parent != null || !root.activeInHierarchy)
+                    continue;
+                foreach (Component c in root.m_Components)
+                {
+                    if (c is Camera && ((Camera)c).enabled)
+                        return (Camera)c;
+                }
+            }
+            return null;
         }
 
         public static bool SendNative(string objectName, string methodName, string arg)

@@ -2,7 +2,7 @@
 // scripts use: Rigidbody (moves by velocity, forces, gravity and drag in the fixed step), colliders as
 // world-space boxes (BoxCollider, MeshCollider), overlaps raising
 // OnTriggerEnter/Stay/Exit(Collider) and OnCollisionEnter/Stay/Exit(Collision) as Unity does (a moving body
-// is pushed out of solid colliders), and Physics.Raycast/RaycastAll against those boxes.
+// is pushed out of solid colliders and slowed by the default friction while it rests on one), and Physics.Raycast/RaycastAll against those boxes.
 using System;
 using System.Collections.Generic;
 
@@ -22,7 +22,19 @@ namespace UnityEngine
         public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
         public bool useGravity { get; set; } = true;
-        public bool isKinematic { get; set; }
+        bool m_Kinematic;
+
+        // As in Unity, a kinematic body keeps no velocity: it starts from rest when it turns dynamic again.
+        public bool isKinematic
+        {
+            get { return m_Kinematic; }
+            set
+            {
+                m_Kinematic = value;
+                if (value)
+                    m_Velocity = Vector3.zero;
+            }
+        }
         public RigidbodyConstraints constraints { get; set; }
 
         public Vector3 velocity
@@ -240,7 +252,7 @@ namespace UnityEngine
                     else
                     {
                         Collision ca = MakeCollision(a, b), cb = MakeCollision(b, a);
-                        Separate(a, b, ra, rb);
+                        Separate(a, b, ra, rb, dt);
                         SendPair(a, b, was ? "OnCollisionStay" : "OnCollisionEnter", new[] { ca, cb });
                     }
                 }
@@ -307,7 +319,7 @@ namespace UnityEngine
             return best;
         }
 
-        static void Separate(Collider a, Collider b, Rigidbody ra, Rigidbody rb)
+        static void Separate(Collider a, Collider b, Rigidbody ra, Rigidbody rb, float dt)
         {
             bool ma = ra != null && !ra.isKinematic, mb = rb != null && !rb.isKinematic;
             if (!ma && !mb)
@@ -324,12 +336,27 @@ namespace UnityEngine
             {
                 ra.transform.position += push;
                 Stop(ra, push);
+                Rub(ra, push, dt);
             }
             else
             {
                 rb.transform.position -= push;
                 Stop(rb, -push);
+                Rub(rb, -push, dt);
             }
+        }
+
+        // Unity's default material's friction (0.6) on a body resting on a solid: its sliding slows by
+        // 0.6 g a second until it stops.
+        const float Friction = 0.6f;
+
+        static void Rub(Rigidbody r, Vector3 push, float dt)
+        {
+            if (push.y <= 0f)
+                return;
+            Vector3 v = r.velocity;
+            float slide = Mathf.Abs(v.x), slow = Friction * Mathf.Abs(gravity.y) * dt;
+            r.velocity = new Vector3(slide <= slow ? 0f : v.x - (v.x > 0f ? slow : -slow), v.y, v.z);
         }
 
         // Removes the velocity that goes against the push direction.

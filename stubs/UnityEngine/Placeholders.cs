@@ -15,7 +15,9 @@
 // these rules fill the rest. One line a thing, tab-indented under its owner; '#' starts a comment:
 //   Name                  an object: the first is the root, each other a child of the object above it
 //   +Class                a component of that class (by name) on the object above it
-//   member = value        a field or property of the component above it: a number, boolean, enum name or
+//   member = value        a field or property of the component above it (under an object: of the object,
+//                         its tag or layer; under +Transform: of its own transform, e.g. localPosition,
+//                         localScale): a number, boolean, enum name, vector "x, y, z" or
 //                         text as written; an object by its path from the root ("." the root), for a
 //                         component type that object's component; nothing written leaves an object
 //                         field unset; an array or list its values split by ','

@@ -24,7 +24,7 @@ namespace UnityEngine
         {
             GameObject root = null;
             List<Line> open = new List<Line>();
-            List<KeyValuePair<Component, string[]>> values = new List<KeyValuePair<Component, string[]>>();
+            List<KeyValuePair<Object, string[]>> values = new List<KeyValuePair<Object, string[]>>();
             List<Component> components = new List<Component>();
             string[] lines = text.Replace("\r", "").Split('\n');
             for (int n = 0; n < lines.Length; n++)
@@ -51,14 +51,15 @@ namespace UnityEngine
                     if (t == null || parent.component != null)
                         throw new FormatException(file + ":" + (n + 1) + ": no component class " + body.Substring(1) + " to add to an object here");
                     line.go = parent.go;
-                    line.component = Engine.AddComponent(parent.go, t);
-                    components.Add(line.component);
+                    // The object's own Transform is there already: its values are set on it.
+                    line.component = t == typeof(Transform) ? parent.go.m_Transform : Engine.AddComponent(parent.go, t);
+                    if (t != typeof(Transform))
+                        components.Add(line.component);
                 }
                 else if (eq > 0)
                 {
-                    if (parent.component == null)
-                        throw new FormatException(file + ":" + (n + 1) + ": a value belongs under a component");
-                    values.Add(new KeyValuePair<Component, string[]>(parent.component, new[] { body.Substring(0, eq).Trim(), body.Substring(eq + 1).Trim(), file + ":" + (n + 1) }));
+                    // Under an object, a value of the object itself (tag, layer).
+                    values.Add(new KeyValuePair<Object, string[]>(parent.component ?? (Object)parent.go, new[] { body.Substring(0, eq).Trim(), body.Substring(eq + 1).Trim(), file + ":" + (n + 1) }));
                     continue;
                 }
                 else
@@ -75,10 +76,11 @@ namespace UnityEngine
             Dictionary<Component, HashSet<string>> set = new Dictionary<Component, HashSet<string>>();
             foreach (Component c in components)
                 set[c] = new HashSet<string>();
-            foreach (KeyValuePair<Component, string[]> v in values)
+            foreach (KeyValuePair<Object, string[]> v in values)
             {
                 Set(v.Key, v.Value[0], v.Value[1], root, v.Value[2]);
-                set[v.Key].Add(v.Value[0]);
+                if (v.Key is Component && set.ContainsKey((Component)v.Key))
+                    set[(Component)v.Key].Add(v.Value[0]);
             }
             // What the file leaves unset ("member =") stays so; the rest is filled as on any placeholder.
             foreach (Component c in components)
@@ -86,7 +88,7 @@ namespace UnityEngine
             return root;
         }
 
-        static void Set(Component c, string member, string value, GameObject root, string where)
+        static void Set(Object c, string member, string value, GameObject root, string where)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             for (Type t = c.GetType(); t != null; t = t.BaseType)
@@ -107,7 +109,7 @@ namespace UnityEngine
             throw new FormatException(where + ": " + c.GetType().Name + " has no member " + member);
         }
 
-        // A value by the member's type: numbers, booleans, enum names and text as written; an object by its
+        // A value by the member's type: numbers, booleans, enum names and text as written; a vector x, y, z; an object by its
         // path from the root ("." the root itself), a component being the one of that type on that object,
         // or none when nothing is written; another asset type a blank of that name; an array or a list one
         // such value after another, split by ','.
@@ -145,6 +147,13 @@ namespace UnityEngine
             }
             if (typeof(Object).IsAssignableFrom(type))
                 return Placeholders.Blank(type, text);
+            if (type == typeof(Vector3))
+            {
+                string[] xyz = text.Split(',');
+                if (xyz.Length != 3)
+                    throw new FormatException(where + ": a vector is x, y, z");
+                return new Vector3(float.Parse(xyz[0], CultureInfo.InvariantCulture), float.Parse(xyz[1], CultureInfo.InvariantCulture), float.Parse(xyz[2], CultureInfo.InvariantCulture));
+            }
             return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
     }

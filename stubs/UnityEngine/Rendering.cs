@@ -1,6 +1,7 @@
 // Part of the engine stand-in (stubs/UnityEngine): stands in for Renderer, MeshRenderer,
 // SkinnedMeshRenderer and Camera. Nothing is drawn; the camera keeps its settings and
-// maps screen points to rays (perspective, over the whole screen) for the game's ray casts.
+// maps screen points to rays (orthographic, over the whole screen: the game sizes its views by
+// orthographicSize and converts touches at depth 0) for the game's ray casts.
 namespace UnityEngine
 {
     public class Renderer : Component
@@ -57,7 +58,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 1f;
-        public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public int cullingMask { get; set; } = -1;
@@ -88,8 +88,7 @@ namespace UnityEngine
         {
             float nx = Screen.width == 0 ? 0f : p.x / Screen.width * 2f - 1f;
             float ny = Screen.height == 0 ? 0f : p.y / Screen.height * 2f - 1f;
-            float halfH = p.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-            return new Vector3(nx * halfH * Aspect(), ny * halfH, p.z);
+            return new Vector3(nx * orthographicSize * Aspect(), ny * orthographicSize, p.z);
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
@@ -100,8 +99,7 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 l = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            float halfH = Mathf.Max(l.z, 1E-6f) * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-            float nx = l.x / (halfH * Aspect()), ny = l.y / halfH;
+            float nx = l.x / (orthographicSize * Aspect()), ny = l.y / orthographicSize;
             return new Vector3((nx + 1f) * 0.5f * Screen.width, (ny + 1f) * 0.5f * Screen.height, l.z);
         }
 
