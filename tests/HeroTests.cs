@@ -335,4 +335,47 @@ public class HeroTests : GameTest
         Assert.Equal(100, Global.UserData.coin);
         Assert.Equal(0, Engine.ExceptionCount);
     }
+
+    /// <summary>The hero screen's skill card opens the skill upgrade of the SwordMan (job 1).</summary>
+    UISkillUpgradeView OpenSkillUpgrade(int skillLevel, int coin)
+    {
+        JsonObject user = ReturningUser();
+        user["user_hero"][0]["hero_skill_level"] = skillLevel;
+        user["user_data"]["coin"] = coin;
+        server.Journey.Save(user);
+        OpenFromMenu(1, "infoObject", 1);
+        Host.Tap(PathOf(View<UIHeroView>("UI_UIHero").heroInfoObject) + "/Equipment/UI_UIUserSkill");
+        return View<UISkillUpgradeView>("UI_UISkillUpgrade");
+    }
+
+    [Fact]
+    public void UpgradingTheHeroSkillTakesTheNextLevelsCost()
+    {
+        UISkillUpgradeView skill = OpenSkillUpgrade(1, 3456);
+        Assert.Equal(Lang.Get("labLv") + "2", skill.levelLab.text);
+        Assert.Equal("1000", skill.numberLab.text);   // hero_skill_upgrade, job 1, level 2
+
+        Host.Tap(PathOf(skill.btnObject));
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/upgradeHeroSkill") && skill.levelLab.text == Lang.Get("labLv") + "3", 60), "not upgraded");
+        Assert.Equal("1500", skill.numberLab.text);
+        Assert.Equal(2, (int)Stored()["user_hero"][0]["hero_skill_level"]);
+        Assert.Equal(3456 - 1000, (int)Stored()["user_data"]["coin"]);
+        Assert.Equal(2, Global.UserData.Hero.hero_skill_level);
+        Assert.Equal(Lang.Get("alertSkillLevelupSuccess"), View<UIAlertView>("UI_UIAlertTip").info);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void TheHeroSkillStopsAtLevelFive()
+    {
+        UISkillUpgradeView skill = OpenSkillUpgrade(4, 2500);
+        Assert.Equal("2500", skill.numberLab.text);
+        Host.Tap(PathOf(skill.btnObject));
+        Assert.True(Scenes.RunUntil(() => Global.UserData.Hero.hero_skill_level == 5, 60), "not upgraded");
+        Assert.False(skill.btnObject.activeSelf);
+        Assert.Equal(Lang.Get("labLv") + "5", skill.levelLab.text);
+        Assert.Equal(0, (int)Stored()["user_data"]["coin"]);
+        Assert.Equal(5, (int)Stored()["user_hero"][0]["hero_skill_level"]);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
 }

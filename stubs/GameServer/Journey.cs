@@ -118,6 +118,8 @@ namespace GameServer
                     return SellItem(req, user);
                 case "user/upgradeFollower":
                     return UpgradeFollower(req, user);
+                case "user/upgradeHeroSkill":
+                    return UpgradeHeroSkill(req, user);
                 case "user/changeFollower":
                     foreach (JsonNode c in (req["info"] as JsonArray) ?? new JsonArray())
                     {
@@ -527,6 +529,28 @@ namespace GameServer
                 changed.Add(new JsonObject { ["follower_id"] = Int(follower["follower_id"]), ["follower_level"] = Int(follower["follower_level"]), ["is_used"] = Int(follower["is_used"]), ["order"] = Int(follower["order"]) });
             }
             return new JsonObject { ["coin"] = Int(ud["coin"]), ["follower_data"] = changed, ["new_achieve"] = new JsonArray(), ["mission_data"] = new JsonObject() };
+        }
+
+        /// <summary>The hero's skill to its next level (5 at most) for the Cost of that level's row in
+        /// hero_skill_upgrade, through the market event rule (event 14).</summary>
+        JsonNode UpgradeHeroSkill(JsonObject req, JsonObject user)
+        {
+            JsonNode ud = user["user_data"], hero = user["user_hero"].AsArray().FirstOrDefault(h => Int(h["hero_id"]) == Int(req["hero_id"]));
+            JsonNode job = Table("job").FirstOrDefault(j => Int(j["HeroId"]) == Int(req["hero_id"]));
+            if (hero == null || job == null || Int(hero["hero_skill_level"]) >= 5)
+                return Fail(1021, "skill cannot be upgraded");
+            int level = Int(hero["hero_skill_level"]) + 1;
+            JsonNode row = Table("hero_skill_upgrade").First(r => Int(r["JobId"]) == Int(job["Job"]) && Int(r["SkillLevel"]) == level);
+            int coins = Market(14, Int(row["Cost"]));
+            if (Int(ud["coin"]) < coins)
+                return Fail(1015, "not enough coin");
+            ud["coin"] = Int(ud["coin"]) - coins;
+            hero["hero_skill_level"] = level;
+            return new JsonObject
+            {
+                ["coin"] = Int(ud["coin"]), ["hero_data"] = new JsonArray(hero.DeepClone()),
+                ["new_achieve"] = new JsonArray(), ["mission_data"] = new JsonObject()
+            };
         }
 
         JsonNode Owned(JsonObject user, int itemId)
