@@ -378,4 +378,32 @@ public class HeroTests : GameTest
         Assert.Equal(5, (int)Stored()["user_hero"][0]["hero_skill_level"]);
         Assert.Equal(0, Engine.ExceptionCount);
     }
+
+    static string Count(UIContainer view)
+    {
+        return view.title.countContent.transform.FindChild("Label").GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void TheCollectionCountsOwnedItemsOfAPageAndOwnedFollowers()
+    {
+        FollowerUser();
+        OpenFromMenu(5, "otherObject", 4);
+        Host.Tap(PathOf(View<UIOtherView>("UI_UIOther").item2Object));
+        UICollectionView collection = View<UICollectionView>("UI_UICollection");
+
+        // Items: a page a type that has rows in the weapon table; the first, the SwordMan's, owned 1 of 1.
+        Host.Tap(PathOf(collection.item1Object));
+        UIColWeaponView weapons = View<UIColWeaponView>("UI_UIColWeapon");
+        Assert.True(Scenes.RunUntil(() => Count(weapons) == "1/1", 120), "no count of the first page");
+        Assert.Equal(13, weapons.weaponContentObject.transform.FindChild("Grid").childCount);   // 11 weapon kinds, coin, princess
+        Host.Tap(PathOf(weapons.closeObject));
+        Scenes.RunUntil(() => Active("UI_UIColWeapon") == null, 60);
+
+        // Followers: the five owned of every follower there is.
+        Host.Tap(PathOf(collection.item2Object));
+        UIColFollowerView followers = View<UIColFollowerView>("UI_UIColFollower");
+        Assert.True(Scenes.RunUntil(() => Count(followers) == "5/" + GameConfig.GetFollowerList().Count, 120), "no follower count");
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
 }
