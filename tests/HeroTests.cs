@@ -406,4 +406,32 @@ public class HeroTests : GameTest
         Assert.True(Scenes.RunUntil(() => Count(followers) == "5/" + GameConfig.GetFollowerList().Count, 120), "no follower count");
         Assert.Equal(0, Engine.ExceptionCount);
     }
+
+    [Fact]
+    public void TheGalleryListsTheJobsAndPreviewsAFollowersSkill()
+    {
+        ReturningUser();
+        UIMainview main = StartToAreaMap();
+        Assert.True(Scenes.RunUntil(() => !main.coverObject.activeSelf, 300), "the home screen stays covered");
+        Assert.True(Host.Tap(PathOf(main.gameObject) + "/memberObject"));
+        UIMemberView gallery = View<UIMemberView>("UI_UIMember");
+        UIMemberChild[] jobs = gallery.contentList.GetComponentsInChildren<UIMemberChild>();
+        Assert.Equal(GameConfig.jobList.Count, jobs.Length);
+        Assert.All(jobs, j => Assert.Equal(j.vo.Id >= 9, j.newObject.activeSelf));
+
+        // The first job's follower plays its skill on the preview's stage, which then starts over.
+        Host.Tap(PathOf(jobs[0].btn));
+        UIDemonstrate preview = View<UIDemonstrate>("UI_UIDemonstrate");
+        Assert.True(Scenes.RunUntil(() => preview.view.state == HeroSkillDisplay.State.Display, 120), "the skill scene does not play");
+        Hero hero = preview.view.heroContainer.GetComponentInChildren<Hero>();
+        Assert.Equal(2001, hero.heroId);
+        Assert.True(Scenes.RunUntil(() => hero.GetState() == HeroActFSM.States.SPAttack, 120), "no skill attack");
+        Assert.True(Scenes.RunUntil(() => hero.GetState() != HeroActFSM.States.SPAttack, 300), "the skill attack does not end");
+        Assert.True(Scenes.RunUntil(() => hero.GetState() == HeroActFSM.States.SPAttack, 300), "the scene does not start over");
+
+        Host.Tap(PathOf(preview.closeObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIDemonstrate") == null, 60), "the preview stays");
+        Assert.NotNull(Active("UI_UIMember"));
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
 }
