@@ -434,4 +434,37 @@ public class HeroTests : GameTest
         Assert.NotNull(Active("UI_UIMember"));
         Assert.Equal(0, Engine.ExceptionCount);
     }
+
+    [Fact]
+    public void ARankedPlayersProfileOpensFromTheRankingForViewingOnly()
+    {
+        // Another player of this server, first in the weekly ranking.
+        server.Journey.Handle("other", "createNew", "0", "{\"device_id\":\"other-device\"}");
+        JsonObject other = server.Journey.FindByDevice("other-device");
+        other["user_data"]["name"] = "Rival";
+        other["user_data"]["level"] = 12;
+        other["weekly_score"] = 500;
+        server.Journey.Save(other);
+        HeroUser();
+        OpenFromMenu(4, "friendObject", 4);
+        UIRankingView ranking = View<UIRankingView>("UI_UIRanking");
+        Assert.True(Scenes.RunUntil(() => Global.Ranking != null && Global.Ranking.Count == 2, 120), "no ranking");
+
+        Assert.True(Host.Tap(PathOf(ranking.dragList1Object) + "/UITop1/Button"));
+        UIHeroView hero = View<UIHeroView>("UI_UIHero");
+        Assert.Equal((int)other["user_data"]["uid"], hero.vo.uid);
+        Assert.Equal("Rival", hero.nameLab.text);
+        Assert.Equal("12", hero.levelLab.text);
+        Assert.Equal("20", hero.apLab.text);
+        Assert.Null(Active("UI_UIRanking"));
+
+        // Another player's equipment does not open, and closing sends nothing and shows the ranking again.
+        Host.Tap(PathOf(hero.heroInfoObject) + "/Equipment/UI_UIUserEquipment");
+        Scenes.RunUntil(() => false, 10);
+        Assert.Null(Active("UI_UIEquipment"));
+        Host.Tap(PathOf(hero.closeObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIRanking") != null, 60), "no ranking after the profile");
+        Assert.DoesNotContain("user/changeWeapon", server.Acts);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
 }
