@@ -122,6 +122,63 @@ public class HeroTests : GameTest
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
+    [Fact]
+    public void ThePrincessSideEquipsAnOutfitWhichIsSentOnClose()
+    {
+        HeroUser();
+        OpenFromMenu(1, "infoObject", 1);
+        UIHeroView hero = View<UIHeroView>("UI_UIHero");
+        Host.Tap(PathOf(hero.typeObject));
+        Assert.True(hero.princessInfoObject.activeSelf);
+        Assert.False(hero.heroInfoObject.activeSelf);
+
+        Host.Tap(PathOf(hero.princessInfoObject) + "/Equipment/UI_UIUserEquipment");
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIEquipment") != null && GUIController.Instance.loadingObject == null, 60), "no equipment screen");
+        UIEquipmentView equip = View<UIEquipmentView>("UI_UIEquipment");
+        // One page, the outfits: the one worn (3011002) and the other (3011001).
+        Assert.Single(equip.weaponsObjectList);
+        Assert.Equal(2, equip.weaponsObjectList[0].Length);
+        Host.Tap(PathOf(equip.weaponsObjectList[0][0]) + "/btnObject");
+        Host.Tap(PathOf(equip.equipBtnObject));
+        Assert.Equal(3011001, Global.UserData.user_equiped.princess_id);
+        Host.Tap(PathOf(equip.closeObject));
+        Scenes.RunUntil(() => false, 30);
+        Assert.Equal("Princess Rose", hero.princessInfoObject.transform.FindChild("Equipment/UI_UIUserEquipment").GetComponent<UIUserEquipment>().nameLab.text);
+
+        Host.Tap(PathOf(hero.closeObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIMain") != null && server.Acts.Contains("user/changeWeapon"), 120), "not sent");
+        Assert.Equal(3011001, (int)Stored()["user_equiped"]["princess_id"]);
+        Assert.Equal(1021001, (int)Stored()["user_equiped"]["weapon_id"]);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void AWeaponOfAHeroNotOwnedIsNotEquippedAndOffersTheSummon()
+    {
+        JsonObject user = HeroUser();
+        user["user_hero"] = JsonNode.Parse("[{\"hero_id\":1002,\"hero_skill_level\":1}]");
+        server.Journey.Save(user);
+        OpenFromMenu(1, "infoObject", 1);
+        Host.Tap(PathOf(View<UIHeroView>("UI_UIHero").heroInfoObject) + "/Equipment/UI_UIUserEquipment");
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIEquipment") != null && GUIController.Instance.loadingObject == null, 60), "no equipment screen");
+        UIEquipmentView equip = View<UIEquipmentView>("UI_UIEquipment");
+
+        // The SwordMan's weapon, without the SwordMan: nothing changes, the summon is offered.
+        Host.Tap(PathOf(equip.weaponsObjectList[0][0]) + "/btnObject");
+        Host.Tap(PathOf(equip.equipBtnObject));
+        UIConfirmView confirm = View<UIConfirmView>("UI_UIConfirm");
+        Assert.Equal(Lang.Get("confirmNoMemberAndGotoGacha"), confirm.info);
+        Assert.Equal(1021001, Global.UserData.user_equiped.weapon_id);
+        Assert.Equal(1002, Global.UserData.hero_id);
+
+        Host.Tap(PathOf(confirm.okObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIGacha") != null, 60), "no summon screen");
+        Assert.Null(Active("UI_UIEquipment"));
+        Assert.Null(Active("UI_UIHero"));
+        Assert.DoesNotContain("user/changeWeapon", server.Acts);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
     /// <summary>Evolve from the menu: the SwordMan's weapon (ready to evolve, 6 copies) with count copies of
     /// itself chosen in the item pop-up.</summary>
     UIEvolveView ChooseEvolveCopies(int count)
