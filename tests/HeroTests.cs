@@ -122,6 +122,63 @@ public class HeroTests : GameTest
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
+    [Fact]
+    public void ThePrincessSideEquipsAnOutfitWhichIsSentOnClose()
+    {
+        HeroUser();
+        OpenFromMenu(1, "infoObject", 1);
+        UIHeroView hero = View<UIHeroView>("UI_UIHero");
+        Host.Tap(PathOf(hero.typeObject));
+        Assert.True(hero.princessInfoObject.activeSelf);
+        Assert.False(hero.heroInfoObject.activeSelf);
+
+        Host.Tap(PathOf(hero.princessInfoObject) + "/Equipment/UI_UIUserEquipment");
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIEquipment") != null && GUIController.Instance.loadingObject == null, 60), "no equipment screen");
+        UIEquipmentView equip = View<UIEquipmentView>("UI_UIEquipment");
+        // One page, the outfits: the one worn (3011002) and the other (3011001).
+        Assert.Single(equip.weaponsObjectList);
+        Assert.Equal(2, equip.weaponsObjectList[0].Length);
+        Host.Tap(PathOf(equip.weaponsObjectList[0][0]) + "/btnObject");
+        Host.Tap(PathOf(equip.equipBtnObject));
+        Assert.Equal(3011001, Global.UserData.user_equiped.princess_id);
+        Host.Tap(PathOf(equip.closeObject));
+        Scenes.RunUntil(() => false, 30);
+        Assert.Equal("Princess Rose", hero.princessInfoObject.transform.FindChild("Equipment/UI_UIUserEquipment").GetComponent<UIUserEquipment>().nameLab.text);
+
+        Host.Tap(PathOf(hero.closeObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIMain") != null && server.Acts.Contains("user/changeWeapon"), 120), "not sent");
+        Assert.Equal(3011001, (int)Stored()["user_equiped"]["princess_id"]);
+        Assert.Equal(1021001, (int)Stored()["user_equiped"]["weapon_id"]);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void AWeaponOfAHeroNotOwnedIsNotEquippedAndOffersTheSummon()
+    {
+        JsonObject user = HeroUser();
+        user["user_hero"] = JsonNode.Parse("[{\"hero_id\":1002,\"hero_skill_level\":1}]");
+        server.Journey.Save(user);
+        OpenFromMenu(1, "infoObject", 1);
+        Host.Tap(PathOf(View<UIHeroView>("UI_UIHero").heroInfoObject) + "/Equipment/UI_UIUserEquipment");
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIEquipment") != null && GUIController.Instance.loadingObject == null, 60), "no equipment screen");
+        UIEquipmentView equip = View<UIEquipmentView>("UI_UIEquipment");
+
+        // The SwordMan's weapon, without the SwordMan: nothing changes, the summon is offered.
+        Host.Tap(PathOf(equip.weaponsObjectList[0][0]) + "/btnObject");
+        Host.Tap(PathOf(equip.equipBtnObject));
+        UIConfirmView confirm = View<UIConfirmView>("UI_UIConfirm");
+        Assert.Equal(Lang.Get("confirmNoMemberAndGotoGacha"), confirm.info);
+        Assert.Equal(1021001, Global.UserData.user_equiped.weapon_id);
+        Assert.Equal(1002, Global.UserData.hero_id);
+
+        Host.Tap(PathOf(confirm.okObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIGacha") != null, 60), "no summon screen");
+        Assert.Null(Active("UI_UIEquipment"));
+        Assert.Null(Active("UI_UIHero"));
+        Assert.DoesNotContain("user/changeWeapon", server.Acts);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
     /// <summary>Evolve from the menu: the SwordMan's weapon (ready to evolve, 6 copies) with count copies of
     /// itself chosen in the item pop-up.</summary>
     UIEvolveView ChooseEvolveCopies(int count)
@@ -333,6 +390,138 @@ public class HeroTests : GameTest
         Assert.Equal(Lang.Get("alertNoCoin"), View<UIAlertView>("UI_UIAlert").info);
         Assert.Equal(2, Global.UserData.GetFollowerById(2002).follower_level);
         Assert.Equal(100, Global.UserData.coin);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    /// <summary>The hero screen's skill card opens the skill upgrade of the SwordMan (job 1).</summary>
+    UISkillUpgradeView OpenSkillUpgrade(int skillLevel, int coin)
+    {
+        JsonObject user = ReturningUser();
+        user["user_hero"][0]["hero_skill_level"] = skillLevel;
+        user["user_data"]["coin"] = coin;
+        server.Journey.Save(user);
+        OpenFromMenu(1, "infoObject", 1);
+        Host.Tap(PathOf(View<UIHeroView>("UI_UIHero").heroInfoObject) + "/Equipment/UI_UIUserSkill");
+        return View<UISkillUpgradeView>("UI_UISkillUpgrade");
+    }
+
+    [Fact]
+    public void UpgradingTheHeroSkillTakesTheNextLevelsCost()
+    {
+        UISkillUpgradeView skill = OpenSkillUpgrade(1, 3456);
+        Assert.Equal(Lang.Get("labLv") + "2", skill.levelLab.text);
+        Assert.Equal("1000", skill.numberLab.text);   // hero_skill_upgrade, job 1, level 2
+
+        Host.Tap(PathOf(skill.btnObject));
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/upgradeHeroSkill") && skill.levelLab.text == Lang.Get("labLv") + "3", 60), "not upgraded");
+        Assert.Equal("1500", skill.numberLab.text);
+        Assert.Equal(2, (int)Stored()["user_hero"][0]["hero_skill_level"]);
+        Assert.Equal(3456 - 1000, (int)Stored()["user_data"]["coin"]);
+        Assert.Equal(2, Global.UserData.Hero.hero_skill_level);
+        Assert.Equal(Lang.Get("alertSkillLevelupSuccess"), View<UIAlertView>("UI_UIAlertTip").info);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void TheHeroSkillStopsAtLevelFive()
+    {
+        UISkillUpgradeView skill = OpenSkillUpgrade(4, 2500);
+        Assert.Equal("2500", skill.numberLab.text);
+        Host.Tap(PathOf(skill.btnObject));
+        Assert.True(Scenes.RunUntil(() => Global.UserData.Hero.hero_skill_level == 5, 60), "not upgraded");
+        Assert.False(skill.btnObject.activeSelf);
+        Assert.Equal(Lang.Get("labLv") + "5", skill.levelLab.text);
+        Assert.Equal(0, (int)Stored()["user_data"]["coin"]);
+        Assert.Equal(5, (int)Stored()["user_hero"][0]["hero_skill_level"]);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    static string Count(UIContainer view)
+    {
+        return view.title.countContent.transform.FindChild("Label").GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void TheCollectionCountsOwnedItemsOfAPageAndOwnedFollowers()
+    {
+        FollowerUser();
+        OpenFromMenu(5, "otherObject", 4);
+        Host.Tap(PathOf(View<UIOtherView>("UI_UIOther").item2Object));
+        UICollectionView collection = View<UICollectionView>("UI_UICollection");
+
+        // Items: a page a type that has rows in the weapon table; the first, the SwordMan's, owned 1 of 1.
+        Host.Tap(PathOf(collection.item1Object));
+        UIColWeaponView weapons = View<UIColWeaponView>("UI_UIColWeapon");
+        Assert.True(Scenes.RunUntil(() => Count(weapons) == "1/1", 120), "no count of the first page");
+        Assert.Equal(13, weapons.weaponContentObject.transform.FindChild("Grid").childCount);   // 11 weapon kinds, coin, princess
+        Host.Tap(PathOf(weapons.closeObject));
+        Scenes.RunUntil(() => Active("UI_UIColWeapon") == null, 60);
+
+        // Followers: the five owned of every follower there is.
+        Host.Tap(PathOf(collection.item2Object));
+        UIColFollowerView followers = View<UIColFollowerView>("UI_UIColFollower");
+        Assert.True(Scenes.RunUntil(() => Count(followers) == "5/" + GameConfig.GetFollowerList().Count, 120), "no follower count");
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void TheGalleryListsTheJobsAndPreviewsAFollowersSkill()
+    {
+        ReturningUser();
+        UIMainview main = StartToAreaMap();
+        Assert.True(Scenes.RunUntil(() => !main.coverObject.activeSelf, 300), "the home screen stays covered");
+        Assert.True(Host.Tap(PathOf(main.gameObject) + "/memberObject"));
+        UIMemberView gallery = View<UIMemberView>("UI_UIMember");
+        UIMemberChild[] jobs = gallery.contentList.GetComponentsInChildren<UIMemberChild>();
+        Assert.Equal(GameConfig.jobList.Count, jobs.Length);
+        Assert.All(jobs, j => Assert.Equal(j.vo.Id >= 9, j.newObject.activeSelf));
+
+        // The first job's follower plays its skill on the preview's stage, which then starts over.
+        Host.Tap(PathOf(jobs[0].btn));
+        UIDemonstrate preview = View<UIDemonstrate>("UI_UIDemonstrate");
+        Assert.True(Scenes.RunUntil(() => preview.view.state == HeroSkillDisplay.State.Display, 120), "the skill scene does not play");
+        Hero hero = preview.view.heroContainer.GetComponentInChildren<Hero>();
+        Assert.Equal(2001, hero.heroId);
+        Assert.True(Scenes.RunUntil(() => hero.GetState() == HeroActFSM.States.SPAttack, 120), "no skill attack");
+        Assert.True(Scenes.RunUntil(() => hero.GetState() != HeroActFSM.States.SPAttack, 300), "the skill attack does not end");
+        Assert.True(Scenes.RunUntil(() => hero.GetState() == HeroActFSM.States.SPAttack, 300), "the scene does not start over");
+
+        Host.Tap(PathOf(preview.closeObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIDemonstrate") == null, 60), "the preview stays");
+        Assert.NotNull(Active("UI_UIMember"));
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void ARankedPlayersProfileOpensFromTheRankingForViewingOnly()
+    {
+        // Another player of this server, first in the weekly ranking.
+        server.Journey.Handle("other", "createNew", "0", "{\"device_id\":\"other-device\"}");
+        JsonObject other = server.Journey.FindByDevice("other-device");
+        other["user_data"]["name"] = "Rival";
+        other["user_data"]["level"] = 12;
+        other["weekly_score"] = 500;
+        server.Journey.Save(other);
+        HeroUser();
+        OpenFromMenu(4, "friendObject", 4);
+        UIRankingView ranking = View<UIRankingView>("UI_UIRanking");
+        Assert.True(Scenes.RunUntil(() => Global.Ranking != null && Global.Ranking.Count == 2, 120), "no ranking");
+
+        Assert.True(Host.Tap(PathOf(ranking.dragList1Object) + "/UITop1/Button"));
+        UIHeroView hero = View<UIHeroView>("UI_UIHero");
+        Assert.Equal((int)other["user_data"]["uid"], hero.vo.uid);
+        Assert.Equal("Rival", hero.nameLab.text);
+        Assert.Equal("12", hero.levelLab.text);
+        Assert.Equal("20", hero.apLab.text);
+        Assert.Null(Active("UI_UIRanking"));
+
+        // Another player's equipment does not open, and closing sends nothing and shows the ranking again.
+        Host.Tap(PathOf(hero.heroInfoObject) + "/Equipment/UI_UIUserEquipment");
+        Scenes.RunUntil(() => false, 10);
+        Assert.Null(Active("UI_UIEquipment"));
+        Host.Tap(PathOf(hero.closeObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIRanking") != null, 60), "no ranking after the profile");
+        Assert.DoesNotContain("user/changeWeapon", server.Acts);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 }
