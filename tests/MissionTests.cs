@@ -134,4 +134,39 @@ public class MissionTests : GameTest
         Assert.Equal(3, Global.UserData.continuous_login);
         Assert.Equal(0, Engine.ExceptionCount);
     }
+
+    [Fact]
+    public void TreasureBoatListsItsStagesAndGoEntersTheBoatStage()
+    {
+        JsonObject user = ReturningUser();
+        UIMainview main = StartToAreaMap();
+        Assert.True(Scenes.RunUntil(() => main.boatObject.activeSelf, 120), "no boat icon");
+
+        // The boat of area 101 (the only area reached) has docked for the catalog's hour.
+        Host.Tap(PathOf(main.boatObject));
+        Engine.RunFrame();
+        UIBoatView boatView = Active("UI_Boat_UIBoat").GetComponent<UIBoatView>();
+        Assert.True(boatView.points[0].activeSelf);
+        Assert.All(boatView.points.Skip(1), p => Assert.False(p.activeSelf));
+        UIBoatChild boat = boatView.boats[0].GetComponent<UIBoatChild>();
+        Assert.Equal(10150, boat.vo.stageId);
+        Assert.Equal("Green Meadow", boat.areaNameLab.text);
+        Assert.Equal(Lang.Get("labBoatStatusReach"), boat.statusLab.text);
+        Assert.True(Scenes.RunUntil(() => boat.levelCountDownLab.text != "", 120), "no countdown");
+        Assert.Matches("^(00:59:[0-5][0-9]|01:00:00)$", boat.levelCountDownLab.text);
+
+        // Go: the boat stage's helper choice, then the battle starts on stage 10150.
+        Host.Tap(PathOf(boat.goBtn));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIChooseHelper") != null, 120), "no helper choice");
+        Assert.Equal(101501, Active("UI_UIChooseHelper").GetComponent<UIChooseHelperView>().rankId);
+        Assert.Null(Active("UI_Boat_UIBoat"));
+        Host.Tap(PathOf(Active("UI_UIChooseHelper").GetComponentInChildren<UIUserHelper>().gameObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIInfoConfirm") != null, 120), "no confirm");
+        Host.Tap(PathOf(Active("UI_UIInfoConfirm").transform.FindChild("fightObject").gameObject));
+        Assert.True(Scenes.RunUntil(() => GameObject.Find("[Battle Controller]") != null && server.Acts.Contains("user/battleStart"), 600), "no battle");
+        Assert.True(Global.CurrentStageInfo.IsBoatStage);
+        Assert.Equal(10150, GameController.Instance.battleController.stageVO.Id);
+        Assert.Equal(6, (int)Stored(user)["user_data"]["energy"]);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
 }

@@ -12,7 +12,7 @@ namespace GameServer
     public class Journey
     {
         // Server-side keys of a user's state that are not part of the user payload.
-        static readonly string[] Private = { "device_id", "token", "messages", "energy_time", "battle", "last_play_id", "weekly_score", "product", "tb_end", "mission_id", "login_day" };
+        static readonly string[] Private = { "device_id", "token", "messages", "energy_time", "battle", "last_play_id", "weekly_score", "product", "tb_end", "mission_id", "login_day", "boat_start" };
 
         readonly Server server;
         readonly object gate = new object();
@@ -105,7 +105,7 @@ namespace GameServer
                 case "user/getMessageInfo":
                     return new JsonObject { ["message_data"] = (user["messages"] ?? new JsonArray()).DeepClone() };
                 case "user/refreshSpecialEvent":
-                    return catalog["special_event"].DeepClone();
+                    return SpecialEvent(user);
                 case "user/changeName":
                     user["user_data"]["name"] = Str(req["new_name"]);
                     return new JsonObject { ["new_name"] = Str(req["new_name"]) };
@@ -557,6 +557,32 @@ namespace GameServer
             ud["continuous_login"] = day;
             ud["got_daily_bonus"] = 1;
             user["login_day"] = today;
+        }
+
+        /// <summary>
+        /// The catalog's time event, and the treasure boat: each boat stage (area * 100 + 50) of an area the user
+        /// has reached stays its time in every period counted from the user's first look, else is coming.
+        /// </summary>
+        JsonNode SpecialEvent(JsonObject user)
+        {
+            JsonObject reply = catalog["special_event"].DeepClone().AsObject();
+            JsonNode boat = catalog["boat"];
+            if (user["boat_start"] == null)
+                user["boat_start"] = Now();
+            long period = Int(boat["period"]), phase = (Now() - long.Parse(Str(user["boat_start"]))) % period;
+            JsonArray cur = new JsonArray(), coming = new JsonArray();
+            foreach (JsonNode b in boat["stages"].AsArray())
+            {
+                int area = Int(b["area"]), arrive = Int(b["arrive"]), stay = Int(b["stay"]);
+                if (user["user_stage"].AsArray().All(st => Int(st["stage_id"]) != area * 100 + 1))
+                    continue;
+                if (phase >= arrive && phase < arrive + stay)
+                    cur.Add(new JsonObject { ["stage_id"] = area * 100 + 50, ["duration"] = arrive + stay - phase });
+                else
+                    coming.Add(new JsonObject { ["stage_id"] = area * 100 + 50, ["duration"] = (arrive - phase + period) % period });
+            }
+            reply["treasure_event"] = new JsonObject { ["cur_stage"] = cur, ["coming_stage"] = coming };
+            return reply;
         }
 
         /// <summary>The user's item of this id, added with count 0 when not owned.</summary>

@@ -38,6 +38,7 @@ namespace GameServer
 
         HttpListener listener;
         Thread thread;
+        int serving;
 
         public void Start(int port = 0)
         {
@@ -80,6 +81,8 @@ namespace GameServer
             if (listener == null) return;
             listener.Close();
             listener = null;
+            // A request under way finishes (and writes its user's state) before the host goes on.
+            SpinWait.SpinUntil(() => Volatile.Read(ref serving) == 0, 5000);
         }
 
         static int FreePort()
@@ -111,7 +114,8 @@ namespace GameServer
                 HttpListenerContext ctx;
                 try { ctx = l.GetContext(); }
                 catch (Exception) { return; }
-                ThreadPool.QueueUserWorkItem(_ => Serve(ctx));
+                Interlocked.Increment(ref serving);
+                ThreadPool.QueueUserWorkItem(_ => { try { Serve(ctx); } finally { Interlocked.Decrement(ref serving); } });
             }
         }
 
