@@ -116,8 +116,10 @@ namespace GameServer
                     user["user_equiped"] = new JsonObject { ["weapon_id"] = Int(req["weapon_id"]), ["acce_id"] = Int(req["acce_id"]), ["princess_id"] = Int(req["princess_id"]) };
                     return new JsonObject { ["mission_data"] = MissionData(user) };
                 case "user/rateThisGame":
+                    // The rating reward is granted once.
+                    if (Int(user["user_data"]["rating"]) == 0)
+                        user["user_data"]["premium_ticket"] = Int(user["user_data"]["premium_ticket"]) + Int(catalog["rating_bonus"]);
                     user["user_data"]["rating"] = 1;
-                    user["user_data"]["premium_ticket"] = Int(user["user_data"]["premium_ticket"]) + Int(catalog["rating_bonus"]);
                     return new JsonObject { ["premium_ticket"] = Int(user["user_data"]["premium_ticket"]) };
                 case "user/startTimingBonus":
                     user["user_data"]["tb_running_id"] = Int(req["clock_id"]);
