@@ -169,4 +169,23 @@ public class MissionTests : GameTest
         Assert.Equal(6, (int)Stored(user)["user_data"]["energy"]);
         Assert.Equal(0, Engine.ExceptionCount);
     }
+
+    [Fact]
+    public void EventButtonCyclesTheMapThroughTheOpenEventArea()
+    {
+        JsonObject user = ReturningUser();
+        user["user_event_stage"] = JsonNode.Parse("[{\"stage_id\": 20101, \"open_rank\": 1, \"mission\": [\"000\"], \"time_limit\": 86400}]");
+        server.Journey.Save(user);
+        UIMainview main = StartToAreaMap();
+        UIScrollList map = GameController.Instance.areaController.scrollList;
+        System.Func<string> centered = () => map.itemList[map.uiCenter.index].name;
+        Assert.True(Scenes.RunUntil(() => centered() == "Area_Area101", 120), "the map is not on area 101: " + centered());
+
+        Host.Tap(PathOf(main.eventObject));
+        Assert.True(Scenes.RunUntil(() => centered() == "Area_AreaEvent201", 120), "the map stays on " + centered());
+        // Then area 0, the area of the party's stage.
+        Host.Tap(PathOf(main.eventObject));
+        Assert.True(Scenes.RunUntil(() => centered() == "Area_Area101", 120), "the map stays on " + centered());
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
 }
