@@ -132,7 +132,7 @@ namespace GameServer
                     return BattleStart(req, user);
                 case "user/battleComplete":
                     return BattleComplete(req, user);
-                // Shop, gacha, energy, missions, bonuses and the boat (issue 15).
+                // Energy, gacha and missions.
                 case "user/buyEnergy":
                     return BuyEnergy(user);
                 case "user/playGacha":
