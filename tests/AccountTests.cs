@@ -10,14 +10,6 @@ using Xunit;
 /// </summary>
 public class AccountTests : GameTest
 {
-    /// <summary>A user past the tutorial on this device, at the "Other" menu.</summary>
-    UIOtherView Other()
-    {
-        ReturningUser();
-        Menu(Home(), "otherObject", "Icon4");
-        return Wait("UI_UIOther").GetComponent<UIOtherView>();
-    }
-
     static string LocalData()
     {
         return File.ReadAllText(Directory.GetFiles(Application.persistentDataPath, "LocalData*", SearchOption.AllDirectories).Single());

@@ -113,4 +113,12 @@ public abstract class GameTest : IDisposable
         Input.inputString = text;
         Engine.RunFrame();
     }
+
+    /// <summary>A user past the tutorial on this device, at the menu's "Other" screen.</summary>
+    protected UIOtherView Other()
+    {
+        ReturningUser();
+        Menu(Home(), "otherObject", "Icon4");
+        return Wait("UI_UIOther").GetComponent<UIOtherView>();
+    }
 }

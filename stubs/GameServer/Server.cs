@@ -128,6 +128,8 @@ namespace GameServer
                     if (zip == null) Reply(ctx, 404, "text/plain", Encoding.UTF8.GetBytes("404 Not Found"));
                     else Reply(ctx, 200, "application/zip", zip);
                 }
+                else if (path.StartsWith("news/") && File.Exists(Path.Combine(DataFolder, "news", Path.GetFileName(path))))
+                    Reply(ctx, 200, "image/png", File.ReadAllBytes(Path.Combine(DataFolder, "news", Path.GetFileName(path))));
                 else if (path == "api/journey.php" && ctx.Request.HttpMethod == "POST")
                 {
                     Dictionary<string, string> form = ReadForm(ctx.Request);

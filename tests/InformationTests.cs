@@ -1,0 +1,50 @@
+using System.Linq;
+using Play;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Help pages and news (jobs.md 10.1, 10.2), from the "Other" menu.
+/// </summary>
+public class InformationTests : GameTest
+{
+    [Fact]
+    public void HelpListsOneTopicAUiTypeAndItsPagesTurnUntilTheLastCloses()
+    {
+        UIOtherView other = Other();
+        Host.Tap(PathOf(other.item4Object));
+        UIHelpView help = Wait("UI_UIHelp").GetComponent<UIHelpView>();
+        UIHelpChild[] topics = help.listObject.GetComponentsInChildren<UIHelpChild>();
+        Assert.Equal(new[] { "Launch", "Equipment" }, topics.Select(t => t.nameLab.text));
+
+        Host.Tap(PathOf(topics[0].gameObject));
+        UIHelpPop pop = Wait("UI_UIHelpPop").GetComponent<UIHelpPop>();
+        Assert.Equal("Launch", pop.titleLab.text);
+        Host.Tap(PathOf(pop.gameObject));
+        Assert.Equal("Skill", pop.titleLab.text);
+        Assert.Equal("Tap during flight to use the special skill.", pop.contentLab.text);
+        Host.Tap(PathOf(pop.gameObject));
+        Assert.True(Scenes.RunUntil(() => GameObject.Find("UI_UIHelpPop") == null || !GameObject.Find("UI_UIHelpPop").activeInHierarchy, 120), "the last page does not close");
+        Assert.NotNull(Active("UI_UIHelp"));
+        Assert.Equal(startExceptions, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void NewsListsTheBulletinBoardWithItsPicturesAndTheLinkGoesToTheWebView()
+    {
+        UIOtherView other = Other();
+        Host.Tap(PathOf(other.item1Object));
+        UINewsView news = Wait("UI_UINews").GetComponent<UINewsView>();
+        UINewsChild[] items = news.gridObject.GetComponentsInChildren<UINewsChild>(true);
+        Assert.Equal(new[] { "A new event starts this week.", "Welcome to the game." }, items.Select(i => i.textLab.text));
+
+        // The first item's picture comes from the server; the second has none.
+        Assert.True(Scenes.RunUntil(() => items[0].picObject.activeSelf, 300), "no picture");
+        Assert.NotNull(items[0].vo.PicTex);
+        Assert.False(items[1].btnObject.activeSelf);
+        Host.Tap(PathOf(items[0].btnObject));
+        Engine.RunFrame();
+        Assert.NotNull(WebViewController.Instance.webview);
+        Assert.Equal(startExceptions, Engine.ExceptionCount);
+    }
+}
