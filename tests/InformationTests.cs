@@ -47,4 +47,15 @@ public class InformationTests : GameTest
         Assert.NotNull(WebViewController.Instance.webview);
         Assert.Equal(startExceptions, Engine.ExceptionCount);
     }
+
+    [Fact]
+    public void LoadingScreenShowsATipOfTheTable()
+    {
+        ReturningUser();
+        Menu(Home(), "friendObject", "Icon4");
+        UILoading loading = Wait("UI_UILoading").GetComponent<UILoading>();
+        Assert.True(loading.mainObject.activeSelf);
+        Assert.Contains((loading.titleLab.text, loading.contentLab.text), GameConfig.tipsList.Select(t => (t.Title, t.Content)));
+        Assert.Contains(loading.contentLab.text, new[] { "Hit the weak points for more damage.", "Crowns turn into coins after the battle." });
+    }
 }
