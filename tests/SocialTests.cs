@@ -279,4 +279,37 @@ public class SocialTests : GameTest
         Assert.False(ranking.gameObject.activeSelf);
         Assert.Equal(startExceptions, Engine.ExceptionCount);
     }
+
+    [Fact]
+    public void GiftsFromAFriendAreShownAndTakenAllAtOnce()
+    {
+        JsonObject me = ReturningUser();
+        JsonObject bea = OtherUser("Bea");
+        MakeFriends(me, bea);
+        GiveMail(me, 1, 7, 2, 0, "", Uid(bea));
+        GiveMail(me, 2, 7, 1, 0, "", Uid(bea));
+        int energy = (int)Stored(me)["user_data"]["energy"];
+        UIMainview main = Home();
+        Menu(main, "friendObject", "Icon3");
+        UIMailView mail = Wait("UI_UIMail").GetComponent<UIMailView>();
+        Host.Tap(PathOf(mail.cate7Object));
+        Assert.True(Scenes.RunUntil(() => MailChild(1) != null && MailChild(2) != null, 300), "no gifts");
+
+        Host.Tap(PathOf(MailChild(1).gameObject));
+        UIMAILFBGift gift = Wait("UI_UIMailFBGift").GetComponent<UIMAILFBGift>();
+        Assert.Equal(Lang.Get("inMainFBGiftContent").Replace("%item%", Lang.Get("inFriendTicket")), gift.contentLab.text);
+        Host.Tap(PathOf(Active("UI_UIMailInfo").GetComponent<UIMailInfo>().closeObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIMailInfo") == null, 120), "the gift stays open");
+
+        // After a gift the bulk button comes back only with the tab chosen anew.
+        Assert.False(mail.allObject.activeSelf);
+        Host.Tap(PathOf(mail.cate0Object));
+        Host.Tap(PathOf(mail.cate7Object));
+        Host.Tap(PathOf(mail.allObject));
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/getFBGiftAll") && MailChild(1) == null, 300), "the gifts stay");
+        Assert.Equal(1, Global.UserData.common_ticket);
+        Assert.Equal(energy + 1, (int)Stored(me)["user_data"]["energy"]);
+        Assert.Empty(Stored(me)["messages"].AsArray());
+        Assert.Equal(startExceptions, Engine.ExceptionCount);
+    }
 }
