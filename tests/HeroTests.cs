@@ -493,6 +493,34 @@ public class HeroTests : GameTest
     }
 
     [Fact]
+    public void AHelpersProfileOpensFromTheBattleConfirmation()
+    {
+        HeroUser();
+        UIMainview main = StartToAreaMap();
+        Assert.True(Scenes.RunUntil(() => !main.coverObject.activeSelf, 300), "the home screen stays covered");
+        // The first stage, its first rank, the first helper of the list.
+        Host.Tap("UI Area Root/AreaCamera/Anchor/Area/AreaList/Grid/Area_Area101/Stages/1");
+        Scenes.RunUntil(() => false, 30);
+        Host.Tap(PathOf(main.rankObject) + "/contentObject/UI_UIRankChild");
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIChooseHelper") != null, 120), "no helpers");
+        UIUserHelper helper = View<UIChooseHelperView>("UI_UIChooseHelper").listObject.GetComponentInChildren<UIUserHelper>();
+        Host.Tap(PathOf(helper.gameObject));
+        UIInfoConfirmView confirm = View<UIInfoConfirmView>("UI_UIInfoConfirm");
+
+        Host.Tap(PathOf(confirm.helperBtnObject));
+        UIHeroView hero = View<UIHeroView>("UI_UIHero");
+        Assert.Equal(helper.vo.uid, hero.vo.uid);
+        Assert.Equal(helper.vo.name, hero.nameLab.text);
+        Assert.Equal(helper.vo.ap.ToString(), hero.apLab.text);
+        Assert.Null(Active("UI_UIInfoConfirm"));
+
+        Host.Tap(PathOf(hero.closeObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIInfoConfirm") != null && Active("UI_UIChooseHelper") != null, 60), "the confirmation does not come back");
+        Assert.DoesNotContain("user/changeWeapon", server.Acts);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
     public void ARankedPlayersProfileOpensFromTheRankingForViewingOnly()
     {
         // Another player of this server, first in the weekly ranking.
