@@ -1,4 +1,5 @@
 // The start: dotnet run --project examples/Play -- <scene> [--server URL] [--mode Manually|Debug|AdHoc|Release|QATest] [--kgf-debug]
+// [--monster ID] (the monster viewer's monster; default 3001)
 // (--mode and --kgf-debug set the Entrance scene's GameRunMode and isKGFDebug; default Release, off).
 // Starts the server stand-in on a free loopback port (unless --server is given), builds the scene and runs
 // frames while reading commands from standard input: frames N, tap <object path>, drag <object path> <dx> <dy>,
@@ -20,6 +21,7 @@ namespace Play
                 if (args[i] == "--server" && i + 1 < args.Length) serverUrl = args[++i];
                 else if (args[i] == "--mode" && i + 1 < args.Length) runMode = (Config.RunModel)Enum.Parse(typeof(Config.RunModel), args[++i], true);
                 else if (args[i] == "--kgf-debug") kgfDebug = true;
+                else if (args[i] == "--monster" && i + 1 < args.Length) Scenes.MonsterId = int.Parse(args[++i]);
                 else scene = args[i];
             }
             GameServer.Server server = null;

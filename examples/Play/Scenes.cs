@@ -23,6 +23,9 @@ namespace Play
         public static Config.RunModel RunMode;
         public static bool KGFDebug;
 
+        /// <summary>The monster viewer's monster (the start's --monster; default 3001).</summary>
+        public static int MonsterId = 3001;
+
         /// <summary>
         /// Hooks the builders to the engine (Application.LoadLevel builds the named level) and loads the
         /// scene, as a start of the application or the game's own reload does: one frame, at whose end
@@ -235,7 +238,7 @@ namespace Play
         /// <summary>
         /// The monster viewer: its camera, the display controller with its hero, monster and effect
         /// layers, and the entrance with its display config (boot from the listed test server, monster
-        /// 3001 of bundle_monster_1, the config's other defaults).
+        /// MonsterId, the config's other defaults).
         /// </summary>
         public static void MonsterDisplay()
         {
@@ -250,7 +253,7 @@ namespace Play
             MonsterDisplayEntrance entrance = NewEntrance<MonsterDisplayEntrance>();
             entrance.config = entrance.gameObject.AddComponent<MonsterDisplayConfig>();
             entrance.config.bootType = MonsterDisplayConfig.BootType.Local_Eric;
-            entrance.config.monsterId = 3001;
+            entrance.config.monsterId = MonsterId;
             entrance.controller = controller;
             entrance.serverUrl = ServerUrl;
             ActivateEntrance();

@@ -1,5 +1,5 @@
 // Stand-in of the game's server: the boot check (api/checkVersion.php, and the side scenes' pp/bootConfig*.txt), the asset bundle downloads
-// (bundles/<name>, zipped from Assets/Bundles/<name>/) and the journey API (api/journey.php), served
+// (bundles/<name>, zipped from Assets/Bundles/<name>/), the app-upgrade demo's package (<path>.apk, an empty archive) and the journey API (api/journey.php), served
 // with HttpListener on 127.0.0.1 only. Start it in-process (new Server().Start(0)) or run Program.
 using System;
 using System.Collections.Generic;
@@ -129,6 +129,13 @@ namespace GameServer
                     byte[] zip = Bundle(Uri.UnescapeDataString(path.Substring(8)));
                     if (zip == null) Reply(ctx, 404, "text/plain", Encoding.UTF8.GetBytes("404 Not Found"));
                     else Reply(ctx, 200, "application/zip", zip);
+                }
+                else if (path.EndsWith(".apk"))
+                {
+                    // The app-upgrade demo's package: the stand-in holds no newer build, so the package is an empty archive.
+                    MemoryStream apk = new MemoryStream();
+                    new ZipArchive(apk, ZipArchiveMode.Create, true).Dispose();
+                    Reply(ctx, 200, "application/vnd.android.package-archive", apk.ToArray());
                 }
                 else if (path.EndsWith("api/journey.php") && ctx.Request.HttpMethod == "POST")
                 {

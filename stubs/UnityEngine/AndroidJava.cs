@@ -3,7 +3,8 @@
 // AndroidJavaClass.Registry (class name -> handler object, filled by the stand-ins under stubs/ or by the
 // host; a handler registered under the class's short name serves any package); a handler's public
 // method of the Java method's name is called with the arguments. A class or method without a stand-in
-// does nothing and returns the default value. Java stand-ins kept here: Java/AlipayUnityInterface.cs. Native replies reach the game
+// does nothing and returns the default value. Java stand-ins kept here: Java/AlipayUnityInterface.cs,
+// Java/AppUpgradeInterface.cs. Native replies reach the game
 // as Unity's bridge sends them: GameObject.Find(name).SendMessage(method, arg) (see Host.SendNative).
 using System;
 using System.Collections.Generic;
@@ -15,7 +16,8 @@ namespace UnityEngine
     {
         public static readonly Dictionary<string, object> Registry = new Dictionary<string, object>
         {
-            { "AlipayUnityInterface", new AlipayUnityInterface() }
+            { "AlipayUnityInterface", new AlipayUnityInterface() },
+            { "AppUpgradeManager", new AppUpgradeInterface() }
         };
 
         internal readonly string m_ClassName;

@@ -19,7 +19,7 @@ namespace UnityEngine
 
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static bool quitRequested { get; private set; }
+        public static bool quitRequested { get; internal set; }
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
 

@@ -78,6 +78,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             ExceptionCount = 0;
+            Application.quitRequested = false;
         }
 
         public static void RunFrame()
