@@ -155,6 +155,17 @@ public class BossIntroDisplayEntrance : MonoBehaviour {
 		Global.CurrentStageInfo.stage_id = stageId;
 		Global.CurrentStageInfo.hasAreaBoss = true;
 
+		// The intro reads the stage and the battle's bosses from the battle controller
+		// (BossIntroSceneBase.StartScene, BattleResourceManager.OnGetBossIntroBundle).
+		BattleController battle = BattleController.Instance;
+		battle.stageVO = stageVO;
+		battle.battleInfoVO = new BattleInfoVO();
+		battle.battleInfoVO.battleSettingList = new System.Collections.Generic.List<BattleSettingVO>();
+		BattleSettingVO bossBattle = new BattleSettingVO();
+		bossBattle.bossId = bossMonsterId;
+		battle.battleInfoVO.battleSettingList.Add(bossBattle);
+		resManager.battleController = battle;
+
 		// 预加载资源
 		resManager.PreloadBattleBundles(stageVO, OnBundlesLoadOver);
 	}

@@ -445,8 +445,8 @@ public class GameConfig : UBehaviour {
         if (vo != null)
         {
             // The monster's MonsterLvlType picks which monster_lvl_type file the level row must
-            // come from. First() throws when that file has no row for this level.
-            return monsterLevelList.Where(l => l.Type == vo.MonsterLvlType && l.MonsterLevel == level).First();
+            // come from; null when that file has no row for this level.
+            return monsterLevelList.Where(l => l.Type == vo.MonsterLvlType && l.MonsterLevel == level).FirstOrDefault();
         }
         return null;
     }
