@@ -143,7 +143,8 @@ namespace Play
 
         /// <summary>
         /// The stage editor: the main camera, the editor's UI root (UI Root/Camera/Anchor) holding one
-        /// inactive panel a name (each named after its component, as EditorGUIRoot.ShowUI finds them),
+        /// inactive panel a name (each named after its component, as EditorGUIRoot.ShowUI finds them; the setting
+        /// panels' rank panels with their ten level inputs),
         /// the resource manager holding its templates (Stage/StartPoint, Stage/SelectionBox,
         /// Stage/SelectedMark, UI/UnitListItem) and its cache, and the "StageEditorMain" object.
         /// </summary>
@@ -159,8 +160,8 @@ namespace Play
             // The panels' widgets are prefab contents (art) the project does not hold: placeholders.
             Panel<EditorStartPanel>(anchor);
             Panel<EditorMenuPanel>(anchor);
-            Panel<UnitSettingPanel>(anchor);
-            Panel<ItemSettingPanel>(anchor);
+            RankInputs(Panel<UnitSettingPanel>(anchor).rankPanel);
+            RankInputs(Panel<ItemSettingPanel>(anchor).rankPanel);
             Panel<UnitReviewPanel>(anchor);
             Panel<StartPosPanel>(anchor);
             Panel<LauncherPanel>(anchor);
@@ -213,6 +214,14 @@ namespace Play
             go.transform.parent = anchor.transform;
             // The prefab's own component: the placeholder gives it with its widgets filled in.
             return go.GetComponent<T>();
+        }
+
+        // A rank panel's level inputs, one a rank, named "<name>_<index>" as RankLevelingPanel reads the index.
+        static void RankInputs(RankLevelingPanel panel)
+        {
+            panel.rankLevelInputList = new System.Collections.Generic.List<UIInput>();
+            for (int i = 0; i < StageEditorMain.MaxRankNum; i++)
+                panel.rankLevelInputList.Add(NewChild("InputRank_" + i, panel.transform).AddComponent<UIInput>());
         }
 
         /// <summary>
