@@ -355,6 +355,8 @@ public class HeroSkillDisplay : MonoBehaviour {
         Debug.Log("heroName: " + heroModel.gameObject.name);
         // isLanding is set before SpAttack so the hero attacks from where it stands.
         heroModel.isLanding = true;
+        // The skill aims at the scanned target (a battle's search state sets it): here the display's first monster.
+        heroModel.scanTarget = monsterList.Count > 0 ? monsterList[0].gameObject : null;
         heroModel.SpAttack();
     }
 

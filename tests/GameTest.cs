@@ -21,6 +21,9 @@ public abstract class GameTest : IDisposable
         Engine.Reset();
         // A new start of the program: no caller of an earlier test waits for a reply (GameAPI keeps them in a static list).
         typeof(GameAPI).GetField("requestList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        // Nor is it the stage editor or the sandbox, which an earlier test's side scene may have flagged.
+        Config.isEditor = false;
+        Config.isSandBox = false;
         server.Start(0);
         Application.persistentDataPath = NewFolder();
         SystemInfo.deviceUniqueIdentifier = Guid.NewGuid().ToString("N");

@@ -5,10 +5,72 @@ using Xunit;
 
 /// <summary>
 /// The side scenes (jobs.md section 13), each started by name as the start does and driven by its OnGUI
-/// buttons: the monster viewer, the payment demo and the app-upgrade demo.
+/// buttons and taps: the stage editor, the monster viewer, the skill scene, the payment demo and the app-upgrade demo.
 /// </summary>
 public class SideSceneTests : GameTest
 {
+    const string Editor = "EditorGUIRoot/Camera/Anchor/";
+
+    static GameObject Shown(string path)
+    {
+        GameObject go = Host.Find(path);
+        return go != null && go.activeInHierarchy ? go : null;
+    }
+
+    static void TapShown(string path)
+    {
+        Assert.True(Host.Tap(path), "not shown: " + path);
+    }
+
+    [Fact]
+    public void StageEditorSavesAMovedMonsterAndLoadsItBack()
+    {
+        Scenes.Start("StageEditor", server.BaseUrl);
+        Assert.True(Scenes.RunUntil(() => Shown(Editor + "EditorStartPanel/NormalBattleInfoPanel/ButtonEdit") != null, 600), "no start panel");
+        // Stage 10102, its second battle, from the pop-up lists.
+        TapShown(Editor + "EditorStartPanel/ListStageId");
+        TapShown(Editor + "EditorStartPanel/ListStageId/Drop-down List/10102");
+        TapShown(Editor + "EditorStartPanel/ListBattleId");
+        TapShown(Editor + "EditorStartPanel/ListBattleId/Drop-down List/1010202");
+        TapShown(Editor + "EditorStartPanel/NormalBattleInfoPanel/ButtonEdit");
+        const string Battle = "[Battle Controller]/Battle1010202/Assets/";
+        Assert.True(Scenes.RunUntil(() => Shown(Battle + "Heros/Queen") != null, 600), "no battle to edit");
+        // The editor lists the battle's units once the battle's assets are set up.
+        Scenes.RunUntil(() => false, 30);
+        Assert.Equal(0, Host.Find(Battle + "Monsters").transform.childCount);
+
+        // A monster from the unit list, selected and dragged.
+        TapShown(Editor + "EditorMenuPanel/MenuButton");
+        TapShown(Editor + "EditorMenuPanel/MainToolsPanel/Button3");
+        TapShown(Editor + "UnitReviewPanel/uiGridNode/item_0/ButtonSelect");
+        string foe = Battle + "Monsters/Foe[0][3001]";
+        Assert.True(Scenes.RunUntil(() => Shown(foe) != null, 60), "no monster added");
+        // The camera pans to the new monster first.
+        Scenes.RunUntil(() => false, 60);
+        Vector3 added = Host.Find(foe).transform.position;
+        Assert.True(Host.Drag(foe, 0, 0));
+        Assert.NotNull(Shown(Editor + "UnitSettingPanel"));
+        Assert.True(Host.Drag(foe, 100, 40));
+        Vector3 moved = Host.Find(foe).transform.position;
+        Assert.True(moved.x > added.x + 1 && moved.y > added.y, "not moved: " + moved);
+
+        TapShown(Editor + "UnitSettingPanel/ButtonClose");
+        TapShown(Editor + "EditorMenuPanel/MenuButton");
+        TapShown(Editor + "EditorMenuPanel/MainToolsPanel/Button2");
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "File/bundle_cfg_battle/battle_1010202.txt")));
+
+        // Home, and the same battle opened again: the monster is where it was saved.
+        TapShown(Editor + "EditorMenuPanel/MenuButton");
+        TapShown(Editor + "EditorMenuPanel/MainToolsPanel/Button1");
+        Engine.RunFrame();
+        TapShown(Editor + "EditorStartPanel/NormalBattleInfoPanel/ButtonEdit");
+        Assert.True(Scenes.RunUntil(() => Shown(foe) != null, 600), "saved monster not loaded");
+        Vector3 loaded = Host.Find(foe).transform.position;
+        Assert.Equal(moved.x, loaded.x, 2);
+        Assert.Equal(moved.y, loaded.y, 2);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
     static void Press(string button)
     {
         Host.PressButton(button);
@@ -31,6 +93,27 @@ public class SideSceneTests : GameTest
         Assert.Equal(6000, next.remainingHp);
         Assert.NotNull(GameObject.Find("container_audio/Monster death 2"));
         Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void SkillSceneSkillHitsTheMonster()
+    {
+        const string Foe = "HeroSkillDisplay/MonsterContainer/FOE[3001]_0";
+        Scenes.Start("SkillScene", server.BaseUrl);
+        // The skill shows once the boot is over: hero 1001's sword leaps at the monster and slams it.
+        Assert.True(Scenes.RunUntil(() => Hurt(Foe), 900), "the skill did not hit");
+        // Start shows it again, with a new monster.
+        GameObject first = Host.Find(Foe);
+        Press("Start");
+        Assert.True(Scenes.RunUntil(() => first == null && Hurt(Foe), 900), "the skill shown again did not hit");
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    // The monster there has lost some of its 999999 hp (HeroSkillDisplay sets them so).
+    static bool Hurt(string path)
+    {
+        GameObject go = Host.Find(path);
+        return go != null && go.GetComponent<Monster>().remainingHp < 999999;
     }
 
     [Fact]

@@ -294,7 +294,7 @@ namespace Play
 
         /// <summary>
         /// The skill showcase: the offline boot (OfflineEntrance, the listed test server), the skill
-        /// display with its camera and layers, and SkillSceneMain showing hero 1001's skill at level 1.
+        /// display with its camera, layers and floor, and SkillSceneMain showing hero 1001's skill at level 1.
         /// </summary>
         public static void SkillScene()
         {
@@ -312,6 +312,13 @@ namespace Play
             skill.effectsLayer = NewChild("EffectsLayer", display.transform);
             skill.heroContainer = NewChild("HeroContainer", display.transform);
             skill.monsterContainer = NewChild("MonsterContainer", display.transform);
+            // The display's floor, under the units' feet (HeroSkillDisplayCfg's y -7.63), tagged as the
+            // ground the hero lands on (HeroStateWatcher's ray finds it by tag).
+            GameObject ground = NewChild("Ground", display.transform);
+            ground.tag = "ground";
+            ground.transform.localPosition = new Vector3(0, -8.13f, -10);
+            ground.transform.localScale = new Vector3(40, 1, 40);
+            ground.AddComponent<BoxCollider>();
 
             SkillSceneMain main = NewEntrance<SkillSceneMain>();
             main.skillScene = skill;
