@@ -23,6 +23,9 @@ namespace Play
         public static Config.RunModel RunMode;
         public static bool KGFDebug;
 
+        /// <summary>The monster viewer's monster (the start's --monster; default 3001).</summary>
+        public static int MonsterId = 3001;
+
         /// <summary>
         /// Hooks the builders to the engine (Application.LoadLevel builds the named level) and loads the
         /// scene, as a start of the application or the game's own reload does: one frame, at whose end
@@ -140,7 +143,8 @@ namespace Play
 
         /// <summary>
         /// The stage editor: the main camera, the editor's UI root (UI Root/Camera/Anchor) holding one
-        /// inactive panel a name (each named after its component, as EditorGUIRoot.ShowUI finds them),
+        /// inactive panel a name (each named after its component, as EditorGUIRoot.ShowUI finds them; the setting
+        /// panels' rank panels with their ten level inputs),
         /// the resource manager holding its templates (Stage/StartPoint, Stage/SelectionBox,
         /// Stage/SelectedMark, UI/UnitListItem) and its cache, and the "StageEditorMain" object.
         /// </summary>
@@ -156,8 +160,8 @@ namespace Play
             // The panels' widgets are prefab contents (art) the project does not hold: placeholders.
             Panel<EditorStartPanel>(anchor);
             Panel<EditorMenuPanel>(anchor);
-            Panel<UnitSettingPanel>(anchor);
-            Panel<ItemSettingPanel>(anchor);
+            RankInputs(Panel<UnitSettingPanel>(anchor).rankPanel);
+            RankInputs(Panel<ItemSettingPanel>(anchor).rankPanel);
             Panel<UnitReviewPanel>(anchor);
             Panel<StartPosPanel>(anchor);
             Panel<LauncherPanel>(anchor);
@@ -212,6 +216,14 @@ namespace Play
             return go.GetComponent<T>();
         }
 
+        // A rank panel's level inputs, one a rank, named "<name>_<index>" as RankLevelingPanel reads the index.
+        static void RankInputs(RankLevelingPanel panel)
+        {
+            panel.rankLevelInputList = new System.Collections.Generic.List<UIInput>();
+            for (int i = 0; i < StageEditorMain.MaxRankNum; i++)
+                panel.rankLevelInputList.Add(NewChild("InputRank_" + i, panel.transform).AddComponent<UIInput>());
+        }
+
         /// <summary>
         /// The sandbox: the game and UI cameras (the UI root as the game's), the "[ Boot Data ]" object
         /// (its values come from Assets/Sandbox/Data/ at start) and the "SandBoxEntrance" object.
@@ -235,7 +247,7 @@ namespace Play
         /// <summary>
         /// The monster viewer: its camera, the display controller with its hero, monster and effect
         /// layers, and the entrance with its display config (boot from the listed test server, monster
-        /// 3001 of bundle_monster_1, the config's other defaults).
+        /// MonsterId, the config's other defaults).
         /// </summary>
         public static void MonsterDisplay()
         {
@@ -250,7 +262,7 @@ namespace Play
             MonsterDisplayEntrance entrance = NewEntrance<MonsterDisplayEntrance>();
             entrance.config = entrance.gameObject.AddComponent<MonsterDisplayConfig>();
             entrance.config.bootType = MonsterDisplayConfig.BootType.Local_Eric;
-            entrance.config.monsterId = 3001;
+            entrance.config.monsterId = MonsterId;
             entrance.controller = controller;
             entrance.serverUrl = ServerUrl;
             ActivateEntrance();
@@ -282,7 +294,7 @@ namespace Play
 
         /// <summary>
         /// The skill showcase: the offline boot (OfflineEntrance, the listed test server), the skill
-        /// display with its camera and layers, and SkillSceneMain showing hero 1001's skill at level 1.
+        /// display with its camera, layers and floor, and SkillSceneMain showing hero 1001's skill at level 1.
         /// </summary>
         public static void SkillScene()
         {
@@ -300,6 +312,13 @@ namespace Play
             skill.effectsLayer = NewChild("EffectsLayer", display.transform);
             skill.heroContainer = NewChild("HeroContainer", display.transform);
             skill.monsterContainer = NewChild("MonsterContainer", display.transform);
+            // The display's floor, under the units' feet (HeroSkillDisplayCfg's y -7.63), tagged as the
+            // ground the hero lands on (HeroStateWatcher's ray finds it by tag).
+            GameObject ground = NewChild("Ground", display.transform);
+            ground.tag = "ground";
+            ground.transform.localPosition = new Vector3(0, -8.13f, -10);
+            ground.transform.localScale = new Vector3(40, 1, 40);
+            ground.AddComponent<BoxCollider>();
 
             SkillSceneMain main = NewEntrance<SkillSceneMain>();
             main.skillScene = skill;

@@ -1,5 +1,5 @@
 // Stand-in of the game's server: the boot check (api/checkVersion.php, and the side scenes' pp/bootConfig*.txt), the asset bundle downloads
-// (bundles/<name>, zipped from Assets/Bundles/<name>/) and the journey API (api/journey.php), served
+// (bundles/<name>, zipped from Assets/Bundles/<name>/), the app-upgrade demo's package (<path>.apk, an empty archive) and the journey API (api/journey.php), served
 // with HttpListener on 127.0.0.1 only. Start it in-process (new Server().Start(0)) or run Program.
 using System;
 using System.Collections.Generic;
@@ -136,6 +136,13 @@ namespace GameServer
                 }
                 else if (path.StartsWith("news/") && File.Exists(Path.Combine(DataFolder, "news", Path.GetFileName(path))))
                     Reply(ctx, 200, "image/png", File.ReadAllBytes(Path.Combine(DataFolder, "news", Path.GetFileName(path))));
+                else if (path.EndsWith(".apk"))
+                {
+                    // The app-upgrade demo's package: the stand-in holds no newer build, so the package is an empty archive.
+                    MemoryStream apk = new MemoryStream();
+                    new ZipArchive(apk, ZipArchiveMode.Create, true).Dispose();
+                    Reply(ctx, 200, "application/vnd.android.package-archive", apk.ToArray());
+                }
                 else if (path.EndsWith("api/journey.php") && ctx.Request.HttpMethod == "POST")
                 {
                     Dictionary<string, string> form = ReadForm(ctx.Request);

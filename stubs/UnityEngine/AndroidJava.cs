@@ -4,8 +4,9 @@
 // host; a handler registered under the class's short name serves any package); a handler's public
 // method of the Java method's name is called with the arguments. A class or method without a stand-in
 // does nothing and returns the default value. Java stand-ins kept here: Java/AlipayUnityInterface.cs,
-// Java/GAIUnityInterface.cs, Java/TrackingUnityInterface.cs, Java/WeixinUnityInterface.cs; what they are sent
-// (class, method, arguments) is recorded in AndroidJavaObject.Sent. Native replies reach the game
+// Java/AppUpgradeInterface.cs, Java/GAIUnityInterface.cs, Java/TrackingUnityInterface.cs,
+// Java/WeixinUnityInterface.cs; what they are sent (class, method, arguments) is recorded in
+// AndroidJavaObject.Sent. Native replies reach the game
 // as Unity's bridge sends them: GameObject.Find(name).SendMessage(method, arg) (see Host.SendNative).
 using System;
 using System.Collections.Generic;
@@ -20,7 +21,8 @@ namespace UnityEngine
             { "AlipayUnityInterface", new AlipayUnityInterface() },
             { "GAIUnityInterface", new GAIUnityInterface() },
             { "TrackingUnityInterface", new TrackingUnityInterface() },
-            { "WeixinUnityInterface", new WeixinUnityInterface() }
+            { "WeixinUnityInterface", new WeixinUnityInterface() },
+            { "AppUpgradeManager", new AppUpgradeInterface() }
         };
 
         // Each call a Java stand-in was sent, in order: the class name, the method name, then the arguments.

@@ -80,6 +80,7 @@ namespace UnityEngine
             Input.Reset();
             AndroidJavaObject.Sent.Clear();
             ExceptionCount = 0;
+            Application.quitRequested = false;
         }
 
         public static void RunFrame()
