@@ -132,44 +132,30 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void PaymentTheServerNeverConfirmsIsCheckedTwelveTimesThenDropped()
+    public void PaidOrderGetsItsTicketsOnlyOnceTheServerConfirmsIt()
     {
         JsonObject user = ReturningUser();
         UIMainview main = StartToAreaMap();
         UIShopView shop = OpenShop(main);
+        GameObject buy = shop.contentObject.GetComponentsInChildren<UIShopChild>()[0].btnObject;
         AlipayUnityInterface.Paid = true;
         try
         {
-            Host.Tap(PathOf(shop.contentObject.GetComponentsInChildren<UIShopChild>()[0].btnObject));
+            // Paid at Alipay, never confirmed by the server: checked twelve more times, 15 s apart, then dropped.
+            Host.Tap(PathOf(buy));
             Assert.True(Scenes.RunUntil(() => PurchaseAndroid.Instance.isBilling, 120), "no order");
-            // Twelve more checks, 15 s apart.
             Assert.True(Scenes.RunUntil(() => !PurchaseAndroid.Instance.isBilling, 6000), "the order stays open");
-        }
-        finally
-        {
-            AlipayUnityInterface.Paid = false;
-        }
+            Assert.Equal(13, server.Acts.Count(a => a == "payment/alipayOrderCheck"));
+            Assert.Equal("您的订单可能存在问题，请联系客服解决。", Alert());
+            Assert.Equal(5, Global.UserData.premium_ticket);
+            Assert.Equal(5, (int)Stored(user)["user_data"]["premium_ticket"]);
+            Assert.Null(GUIController.Instance.popupAnimationObject);
 
-        Assert.Equal(13, server.Acts.Count(a => a == "payment/alipayOrderCheck"));
-        Assert.Equal("您的订单可能存在问题，请联系客服解决。", Alert());
-        Assert.Equal(5, Global.UserData.premium_ticket);
-        Assert.Equal(5, (int)Stored(user)["user_data"]["premium_ticket"]);
-        Assert.Null(GUIController.Instance.popupAnimationObject);
-        Assert.Equal(0, Engine.ExceptionCount);
-    }
-
-    [Fact]
-    public void PaidShopPurchaseGetsItsTicketsFromTheOrderCheck()
-    {
-        JsonObject user = ReturningUser();
-        UIMainview main = StartToAreaMap();
-        UIShopView shop = OpenShop(main);
-        server.PaymentsPaid = true;
-        AlipayUnityInterface.Paid = true;
-        try
-        {
-            Host.Tap(PathOf(shop.contentObject.GetComponentsInChildren<UIShopChild>()[0].btnObject));
-            Assert.True(Scenes.RunUntil(() => server.Acts.Contains("payment/alipayOrderCheck") && !PurchaseAndroid.Instance.isBilling, 600), "no order check");
+            // Confirmed: the tickets come with the order check.
+            CloseAlert();
+            server.PaymentsPaid = true;
+            Host.Tap(PathOf(buy));
+            Assert.True(Scenes.RunUntil(() => server.Acts.Count(a => a == "payment/alipayOrderCheck") == 14 && !PurchaseAndroid.Instance.isBilling, 600), "no order check");
         }
         finally
         {
