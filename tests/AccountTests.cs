@@ -108,6 +108,13 @@ public class AccountTests : GameTest
     public void DeletedAccountIsGoneAndTheReloadStartsANewUser()
     {
         UIOtherView other = Other();
+        JsonObject friend = JsonNode.Parse(server.Journey.Handle("other", "createNew", "0", "{\"device_id\":\"friend-device\"}"))["data"].AsObject();
+        JsonObject stored = server.Journey.FindByDevice("friend-device"), mine = server.Journey.FindByDevice(SystemInfo.deviceUniqueIdentifier);
+        stored["friends"] = new JsonArray((int)mine["user_data"]["uid"]);
+        mine["friends"] = new JsonArray((int)friend["user_data"]["uid"]);
+        server.Journey.Save(stored);
+        server.Journey.Save(mine);
+        server.Acts.Clear();
         Host.Tap(PathOf(other.item6Object));
         UIConfirmView confirm = Wait("UI_UIConfirm").GetComponent<UIConfirmView>();
         Assert.Equal(Lang.Get("confirmDeleteAccount"), confirm.info);
@@ -117,7 +124,8 @@ public class AccountTests : GameTest
         JsonObject fresh = server.Journey.FindByDevice(SystemInfo.deviceUniqueIdentifier);
         Assert.Equal(1, (int)fresh["user_data"]["tutorial"]);
         Assert.Equal(1000, (int)fresh["user_data"]["coin"]);
-        Assert.Single(server.Journey.AllUsers());
+        Assert.Equal(2, server.Journey.AllUsers().Count());
+        Assert.Empty(server.Journey.FindByDevice("friend-device")["friends"].AsArray());
         Assert.True(Scenes.RunUntil(() => Global.UserData.tutorial == 1 && Global.UserData.coin == 1000, 900), "the new user is not loaded");
     }
 }

@@ -96,7 +96,7 @@ namespace GameServer
                     // Other players on this server, then the players the server always has (catalog.json).
                     JsonArray helpers = new JsonArray();
                     foreach (JsonObject other in AllUsers().Where(u => Int(u["user_data"]["uid"]) != Int(user["user_data"]["uid"])))
-                        helpers.Add(new JsonObject { ["is_friend"] = Friends(user).Any(f => Int(f["user_data"]["uid"]) == Int(other["user_data"]["uid"])) ? 1 : 0, ["get_ticket"] = 0, ["user_data"] = Info(other) });
+                        helpers.Add(new JsonObject { ["is_friend"] = FriendIds(user).Contains(Int(other["user_data"]["uid"])) ? 1 : 0, ["get_ticket"] = 0, ["user_data"] = Info(other) });
                     foreach (JsonNode other in catalog["helpers"].AsArray())
                         helpers.Add(new JsonObject { ["is_friend"] = 0, ["get_ticket"] = 0, ["user_data"] = other.DeepClone() });
                     return new JsonObject { ["helper_data"] = new JsonArray(helpers.Take(10).Select(n => n.DeepClone()).ToArray()) };
@@ -606,8 +606,16 @@ namespace GameServer
                     Save(target);
                     return new JsonObject();
                 case "other/deleteAccount":
+                    // The account's file goes, and it leaves its friends' lists (a new user may take its uid).
                     foreach (JsonObject u in AllUsers().Where(u => Str(u["device_id"]) == Str(req["device_id"])))
+                    {
                         File.Delete(UserFile(Int(u["user_data"]["uid"])));
+                        foreach (JsonObject f in Friends(u))
+                        {
+                            Befriend(f, Int(u["user_data"]["uid"]), false);
+                            Save(f);
+                        }
+                    }
                     return new JsonObject();
             }
             return Fail(1, "not served by the stand-in: " + name);
