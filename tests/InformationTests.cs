@@ -58,4 +58,20 @@ public class InformationTests : GameTest
         Assert.Contains((loading.titleLab.text, loading.contentLab.text), GameConfig.tipsList.Select(t => (t.Title, t.Content)));
         Assert.Contains(loading.contentLab.text, new[] { "Hit the weak points for more damage.", "Crowns turn into coins after the battle." });
     }
+
+    [Fact]
+    public void BattlePauseOpensTheHelpTopics()
+    {
+        Scenes.Start("Entrance", server.BaseUrl);
+        Assert.True(Scenes.RunUntil(() => GameObject.Find("[Battle Controller]") != null, 4000), "no battle");
+        BattleController battle = GameController.Instance.battleController;
+        Assert.True(Scenes.RunUntil(() => battle.selectedHero != null && battle.launcher.Active, 900), "no launch turn");
+        UIStage stage = Wait("UI_UIStage").GetComponent<UIStage>();
+
+        Host.Tap(PathOf(stage.pauseBtn));
+        Assert.True(stage.pauseObject.activeSelf);
+        Host.Tap(PathOf(stage.helpBtn));
+        UIHelpView help = Wait("UI_UIHelp").GetComponent<UIHelpView>();
+        Assert.Equal(2, help.listObject.GetComponentsInChildren<UIHelpChild>().Length);
+    }
 }
