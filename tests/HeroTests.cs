@@ -10,7 +10,7 @@ using Xunit;
 /// </summary>
 public class HeroTests : GameTest
 {
-    const string Menu = "UI Root/Camera/Anchor/Active/UI_UIMain/UI_UIMenu";
+    const string MenuPath = "UI Root/Camera/Anchor/Active/UI_UIMain/UI_UIMenu";
 
     /// <summary>A returning user playing the Archer, who also owns the SwordMan and his weapon at +2,
     /// and a second princess outfit.</summary>
@@ -44,9 +44,9 @@ public class HeroTests : GameTest
         Assert.True(Scenes.RunUntil(() => !main.coverObject.activeSelf, 300), "the home screen stays covered");
         Host.Tap(PathOf(main.mainObject));
         Engine.RunFrame();
-        Assert.True(Host.Tap(Menu + "/mainIcon" + mainIcon + "Object"));
+        Assert.True(Host.Tap(MenuPath + "/mainIcon" + mainIcon + "Object"));
         Engine.RunFrame();
-        Assert.True(Host.Tap(Menu + "/" + group + "/Icon" + icon));
+        Assert.True(Host.Tap(MenuPath + "/" + group + "/Icon" + icon));
         Scenes.RunUntil(() => false, 30);
     }
 

@@ -28,11 +28,6 @@ public class SocialTests : GameTest
         return (int)user["user_data"]["uid"];
     }
 
-    JsonObject Stored(JsonObject user)
-    {
-        return server.Journey.Load(Uid(user));
-    }
-
     [Fact]
     public void FriendRequestByIdReachesTheOthersMailAndAcceptingMakesBothFriends()
     {
