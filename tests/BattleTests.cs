@@ -33,13 +33,128 @@ public class BattleTests : GameTest
 
     static bool LaunchTurn(BattleController battle)
     {
-        return Scenes.RunUntil(() => battle.selectedHero != null && battle.launcher.Active && battle.launcher.state == Launcher.State.Idle, 3000);
+        return Scenes.RunUntil(() => LaunchTurnNow(battle), 3000);
     }
 
     /// <summary>Pulls the launcher back and down by a finger drag, as the start's drag command does.</summary>
     static void Launch(BattleController battle, float dx, float dy)
     {
         Assert.True(Host.Drag(PathOf(battle.launcher.gameObject), dx, dy));
+    }
+
+    /// <summary>Runs frames until the client has sent battleComplete; the result it sent.</summary>
+    int BattleResult()
+    {
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/battleComplete"), 3000), "no battleComplete");
+        return Global.CurrentStageInfo.battle_result;
+    }
+
+    /// <summary>Runs frames until the result screens have closed and the area map is back.</summary>
+    UIMainview BackOnTheMap()
+    {
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIMain") != null && Active("Area") != null && GameObject.Find("[Battle Controller]") == null, 3000), "not back on the map");
+        return Active("UI_UIMain").GetComponent<UIMainview>();
+    }
+
+    [Fact]
+    public void EscapeInBattleQuitsToTheMapWithTheEnergySpent()
+    {
+        JsonObject user = ReturningUser();
+        StartToAreaMap();
+        BattleController battle = EnterStage(1);
+
+        // battleStart carried the stage, the rank and the helper: the server spent the rank's energy
+        // and the helper's hero stands among the launch slots.
+        Assert.Contains("user/getHelperInfo", server.Acts);
+        Assert.Contains("user/battleStart", server.Acts);
+        JsonObject stored = server.Journey.Load((int)user["user_data"]["uid"]);
+        Assert.Equal(10101, (int)stored["battle"]["stage_id"]);
+        Assert.Equal(1, (int)stored["battle"]["rank"]);
+        Assert.Equal(6, (int)stored["user_data"]["energy"]);
+        Assert.Equal(6, Global.UserData.energy);
+        Assert.Equal(3, battle.turnController.LaunchList.Count);
+        Assert.Contains(battle.heroList, h => h.GetComponent<Hero>().heroId == Global.CurrentStageInfo.helper.hero_id);
+
+        Input.PressKey(KeyCode.Escape);
+        Engine.RunFrame();
+        Input.ReleaseKey(KeyCode.Escape);
+        UIConfirmView confirm = Active("UI_UIConfirm").GetComponent<UIConfirmView>();
+        Host.Tap(PathOf(confirm.okObject));
+        Assert.Equal(2, BattleResult());
+        Assert.Null(server.Journey.Load((int)user["user_data"]["uid"])["battle"]);
+
+        UIMainview main = BackOnTheMap();
+        Assert.Equal("6/10", main.energyLab.text);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void StageIsLostWhenTheLaunchListRunsOut()
+    {
+        JsonObject user = ReturningUser();
+        StartToAreaMap();
+        BattleController battle = EnterStage(1);
+
+        // Short pulls land every hero far from the monsters.
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.True(LaunchTurn(battle), "no launch turn " + i);
+            Launch(battle, -60, -60);
+        }
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIBattleLose") != null, 3000), "no lose screen");
+        Assert.Empty(battle.turnController.LaunchList);
+        Assert.Contains(battle.monsterList, m => m.GetComponent<Monster>().remainingHp > 0);
+
+        Host.Tap(UI + "UI_UIBattleLose/quitObject");
+        Assert.Equal(1, BattleResult());
+        BackOnTheMap();
+        JsonObject stored = server.Journey.Load((int)user["user_data"]["uid"]);
+        Assert.Equal(3456, (int)stored["user_data"]["coin"]);
+        Assert.DoesNotContain(stored["user_stage"].AsArray(), s => (int)s["stage_id"] == 10102);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void StageIsWonByClearingItsBattlesAndTheNextStageOpens()
+    {
+        JsonObject user = ReturningUser();
+        StartToAreaMap();
+        Assert.False(Host.Find(Area101 + "/Stages/2").activeSelf);
+        BattleController battle = EnterStage(1);
+
+        // Each battle: a pull onto the first monster, again to finish it, a higher one onto the second
+        // (the third battle's boss after its intro); the heroes' turns finish what is left.
+        int[][] pulls = { new[] { -200, -102 }, new[] { -200, -102 }, new[] { -200, -140 } };
+        while (!server.Acts.Contains("user/battleComplete") && Active("UI_UIBattleOver") == null)
+        {
+            Assert.True(Scenes.RunUntil(() => Active("UI_UIBattleOver") != null || LaunchTurnNow(battle), 3000), "stuck in battle " + battle.currentBattleIndex);
+            if (Active("UI_UIBattleOver") != null)
+                break;
+            int[] pull = pulls[battle.turnController.turnNum % 3];
+            Launch(battle, pull[0], pull[1]);
+        }
+        Assert.Equal(2, battle.currentBattleIndex);
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIBattleOver").GetComponent<UIBattleOverView>().closeObject.activeSelf, 600), "the result screen keeps its close button");
+
+        // The result: battleComplete, the experience screen collected with Get All, back to the map.
+        Host.Tap(UI + "UI_UIBattleOver/closeObject");
+        Assert.Equal(0, BattleResult());
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIBattleOverExp") != null, 600), "no experience screen");
+        Host.Tap(UI + "UI_UIBattleOverExp/allBtnObject");
+        BackOnTheMap();
+
+        JsonObject stored = server.Journey.Load((int)user["user_data"]["uid"]);
+        JsonNode cleared = stored["user_stage"].AsArray().First(s => (int)s["stage_id"] == 10101);
+        Assert.Equal(1, (int)cleared["cleared"]);
+        Assert.Contains(stored["user_stage"].AsArray(), s => (int)s["stage_id"] == 10102);
+        Assert.NotNull(Global.UserData.GetUserStage(10102));
+        Assert.True(Scenes.RunUntil(() => Host.Find(Area101 + "/Stages/2").activeSelf, 600), "stage 2 stays locked on the map");
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    static bool LaunchTurnNow(BattleController battle)
+    {
+        return battle.selectedHero != null && battle.launcher.Active && battle.launcher.state == Launcher.State.Idle;
     }
 
     [Fact]
