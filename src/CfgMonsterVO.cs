@@ -14,7 +14,8 @@ public class CfgMonsterVO
     public int AP;
     public int HP;
     public int DP;
-    public int Level;
+    /// <summary>The lowest level of the monster_lvl tables unless set: a monster built without a layout (the boss intro's) has a level row.</summary>
+    public int Level = 1;
     public string RankLevel;
     public bool IsRareMonster;
 

@@ -8,7 +8,7 @@ public class StageVO
     public int Id;
     public int AreaId;
     public int Number;
-    /// <summary>The battle ids of the stage in order, joined with '#', e.g. "1010101#1010102".</summary>
+    /// <summary>The battle ids of the stage in order, joined with '#', e.g. "1#2#3".</summary>
     public string strBattleList;
     public int BossBattleId;
 

@@ -22,6 +22,8 @@ public abstract class GameTest : IDisposable
         Engine.Reset();
         // A new start of the program: no caller of an earlier test waits for a reply (GameAPI keeps them in a static list).
         typeof(GameAPI).GetField("requestList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        // Nor has a battle tutorial step been done (BattleTutorialManager keeps the last one in a static).
+        typeof(BattleTutorialManager).GetField("finishedStep", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, -1);
         server.Start(0);
         Application.persistentDataPath = NewFolder();
         SystemInfo.deviceUniqueIdentifier = Guid.NewGuid().ToString("N");

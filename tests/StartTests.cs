@@ -36,7 +36,7 @@ public class StartTests : GameTest
         Assert.Equal(1001, hero.heroId);
         Assert.Same(battle.selectedHero, battle.turnController.LaunchList[0]);
         Assert.Equal(battle.heroStartPos.x, hero.transform.localPosition.x, 1);
-        CfgBattleVO layout = Global.BattleCfgLib.GetCfgVo(1010101);
+        CfgBattleVO layout = Global.BattleCfgLib.GetCfgVo(1);
         Assert.Equal(layout.MonsterList.Count, battle.monsterList.Count);
         Assert.All(battle.monsterList, m => Assert.True(m.GetComponent<Monster>().remainingHp > 0));
         Assert.Equal(layout.MonsterList[0].PosX, battle.monsterList[0].transform.localPosition.x, 1);
