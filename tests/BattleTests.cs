@@ -72,7 +72,7 @@ public class BattleTests : GameTest
         Assert.Equal(1, (int)stored["battle"]["rank"]);
         Assert.Equal(6, (int)stored["user_data"]["energy"]);
         Assert.Equal(6, Global.UserData.energy);
-        Assert.Equal(3, battle.turnController.LaunchList.Count);
+        Assert.Equal(4, battle.turnController.LaunchList.Count);
         Assert.Contains(battle.heroList, h => h.GetComponent<Hero>().heroId == Global.CurrentStageInfo.helper.hero_id);
 
         Input.PressKey(KeyCode.Escape);
@@ -96,7 +96,7 @@ public class BattleTests : GameTest
         BattleController battle = EnterStage(1);
 
         // Short pulls land every hero far from the monsters.
-        for (int i = 0; i < 3; i++)
+        for (int i = 0, n = battle.turnController.LaunchList.Count; i < n; i++)
         {
             Assert.True(LaunchTurn(battle), "no launch turn " + i);
             Launch(battle, -60, -60);
@@ -187,7 +187,7 @@ public class BattleTests : GameTest
         // The cleared battle moves on to the next, with every hero back in the launch list.
         Assert.True(Scenes.RunUntil(() => battle.currentBattleIndex == 1, 3000), "no next battle");
         Assert.True(LaunchTurn(battle), "no launch turn in the next battle");
-        Assert.Equal(3, battle.turnController.LaunchList.Count);
+        Assert.Equal(4, battle.turnController.LaunchList.Count);
         Assert.All(battle.monsterList, m => Assert.True(m.GetComponent<Monster>().remainingHp > 0));
         Assert.Equal(0, Engine.ExceptionCount);
     }

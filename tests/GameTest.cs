@@ -25,6 +25,8 @@ public abstract class GameTest : IDisposable
         // Nor is it the stage editor or the sandbox, which an earlier test's side scene may have flagged.
         Config.isEditor = false;
         Config.isSandBox = false;
+        // Nor has a battle tutorial step been done (BattleTutorialManager keeps the last one in a static).
+        typeof(BattleTutorialManager).GetField("finishedStep", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, -1);
         server.Start(0);
         Application.persistentDataPath = NewFolder();
         SystemInfo.deviceUniqueIdentifier = Guid.NewGuid().ToString("N");
@@ -62,6 +64,8 @@ public abstract class GameTest : IDisposable
         user["user_data"]["level"] = 9;
         user["user_data"]["coin"] = 3456;
         user["user_data"]["energy"] = 7;
+        // The tutorial played stage 10101 once (its first rank's first mission kept), so it is no new stage.
+        user["user_stage"][0]["mission"][0] = "100";
         server.Journey.Save(user);
         server.Acts.Clear();
         return user;

@@ -31,9 +31,9 @@ public class SideSceneTests : GameTest
         TapShown(Editor + "EditorStartPanel/ListStageId");
         TapShown(Editor + "EditorStartPanel/ListStageId/Drop-down List/10102");
         TapShown(Editor + "EditorStartPanel/ListBattleId");
-        TapShown(Editor + "EditorStartPanel/ListBattleId/Drop-down List/1010202");
+        TapShown(Editor + "EditorStartPanel/ListBattleId/Drop-down List/5");
         TapShown(Editor + "EditorStartPanel/NormalBattleInfoPanel/ButtonEdit");
-        const string Battle = "[Battle Controller]/Battle1010202/Assets/";
+        const string Battle = "[Battle Controller]/Battle5/Assets/";
         Assert.True(Scenes.RunUntil(() => Shown(Battle + "Heros/Queen") != null, 600), "no battle to edit");
         // The editor lists the battle's units once the battle's assets are set up.
         Scenes.RunUntil(() => false, 30);
@@ -57,7 +57,7 @@ public class SideSceneTests : GameTest
         TapShown(Editor + "UnitSettingPanel/ButtonClose");
         TapShown(Editor + "EditorMenuPanel/MenuButton");
         TapShown(Editor + "EditorMenuPanel/MainToolsPanel/Button2");
-        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "File/bundle_cfg_battle/battle_1010202.txt")));
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "File/bundle_cfg_battle/battle_5.txt")));
 
         // Home, and the same battle opened again: the monster is where it was saved.
         TapShown(Editor + "EditorMenuPanel/MenuButton");
