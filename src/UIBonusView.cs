@@ -115,8 +115,6 @@ public class UIBonusView : UIContainer {
 		// Types 3 and 4 hide their button once completed, while the daily type 6 always shows it.
 		bool isComplete = UTools.InArray(currentVO.BonusId, Global.UserData.user_complete_bonus);
 		btnObj.SetActive(false);
-		// Clearing the old message first keeps handlers from piling up as the selection changes.
-		RemoveButtonMessage(btnObj);
 		switch(currentVO.Type) {
 			case 3:
 				if(!isComplete) {

@@ -23,6 +23,9 @@ namespace Play
         public static Config.RunModel RunMode;
         public static bool KGFDebug;
 
+        /// <summary>The Entrance object's Platform, the device's too (the start's --platform; default Android).</summary>
+        public static Config.Platform Platform;
+
         /// <summary>The monster viewer's monster (the start's --monster; default 3001).</summary>
         public static int MonsterId = 3001;
 
@@ -31,12 +34,14 @@ namespace Play
         /// scene, as a start of the application or the game's own reload does: one frame, at whose end
         /// the objects of the scene before are gone and the new scene's are built.
         /// </summary>
-        public static void Start(string scene, string serverUrl, Config.RunModel runMode = Config.RunModel.Release, bool kgfDebug = false)
+        public static void Start(string scene, string serverUrl, Config.RunModel runMode = Config.RunModel.Release, bool kgfDebug = false,
+            Config.Platform platform = Config.Platform.Android)
         {
             ServerUrl = serverUrl;
             RunMode = runMode;
             KGFDebug = kgfDebug;
-            Application.platform = RuntimePlatform.Android;
+            Platform = platform;
+            Application.platform = platform == Config.Platform.IPhone ? RuntimePlatform.IPhonePlayer : RuntimePlatform.Android;
             Engine.LevelNames = Levels;
             Engine.SceneBuilder = Build;
             Application.LoadLevel(scene);
@@ -106,7 +111,7 @@ namespace Play
         /// <summary>
         /// The game scene: the four cameras, the UI root (UI Root/Camera/Anchor/Active|Cache), the area
         /// UI root holding the area camera and its Anchor, and the "Entrance" object with its inspector
-        /// values (the chosen run mode and debug overlay flag, Android, the game's default environment and language).
+        /// values (the chosen run mode, debug overlay flag and platform, the game's default environment and language).
         /// </summary>
         public static void Entrance()
         {
@@ -125,7 +130,7 @@ namespace Play
             GameObject go = new GameObject("Entrance");
             go.SetActive(false);
             Entrance entrance = go.AddComponent<Entrance>();
-            entrance.Platform = Config.Platform.Android;
+            entrance.Platform = Platform;
             entrance.Version = "1.0.0";
             entrance.GameRunMode = RunMode;
             entrance.isKGFDebug = KGFDebug;
