@@ -30,6 +30,7 @@ public class RatingTests : GameTest
 
         Host.Tap(PathOf(view.okBtnObj));
         Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/rateThisGame") && Active("UI_UIRating") == null, 600), "no rating");
+        Assert.Equal("Thank you for rating the game! Your tickets have been added.", Active("UI_UIAlert").GetComponent<UIAlertView>().textLab.text);
         Assert.Equal(tickets + 1, Global.UserData.premium_ticket);
         Assert.Equal(1, (int)Stored(user)["user_data"]["rating"]);
         Assert.Equal(tickets + 1, (int)Stored(user)["user_data"]["premium_ticket"]);
