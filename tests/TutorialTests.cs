@@ -1,0 +1,112 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using Play;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The new user's tutorial out of battle (jobs.md 11.1) and the help steps (11.2), each guided tap made on
+/// the tutorial cover's close button as the start's tap command makes it.
+/// </summary>
+public class TutorialTests : GameTest
+{
+    /// <summary>A new user kept for this device, stored at the tutorial step with the weapons of the battles before it.</summary>
+    JsonObject StoredUser(int tutorial, params int[] weapons)
+    {
+        server.Journey.Handle("other", "createNew", "0", "{\"device_id\":\"" + SystemInfo.deviceUniqueIdentifier + "\"}");
+        JsonObject user = server.Journey.FindByDevice(SystemInfo.deviceUniqueIdentifier);
+        user["user_data"]["tutorial"] = tutorial;
+        foreach (int id in weapons)
+            user["item_data"].AsArray().Add(new JsonObject { ["item_id"] = id, ["item_level"] = 0, ["item_count"] = 1, ["item_exp"] = 0, ["item_point"] = 0, ["max_flg"] = 0 });
+        server.Journey.Save(user);
+        server.Acts.Clear();
+        return user;
+    }
+
+    /// <summary>Waits for the cover of that id and taps the spot it leaves open.</summary>
+    static void Cover(TUTORIAL_COVER_ID id, int frames = 600)
+    {
+        GameObject cover = Wait("UI_UITutorialCover" + (int)id, frames);
+        Host.Tap(PathOf(cover) + "/closeObject");
+        Engine.RunFrame();
+    }
+
+    [Fact]
+    public void StoredUserAtStep3ResumesWithTheWeaponChange()
+    {
+        JsonObject user = StoredUser(3, 1011002);
+        Scenes.Start("Entrance", server.BaseUrl);
+
+        Cover(TUTORIAL_COVER_ID.STEP3_0, 3000);
+        Assert.IsType<StateTutorialStep3>(TutorialController.Instance.tutorialFSM.currentStateScript);
+        Cover(TUTORIAL_COVER_ID.STEP3_1);
+        Cover(TUTORIAL_COVER_ID.STEP3_2);
+        Cover(TUTORIAL_COVER_ID.STEP3_3);
+        Cover(TUTORIAL_COVER_ID.STEP3_4);
+        Assert.Contains("other/saveStats", server.Acts);
+        Cover(TUTORIAL_COVER_ID.STEP3_0_CHANGED);
+        Cover(TUTORIAL_COVER_ID.STEP3_5);
+
+        // The second weapon is worn, the hero screen is closed and step 4 shows its stage pointer.
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/changeWeapon"), 120), "no weapon change");
+        Assert.Equal(1011002, (int)Stored(user)["user_equiped"]["weapon_id"]);
+        Assert.Null(Active("UI_UIHero"));
+        Assert.Equal(4, Global.UserData.tutorial);
+        Wait("UI_UITutorialCover" + (int)TUTORIAL_COVER_ID.STEP4_2);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void StoredUserAtStep5ChoosesANameAndGoesOnToTheSummon()
+    {
+        JsonObject user = StoredUser(5);
+        Scenes.Start("Entrance", server.BaseUrl);
+
+        UIChangeName name = Wait("UI_UIChangeName", 3000).GetComponent<UIChangeName>();
+        Assert.NotEqual("", name.txtIpt.text);    // a name is offered
+        Host.Tap(PathOf(name.okObject));
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/changeName"), 120), "no name sent");
+        Wait("UI_UITutorialCover" + (int)TUTORIAL_COVER_ID.STEP6_0);
+        Assert.Equal(Global.UserData.name, (string)Stored(user)["user_data"]["name"]);
+        Assert.IsType<StateTutorialStep6>(TutorialController.Instance.tutorialFSM.currentStateScript);
+        Assert.NotNull(Active("UI_UIGacha"));
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void AfterTheTutorialSummonTheFirstHelpStepLeadsToTheNextStage()
+    {
+        JsonObject user = StoredUser(6, 1011002, 1011003);
+        Scenes.Start("Entrance", server.BaseUrl);
+
+        // The summon's pointer; with fewer than 50 premium tickets the tutorial ends there (8).
+        Cover(TUTORIAL_COVER_ID.STEP6_0, 3000);
+        UIGachaInfoView info = Wait("UI_UIGachaInfo").GetComponent<UIGachaInfoView>();
+        Assert.True(Scenes.RunUntil(() => Global.UserData.tutorial == 8, 120), "the tutorial goes on");
+        Host.Tap(PathOf(info.closeObject));
+        Engine.RunFrame();
+        Host.Tap(PathOf(Active("UI_UIGacha").GetComponent<UIGachaView>().closeObject));
+
+        // Back on the home screen the extended preload runs, then help step 1 points at the mission.
+        Cover(TUTORIAL_COVER_ID.STEP1_MISSION);
+        THelpFSM help = TutorialController.Instance.helpFSM;
+        Assert.IsType<StateTHelpStep1>(help.currentStateScript);
+        Host.Tap(PathOf(Wait("UI_UIMissionView").GetComponent<UIMissionView>().closeObject));
+        Cover(TUTORIAL_COVER_ID.STEP1_MISSION_CLOSE);
+        Cover(TUTORIAL_COVER_ID.STEP1_MENU);
+        Cover(TUTORIAL_COVER_ID.STEP1_MENU_HERO);
+        Cover(TUTORIAL_COVER_ID.STEP1_HERO);
+        Cover(TUTORIAL_COVER_ID.STEP1_EQUIPMENT);
+        Cover(TUTORIAL_COVER_ID.STEP3_0_CHANGED);
+        Cover(TUTORIAL_COVER_ID.STEP3_5);
+        Cover(TUTORIAL_COVER_ID.STEP1_HERO_CLOSE);
+
+        // The third weapon is worn and the party is sent to stage 1-4's helper choice; the help step has ended.
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIChooseHelper") != null, 300), "no helper choice");
+        Assert.Equal(1011003, (int)Stored(user)["user_equiped"]["weapon_id"]);
+        Assert.Equal(10104, GameController.Instance.areaController.heroGroupStandStage.Id);
+        Assert.True(help.state == null);
+        Assert.Null(Active("UI_UIMenu"));
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+}
