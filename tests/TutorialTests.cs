@@ -109,4 +109,33 @@ public class TutorialTests : GameTest
         Assert.Null(Active("UI_UIMenu"));
         Assert.Equal(0, Engine.ExceptionCount);
     }
+
+    [Fact]
+    public void ClaimedStoryMissionStartsItsHelpStepWhichEndsOnTheSkillUpgrade()
+    {
+        JsonObject user = ReturningUser();
+        user["mission_id"] = 2;
+        user["user_stage"][0]["stage_id"] = 10103;
+        user["user_stage"][0]["cleared"] = 1;
+        server.Journey.Save(user);
+        UIMainview main = StartToAreaMap();
+
+        // Claiming the story mission brings the next one (104), whose help step (4) waits for the mission screen to close.
+        Host.Tap(PathOf(main.missionObject));
+        UIMissionStoryPanel panel = Wait("UI_UIMissionView").GetComponentInChildren<UIMissionStoryPanel>();
+        Host.Tap(PathOf(panel.btnFinish.gameObject));
+        Assert.True(Scenes.RunUntil(() => panel.contentVo.missionId == 104, 120), "no next mission");
+        THelpFSM help = TutorialController.Instance.helpFSM;
+        Assert.IsType<StateTHelpStep4>(help.currentStateScript);
+        Host.Tap(PathOf(Active("UI_UIMissionView").GetComponent<UIMissionView>().closeObject));
+        Cover(TUTORIAL_COVER_ID.STEP1_MISSION_CLOSE);
+        Cover(TUTORIAL_COVER_ID.STEP1_MENU);
+        Cover(TUTORIAL_COVER_ID.STEP1_MENU_HERO);
+        Cover(TUTORIAL_COVER_ID.STEP4_HERO);
+
+        Assert.NotNull(Active("UI_UIHero"));
+        Assert.NotNull(Active("UI_UISkillUpgrade"));    // the returning user is level 9, past the skills' level 7
+        Assert.True(help.state == null);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
 }
