@@ -31,6 +31,15 @@ public class TutorialTests : GameTest
         Engine.RunFrame();
     }
 
+    /// <summary>A help step's way from the mission screen's close through the menu to the hero screen.</summary>
+    static void MissionClosedToTheHeroScreen()
+    {
+        Host.Tap(PathOf(Wait("UI_UIMissionView").GetComponent<UIMissionView>().closeObject));
+        Cover(TUTORIAL_COVER_ID.STEP1_MISSION_CLOSE);
+        Cover(TUTORIAL_COVER_ID.STEP1_MENU);
+        Cover(TUTORIAL_COVER_ID.STEP1_MENU_HERO);
+    }
+
     [Fact]
     public void StoredUserAtStep3ResumesWithTheWeaponChange()
     {
@@ -91,10 +100,7 @@ public class TutorialTests : GameTest
         Cover(TUTORIAL_COVER_ID.STEP1_MISSION);
         THelpFSM help = TutorialController.Instance.helpFSM;
         Assert.IsType<StateTHelpStep1>(help.currentStateScript);
-        Host.Tap(PathOf(Wait("UI_UIMissionView").GetComponent<UIMissionView>().closeObject));
-        Cover(TUTORIAL_COVER_ID.STEP1_MISSION_CLOSE);
-        Cover(TUTORIAL_COVER_ID.STEP1_MENU);
-        Cover(TUTORIAL_COVER_ID.STEP1_MENU_HERO);
+        MissionClosedToTheHeroScreen();
         Cover(TUTORIAL_COVER_ID.STEP1_HERO);
         Cover(TUTORIAL_COVER_ID.STEP1_EQUIPMENT);
         Cover(TUTORIAL_COVER_ID.STEP3_0_CHANGED);
@@ -127,10 +133,7 @@ public class TutorialTests : GameTest
         Assert.True(Scenes.RunUntil(() => panel.contentVo.missionId == 104, 120), "no next mission");
         THelpFSM help = TutorialController.Instance.helpFSM;
         Assert.IsType<StateTHelpStep4>(help.currentStateScript);
-        Host.Tap(PathOf(Active("UI_UIMissionView").GetComponent<UIMissionView>().closeObject));
-        Cover(TUTORIAL_COVER_ID.STEP1_MISSION_CLOSE);
-        Cover(TUTORIAL_COVER_ID.STEP1_MENU);
-        Cover(TUTORIAL_COVER_ID.STEP1_MENU_HERO);
+        MissionClosedToTheHeroScreen();
         Cover(TUTORIAL_COVER_ID.STEP4_HERO);
 
         Assert.NotNull(Active("UI_UIHero"));
