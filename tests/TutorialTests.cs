@@ -83,23 +83,33 @@ public class TutorialTests : GameTest
     }
 
     [Fact]
-    public void AfterTheTutorialSummonTheFirstHelpStepLeadsToTheNextStage()
+    public void StoredUserAtStep6IsGuidedThroughTwoSummonsThenHelpStep1LeadsToTheNextStage()
     {
+        server.DrawSeed = 1;
         JsonObject user = StoredUser(6, 1011002, 1011003);
+        user["user_data"]["premium_ticket"] = 60;
+        server.Journey.Save(user);
         Scenes.Start("Entrance", server.BaseUrl);
 
-        // The summon's pointer; with fewer than 50 premium tickets the tutorial ends there (8).
+        // The premium summon, one card a pull: each pull raises the step (6, 7, 8).
         Cover(TUTORIAL_COVER_ID.STEP6_0, 3000);
-        UIGachaInfoView info = Wait("UI_UIGachaInfo").GetComponent<UIGachaInfoView>();
-        Assert.True(Scenes.RunUntil(() => Global.UserData.tutorial == 8, 120), "the tutorial goes on");
-        Host.Tap(PathOf(info.closeObject));
-        Engine.RunFrame();
-        Host.Tap(PathOf(Active("UI_UIGacha").GetComponent<UIGachaView>().closeObject));
+        for (int pull = 7; pull <= 8; pull++)
+        {
+            Cover(TUTORIAL_COVER_ID.STEP6_1);
+            Cover(TUTORIAL_COVER_ID.STEP6_3);
+            Host.Tap(PathOf(Wait("UI_UISummon").GetComponent<UISummonView>().closeObject));
+            Assert.True(Scenes.RunUntil(() => Global.UserData.tutorial == pull, 120), "no summon " + pull);
+        }
+        Assert.Equal(50, (int)Stored(user)["user_data"]["premium_ticket"]);
+        Cover(TUTORIAL_COVER_ID.STEP6_2);
+        Assert.Null(Active("UI_UIGacha"));
+        Assert.Null(TutorialController.Instance.tutorialFSM.currentStateScript);
 
         // Back on the home screen the extended preload runs, then help step 1 points at the mission.
         Cover(TUTORIAL_COVER_ID.STEP1_MISSION);
         THelpFSM help = TutorialController.Instance.helpFSM;
         Assert.IsType<StateTHelpStep1>(help.currentStateScript);
+        Assert.True(Active("UI_UIMain").GetComponent<UIMainview>().shopObject.activeSelf);    // the full home screen
         MissionClosedToTheHeroScreen();
         Cover(TUTORIAL_COVER_ID.STEP1_HERO);
         Cover(TUTORIAL_COVER_ID.STEP1_EQUIPMENT);
@@ -139,6 +149,22 @@ public class TutorialTests : GameTest
         Assert.NotNull(Active("UI_UIHero"));
         Assert.NotNull(Active("UI_UISkillUpgrade"));    // the returning user is level 9, past the skills' level 7
         Assert.True(help.state == null);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void WithTooFewPremiumTicketsTheTutorialEndsAtTheSummonScreen()
+    {
+        StoredUser(6);
+        Scenes.Start("Entrance", server.BaseUrl);
+
+        Cover(TUTORIAL_COVER_ID.STEP6_0, 3000);
+        Wait("UI_UIGachaInfo");
+        Assert.True(Scenes.RunUntil(() => Global.UserData.tutorial == 8, 120), "the tutorial goes on");
+        Assert.Null(TutorialController.Instance.tutorialFSM.currentStateScript);
+        Scenes.RunUntil(() => false, 60);
+        Assert.Null(Active("UI_UITutorialCover" + (int)TUTORIAL_COVER_ID.STEP6_1));
+        Assert.DoesNotContain("user/playGacha", server.Acts);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 }
