@@ -41,6 +41,23 @@ public class TutorialTests : GameTest
     }
 
     [Fact]
+    public void StoredUserAtStep2IsLedToStage2WithTheFirstHelper()
+    {
+        StoredUser(2);
+        Scenes.Start("Entrance", server.BaseUrl);
+
+        // The stage pointer sends the party to stage 1-2's first rank; the helper pointer picks the first helper.
+        Cover(TUTORIAL_COVER_ID.STEP2_2, 3000);
+        Cover(TUTORIAL_COVER_ID.STEP2_1);
+        UserInfoVO helper = Global.UserData.GetAvailableHelpers(1)[0].user_info;
+        Host.Tap(PathOf(Wait("UI_UIInfoConfirm").GetComponent<UIInfoConfirmView>().fightObject));
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/battleStart") && GameController.Instance.battleController != null && GameController.Instance.battleController.stageVO != null, 1500), "no battle");
+        Assert.Equal(10102, GameController.Instance.battleController.stageVO.Id);
+        Assert.Equal(helper.uid, Global.CurrentStageInfo.helper.uid);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
     public void StoredUserAtStep3ResumesWithTheWeaponChange()
     {
         JsonObject user = StoredUser(3, 1011002);
