@@ -202,7 +202,7 @@ namespace UnityEngine
                 return null;
             Type t = c.GetType();
             PropertyInfo p = t.GetProperty("text", BindingFlags.Public | BindingFlags.Instance);
-            if (p != null && p.PropertyType == typeof(string) && p.GetIndexParameters().Length == 0)
+            if (p != null && p.CanRead && p.PropertyType == typeof(string) && p.GetIndexParameters().Length == 0)
                 return (string)p.GetValue(c);
             FieldInfo f = t.GetField("text", BindingFlags.Public | BindingFlags.Instance);
             if (f != null && f.FieldType == typeof(string))
