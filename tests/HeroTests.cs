@@ -449,10 +449,10 @@ public class HeroTests : GameTest
         Host.Tap(PathOf(View<UIOtherView>("UI_UIOther").item2Object));
         UICollectionView collection = View<UICollectionView>("UI_UICollection");
 
-        // Items: a page a type that has rows in the weapon table; the first, the SwordMan's, owned 1 of 1.
+        // Items: a page a type that has rows in the weapon table; the first, the SwordMan's, owned 1 of 3.
         Host.Tap(PathOf(collection.item1Object));
         UIColWeaponView weapons = View<UIColWeaponView>("UI_UIColWeapon");
-        Assert.True(Scenes.RunUntil(() => Count(weapons) == "1/1", 120), "no count of the first page");
+        Assert.True(Scenes.RunUntil(() => Count(weapons) == "1/3", 120), "no count of the first page");
         Assert.Equal(13, weapons.weaponContentObject.transform.FindChild("Grid").childCount);   // 11 weapon kinds, coin, princess
         Host.Tap(PathOf(weapons.closeObject));
         Scenes.RunUntil(() => Active("UI_UIColWeapon") == null, 60);
