@@ -14,18 +14,7 @@ public class BattleItemTests : GameTest
     {
         ReturningUser();
         StartToAreaMap();
-        Assert.True(Scenes.RunUntil(() => Active("UICover") == null, 600), "the area map stays covered");
-        const string UI = "UI Root/Camera/Anchor/Active/";
-        foreach (string[] step in new[] {
-            new[] { "UI Area Root/AreaCamera/Anchor/Area/AreaList/Grid/Area_Area101/Stages/1", "rankObject" },
-            new[] { UI + "UI_UIMain/rankObject/contentObject/UI_UIRankChild", "UI_UIChooseHelper" },
-            new[] { UI + "UI_UIChooseHelper/listObject/DragList/UI_UIUserHelper", "UI_UIInfoConfirm" },
-            new[] { UI + "UI_UIInfoConfirm/fightObject", "[Battle Controller]" } })
-        {
-            Assert.True(Host.Tap(step[0]));
-            Wait(step[1], 1500);
-        }
-        BattleController battle = GameController.Instance.battleController;
+        BattleController battle = FightStage(1);
         Assert.True(Scenes.RunUntil(() => battle.selectedHero != null && battle.launcher.Active && battle.launcher.state == Launcher.State.Idle, 3000), "no launch turn");
         ItemCrown crown = battle.GetComponentsInChildren<ItemCrown>().Single();
         Assert.True(crown.crownPrice > 0);

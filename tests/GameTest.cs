@@ -121,6 +121,23 @@ public abstract class GameTest : IDisposable
         Host.Tap(PathOf(menu.gameObject) + "/" + group + "/" + icon);
     }
 
+    /// <summary>From the area map: area 101's stage, its first rank, the first helper, fight; runs until the battle is there.</summary>
+    protected static BattleController FightStage(int number)
+    {
+        Assert.True(Scenes.RunUntil(() => Active("UICover") == null, 600), "the area map stays covered");
+        const string UI = "UI Root/Camera/Anchor/Active/";
+        foreach (string[] step in new[] {
+            new[] { "UI Area Root/AreaCamera/Anchor/Area/AreaList/Grid/Area_Area101/Stages/" + number, "rankObject" },
+            new[] { UI + "UI_UIMain/rankObject/contentObject/UI_UIRankChild", "UI_UIChooseHelper" },
+            new[] { UI + "UI_UIChooseHelper/listObject/DragList/UI_UIUserHelper", "UI_UIInfoConfirm" },
+            new[] { UI + "UI_UIInfoConfirm/fightObject", "[Battle Controller]" } })
+        {
+            Assert.True(Host.Tap(step[0]));
+            Wait(step[1], 1500);
+        }
+        return GameController.Instance.battleController;
+    }
+
     protected static GameObject Wait(string name, int frames = 300)
     {
         Assert.True(Scenes.RunUntil(() => Active(name) != null, frames), "no " + name);
