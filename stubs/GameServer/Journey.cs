@@ -368,10 +368,11 @@ namespace GameServer
                 },
                 ["battle_data"] = new JsonObject
                 {
-                    ["battle_id"] = playId, ["rnboss"] = 0,
+                    ["battle_id"] = playId,
+                    ["rnboss"] = server.RandomBoss && Int(Table("stage").First(s => Int(s["StageId"]) == Int(req["stage_id"]))["RandomBossBattleId"]) > 0 ? 1 : 0,
                     ["drop_chest1"] = 0, ["drop_chest2"] = 0, ["drop_chest3"] = 0,
                     ["drop_boss_chest1"] = 0, ["drop_boss_chest2"] = 0, ["drop_boss_chest3"] = 0,
-                    ["drop_exp"] = Int(catalog["battle_exp"]) * Math.Max(1, Int(rank["ExpMultiplier"])), ["drop_boss_exp"] = 0
+                    ["drop_exp"] = Int(catalog["battle_exp"]) * Math.Max(1, Int(rank["ExpMultiplier"])), ["drop_boss_exp"] = Int(rank["RandomBossExp"])
                 },
                 ["helper"] = new JsonObject { ["user_data"] = Player(Int(req["friend_id"])) ?? new JsonObject { ["uid"] = 0 } }
             };
