@@ -16,6 +16,15 @@ public class BattleTests : GameTest
     /// <summary>On the area map: a stage, its first rank, the first helper, fight; runs to the battle's first launch turn.</summary>
     BattleController EnterStage(int stageNumber)
     {
+        TapFight(stageNumber);
+        Assert.True(Scenes.RunUntil(() => GameObject.Find("[Battle Controller]") != null, 1500), "no battle");
+        BattleController battle = GameController.Instance.battleController;
+        Assert.True(LaunchTurn(battle), "no launch turn");
+        return battle;
+    }
+
+    void TapFight(int stageNumber)
+    {
         // The map's cover keeps taps off until the area's requests are answered.
         Assert.True(Scenes.RunUntil(() => Active("UICover") == null, 600), "the area map stays covered");
         Assert.True(Host.Tap(Area101 + "/Stages/" + stageNumber));
@@ -25,10 +34,6 @@ public class BattleTests : GameTest
         Assert.True(Host.Tap(UI + "UI_UIChooseHelper/listObject/DragList/UI_UIUserHelper"));
         Assert.True(Scenes.RunUntil(() => Active("UI_UIInfoConfirm") != null, 60), "no party screen");
         Assert.True(Host.Tap(UI + "UI_UIInfoConfirm/fightObject"));
-        Assert.True(Scenes.RunUntil(() => GameObject.Find("[Battle Controller]") != null, 1500), "no battle");
-        BattleController battle = GameController.Instance.battleController;
-        Assert.True(LaunchTurn(battle), "no launch turn");
-        return battle;
     }
 
     static bool LaunchTurn(BattleController battle)
@@ -81,10 +86,48 @@ public class BattleTests : GameTest
         UIConfirmView confirm = Active("UI_UIConfirm").GetComponent<UIConfirmView>();
         Host.Tap(PathOf(confirm.okObject));
         Assert.Equal(2, BattleResult());
-        Assert.Null(server.Journey.Load((int)user["user_data"]["uid"])["battle"]);
 
         UIMainview main = BackOnTheMap();
+        Assert.Null(server.Journey.Load((int)user["user_data"]["uid"])["battle"]);
         Assert.Equal("6/10", main.energyLab.text);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void TooLittleEnergyOpensTheEnergyScreenInsteadOfTheBattle()
+    {
+        // The client's own check against the rank's cost: no request goes out.
+        JsonObject user = ReturningUser();
+        user["user_data"]["energy"] = 0;
+        server.Journey.Save(user);
+        StartToAreaMap();
+        TapFight(1);
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIAlert") != null, 600), "no alert");
+        Assert.Equal(Lang.Get("alertNotEnoughEnergy"), Active("UI_UIAlert").GetComponent<UIAlertView>().info);
+        Assert.DoesNotContain("user/battleStart", server.Acts);
+        Host.Tap(PathOf(Active("UI_UIAlert").GetComponent<UIAlertView>().closeObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIEnergy") != null, 60), "no energy screen");
+
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void AHitOnAWeakPointDealsThreeTimesTheAttackLessTheDefence()
+    {
+        ReturningUser();
+        StartToAreaMap();
+        BattleController battle = EnterStage(1);
+        Hero hero = battle.selectedHero.GetComponent<Hero>();
+        Monster monster = battle.monsterList[1].GetComponent<Monster>();
+        Assert.Equal(40, monster.remainingHp);    // monster 3002 at level 1 of its level table: HP 40, DP 1
+
+        // Attack 10, 5 % either way, less the defence 1; on a weak point three times the attack.
+        hero.OnHitMonster(10, monster.gameObject, monster.transform.position, false);
+        Assert.InRange(40 - monster.remainingHp, 8, 9);
+        int hp = monster.remainingHp;
+        hero.OnHitMonster(10, monster.gameObject, monster.transform.position, true);
+        Assert.InRange(hp - monster.remainingHp, 27, 30);
+        Assert.True(monster.remainingHp > 0);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
