@@ -62,6 +62,28 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void TheMapPagesThroughTheOpenAreas()
+    {
+        JsonObject user = ReturningUser();
+        user["user_stage"].AsArray().Add(JsonNode.Parse("{\"stage_id\": 10201, \"open_rank\": 1, \"cleared\": 0, \"mission\": [\"000\", \"000\", \"000\"]}"));
+        server.Journey.Save(user);
+        StartToAreaMap();
+        Assert.True(Scenes.RunUntil(() => Active("UICover") == null, 600), "the area map stays covered");
+        UIScrollList list = Host.Find("UI Area Root/AreaCamera/Anchor/Area/AreaList").GetComponent<UIScrollList>();
+        Assert.Equal(0, list.uiCenter.index);
+
+        // The next page is area 102 with its open stage; the one after it is 103's locked preview.
+        Assert.True(Host.Tap(PathOf(list.nextObject)));
+        Assert.True(Scenes.RunUntil(() => list.uiCenter.index == 1, 300), "no next page");
+        Assert.Equal(102, list.itemList[1].GetComponent<AreaView>().areaId);
+        Assert.True(Host.Find(PathOf(list.itemList[1]) + "/Stages/1").activeSelf);
+        Assert.Equal(103, list.itemList[list.itemList.Count - 1].GetComponent<AreaView>().areaId);
+        Assert.True(Host.Tap(PathOf(list.previousObject)));
+        Assert.True(Scenes.RunUntil(() => list.uiCenter.index == 0, 300), "no previous page");
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
     public void EscapeInBattleQuitsToTheMapWithTheEnergySpent()
     {
         JsonObject user = ReturningUser();
