@@ -84,6 +84,30 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void PauseLocksTheLauncherUntilPlayAndItsMenuQuitsTheBattle()
+    {
+        ReturningUser();
+        StartToAreaMap();
+        BattleController battle = EnterStage(1);
+
+        Assert.True(Host.Tap(UI + "UI_UIStage/pauseBtn"));
+        Assert.False(battle.launcher.Active);
+        Assert.True(battle.touchManager.touchLock);
+        Assert.True(Host.Tap(UI + "UI_UIStage/playBtn"));
+        Assert.True(battle.launcher.Active);
+        Assert.False(battle.touchManager.touchLock);
+
+        Assert.True(Host.Tap(UI + "UI_UIStage/pauseBtn"));
+        Assert.True(Host.Tap(UI + "UI_UIStage/returnBtn"));
+        UIConfirmView confirm = Active("UI_UIConfirm").GetComponent<UIConfirmView>();
+        Assert.Equal(Lang.Get("confirmReturnToArea"), confirm.info);
+        Host.Tap(PathOf(confirm.okObject));
+        Assert.Equal(2, BattleResult());
+        BackOnTheMap();
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
     public void EscapeInBattleQuitsToTheMapWithTheEnergySpent()
     {
         JsonObject user = ReturningUser();
