@@ -108,6 +108,26 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void TurningTheQueueWheelBringsAnotherHeroToTheLauncher()
+    {
+        ReturningUser();
+        StartToAreaMap();
+        BattleController battle = EnterStage(1);
+        GameObject first = battle.turnController.LaunchList[0];
+
+        // The wheel holds a portrait a hero of the launch list; a tap turns it, and the portrait it
+        // stops on heads the list.
+        Transform roles = Host.Find(UI + "UI_UIStage/roleChooseObject/rolesObject").transform;
+        Assert.Contains(first.GetComponent<Hero>(), Enumerable.Range(0, roles.childCount).Select(i => roles.GetChild(i).GetComponent<UIRoleChooseChild>().hero));
+        Assert.True(Host.Tap(PathOf(roles.GetChild(1).Find("btnObject").gameObject)));
+        Assert.True(Scenes.RunUntil(() => battle.turnController.LaunchList[0] != first, 600), "the queue keeps its order");
+        Assert.Equal(3, battle.turnController.LaunchList.Count);
+        Assert.Contains(first, battle.turnController.LaunchList);
+        Assert.True(Scenes.RunUntil(() => battle.selectedHero == battle.turnController.LaunchList[0], 300), "the launcher keeps its hero");
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
     public void EscapeInBattleQuitsToTheMapWithTheEnergySpent()
     {
         JsonObject user = ReturningUser();
