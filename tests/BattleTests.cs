@@ -16,6 +16,15 @@ public class BattleTests : GameTest
     /// <summary>On the area map: a stage, its first rank, the first helper, fight; runs to the battle's first launch turn.</summary>
     BattleController EnterStage(int stageNumber)
     {
+        TapFight(stageNumber);
+        Assert.True(Scenes.RunUntil(() => GameObject.Find("[Battle Controller]") != null, 1500), "no battle");
+        BattleController battle = GameController.Instance.battleController;
+        Assert.True(LaunchTurn(battle), "no launch turn");
+        return battle;
+    }
+
+    void TapFight(int stageNumber)
+    {
         // The map's cover keeps taps off until the area's requests are answered.
         Assert.True(Scenes.RunUntil(() => Active("UICover") == null, 600), "the area map stays covered");
         Assert.True(Host.Tap(Area101 + "/Stages/" + stageNumber));
@@ -25,10 +34,6 @@ public class BattleTests : GameTest
         Assert.True(Host.Tap(UI + "UI_UIChooseHelper/listObject/DragList/UI_UIUserHelper"));
         Assert.True(Scenes.RunUntil(() => Active("UI_UIInfoConfirm") != null, 60), "no party screen");
         Assert.True(Host.Tap(UI + "UI_UIInfoConfirm/fightObject"));
-        Assert.True(Scenes.RunUntil(() => GameObject.Find("[Battle Controller]") != null, 1500), "no battle");
-        BattleController battle = GameController.Instance.battleController;
-        Assert.True(LaunchTurn(battle), "no launch turn");
-        return battle;
     }
 
     static bool LaunchTurn(BattleController battle)
@@ -57,6 +62,72 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void TheMapPagesThroughTheOpenAreas()
+    {
+        JsonObject user = ReturningUser();
+        user["user_stage"].AsArray().Add(JsonNode.Parse("{\"stage_id\": 10201, \"open_rank\": 1, \"cleared\": 0, \"mission\": [\"000\", \"000\", \"000\"]}"));
+        server.Journey.Save(user);
+        StartToAreaMap();
+        Assert.True(Scenes.RunUntil(() => Active("UICover") == null, 600), "the area map stays covered");
+        UIScrollList list = Host.Find("UI Area Root/AreaCamera/Anchor/Area/AreaList").GetComponent<UIScrollList>();
+        Assert.Equal(0, list.uiCenter.index);
+
+        // The next page is area 102 with its open stage; the one after it is 103's locked preview.
+        Assert.True(Host.Tap(PathOf(list.nextObject)));
+        Assert.True(Scenes.RunUntil(() => list.uiCenter.index == 1, 300), "no next page");
+        Assert.Equal(102, list.itemList[1].GetComponent<AreaView>().areaId);
+        Assert.True(Host.Find(PathOf(list.itemList[1]) + "/Stages/1").activeSelf);
+        Assert.Equal(103, list.itemList[list.itemList.Count - 1].GetComponent<AreaView>().areaId);
+        Assert.True(Host.Tap(PathOf(list.previousObject)));
+        Assert.True(Scenes.RunUntil(() => list.uiCenter.index == 0, 300), "no previous page");
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void PauseLocksTheLauncherUntilPlayAndItsMenuQuitsTheBattle()
+    {
+        ReturningUser();
+        StartToAreaMap();
+        BattleController battle = EnterStage(1);
+
+        Assert.True(Host.Tap(UI + "UI_UIStage/pauseBtn"));
+        Assert.False(battle.launcher.Active);
+        Assert.True(battle.touchManager.touchLock);
+        Assert.True(Host.Tap(UI + "UI_UIStage/playBtn"));
+        Assert.True(battle.launcher.Active);
+        Assert.False(battle.touchManager.touchLock);
+
+        Assert.True(Host.Tap(UI + "UI_UIStage/pauseBtn"));
+        Assert.True(Host.Tap(UI + "UI_UIStage/returnBtn"));
+        UIConfirmView confirm = Active("UI_UIConfirm").GetComponent<UIConfirmView>();
+        Assert.Equal(Lang.Get("confirmReturnToArea"), confirm.info);
+        Host.Tap(PathOf(confirm.okObject));
+        Assert.Equal(2, BattleResult());
+        BackOnTheMap();
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void TurningTheQueueWheelBringsAnotherHeroToTheLauncher()
+    {
+        ReturningUser();
+        StartToAreaMap();
+        BattleController battle = EnterStage(1);
+        GameObject first = battle.turnController.LaunchList[0];
+
+        // The wheel holds a portrait a hero of the launch list; a tap turns it, and the portrait it
+        // stops on heads the list.
+        Transform roles = Host.Find(UI + "UI_UIStage/roleChooseObject/rolesObject").transform;
+        Assert.Contains(first.GetComponent<Hero>(), Enumerable.Range(0, roles.childCount).Select(i => roles.GetChild(i).GetComponent<UIRoleChooseChild>().hero));
+        Assert.True(Host.Tap(PathOf(roles.GetChild(1).Find("btnObject").gameObject)));
+        Assert.True(Scenes.RunUntil(() => battle.turnController.LaunchList[0] != first, 600), "the queue keeps its order");
+        Assert.Equal(3, battle.turnController.LaunchList.Count);
+        Assert.Contains(first, battle.turnController.LaunchList);
+        Assert.True(Scenes.RunUntil(() => battle.selectedHero == battle.turnController.LaunchList[0], 300), "the launcher keeps its hero");
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
     public void EscapeInBattleQuitsToTheMapWithTheEnergySpent()
     {
         JsonObject user = ReturningUser();
@@ -81,10 +152,48 @@ public class BattleTests : GameTest
         UIConfirmView confirm = Active("UI_UIConfirm").GetComponent<UIConfirmView>();
         Host.Tap(PathOf(confirm.okObject));
         Assert.Equal(2, BattleResult());
-        Assert.Null(server.Journey.Load((int)user["user_data"]["uid"])["battle"]);
 
         UIMainview main = BackOnTheMap();
+        Assert.Null(server.Journey.Load((int)user["user_data"]["uid"])["battle"]);
         Assert.Equal("6/10", main.energyLab.text);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void TooLittleEnergyOpensTheEnergyScreenInsteadOfTheBattle()
+    {
+        // The client's own check against the rank's cost: no request goes out.
+        JsonObject user = ReturningUser();
+        user["user_data"]["energy"] = 0;
+        server.Journey.Save(user);
+        StartToAreaMap();
+        TapFight(1);
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIAlert") != null, 600), "no alert");
+        Assert.Equal(Lang.Get("alertNotEnoughEnergy"), Active("UI_UIAlert").GetComponent<UIAlertView>().info);
+        Assert.DoesNotContain("user/battleStart", server.Acts);
+        Host.Tap(PathOf(Active("UI_UIAlert").GetComponent<UIAlertView>().closeObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIEnergy") != null, 60), "no energy screen");
+
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void AHitOnAWeakPointDealsThreeTimesTheAttackLessTheDefence()
+    {
+        ReturningUser();
+        StartToAreaMap();
+        BattleController battle = EnterStage(1);
+        Hero hero = battle.selectedHero.GetComponent<Hero>();
+        Monster monster = battle.monsterList[1].GetComponent<Monster>();
+        Assert.Equal(40, monster.remainingHp);    // monster 3002 at level 1 of its level table: HP 40, DP 1
+
+        // Attack 10, 5 % either way, less the defence 1; on a weak point three times the attack.
+        hero.OnHitMonster(10, monster.gameObject, monster.transform.position, false);
+        Assert.InRange(40 - monster.remainingHp, 8, 9);
+        int hp = monster.remainingHp;
+        hero.OnHitMonster(10, monster.gameObject, monster.transform.position, true);
+        Assert.InRange(hp - monster.remainingHp, 27, 30);
+        Assert.True(monster.remainingHp > 0);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
