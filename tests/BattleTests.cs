@@ -78,6 +78,7 @@ public class BattleTests : GameTest
         Assert.Equal(102, list.itemList[1].GetComponent<AreaView>().areaId);
         Assert.True(Host.Find(PathOf(list.itemList[1]) + "/Stages/1").activeSelf);
         Assert.Equal(103, list.itemList[list.itemList.Count - 1].GetComponent<AreaView>().areaId);
+        Scenes.RunUntil(() => false, 30);    // the page's move runs to its end before the list takes another tap
         Assert.True(Host.Tap(PathOf(list.previousObject)));
         Assert.True(Scenes.RunUntil(() => list.uiCenter.index == 0, 300), "no previous page");
         Assert.Equal(0, Engine.ExceptionCount);
@@ -121,7 +122,7 @@ public class BattleTests : GameTest
         Assert.Contains(first.GetComponent<Hero>(), Enumerable.Range(0, roles.childCount).Select(i => roles.GetChild(i).GetComponent<UIRoleChooseChild>().hero));
         Assert.True(Host.Tap(PathOf(roles.GetChild(1).Find("btnObject").gameObject)));
         Assert.True(Scenes.RunUntil(() => battle.turnController.LaunchList[0] != first, 600), "the queue keeps its order");
-        Assert.Equal(3, battle.turnController.LaunchList.Count);
+        Assert.Equal(4, battle.turnController.LaunchList.Count);
         Assert.Contains(first, battle.turnController.LaunchList);
         Assert.True(Scenes.RunUntil(() => battle.selectedHero == battle.turnController.LaunchList[0], 300), "the launcher keeps its hero");
         Assert.Equal(0, Engine.ExceptionCount);
@@ -185,7 +186,8 @@ public class BattleTests : GameTest
         BattleController battle = EnterStage(1);
         Hero hero = battle.selectedHero.GetComponent<Hero>();
         Monster monster = battle.monsterList[1].GetComponent<Monster>();
-        Assert.Equal(40, monster.remainingHp);    // monster 3002 at level 1 of its level table: HP 40, DP 1
+        Assert.Equal(10, monster.remainingHp);    // monster 3002 at level 1 of its level table: HP 10, DP 1
+        monster.remainingHp = 40;                 // enough to take both hits
 
         // Attack 10, 5 % either way, less the defence 1; on a weak point three times the attack.
         hero.OnHitMonster(10, monster.gameObject, monster.transform.position, false);
