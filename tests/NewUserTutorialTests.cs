@@ -1,0 +1,84 @@
+using Play;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A new user's tutorial (jobs.md 11.1) from the first start: the first two tutorial stages, the helper choice,
+/// to the weapon change of step 3 (the new user has no second weapon to wear: the server's battles drop no chest).
+/// </summary>
+public class NewUserTutorialTests : GameTest
+{
+    static void Cover(TUTORIAL_COVER_ID id, int frames = 3000)
+    {
+        GameObject cover = Wait("UI_UITutorialCover" + (int)id, frames);
+        Host.Tap(PathOf(cover) + "/closeObject");
+        Engine.RunFrame();
+    }
+
+    /// <summary>
+    /// Launches by finger drags until the stage's result screen can be closed; where the battle tutorial holds
+    /// the hero in flight, a tap on the hero once the hint shows lets its special attack go.
+    /// </summary>
+    static void PlayStageToTheResult()
+    {
+        Assert.True(Scenes.RunUntil(() => GameObject.Find("[Battle Controller]") != null, 3000), "no battle");
+        BattleController battle = GameController.Instance.battleController;
+        UIBattleOverView over = null;
+        for (int launch = 0; over == null; launch++)
+        {
+            Assert.True(Scenes.RunUntil(() => (over = Active("UI_UIBattleOver")?.GetComponent<UIBattleOverView>()) != null
+                || battle.selectedHero != null && battle.launcher.Active && battle.launcher.state == Launcher.State.Idle, 3000), "stuck in stage " + battle.stageVO.Id + " battle " + battle.currentBattleIndex + " launch " + launch + " lose " + (Active("UI_UIBattleLose") != null) + " list " + battle.turnController.LaunchList.Count + " sel " + (battle.selectedHero != null) + " " + battle.launcher.Active + " " + battle.launcher.state);
+            if (over != null)
+                break;
+            BattleTutorialManager tutorial = battle.GetComponent<BattleTutorialManager>();
+            Hero hero = battle.selectedHero.GetComponent<Hero>();
+            bool held = tutorial.heroSPAttackLock && tutorial.subStep != BattleTutorialManager.SubStep.Launch;
+            Assert.True(Host.Drag(PathOf(battle.launcher.gameObject), -200, held || tutorial.subStep == BattleTutorialManager.SubStep.Launch ? -102 : battle.stageVO.Id == 10101 ? -180 : new[] { -102, -140, -180 }[launch % 3]));
+            if (held)
+            {
+                // A taught point may first stop the hero for a help page, closed by a tap.
+                for (int pop = 0; pop < 3 && Scenes.RunUntil(() => hero.isFlyingPause && hero.spAttackEnabled || Active("UI_UIHelpPop") != null, 600) && !hero.spAttackEnabled; pop++)
+                {
+                    Host.Tap(PathOf(Active("UI_UIHelpPop")));
+                    Scenes.RunUntil(() => Active("UI_UIHelpPop") == null, 120);
+                }
+                Assert.True(hero.isFlyingPause && hero.spAttackEnabled, "no tap hint in stage " + battle.stageVO.Id + " battle " + battle.currentBattleIndex);
+                Assert.True(Host.Drag(PathOf(hero.gameObject), 0, 0));
+            }
+        }
+        Assert.True(Scenes.RunUntil(() => over.closeObject.activeInHierarchy, 3000), "the result screen keeps its close button");
+        Host.Tap(PathOf(over.closeObject));
+    }
+
+    [Fact]
+    public void NewUserIsLedFromTheFirstStartThroughTheFirstTwoStagesToTheWeaponChange()
+    {
+        Scenes.Start("Entrance", server.BaseUrl);
+
+        // Step 1: stage 1-1, its result, the experience screen closed by the cover.
+        PlayStageToTheResult();
+        Cover(TUTORIAL_COVER_ID.STEP1_2);
+        Assert.Equal(2, Global.UserData.tutorial);
+
+        // Step 2: stage 1-2 with the first helper.
+        Cover(TUTORIAL_COVER_ID.STEP2_2);
+        Cover(TUTORIAL_COVER_ID.STEP2_1);
+        Host.Tap(PathOf(Wait("UI_UIInfoConfirm").GetComponent<UIInfoConfirmView>().fightObject));
+        PlayStageToTheResult();
+        Assert.True(Scenes.RunUntil(() => Global.UserData.tutorial == 3, 600), "no step 3");
+
+        // Step 3 starts on the result: the lancer follower joins (taps close its pop-up and its demonstration), the
+        // experience is collected, the helper, no friend yet, is sent a request; then step 3's first pointer shows.
+        Host.Tap(PathOf(Wait("UI_UIPopupAnimation", 3000).GetComponent<UIPopupAnimationView>().closeObject));
+        Host.Tap(PathOf(Wait("UI_UIDemonstrate").GetComponent<UIDemonstrate>().closeObject));
+        Host.Tap(PathOf(Wait("UI_UIBattleOverExp").GetComponent<UIBattleOverExpView>().allBtnObject));
+        Host.Tap(PathOf(Wait("UI_UIApplyFriend", 3000).GetComponent<UIApplyFriend>().okObject));
+        Wait("UI_UITutorialCover" + (int)TUTORIAL_COVER_ID.STEP3_0, 3000);
+        Assert.Contains("user/applyForFriend", server.Acts);
+        Assert.IsType<StateTutorialStep3>(TutorialController.Instance.tutorialFSM.currentStateScript);
+        // The server learns the step only from saveStats: the result screen of stage 1-2 reported step 2.
+        Assert.Equal(2, (int)server.Journey.FindByDevice(SystemInfo.deviceUniqueIdentifier)["user_data"]["tutorial"]);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+}
