@@ -5,7 +5,7 @@ using Xunit;
 
 /// <summary>
 /// The side scenes (jobs.md section 13), each started by name as the start does and driven by its OnGUI
-/// buttons and taps: the stage editor, the monster viewer, the skill scene, the payment demo and the app-upgrade demo.
+/// buttons, taps and drags: the sandbox, the stage editor, the monster viewer, the skill scene, the payment demo and the app-upgrade demo.
 /// </summary>
 public class SideSceneTests : GameTest
 {
@@ -75,6 +75,40 @@ public class SideSceneTests : GameTest
     {
         Host.PressButton(button);
         Engine.RunFrame();
+    }
+
+    [Fact]
+    public void SandboxPlaysItsBattleToTheEndAndRetriesIt()
+    {
+        Scenes.Start("SandBox", server.BaseUrl);
+        Assert.True(Scenes.RunUntil(() => GameObject.Find("[Battle Controller]") != null, 1500), "no battle");
+        BattleController battle = BattleController.Instance;
+        Assert.True(LaunchTurn(battle), "no launch turn");
+        // The boot data's battle alone (Assets/Sandbox/Data/DefBootData.xml): 1010101 of stage 10101, heroes 1001-1004.
+        Assert.Equal(10101, battle.stageVO.Id);
+        Assert.Single(battle.stageVO.BattleList);
+        Assert.Equal(1010101, battle.stageVO.BattleList[0].Id);
+        Assert.Equal(new[] { 1001, 1002, 1003, 1004 }, battle.heroDataList.ConvertAll(h => h.heroId));
+
+        // Finger drags on the launcher, a low pull and a higher one in turn, until the battle is over.
+        for (int i = 0; i < 12 && Active("UI_UIBattleOver") == null; i++)
+        {
+            Assert.True(Host.Drag(PathOf(battle.launcher.gameObject), -200, i % 2 == 0 ? -102 : -140));
+            Assert.True(Scenes.RunUntil(() => Active("UI_UIBattleOver") != null || LaunchTurn(battle, 1), 3000), "the battle stopped");
+        }
+        Assert.NotNull(Active("UI_UIBattleOver"));
+        Assert.Equal(0, Engine.ExceptionCount);
+        Assert.Equal(BattleController.StageOverType.Win, battle.stageOverType);
+        Assert.All(battle.monsterList, m => Assert.True(m.GetComponent<Monster>().remainingHp <= 0));
+
+        // retry_battle (the HUD's retry button) plays the battle again.
+        Assert.True(Host.Tap("UI Root/Camera/Anchor/Active/UI_UIStage/retryBtn"));
+        Assert.True(Scenes.RunUntil(() => battle.monsterList.Count == 2 && battle.monsterList.TrueForAll(m => m.GetComponent<Monster>().remainingHp > 0) && LaunchTurn(battle, 1), 3000), "not played again");
+    }
+
+    static bool LaunchTurn(BattleController battle, int frames = 3000)
+    {
+        return Scenes.RunUntil(() => battle.selectedHero != null && battle.launcher.Active && battle.launcher.state == Launcher.State.Idle, frames);
     }
 
     [Fact]

@@ -29,6 +29,12 @@ namespace UnityEngine
         {
             if (p == m_Parent)
                 return;
+            // As in Unity, no transform becomes a child of itself or of one of its own children.
+            for (Transform t = p; t != null; t = t.m_Parent)
+            {
+                if (t == this)
+                    return;
+            }
             Vector3 pos = position;
             Quaternion rot = rotation;
             Vector3 scale = lossyScale;
