@@ -128,6 +128,22 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void ADragOffTheLauncherMovesTheCameraWhichReturnsToTheLaunch()
+    {
+        ReturningUser();
+        StartToAreaMap();
+        BattleController battle = EnterStage(1);
+        float x = Global.GameCamera.transform.position.x;
+
+        // A finger drag from the first monster, leftward: the view follows the finger to the right.
+        Assert.True(Host.Drag(PathOf(battle.monsterList[0]), -200, 0));
+        Assert.Equal(Launcher.State.Idle, battle.launcher.state);
+        Assert.True(Global.GameCamera.transform.position.x > x + 1, "the camera stays");
+        Assert.True(Scenes.RunUntil(() => Mathf.Abs(Global.GameCamera.transform.position.x - x) < 0.1f && LaunchTurnNow(battle), 600), "the camera stays off the launcher");
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
     public void EscapeInBattleQuitsToTheMapWithTheEnergySpent()
     {
         JsonObject user = ReturningUser();
