@@ -55,6 +55,19 @@ public class SideSceneTests : GameTest
         Assert.True(moved.x > added.x + 1 && moved.y > added.y, "not moved: " + moved);
 
         TapShown(Editor + "UnitSettingPanel/ButtonClose");
+
+        // An item from the unit list, picked as an item (not taken for a monster) and dragged.
+        TapShown(Editor + "EditorMenuPanel/MenuButton");
+        TapShown(Editor + "EditorMenuPanel/MainToolsPanel/Button4");
+        TapShown(Editor + "UnitReviewPanel/uiGridNode/item_0/ButtonSelect");
+        string item = Battle + "Items/item[101]_0";
+        Scenes.RunUntil(() => false, 60);
+        Assert.True(Host.Drag(item, 0, 0));
+        Assert.NotNull(Shown(Editor + "ItemSettingPanel"));
+        Assert.True(Host.Drag(item, -100, 40));
+        Vector3 itemMoved = Host.Find(item).transform.position;
+        TapShown(Editor + "ItemSettingPanel/ButtonClose");
+
         TapShown(Editor + "EditorMenuPanel/MenuButton");
         TapShown(Editor + "EditorMenuPanel/MainToolsPanel/Button2");
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "File/bundle_cfg_battle/battle_5.txt")));
@@ -64,10 +77,12 @@ public class SideSceneTests : GameTest
         TapShown(Editor + "EditorMenuPanel/MainToolsPanel/Button1");
         Engine.RunFrame();
         TapShown(Editor + "EditorStartPanel/NormalBattleInfoPanel/ButtonEdit");
-        Assert.True(Scenes.RunUntil(() => Shown(foe) != null, 600), "saved monster not loaded");
+        Assert.True(Scenes.RunUntil(() => Shown(foe) != null && Shown(item) != null, 600), "saved monster or item not loaded");
         Vector3 loaded = Host.Find(foe).transform.position;
         Assert.Equal(moved.x, loaded.x, 2);
         Assert.Equal(moved.y, loaded.y, 2);
+        Assert.Equal(itemMoved.x, Host.Find(item).transform.position.x, 2);
+        Assert.Equal(itemMoved.y, Host.Find(item).transform.position.y, 2);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 

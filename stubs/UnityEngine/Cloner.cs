@@ -46,6 +46,7 @@ namespace UnityEngine
             g.layer = src.layer;
             g.m_Placeholder = src.m_Placeholder;
             g.m_PlaceholderDepth = src.m_PlaceholderDepth;
+            g.m_Absent = src.m_Absent;
             Transform t = g.m_Transform;
             t.localPosition = src.m_Transform.localPosition;
             t.localRotation = src.m_Transform.localRotation;

@@ -12,6 +12,7 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_Placeholder;     // stands in for a prefab's contents: see Placeholders.cs
         internal int m_PlaceholderDepth;
+        internal List<Type> m_Absent;    // classes a prefab file says the object does not hold ("-Class")
         internal bool m_IsAsset;         // a loaded asset (prefab), not part of the scene
         string m_Tag = "Untagged";
 

@@ -15,6 +15,7 @@
 // these rules fill the rest. One line a thing, tab-indented under its owner; '#' starts a comment:
 //   Name                  an object: the first is the root, each other a child of the object above it
 //   +Class                a component of that class (by name) on the object above it
+//   -Class                the object above holds no component of that class: GetComponent gives null
 //   member = value        a field or property of the component above it (under an object: of the object,
 //                         its tag or layer; under +Transform: of its own transform, e.g. localPosition,
 //                         localScale): a number, boolean, enum name, vector "x, y, z" or
@@ -55,6 +56,8 @@ namespace UnityEngine
         public static Component AddMissing(GameObject go, Type type)
         {
             Type t = Concrete(type);
+            if (go.m_Absent != null && go.m_Absent.Exists(a => a.IsAssignableFrom(type)))
+                return null;
             return t == null ? null : Engine.AddComponent(go, t, true);
         }
 

@@ -45,6 +45,14 @@ namespace UnityEngine
                 {
                     throw new FormatException(file + ":" + (n + 1) + ": one root object a file");
                 }
+                else if (body[0] == '-' && parent.component == null)
+                {
+                    Type t = Engine.FindType(body.Substring(1).Trim());
+                    if (t == null)
+                        throw new FormatException(file + ":" + (n + 1) + ": no component class " + body.Substring(1));
+                    (parent.go.m_Absent ??= new List<Type>()).Add(t);
+                    continue;
+                }
                 else if (body[0] == '+')
                 {
                     Type t = Engine.FindType(body.Substring(1).Trim());

@@ -110,7 +110,7 @@ namespace Knight.StageEditor
             if (Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit))
             {
                 GameObject target = hit.collider.gameObject;
-                GameObject monster = EditorSelectionBox.GetMonsterModelObject(target);
+                GameObject monster = target.tag == "monster" || target.tag == "weakpoint" ? EditorSelectionBox.GetMonsterModelObject(target) : null;
                 if (monster != null)
                 {
                     target = monster;
