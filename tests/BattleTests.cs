@@ -263,11 +263,17 @@ public class BattleTests : GameTest
         Assert.Equal(2, battle.currentBattleIndex);
         Assert.True(Scenes.RunUntil(() => Active("UI_UIBattleOver").GetComponent<UIBattleOverView>().closeObject.activeSelf, 600), "the result screen keeps its close button");
 
-        // The result: battleComplete, the experience screen collected with Get All, back to the map.
+        // The result: battleComplete, the experience screen collected with Get All, then its chests the same way,
+        // back to the map.
         Host.Tap(UI + "UI_UIBattleOver/closeObject");
         Assert.Equal(0, BattleResult());
         Assert.True(Scenes.RunUntil(() => Active("UI_UIBattleOverExp") != null, 600), "no experience screen");
         Host.Tap(UI + "UI_UIBattleOverExp/allBtnObject");
+        Assert.True(Scenes.RunUntil(() => Host.Find(UI + "UI_UIBattleOverExp/bottomObject/WeaponContent").activeInHierarchy && Host.Find(UI + "UI_UIBattleOverExp/allBtnObject").activeInHierarchy, 600), "no chests");
+        Host.Tap(UI + "UI_UIBattleOverExp/allBtnObject");
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIPopupAnimation/bodyObject") != null, 600), "no new item shown");
+        Assert.Equal("SwordMan Blade", Host.Find(UI + "UI_UIPopupAnimation/nameLab").GetComponent<UILabel>().text);
+        Host.Tap(UI + "UI_UIPopupAnimation/closeObject");
         BackOnTheMap();
 
         JsonObject stored = server.Journey.Load((int)user["user_data"]["uid"]);
@@ -275,6 +281,8 @@ public class BattleTests : GameTest
         Assert.Equal(1, (int)cleared["cleared"]);
         Assert.Contains(stored["user_stage"].AsArray(), s => (int)s["stage_id"] == 10102);
         Assert.NotNull(Global.UserData.GetUserStage(10102));
+        Assert.Contains(stored["item_data"].AsArray(), it => (int)it["item_id"] == 1011002);
+        Assert.NotNull(Global.UserData.GetUserWeaponById(1011002));
         Assert.True(Scenes.RunUntil(() => Host.Find(Area101 + "/Stages/2").activeSelf, 600), "stage 2 stays locked on the map");
         Assert.Equal(0, Engine.ExceptionCount);
     }

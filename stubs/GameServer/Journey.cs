@@ -362,7 +362,8 @@ namespace GameServer
             Recover(user);
             int playId = Int(user["last_play_id"]) + 1;
             user["last_play_id"] = playId;
-            user["battle"] = new JsonObject { ["play_id"] = playId, ["stage_id"] = Int(req["stage_id"]), ["rank"] = Int(req["rank_id"]) };
+            JsonNode chests = catalog["rank_chests"][Str(req["rank_id"])], bossChests = catalog["boss_chests"];
+            user["battle"] = new JsonObject { ["play_id"] = playId, ["stage_id"] = Int(req["stage_id"]), ["rank"] = Int(req["rank_id"]), ["chests"] = chests.DeepClone() };
             return new JsonObject
             {
                 ["user_data"] = new JsonObject
@@ -374,8 +375,8 @@ namespace GameServer
                 {
                     ["battle_id"] = playId,
                     ["rnboss"] = server.RandomBoss && Int(Table("stage").First(s => Int(s["StageId"]) == Int(req["stage_id"]))["RandomBossBattleId"]) > 0 ? 1 : 0,
-                    ["drop_chest1"] = 0, ["drop_chest2"] = 0, ["drop_chest3"] = 0,
-                    ["drop_boss_chest1"] = 0, ["drop_boss_chest2"] = 0, ["drop_boss_chest3"] = 0,
+                    ["drop_chest1"] = Int(chests[0]), ["drop_chest2"] = Int(chests[1]), ["drop_chest3"] = Int(chests[2]),
+                    ["drop_boss_chest1"] = Int(bossChests[0]), ["drop_boss_chest2"] = Int(bossChests[1]), ["drop_boss_chest3"] = Int(bossChests[2]),
                     ["drop_exp"] = Int(catalog["battle_exp"]) * Math.Max(1, Int(rank["ExpMultiplier"])), ["drop_boss_exp"] = Int(rank["RandomBossExp"])
                 },
                 ["helper"] = new JsonObject { ["user_data"] = Player(Int(req["friend_id"])) ?? new JsonObject { ["uid"] = 0 } }
@@ -390,7 +391,8 @@ namespace GameServer
             user.Remove("battle");
             JsonNode ud = user["user_data"], value = user["chara_basic_value"];
             int result = Int(req["battle_result"]);
-            JsonArray changed = new JsonArray();
+            JsonArray changed = new JsonArray(), items = new JsonArray();
+            JsonObject detail = new JsonObject { ["chest1"] = new JsonArray(), ["chest2"] = new JsonArray(), ["chest3"] = new JsonArray() };
             ud["premium_ticket"] = Math.Max(0, Int(ud["premium_ticket"]) - Int(req["cost_premium_ticket"]));
             if (result == 0)
             {
@@ -430,6 +432,17 @@ namespace GameServer
                     user["user_stage"].AsArray().Add(opened);
                     changed.Add(opened.DeepClone());
                 }
+                JsonNode rank = Table("rank").First(r => Int(r["StageId"]) == stageId && Int(r["Number"]) == number);
+                for (int k = 1; k <= 3; k++)
+                {
+                    int count = Int(battle["chests"][k - 1]) + (Int(req["win_rnboss"]) == 1 ? Int(catalog["boss_chests"][k - 1]) : 0);
+                    for (int i = 0; i < count; i++)
+                    {
+                        int id = ChestItem(user, k, k == 3 && i >= Int(battle["chests"][2]) ? Str(rank["RandomBossChest3WeaponId"]) : "");
+                        Grant(user, id, 1, items);
+                        detail["chest" + k].AsArray().Add(id);
+                    }
+                }
             }
             return new JsonObject
             {
@@ -442,9 +455,9 @@ namespace GameServer
                     ["energy"] = Int(ud["energy"]), ["energy_recover_sec"] = Int(ud["energy_recover_sec"]),
                     ["max_energy"] = Int(ud["max_energy"]), ["continuous_login"] = Int(ud["continuous_login"])
                 },
-                ["item_data"] = new JsonArray(),
+                ["item_data"] = items,
                 ["chara_basic_value"] = new JsonObject { ["ap_level"] = Int(value["ap_level"]), ["hp_level"] = Int(value["hp_level"]) },
-                ["get_item_detail"] = new JsonObject { ["chest1"] = new JsonArray(), ["chest2"] = new JsonArray(), ["chest3"] = new JsonArray() },
+                ["get_item_detail"] = detail,
                 ["new_achieve"] = new JsonArray(),
                 ["mission_data"] = MissionData(user)
             };
@@ -725,6 +738,26 @@ namespace GameServer
                 },
                 ["mission_data"] = MissionData(user)
             };
+        }
+
+        /// <summary>
+        /// What a chest of the given rarity holds: one of the boss weapons ('#'-joined) when given, else a weapon of
+        /// that rarity for the user's hero, else any weapon of that rarity.
+        /// </summary>
+        int ChestItem(JsonObject user, int rarity, string bossWeapons)
+        {
+            if (draw == null)
+                draw = server.DrawSeed.HasValue ? new Random(server.DrawSeed.Value) : new Random();
+            if (bossWeapons != "")
+            {
+                string[] ids = bossWeapons.Split('#');
+                return int.Parse(ids[draw.Next(ids.Length)]);
+            }
+            List<JsonNode> weapons = Table("weapon").Where(w => Str(w["Type"]) == "weapon" && Int(w["Rarity"]) == rarity).ToList();
+            List<JsonNode> own = weapons.Where(w => 1000 + Int(w["WeaponId"]) / 10000 % 100 == Int(user["user_data"]["hero_id"])).ToList();
+            if (own.Count > 0)
+                weapons = own;
+            return Int(weapons[draw.Next(weapons.Count)]["WeaponId"]);
         }
 
         /// <summary>A reward of the weapon table: tickets count as tickets, anything else as items (added to items).</summary>
