@@ -51,6 +51,21 @@ public class NewUserTutorialTests : GameTest
         Host.Tap(PathOf(over.closeObject));
     }
 
+    /// <summary>The result's chest phase collected with Get All, each new weapon's popup closed.</summary>
+    static void Chests(params string[] news)
+    {
+        const string Over = "UI Root/Camera/Anchor/Active/UI_UIBattleOverExp/";
+        Assert.True(Scenes.RunUntil(() => Host.Find(Over + "bottomObject/WeaponContent").activeInHierarchy && Host.Find(Over + "allBtnObject").activeInHierarchy, 600), "no chests");
+        Host.Tap(Over + "allBtnObject");
+        foreach (string name in news)
+        {
+            Assert.True(Scenes.RunUntil(() => Active("UI_UIPopupAnimation/bodyObject") != null, 600), "no new " + name + " shown");
+            Assert.Equal(name, Active("UI_UIPopupAnimation").transform.Find("nameLab").GetComponent<UILabel>().text);
+            Host.Tap(PathOf(Active("UI_UIPopupAnimation").GetComponent<UIPopupAnimationView>().closeObject));
+            Engine.RunFrame();
+        }
+    }
+
     [Fact]
     public void NewUserIsLedFromTheFirstStartThroughTheFirstTwoStagesToTheWeaponChange()
     {
@@ -60,6 +75,7 @@ public class NewUserTutorialTests : GameTest
         PlayStageToTheResult();
         Cover(TUTORIAL_COVER_ID.STEP1_2);
         Assert.Equal(2, Global.UserData.tutorial);
+        Chests("SwordMan Blade");
 
         // Step 2: stage 1-2 with the first helper.
         Cover(TUTORIAL_COVER_ID.STEP2_2);
@@ -73,6 +89,7 @@ public class NewUserTutorialTests : GameTest
         Host.Tap(PathOf(Wait("UI_UIPopupAnimation", 3000).GetComponent<UIPopupAnimationView>().closeObject));
         Host.Tap(PathOf(Wait("UI_UIDemonstrate").GetComponent<UIDemonstrate>().closeObject));
         Host.Tap(PathOf(Wait("UI_UIBattleOverExp").GetComponent<UIBattleOverExpView>().allBtnObject));
+        Chests();
         Host.Tap(PathOf(Wait("UI_UIApplyFriend", 3000).GetComponent<UIApplyFriend>().okObject));
         Wait("UI_UITutorialCover" + (int)TUTORIAL_COVER_ID.STEP3_0, 3000);
         Assert.Contains("user/applyForFriend", server.Acts);
