@@ -248,25 +248,41 @@ public class BattleTests : GameTest
         StartToAreaMap();
         Assert.False(Host.Find(Area101 + "/Stages/2").activeSelf);
         BattleController battle = EnterStage(1);
+        UIStage hud = Active("UI_UIStage").GetComponent<UIStage>();
 
         // Each battle: a pull onto the first monster, again to finish it, a higher one onto the second
-        // (the third battle's boss after its intro); the heroes' turns finish what is left.
+        // (the third battle's boss after its intro); the heroes' turns finish what is left. The orbs and
+        // chests the dying monsters drop are watched as they fall.
         int[][] pulls = { new[] { -200, -102 }, new[] { -200, -102 }, new[] { -200, -140 } };
+        var drops = new System.Collections.Generic.HashSet<BattleDropItem>();
         while (!server.Acts.Contains("user/battleComplete") && Active("UI_UIBattleOver") == null)
         {
-            Assert.True(Scenes.RunUntil(() => Active("UI_UIBattleOver") != null || LaunchTurnNow(battle), 3000), "stuck in battle " + battle.currentBattleIndex);
+            Assert.True(Scenes.RunUntil(() => { drops.UnionWith(battle.GetComponentsInChildren<BattleDropItem>()); return Active("UI_UIBattleOver") != null || LaunchTurnNow(battle); }, 3000), "stuck in battle " + battle.currentBattleIndex);
             if (Active("UI_UIBattleOver") != null)
                 break;
             int[] pull = pulls[battle.turnController.turnNum % 3];
             Launch(battle, pull[0], pull[1]);
         }
         Assert.Equal(2, battle.currentBattleIndex);
+
+        // The drops: the chests battleStart answered for rank 1 (one of the first kind, one of the second) and
+        // the orbs of its drop_exp all fell and were counted, on the HUD too.
+        BattleInfoVO info = battle.battleInfoVO;
+        int[] exp = { info.exp1Num, info.exp2Num, info.exp3Num }, chests = { info.chest1Num, info.chest2Num, info.chest3Num };
+        Assert.Equal(new[] { 1, 1, 0 }, new[] { Global.CurrentStageInfo.chest1, Global.CurrentStageInfo.chest2, Global.CurrentStageInfo.chest3 });
+        Assert.Equal(new[] { 1, 1, 0 }, chests);
+        Assert.Equal(Global.CurrentStageInfo.exp, exp.Sum());
+        Assert.Equal(chests, new[] { BattleDropItem.Type.Chest1, BattleDropItem.Type.Chest2, BattleDropItem.Type.Chest3 }.Select(t => drops.Count(d => d.type == t)));
+        Assert.Equal(exp, new[] { BattleDropItem.Type.Exp1, BattleDropItem.Type.Exp2, BattleDropItem.Type.Exp3 }.Select(t => drops.Count(d => d.type == t)));
+        UILabel[] counts = { hud.item1Lab, hud.item2Lab, hud.item3Lab, hud.item4Lab, hud.item5Lab, hud.item6Lab };
+        Assert.True(Scenes.RunUntil(() => counts.Select(l => l.text).SequenceEqual(exp.Concat(chests).Select(n => n.ToString())), 120), "the HUD counts otherwise");
         Assert.True(Scenes.RunUntil(() => Active("UI_UIBattleOver").GetComponent<UIBattleOverView>().closeObject.activeSelf, 600), "the result screen keeps its close button");
 
         // The result: battleComplete, the experience screen collected with Get All, then its chests the same way,
         // back to the map.
         Host.Tap(UI + "UI_UIBattleOver/closeObject");
         Assert.Equal(0, BattleResult());
+        Assert.Equal(exp, new[] { Global.CurrentStageInfo.earn_exp1, Global.CurrentStageInfo.earn_exp2, Global.CurrentStageInfo.earn_exp3 });
         Assert.True(Scenes.RunUntil(() => Active("UI_UIBattleOverExp") != null, 600), "no experience screen");
         Host.Tap(UI + "UI_UIBattleOverExp/allBtnObject");
         Assert.True(Scenes.RunUntil(() => Host.Find(UI + "UI_UIBattleOverExp/bottomObject/WeaponContent").activeInHierarchy && Host.Find(UI + "UI_UIBattleOverExp/allBtnObject").activeInHierarchy, 600), "no chests");
