@@ -297,6 +297,7 @@ public class BattleTests : GameTest
         Assert.Equal(1, (int)cleared["cleared"]);
         Assert.Contains(stored["user_stage"].AsArray(), s => (int)s["stage_id"] == 10102);
         Assert.NotNull(Global.UserData.GetUserStage(10102));
+        Assert.Equal(exp.Sum(), (int)stored["user_data"]["exp"]);    // from 0, short of level 9's 110
         Assert.Contains(stored["item_data"].AsArray(), it => (int)it["item_id"] == 1011002);
         Assert.NotNull(Global.UserData.GetUserWeaponById(1011002));
         Assert.True(Scenes.RunUntil(() => Host.Find(Area101 + "/Stages/2").activeSelf, 600), "stage 2 stays locked on the map");
