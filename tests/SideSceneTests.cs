@@ -40,9 +40,7 @@ public class SideSceneTests : GameTest
         Assert.Equal(0, Host.Find(Battle + "Monsters").transform.childCount);
 
         // A monster from the unit list, selected and dragged.
-        TapShown(Editor + "EditorMenuPanel/MenuButton");
-        TapShown(Editor + "EditorMenuPanel/MainToolsPanel/Button3");
-        TapShown(Editor + "UnitReviewPanel/uiGridNode/item_0/ButtonSelect");
+        Tool("Button3", 0);
         string foe = Battle + "Monsters/Foe[0][3001]";
         Assert.True(Scenes.RunUntil(() => Shown(foe) != null, 60), "no monster added");
         // The camera pans to the new monster first.
@@ -56,10 +54,29 @@ public class SideSceneTests : GameTest
 
         TapShown(Editor + "UnitSettingPanel/ButtonClose");
 
+        // Its rank levels: rank 1's level typed after the 1 it holds, then OK.
+        Assert.True(Host.Drag(foe, 0, 0));
+        TapShown(Editor + "UnitSettingPanel/ButtonRankLeveling");
+        TapShown(Editor + "UnitSettingPanel/rankPanel/InputRank_0");
+        Type("5");
+        Key(KeyCode.Return);
+        TapShown(Editor + "UnitSettingPanel/rankPanel/buttonOK");
+        // Copied (half a unit up and left), then the original deleted: the copy, its rank levels with it, is what is saved.
+        TapShown(Editor + "UnitSettingPanel/ButtonCopy");
+        string copy = Battle + "Monsters/Foe[1][3001]";
+        Assert.True(Scenes.RunUntil(() => Shown(copy) != null, 60), "no copy");
+        Scenes.RunUntil(() => false, 60);
+        // A press at the original's feet meets its box alone.
+        Assert.True(Host.Drag(foe, 0, 0));
+        TapShown(Editor + "UnitSettingPanel/ButtonDelete");
+        Assert.Null(Shown(foe));
+        Assert.True(Host.Drag(copy, 0, 0));
+        Vector3 copied = Host.Find(copy).transform.position;
+        Assert.Equal(moved.x - 0.5f, copied.x, 2);
+        TapShown(Editor + "UnitSettingPanel/ButtonClose");
+
         // An item from the unit list, picked as an item (not taken for a monster) and dragged.
-        TapShown(Editor + "EditorMenuPanel/MenuButton");
-        TapShown(Editor + "EditorMenuPanel/MainToolsPanel/Button4");
-        TapShown(Editor + "UnitReviewPanel/uiGridNode/item_0/ButtonSelect");
+        Tool("Button4", 0);
         string item = Battle + "Items/item[101]_0";
         Scenes.RunUntil(() => false, 60);
         Assert.True(Host.Drag(item, 0, 0));
@@ -68,22 +85,78 @@ public class SideSceneTests : GameTest
         Vector3 itemMoved = Host.Find(item).transform.position;
         TapShown(Editor + "ItemSettingPanel/ButtonClose");
 
-        TapShown(Editor + "EditorMenuPanel/MenuButton");
-        TapShown(Editor + "EditorMenuPanel/MainToolsPanel/Button2");
+        // A cloud block (item 12 of the list, 305) and its tile count, typed after the 1 it holds.
+        Tool("Button4", 12);
+        string cloud = Battle + "Items/item[305]_1";
+        Scenes.RunUntil(() => false, 60);
+        Assert.True(Host.Drag(cloud, 0, 0));
+        TapShown(Editor + "ItemSettingPanel/inputTileX");
+        Type("2");
+        Key(KeyCode.Return);
+        TapShown(Editor + "ItemSettingPanel/ButtonClose");
+
+        // The hero start a step up, the left bind point a step right, the right one a step left.
+        Tool("Button5");
+        BattleController battle = BattleController.Instance;
+        Vector3 hero = battle.heroStartPos, left = battle.bindPosL, right = battle.bindPosR;
+        foreach (string step in new[] { "ButtonPos1", "movePad/buttonUp", "ButtonPos2", "movePad/buttonRight", "ButtonPos3", "movePad/buttonLeft", "ButtonSubmit" })
+            TapShown(Editor + "StartPosPanel/" + step);
+        Assert.Equal(hero.y + 0.1f, battle.heroStartPos.y, 2);
+
+        Tool("Button2");
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "File/bundle_cfg_battle/battle_5.txt")));
 
-        // Home, and the same battle opened again: the monster is where it was saved.
-        TapShown(Editor + "EditorMenuPanel/MenuButton");
-        TapShown(Editor + "EditorMenuPanel/MainToolsPanel/Button1");
+        // Home, and the same battle opened again: all as saved.
+        Tool("Button1");
         Engine.RunFrame();
         TapShown(Editor + "EditorStartPanel/NormalBattleInfoPanel/ButtonEdit");
-        Assert.True(Scenes.RunUntil(() => Shown(foe) != null && Shown(item) != null, 600), "saved monster or item not loaded");
-        Vector3 loaded = Host.Find(foe).transform.position;
-        Assert.Equal(moved.x, loaded.x, 2);
-        Assert.Equal(moved.y, loaded.y, 2);
-        Assert.Equal(itemMoved.x, Host.Find(item).transform.position.x, 2);
-        Assert.Equal(itemMoved.y, Host.Find(item).transform.position.y, 2);
+        Assert.True(Scenes.RunUntil(() => Shown(foe) != null && Shown(item) != null && Shown(cloud) != null, 600), "saved units not loaded");
+        Scenes.RunUntil(() => false, 30);
+        AssertSaved();
+
+        // An unsaved monster, then restart: the battle as saved again.
+        Tool("Button3", 0);
+        Assert.True(Scenes.RunUntil(() => Shown(copy) != null, 60), "no monster added");
+        Tool("Button0");
+        Assert.True(Scenes.RunUntil(() => Shown(foe) != null && Shown(cloud) != null, 600), "not restarted");
+        Scenes.RunUntil(() => false, 30);
+        AssertSaved();
         Assert.Equal(0, Engine.ExceptionCount);
+
+        // The copy alone, renumbered, with its rank levels; the crown; the cloud 12 tiles wide; the start points.
+        void AssertSaved()
+        {
+            Assert.Equal(1, Host.Find(Battle + "Monsters").transform.childCount);
+            Monster loaded = Host.Find(foe).GetComponent<Monster>();
+            Assert.Equal(copied.x, loaded.transform.position.x, 2);
+            Assert.Equal(copied.y, loaded.transform.position.y, 2);
+            Assert.Equal(1, loaded.cfgMonsterVO.Id);
+            Assert.StartsWith("15_", loaded.cfgMonsterVO.RankLevel);
+            Assert.Equal(itemMoved.x, Host.Find(item).transform.position.x, 2);
+            Assert.Equal(itemMoved.y, Host.Find(item).transform.position.y, 2);
+            Assert.Equal(12, Host.Find(cloud).GetComponent<BattleItem>().cfgItemVO.TileX);
+            Assert.Equal(BlockCloud.CLOUD_WIDTH_1 * 12, Host.Find(cloud + "/Body").GetComponent<tk2dTiledSprite>().dimensions.x);
+            battle = BattleController.Instance;
+            Assert.Equal(hero.y + 0.1f, battle.heroStartPos.y, 2);
+            Assert.Equal(left.x + 0.1f, battle.bindPosL.x, 2);
+            Assert.Equal(right.x - 0.1f, battle.bindPosR.x, 2);
+        }
+    }
+
+    // A button of the editor's tools (Button0-6), and for an add the unit list's entry picked.
+    static void Tool(string button, int unit = -1)
+    {
+        TapShown(Editor + "EditorMenuPanel/MenuButton");
+        TapShown(Editor + "EditorMenuPanel/MainToolsPanel/" + button);
+        if (unit >= 0)
+            TapShown(Editor + "UnitReviewPanel/uiGridNode/item_" + unit + "/ButtonSelect");
+    }
+
+    static void Key(KeyCode key)
+    {
+        Input.PressKey(key);
+        Engine.RunFrame();
+        Input.ReleaseKey(key);
     }
 
     static void Press(string button)
