@@ -1,11 +1,12 @@
 using Play;
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A new user's tutorial (jobs.md 11.1) from the first start: the first two tutorial stages, the helper choice,
-/// to the weapon change of step 3 (the new user has no second weapon to wear: the server's battles drop no chest).
+/// A new user's tutorial (jobs.md 11.1) from the first start: stages 1-1 to 1-3 with their chests, the helper choice,
+/// the weapon change with the chest's blade, the name and the summon, to the area map past the tutorial.
 /// </summary>
 public class NewUserTutorialTests : GameTest
 {
@@ -66,12 +67,25 @@ public class NewUserTutorialTests : GameTest
         }
     }
 
+    /// <summary>The story dialog read to its end, a tap on its next button a line.</summary>
+    static void ReadStoryDialog()
+    {
+        UIStoryDialogView dialog = Wait("UI_UIStoryDialog", 600).GetComponent<UIStoryDialogView>();
+        while (dialog != null)
+        {
+            Assert.True(Scenes.RunUntil(() => dialog == null || dialog.nextObject.activeInHierarchy, 600), "the story dialog stops");
+            if (dialog != null)
+                Host.Tap(PathOf(dialog.nextObject));
+            Engine.RunFrame();
+        }
+    }
+
     [Fact]
-    public void NewUserIsLedFromTheFirstStartThroughTheFirstTwoStagesToTheWeaponChange()
+    public void NewUserIsLedFromTheFirstStartThroughTheTutorialToTheAreaMap()
     {
         Scenes.Start("Entrance", server.BaseUrl);
 
-        // Step 1: stage 1-1, its result, the experience screen closed by the cover.
+        // Step 1: stage 1-1, its result, the experience collected by the cover, then its chests (the new Blade).
         PlayStageToTheResult();
         Cover(TUTORIAL_COVER_ID.STEP1_2);
         Assert.Equal(2, Global.UserData.tutorial);
@@ -85,7 +99,7 @@ public class NewUserTutorialTests : GameTest
         Assert.True(Scenes.RunUntil(() => Global.UserData.tutorial == 3, 600), "no step 3");
 
         // Step 3 starts on the result: the lancer follower joins (taps close its pop-up and its demonstration), the
-        // experience is collected, the helper, no friend yet, is sent a request; then step 3's first pointer shows.
+        // experience and the chests are collected, the helper, no friend yet, is sent a request; then step 3's first pointer shows.
         Host.Tap(PathOf(Wait("UI_UIPopupAnimation", 3000).GetComponent<UIPopupAnimationView>().closeObject));
         Host.Tap(PathOf(Wait("UI_UIDemonstrate").GetComponent<UIDemonstrate>().closeObject));
         Host.Tap(PathOf(Wait("UI_UIBattleOverExp").GetComponent<UIBattleOverExpView>().allBtnObject));
@@ -96,6 +110,54 @@ public class NewUserTutorialTests : GameTest
         Assert.IsType<StateTutorialStep3>(TutorialController.Instance.tutorialFSM.currentStateScript);
         // The server learns the step only from saveStats: the result screen of stage 1-2 reported step 2.
         Assert.Equal(2, (int)server.Journey.FindByDevice(SystemInfo.deviceUniqueIdentifier)["user_data"]["tutorial"]);
+
+        // Step 3: the story dialog read, the menu, its hero icon, the hero screen's weapon, the page's second weapon
+        // (the Blade), equip, close.
+        ReadStoryDialog();
+        Cover(TUTORIAL_COVER_ID.STEP3_0);
+        Cover(TUTORIAL_COVER_ID.STEP3_1);
+        Cover(TUTORIAL_COVER_ID.STEP3_2);
+        Cover(TUTORIAL_COVER_ID.STEP3_3);
+        Cover(TUTORIAL_COVER_ID.STEP3_4);
+        Cover(TUTORIAL_COVER_ID.STEP3_0_CHANGED);
+        Cover(TUTORIAL_COVER_ID.STEP3_5);
+        Assert.True(Scenes.RunUntil(() => Global.UserData.tutorial == 4, 600), "no step 4");
+        Assert.Equal(1011002, Global.UserData.user_equiped.weapon_id);
+        Assert.Equal(3, (int)server.Journey.FindByDevice(SystemInfo.deviceUniqueIdentifier)["user_data"]["tutorial"]);
+
+        // Step 4: stage 1-3 with the first helper, like step 2; step 5 starts on its result, collected by hand.
+        Cover(TUTORIAL_COVER_ID.STEP4_2);
+        Cover(TUTORIAL_COVER_ID.STEP4_1);
+        Host.Tap(PathOf(Wait("UI_UIInfoConfirm").GetComponent<UIInfoConfirmView>().fightObject));
+        PlayStageToTheResult();
+        Assert.True(Scenes.RunUntil(() => Global.UserData.tutorial == 5, 600), "no step 5");
+        Host.Tap(PathOf(Wait("UI_UIBattleOverExp").GetComponent<UIBattleOverExpView>().allBtnObject));
+        Chests();
+        Host.Tap(PathOf(Wait("UI_UIApplyFriend", 3000).GetComponent<UIApplyFriend>().okObject));
+
+        // Step 5: the name offered is taken.
+        UIChangeName name = Wait("UI_UIChangeName", 3000).GetComponent<UIChangeName>();
+        Host.Tap(PathOf(name.okObject));
+
+        // Step 6: the premium summon; the new user's few premium tickets end the tutorial on its screen.
+        Cover(TUTORIAL_COVER_ID.STEP6_0);
+        Assert.True(Scenes.RunUntil(() => Global.UserData.tutorial == 8, 600), "no end of the tutorial");
+        Host.Tap(PathOf(Wait("UI_UIGachaInfo").GetComponent<UIGachaInfoView>().closeObject));
+        Scenes.RunUntil(() => Active("UI_UIGachaInfo") == null, 300);
+        Host.Tap(PathOf(Wait("UI_UIGacha").GetComponent<UIGachaView>().closeObject));
+
+        // Back on the area map: the home screen's full icons; the extended preload done, help step 1 points at the mission.
+        Wait("UI_UITutorialCover" + (int)TUTORIAL_COVER_ID.STEP1_MISSION, 3000);
+        UIMainview main = Active("UI_UIMain").GetComponent<UIMainview>();
+        Assert.NotNull(Active("Area"));
+        Assert.True(main.shopObject.activeSelf && main.energyObject.activeSelf && main.missionObject.activeSelf);
+        Assert.Null(TutorialController.Instance.tutorialFSM.currentStateScript);
+        Assert.IsType<StateTHelpStep1>(TutorialController.Instance.helpFSM.currentStateScript);
+        JsonObject stored = server.Journey.FindByDevice(SystemInfo.deviceUniqueIdentifier);
+        Assert.Equal(Global.UserData.name, (string)stored["user_data"]["name"]);
+        Assert.Equal(1011002, (int)stored["user_equiped"]["weapon_id"]);
+        // The server learns the step only from saveStats: stage 1-3's battle reported step 4, the last it hears.
+        Assert.Equal(4, (int)stored["user_data"]["tutorial"]);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 }
