@@ -28,13 +28,13 @@ public class BattleSkillTests : GameTest
         int[] hp = monsters.Select(m => m.remainingHp).ToArray();
         Assert.All(hp, h => Assert.True(h > 0));
 
-        // Tapped over the monsters, the wizard rains fireballs ahead of it; they end both.
+        // Tapped over the monsters, the wizard rains fireballs ahead of it (where each falls is random); they hit.
         Assert.True(Host.Drag(PathOf(battle.launcher.gameObject), -200, -102));
         Assert.True(Scenes.RunUntil(() => wizard.actFSM.currentState == HeroActFSM.States.Fly && wizard.x > 5.5f, 600), "no flight over the monsters");
         Assert.True(Host.Drag(PathOf(wizard.gameObject), 0, 0));
         Assert.Equal(HeroActFSM.States.SPAttack, wizard.actFSM.currentState);
         Assert.IsType<HeroAM_Wizard>(wizard.attackModule);
-        Assert.True(Scenes.RunUntil(() => monsters.All(m => m.remainingHp <= 0), 120), "the fireballs hit no monster");
+        Assert.True(Scenes.RunUntil(() => monsters.Where((m, i) => m.remainingHp < hp[i]).Any(), 120), "the fireballs hit no monster");
         Assert.Equal(HeroActFSM.States.SPAttack, wizard.actFSM.currentState);
         Assert.Equal(0, Engine.ExceptionCount);
     }

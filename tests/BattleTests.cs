@@ -265,12 +265,12 @@ public class BattleTests : GameTest
         }
         Assert.Equal(2, battle.currentBattleIndex);
 
-        // The drops: the chests battleStart answered for rank 1 (one of the first kind, one of the second) and
+        // The drops: the chests battleStart answered for rank 1 (one of each kind, the third the boss's) and
         // the orbs of its drop_exp all fell and were counted, on the HUD too.
         BattleInfoVO info = battle.battleInfoVO;
         int[] exp = { info.exp1Num, info.exp2Num, info.exp3Num }, chests = { info.chest1Num, info.chest2Num, info.chest3Num };
-        Assert.Equal(new[] { 1, 1, 0 }, new[] { Global.CurrentStageInfo.chest1, Global.CurrentStageInfo.chest2, Global.CurrentStageInfo.chest3 });
-        Assert.Equal(new[] { 1, 1, 0 }, chests);
+        Assert.Equal(new[] { 1, 1, 1 }, new[] { Global.CurrentStageInfo.chest1, Global.CurrentStageInfo.chest2, Global.CurrentStageInfo.chest3 });
+        Assert.Equal(new[] { 1, 1, 1 }, chests);
         Assert.Equal(Global.CurrentStageInfo.exp, exp.Sum());
         Assert.Equal(chests, new[] { BattleDropItem.Type.Chest1, BattleDropItem.Type.Chest2, BattleDropItem.Type.Chest3 }.Select(t => drops.Count(d => d.type == t)));
         Assert.Equal(exp, new[] { BattleDropItem.Type.Exp1, BattleDropItem.Type.Exp2, BattleDropItem.Type.Exp3 }.Select(t => drops.Count(d => d.type == t)));
@@ -287,9 +287,12 @@ public class BattleTests : GameTest
         Host.Tap(UI + "UI_UIBattleOverExp/allBtnObject");
         Assert.True(Scenes.RunUntil(() => Host.Find(UI + "UI_UIBattleOverExp/bottomObject/WeaponContent").activeInHierarchy && Host.Find(UI + "UI_UIBattleOverExp/allBtnObject").activeInHierarchy, 600), "no chests");
         Host.Tap(UI + "UI_UIBattleOverExp/allBtnObject");
-        Assert.True(Scenes.RunUntil(() => Active("UI_UIPopupAnimation/bodyObject") != null, 600), "no new item shown");
-        Assert.Equal("SwordMan Blade", Host.Find(UI + "UI_UIPopupAnimation/nameLab").GetComponent<UILabel>().text);
-        Host.Tap(UI + "UI_UIPopupAnimation/closeObject");
+        foreach (string name in new[] { "SwordMan Blade", "SwordMan Saber" })
+        {
+            Assert.True(Scenes.RunUntil(() => Active("UI_UIPopupAnimation/bodyObject") != null && Host.Find(UI + "UI_UIPopupAnimation/nameLab").GetComponent<UILabel>().text == name, 600), "no new " + name + " shown");
+            Host.Tap(UI + "UI_UIPopupAnimation/closeObject");
+            Engine.RunFrame();
+        }
         BackOnTheMap();
 
         JsonObject stored = server.Journey.Load((int)user["user_data"]["uid"]);

@@ -60,8 +60,7 @@ public class NewUserTutorialTests : GameTest
         Host.Tap(Over + "allBtnObject");
         foreach (string name in news)
         {
-            Assert.True(Scenes.RunUntil(() => Active("UI_UIPopupAnimation/bodyObject") != null, 600), "no new " + name + " shown");
-            Assert.Equal(name, Active("UI_UIPopupAnimation").transform.Find("nameLab").GetComponent<UILabel>().text);
+            Assert.True(Scenes.RunUntil(() => Active("UI_UIPopupAnimation/bodyObject") != null && Active("UI_UIPopupAnimation").transform.Find("nameLab").GetComponent<UILabel>().text == name, 600), "no new " + name + " shown");
             Host.Tap(PathOf(Active("UI_UIPopupAnimation").GetComponent<UIPopupAnimationView>().closeObject));
             Engine.RunFrame();
         }
@@ -85,11 +84,11 @@ public class NewUserTutorialTests : GameTest
     {
         Scenes.Start("Entrance", server.BaseUrl);
 
-        // Step 1: stage 1-1, its result, the experience collected by the cover, then its chests (the new Blade).
+        // Step 1: stage 1-1, its result, the experience collected by the cover, then its chests (the new Blade and Saber).
         PlayStageToTheResult();
         Cover(TUTORIAL_COVER_ID.STEP1_2);
         Assert.Equal(2, Global.UserData.tutorial);
-        Chests("SwordMan Blade");
+        Chests("SwordMan Blade", "SwordMan Saber");
 
         // Step 2: stage 1-2 with the first helper.
         Cover(TUTORIAL_COVER_ID.STEP2_2);
@@ -147,7 +146,9 @@ public class NewUserTutorialTests : GameTest
         Host.Tap(PathOf(Wait("UI_UIGacha").GetComponent<UIGachaView>().closeObject));
 
         // Back on the area map: the home screen's full icons; the extended preload done, help step 1 points at the mission.
+        // Its weapon pointer takes the page's third weapon (StateTHelpStep1), the Saber.
         Wait("UI_UITutorialCover" + (int)TUTORIAL_COVER_ID.STEP1_MISSION, 3000);
+        Assert.Equal(3, Global.UserData.GetUserWeapons(0)[0].Count);
         UIMainview main = Active("UI_UIMain").GetComponent<UIMainview>();
         Assert.NotNull(Active("Area"));
         Assert.True(main.shopObject.activeSelf && main.energyObject.activeSelf && main.missionObject.activeSelf);
