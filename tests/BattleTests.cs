@@ -109,22 +109,26 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void TurningTheQueueWheelBringsAnotherHeroToTheLauncher()
+    public void DraggingAPortraitTurnsTheQueueWheelAndBringsItsHeroToTheLauncher()
     {
         ReturningUser();
         StartToAreaMap();
         BattleController battle = EnterStage(1);
         GameObject first = battle.turnController.LaunchList[0];
+        UIStage stage = Active("UI_UIStage").GetComponent<UIStage>();
+        Assert.True(Scenes.RunUntil(() => stage.roleChooseObject.transform.localPosition.x == 15 && !stage.IsInvoking("DelayRoleShow"), 60), "the wheel stays hidden");
 
-        // The wheel holds a portrait a hero of the launch list; a tap turns it, and the portrait it
-        // stops on heads the list.
-        Transform roles = Host.Find(UI + "UI_UIStage/roleChooseObject/rolesObject").transform;
+        // The wheel in the screen's top-left corner holds a portrait a hero of the launch list; a finger
+        // drag from the one above the chosen, down and left, turns it there, and its hero heads the list.
+        Transform roles = stage.roleChooseObject.GetComponent<UIRoleChoose>().rolesObject.transform;
         Assert.Contains(first.GetComponent<Hero>(), Enumerable.Range(0, roles.childCount).Select(i => roles.GetChild(i).GetComponent<UIRoleChooseChild>().hero));
-        Assert.True(Host.Tap(PathOf(roles.GetChild(1).Find("btnObject").gameObject)));
-        Assert.True(Scenes.RunUntil(() => battle.turnController.LaunchList[0] != first, 600), "the queue keeps its order");
+        UIRoleChooseChild above = Enumerable.Range(0, roles.childCount).Select(i => roles.GetChild(i).GetComponent<UIRoleChooseChild>()).First(c => Mathf.Abs(c.w + 0.35f) < 0.01f);
+        Assert.True(Host.Drag(PathOf(above.btnObject), -15, -15));
+        Assert.Equal(Launcher.State.Idle, battle.launcher.state);
+        Assert.True(Scenes.RunUntil(() => battle.turnController.LaunchList[0] == above.hero.gameObject, 600), "the queue keeps its order");
         Assert.Equal(4, battle.turnController.LaunchList.Count);
         Assert.Contains(first, battle.turnController.LaunchList);
-        Assert.True(Scenes.RunUntil(() => battle.selectedHero == battle.turnController.LaunchList[0], 300), "the launcher keeps its hero");
+        Assert.True(Scenes.RunUntil(() => battle.selectedHero == above.hero.gameObject && LaunchTurnNow(battle), 300), "the launcher keeps its hero");
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
@@ -141,6 +145,31 @@ public class BattleTests : GameTest
         Assert.Equal(Launcher.State.Idle, battle.launcher.state);
         Assert.True(Global.GameCamera.transform.position.x > x + 1, "the camera stays");
         Assert.True(Scenes.RunUntil(() => Mathf.Abs(Global.GameCamera.transform.position.x - x) < 0.1f && LaunchTurnNow(battle), 600), "the camera stays off the launcher");
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void APinchZoomsTheCameraOutWhichReturnsToTheLaunchAtTheNewSize()
+    {
+        ReturningUser();
+        StartToAreaMap();
+        BattleController battle = EnterStage(1);
+        GameCamera camera = battle.gameCamera;
+        float size = camera.cameraSize;
+
+        // Two fingers on the first monster brought together: the view widens, the launcher and the
+        // wheel go; let go, the camera returns to its left bind point, which at the size the pinch left
+        // stands further right on the camera's path.
+        Vector3 bind = camera.transform.position;
+        Assert.True(Host.Pinch(PathOf(battle.monsterList[0]), -400));
+        Assert.True(camera.cameraSize > size + 0.5f, "the camera keeps its size");
+        Assert.False(battle.launcher.Active);
+        Assert.True(Scenes.RunUntil(() => LaunchTurnNow(battle), 600), "the camera stays off the launcher");
+        Assert.Equal(camera.userSetSize, camera.cameraSize, 2);
+        Assert.True(camera.cameraSize > size + 0.5f, "the size the pinch set is lost");
+        Vector3 to = camera.GetPosWithPath(camera.bindPointL, 0);
+        Assert.True(Mathf.Abs(to.x - camera.transform.position.x) < 0.05f && Mathf.Abs(to.y - camera.transform.position.y) < 0.05f, "the camera stays off its bind point");
+        Assert.True(camera.transform.position.x > bind.x, "the wider view stands where the narrow one did");
         Assert.Equal(0, Engine.ExceptionCount);
     }
 

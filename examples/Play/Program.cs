@@ -4,7 +4,7 @@
 // --platform the Entrance scene's Platform and the device's; default Android).
 // Starts the server stand-in on a free loopback port (unless --server is given), builds the scene and runs
 // frames while reading commands from standard input: frames N, tap <object path>, drag <object path> <dx> <dy>,
-// key <KeyCode>, type <text>, pause, resume, press <OnGUI button text>, dump, quit. It stops at the end of input.
+// pinch <object path> <d>, key <KeyCode>, type <text>, pause, resume, press <OnGUI button text>, dump, quit. It stops at the end of input.
 using System;
 using UnityEngine;
 
@@ -62,6 +62,13 @@ namespace Play
                             || !Host.Drag(string.Join(" ", d, 0, d.Length - 2), dx, dy))
                             Console.WriteLine("drag <active object path> <dx> <dy>");
                         break;
+                    case "pinch":
+                        // Two fingers on the object moved apart by d pixels (together when d < 0) (Host.Pinch).
+                        int sp = rest.LastIndexOf(' ');
+                        float pd;
+                        if (sp < 0 || !float.TryParse(rest.Substring(sp + 1), out pd) || !Host.Pinch(rest.Substring(0, sp), pd))
+                            Console.WriteLine("pinch <active object path> <d>");
+                        break;
                     case "key":
                         KeyCode key;
                         if (!Enum.TryParse(rest, out key)) { Console.WriteLine("no key " + rest); break; }
@@ -91,7 +98,7 @@ namespace Play
                         if (server != null) server.Stop();
                         return 0;
                     default:
-                        Console.WriteLine("commands: frames N, tap <path>, drag <path> <dx> <dy>, key <KeyCode>, type <text>, pause, resume, press <button text>, dump, quit");
+                        Console.WriteLine("commands: frames N, tap <path>, drag <path> <dx> <dy>, pinch <path> <d>, key <KeyCode>, type <text>, pause, resume, press <button text>, dump, quit");
                         break;
                 }
             }

@@ -363,6 +363,9 @@ namespace Play
             anchor.AddComponent<UIAnchor>();
             NewChild("Active", anchor.transform);
             NewChild("Cache", anchor.transform);
+            // NGUI's UIRoot scales the root so that 768 layout units (UIElement.iScreenHeight) span the
+            // screen's height, seen through its camera's orthographic size 1.
+            uiRoot.transform.localScale = Vector3.one * (2f / 768f);
             return guiCamera;
         }
 

@@ -11,6 +11,9 @@
 //                                   button (finger 0) pressed at the object's screen point, moved there over
 //                                   DragFrames frames and released, a frame each (the camera that shows it: the
 //                                   nearest camera above it, else the first enabled root camera).
+//   Host.Pinch(path, d)             a two-finger pinch on the object: touches 0 and 1 put down across its screen point
+//                                   (PinchGap pixels either side), moved apart by d pixels in all (together when d < 0)
+//                                   over DragFrames frames and lifted, a frame each (the camera as for Drag).
 //   Host.SendNative(name, method, arg)   a native plug-in's reply: GameObject.Find(name).SendMessage(...).
 //   Host.SendNativeLater(...)       the same, delivered at the start of the next frame (as Unity's bridge
 //                                   delivers UnitySendMessage on the main thread).
@@ -97,6 +100,30 @@ namespace UnityEngine
             }
             Input.ReleaseMouseButton(0);
             Engine.RunFrame();
+            return true;
+        }
+
+        public const float PinchGap = 250f;
+
+        public static bool Pinch(string path, float d)
+        {
+            GameObject go = Find(path);
+            if (go == null || !go.activeInHierarchy)
+            {
+                Debug.Log("[engine] pinch: no active object " + path);
+                return false;
+            }
+            Camera cam = CameraOf(go);
+            Vector3 c = cam == null ? new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f) : cam.WorldToScreenPoint(go.transform.position);
+            for (int i = 0; i <= DragFrames + 1; i++)
+            {
+                float half = PinchGap + d * Math.Min(i, DragFrames) / DragFrames * 0.5f;
+                TouchPhase phase = i <= DragFrames ? default(TouchPhase) : TouchPhase.Ended;
+                Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(c.x - half, c.y), phase = phase },
+                    new Touch { fingerId = 1, position = new Vector2(c.x + half, c.y), phase = phase });
+                Engine.RunFrame();
+            }
+            Input.SetTouches();
             return true;
         }
 
