@@ -61,6 +61,16 @@ public class BattleTests : GameTest
         return Active("UI_UIMain").GetComponent<UIMainview>();
     }
 
+    /// <summary>Back on the map: the helper's friend prompt closed, the party's pose after the battle.</summary>
+    static HeroGroupActFSM.States PartyPose()
+    {
+        UIApplyFriend apply = Wait("UI_UIApplyFriend", 300).GetComponent<UIApplyFriend>();
+        Host.Tap(PathOf(apply.closeObject));
+        HeroGroup party = GameController.Instance.areaController.roleObject.GetComponent<HeroGroup>();
+        Assert.True(Scenes.RunUntil(() => party.actFSM != null && party.actFSM.currentState != HeroGroupActFSM.States.Idle, 300), "the party stands idle");
+        return party.actFSM.currentState;
+    }
+
     [Fact]
     public void TheMapPagesThroughTheOpenAreas()
     {
@@ -264,6 +274,7 @@ public class BattleTests : GameTest
         Host.Tap(UI + "UI_UIBattleLose/quitObject");
         Assert.Equal(1, BattleResult());
         BackOnTheMap();
+        Assert.Equal(HeroGroupActFSM.States.Lose, PartyPose());
         JsonObject stored = server.Journey.Load((int)user["user_data"]["uid"]);
         Assert.Equal(3456, (int)stored["user_data"]["coin"]);
         Assert.DoesNotContain(stored["user_stage"].AsArray(), s => (int)s["stage_id"] == 10102);
@@ -274,6 +285,12 @@ public class BattleTests : GameTest
     public void StageIsWonByClearingItsBattlesAndTheNextStageOpens()
     {
         JsonObject user = ReturningUser();
+        // Five short of level 9's 110 (hero_leveling), the equipment evolved once: a level-0 item needs no
+        // exp (the weapon table's Exp 0), so it is full, and orbs of its kind give coins in place of exp.
+        user["user_data"]["exp"] = 105;
+        foreach (JsonNode item in user["item_data"].AsArray())
+            item["item_level"] = 1;
+        server.Journey.Save(user);
         StartToAreaMap();
         Assert.False(Host.Find(Area101 + "/Stages/2").activeSelf);
         BattleController battle = EnterStage(1);
@@ -292,16 +309,28 @@ public class BattleTests : GameTest
         Assert.Equal(2, battle.currentBattleIndex);
         Assert.True(Scenes.RunUntil(() => Active("UI_UIBattleOver").GetComponent<UIBattleOverView>().closeObject.activeSelf, 600), "the result screen keeps its close button");
 
-        // The result: battleComplete, the experience screen collected with Get All, back to the map.
+        // The result: battleComplete, the experience screen collected with Get All, where the fifth orb
+        // (one exp each at rank 1) lifts the hero to level 10, as the reply did, and its level-up waits to be
+        // closed; back to the map.
         Host.Tap(UI + "UI_UIBattleOver/closeObject");
         Assert.Equal(0, BattleResult());
         Assert.True(Scenes.RunUntil(() => Active("UI_UIBattleOverExp") != null, 600), "no experience screen");
+        int earned = Global.CurrentStageInfo.earn_exp1 + Global.CurrentStageInfo.earn_exp2 + Global.CurrentStageInfo.earn_exp3;
+        Assert.True(earned >= 5, "orbs " + earned);
         Host.Tap(UI + "UI_UIBattleOverExp/allBtnObject");
+        UILevelupView levelup = Wait("UI_UILevelup", 1200).GetComponent<UILevelupView>();
+        Assert.Equal("10", levelup.levelLab.text);
+        Assert.Equal(10, Global.UserData.level);
+        Assert.True(Scenes.RunUntil(() => levelup.closeObject.GetComponent<UIButtonMessage>().functionName == "OnCloseTap", 300), "the level-up keeps its close button");
+        Host.Tap(PathOf(levelup.closeObject));
         BackOnTheMap();
+        Assert.Equal(HeroGroupActFSM.States.Win, PartyPose());
 
         JsonObject stored = server.Journey.Load((int)user["user_data"]["uid"]);
         JsonNode cleared = stored["user_stage"].AsArray().First(s => (int)s["stage_id"] == 10101);
         Assert.Equal(1, (int)cleared["cleared"]);
+        Assert.Equal(10, (int)stored["user_data"]["level"]);
+        Assert.Equal(105 + earned - 110, (int)stored["user_data"]["exp"]);
         Assert.Contains(stored["user_stage"].AsArray(), s => (int)s["stage_id"] == 10102);
         Assert.NotNull(Global.UserData.GetUserStage(10102));
         Assert.True(Scenes.RunUntil(() => Host.Find(Area101 + "/Stages/2").activeSelf, 600), "stage 2 stays locked on the map");
