@@ -61,6 +61,16 @@ public class BattleTests : GameTest
         return Active("UI_UIMain").GetComponent<UIMainview>();
     }
 
+    /// <summary>Back on the map: the helper's friend prompt closed, the party's pose after the battle.</summary>
+    static HeroGroupActFSM.States PartyPose()
+    {
+        UIApplyFriend apply = Wait("UI_UIApplyFriend", 300).GetComponent<UIApplyFriend>();
+        Host.Tap(PathOf(apply.closeObject));
+        HeroGroup party = GameController.Instance.areaController.roleObject.GetComponent<HeroGroup>();
+        Assert.True(Scenes.RunUntil(() => party.actFSM != null && party.actFSM.currentState != HeroGroupActFSM.States.Idle, 300), "the party stands idle");
+        return party.actFSM.currentState;
+    }
+
     [Fact]
     public void TheMapPagesThroughTheOpenAreas()
     {
@@ -109,22 +119,26 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void TurningTheQueueWheelBringsAnotherHeroToTheLauncher()
+    public void DraggingAPortraitTurnsTheQueueWheelAndBringsItsHeroToTheLauncher()
     {
         ReturningUser();
         StartToAreaMap();
         BattleController battle = EnterStage(1);
         GameObject first = battle.turnController.LaunchList[0];
+        UIStage stage = Active("UI_UIStage").GetComponent<UIStage>();
+        Assert.True(Scenes.RunUntil(() => stage.roleChooseObject.transform.localPosition.x == 15 && !stage.IsInvoking("DelayRoleShow"), 60), "the wheel stays hidden");
 
-        // The wheel holds a portrait a hero of the launch list; a tap turns it, and the portrait it
-        // stops on heads the list.
-        Transform roles = Host.Find(UI + "UI_UIStage/roleChooseObject/rolesObject").transform;
+        // The wheel in the screen's top-left corner holds a portrait a hero of the launch list; a finger
+        // drag from the one above the chosen, down and left, turns it there, and its hero heads the list.
+        Transform roles = stage.roleChooseObject.GetComponent<UIRoleChoose>().rolesObject.transform;
         Assert.Contains(first.GetComponent<Hero>(), Enumerable.Range(0, roles.childCount).Select(i => roles.GetChild(i).GetComponent<UIRoleChooseChild>().hero));
-        Assert.True(Host.Tap(PathOf(roles.GetChild(1).Find("btnObject").gameObject)));
-        Assert.True(Scenes.RunUntil(() => battle.turnController.LaunchList[0] != first, 600), "the queue keeps its order");
+        UIRoleChooseChild above = Enumerable.Range(0, roles.childCount).Select(i => roles.GetChild(i).GetComponent<UIRoleChooseChild>()).First(c => Mathf.Abs(c.w + 0.35f) < 0.01f);
+        Assert.True(Host.Drag(PathOf(above.btnObject), -15, -15));
+        Assert.Equal(Launcher.State.Idle, battle.launcher.state);
+        Assert.True(Scenes.RunUntil(() => battle.turnController.LaunchList[0] == above.hero.gameObject, 600), "the queue keeps its order");
         Assert.Equal(4, battle.turnController.LaunchList.Count);
         Assert.Contains(first, battle.turnController.LaunchList);
-        Assert.True(Scenes.RunUntil(() => battle.selectedHero == battle.turnController.LaunchList[0], 300), "the launcher keeps its hero");
+        Assert.True(Scenes.RunUntil(() => battle.selectedHero == above.hero.gameObject && LaunchTurnNow(battle), 300), "the launcher keeps its hero");
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
@@ -141,6 +155,31 @@ public class BattleTests : GameTest
         Assert.Equal(Launcher.State.Idle, battle.launcher.state);
         Assert.True(Global.GameCamera.transform.position.x > x + 1, "the camera stays");
         Assert.True(Scenes.RunUntil(() => Mathf.Abs(Global.GameCamera.transform.position.x - x) < 0.1f && LaunchTurnNow(battle), 600), "the camera stays off the launcher");
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void APinchZoomsTheCameraOutWhichReturnsToTheLaunchAtTheNewSize()
+    {
+        ReturningUser();
+        StartToAreaMap();
+        BattleController battle = EnterStage(1);
+        GameCamera camera = battle.gameCamera;
+        float size = camera.cameraSize;
+
+        // Two fingers on the first monster brought together: the view widens, the launcher and the
+        // wheel go; let go, the camera returns to its left bind point, which at the size the pinch left
+        // stands further right on the camera's path.
+        Vector3 bind = camera.transform.position;
+        Assert.True(Host.Pinch(PathOf(battle.monsterList[0]), -400));
+        Assert.True(camera.cameraSize > size + 0.5f, "the camera keeps its size");
+        Assert.False(battle.launcher.Active);
+        Assert.True(Scenes.RunUntil(() => LaunchTurnNow(battle), 600), "the camera stays off the launcher");
+        Assert.Equal(camera.userSetSize, camera.cameraSize, 2);
+        Assert.True(camera.cameraSize > size + 0.5f, "the size the pinch set is lost");
+        Vector3 to = camera.GetPosWithPath(camera.bindPointL, 0);
+        Assert.True(Mathf.Abs(to.x - camera.transform.position.x) < 0.05f && Mathf.Abs(to.y - camera.transform.position.y) < 0.05f, "the camera stays off its bind point");
+        Assert.True(camera.transform.position.x > bind.x, "the wider view stands where the narrow one did");
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
@@ -235,6 +274,7 @@ public class BattleTests : GameTest
         Host.Tap(UI + "UI_UIBattleLose/quitObject");
         Assert.Equal(1, BattleResult());
         BackOnTheMap();
+        Assert.Equal(HeroGroupActFSM.States.Lose, PartyPose());
         JsonObject stored = server.Journey.Load((int)user["user_data"]["uid"]);
         Assert.Equal(3456, (int)stored["user_data"]["coin"]);
         Assert.DoesNotContain(stored["user_stage"].AsArray(), s => (int)s["stage_id"] == 10102);
@@ -245,6 +285,12 @@ public class BattleTests : GameTest
     public void StageIsWonByClearingItsBattlesAndTheNextStageOpens()
     {
         JsonObject user = ReturningUser();
+        // Five short of level 9's 110 (hero_leveling), the equipment evolved once: a level-0 item needs no
+        // exp (the weapon table's Exp 0), so it is full, and orbs of its kind give coins in place of exp.
+        user["user_data"]["exp"] = 105;
+        foreach (JsonNode item in user["item_data"].AsArray())
+            item["item_level"] = 1;
+        server.Journey.Save(user);
         StartToAreaMap();
         Assert.False(Host.Find(Area101 + "/Stages/2").activeSelf);
         BattleController battle = EnterStage(1);
@@ -278,13 +324,21 @@ public class BattleTests : GameTest
         Assert.True(Scenes.RunUntil(() => counts.Select(l => l.text).SequenceEqual(exp.Concat(chests).Select(n => n.ToString())), 120), "the HUD counts otherwise");
         Assert.True(Scenes.RunUntil(() => Active("UI_UIBattleOver").GetComponent<UIBattleOverView>().closeObject.activeSelf, 600), "the result screen keeps its close button");
 
-        // The result: battleComplete, the experience screen collected with Get All, then its chests the same way,
-        // back to the map.
+        // The result: battleComplete, the experience screen collected with Get All, where the fifth orb
+        // (one exp each at rank 1) lifts the hero to level 10, as the reply did, and its level-up waits to be
+        // closed; then its chests the same way, each new weapon's popup closed; back to the map.
         Host.Tap(UI + "UI_UIBattleOver/closeObject");
         Assert.Equal(0, BattleResult());
         Assert.Equal(exp, new[] { Global.CurrentStageInfo.earn_exp1, Global.CurrentStageInfo.earn_exp2, Global.CurrentStageInfo.earn_exp3 });
         Assert.True(Scenes.RunUntil(() => Active("UI_UIBattleOverExp") != null, 600), "no experience screen");
+        int earned = Global.CurrentStageInfo.earn_exp1 + Global.CurrentStageInfo.earn_exp2 + Global.CurrentStageInfo.earn_exp3;
+        Assert.True(earned >= 5, "orbs " + earned);
         Host.Tap(UI + "UI_UIBattleOverExp/allBtnObject");
+        UILevelupView levelup = Wait("UI_UILevelup", 1200).GetComponent<UILevelupView>();
+        Assert.Equal("10", levelup.levelLab.text);
+        Assert.Equal(10, Global.UserData.level);
+        Assert.True(Scenes.RunUntil(() => levelup.closeObject.GetComponent<UIButtonMessage>().functionName == "OnCloseTap", 300), "the level-up keeps its close button");
+        Host.Tap(PathOf(levelup.closeObject));
         Assert.True(Scenes.RunUntil(() => Host.Find(UI + "UI_UIBattleOverExp/bottomObject/WeaponContent").activeInHierarchy && Host.Find(UI + "UI_UIBattleOverExp/allBtnObject").activeInHierarchy, 600), "no chests");
         Host.Tap(UI + "UI_UIBattleOverExp/allBtnObject");
         foreach (string name in new[] { "SwordMan Blade", "SwordMan Saber" })
@@ -294,13 +348,15 @@ public class BattleTests : GameTest
             Engine.RunFrame();
         }
         BackOnTheMap();
+        Assert.Equal(HeroGroupActFSM.States.Win, PartyPose());
 
         JsonObject stored = server.Journey.Load((int)user["user_data"]["uid"]);
         JsonNode cleared = stored["user_stage"].AsArray().First(s => (int)s["stage_id"] == 10101);
         Assert.Equal(1, (int)cleared["cleared"]);
+        Assert.Equal(10, (int)stored["user_data"]["level"]);
+        Assert.Equal(105 + earned - 110, (int)stored["user_data"]["exp"]);
         Assert.Contains(stored["user_stage"].AsArray(), s => (int)s["stage_id"] == 10102);
         Assert.NotNull(Global.UserData.GetUserStage(10102));
-        Assert.Equal(exp.Sum(), (int)stored["user_data"]["exp"]);    // from 0, short of level 9's 110
         Assert.Contains(stored["item_data"].AsArray(), it => (int)it["item_id"] == 1011002);
         Assert.NotNull(Global.UserData.GetUserWeaponById(1011002));
         Assert.True(Scenes.RunUntil(() => Host.Find(Area101 + "/Stages/2").activeSelf, 600), "stage 2 stays locked on the map");
