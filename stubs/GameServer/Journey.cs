@@ -377,7 +377,7 @@ namespace GameServer
                     ["rnboss"] = server.RandomBoss && Int(Table("stage").First(s => Int(s["StageId"]) == Int(req["stage_id"]))["RandomBossBattleId"]) > 0 ? 1 : 0,
                     ["drop_chest1"] = Int(chests[0]), ["drop_chest2"] = Int(chests[1]), ["drop_chest3"] = Int(chests[2]),
                     ["drop_boss_chest1"] = Int(bossChests[0]), ["drop_boss_chest2"] = Int(bossChests[1]), ["drop_boss_chest3"] = Int(bossChests[2]),
-                    ["drop_exp"] = Int(catalog["battle_exp"]) * Math.Max(1, Int(rank["ExpMultiplier"])), ["drop_boss_exp"] = Int(rank["RandomBossExp"])
+                    ["drop_exp"] = Int(catalog["battle_exp"]), ["drop_boss_exp"] = Int(rank["RandomBossExp"])
                 },
                 ["helper"] = new JsonObject { ["user_data"] = Player(Int(req["friend_id"])) ?? new JsonObject { ["uid"] = 0 } }
             };
@@ -398,7 +398,10 @@ namespace GameServer
             {
                 ud["coin"] = Int(ud["coin"]) + Int(req["earn_coin"]);
                 user["weekly_score"] = Int(user["weekly_score"]) + Int(req["earn_coin"]);
-                int exp = Int(ud["exp"]) + Int(req["earn_exp1"]) + Int(req["earn_exp2"]) + Int(req["earn_exp3"]), level = Int(ud["level"]);
+                // Each orb is worth the rank's ExpMultiplier, as the experience screen counts it.
+                int stageId = Int(battle["stage_id"]), number = Int(battle["rank"]);
+                JsonNode rank = Table("rank").First(r => Int(r["StageId"]) == stageId && Int(r["Number"]) == number);
+                int exp = Int(ud["exp"]) + (Int(req["earn_exp1"]) + Int(req["earn_exp2"]) + Int(req["earn_exp3"])) * Math.Max(1, Int(rank["ExpMultiplier"])), level = Int(ud["level"]);
                 JsonNode row = Level(level);
                 while (row != null && Level(level + 1) != null && exp >= Int(row["Xp"]))
                 {
@@ -414,7 +417,6 @@ namespace GameServer
                     value["ap_level"] = Int(row["ApSum"]);
                     value["hp_level"] = Int(row["HpSum"]);
                 }
-                int stageId = Int(battle["stage_id"]), number = Int(battle["rank"]);
                 JsonNode us = StageOf(user, stageId);
                 string mission = Str(req["mission"]), old = Str(us["mission"][number - 1]);
                 char[] merged = old.PadRight(mission.Length, '0').ToCharArray();
@@ -432,7 +434,6 @@ namespace GameServer
                     user["user_stage"].AsArray().Add(opened);
                     changed.Add(opened.DeepClone());
                 }
-                JsonNode rank = Table("rank").First(r => Int(r["StageId"]) == stageId && Int(r["Number"]) == number);
                 for (int k = 1; k <= 3; k++)
                 {
                     int count = Int(battle["chests"][k - 1]) + (Int(req["win_rnboss"]) == 1 ? Int(catalog["boss_chests"][k - 1]) : 0);
