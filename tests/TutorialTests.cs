@@ -40,6 +40,36 @@ public class TutorialTests : GameTest
         Cover(TUTORIAL_COVER_ID.STEP1_MENU_HERO);
     }
 
+    /// <summary>
+    /// The stored user's story mission (before) is done, its stage cleared; claimed on the mission screen it
+    /// brings the next mission (next), whose help step (T) starts: its story dialog's lines (keys) are tapped
+    /// through, the mission screen closed and the help step's first cover tapped.
+    /// </summary>
+    THelpFSM ClaimedStoryMissionsHelpStep<T>(JsonObject user, int before, int stage, int next, params string[] keys)
+    {
+        user["mission_id"] = before;
+        user["user_stage"].AsArray().Add(new JsonObject { ["stage_id"] = stage, ["open_rank"] = 1, ["cleared"] = 1, ["mission"] = new JsonArray("000", "000", "000") });
+        server.Journey.Save(user);
+        UIMainview main = StartToAreaMap();
+        Host.Tap(PathOf(main.missionObject));
+        UIMissionStoryPanel panel = Wait("UI_UIMissionView").GetComponentInChildren<UIMissionStoryPanel>();
+        Host.Tap(PathOf(panel.btnFinish.gameObject));
+        Assert.True(Scenes.RunUntil(() => panel.contentVo.missionId == next, 120), "no next mission");
+        THelpFSM help = TutorialController.Instance.helpFSM;
+        Assert.IsType<T>(help.currentStateScript);
+        foreach (string key in keys)
+        {
+            UIStoryDialogView dialog = Wait("UI_UIStoryDialog").GetComponent<UIStoryDialogView>();
+            Assert.True(Scenes.RunUntil(() => dialog.nextObject.activeSelf, 300), "no line " + key);
+            Assert.Equal(Lang.Get(key), dialog.dialogText.text);
+            Host.Tap(PathOf(dialog.nextObject));
+        }
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIStoryDialog") == null, 300), "the dialog stays");
+        Host.Tap(PathOf(Wait("UI_UIMissionView").GetComponent<UIMissionView>().closeObject));
+        Cover(TUTORIAL_COVER_ID.STEP1_MISSION_CLOSE);
+        return help;
+    }
+
     [Fact]
     public void StoredUserAtStep2IsLedToStage2WithTheFirstHelper()
     {
@@ -182,6 +212,66 @@ public class TutorialTests : GameTest
         Scenes.RunUntil(() => false, 60);
         Assert.Null(Active("UI_UITutorialCover" + (int)TUTORIAL_COVER_ID.STEP6_1));
         Assert.DoesNotContain("user/playGacha", server.Acts);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void ClaimedStoryMissionStartsHelpStep3WhichLevelsTheFirstFollower()
+    {
+        JsonObject user = ReturningUser();
+        THelpFSM help = ClaimedStoryMissionsHelpStep<StateTHelpStep3>(user, 107, 10150, 102, "story6_1", "story6_2");
+        Cover(TUTORIAL_COVER_ID.STEP3_MENU);
+        Cover(TUTORIAL_COVER_ID.STEP3_MENU_FOLLOWER);
+
+        // The cover's tap upgrades the follower the list centres, once its cards are built and one is centred.
+        UIFollowerUpgradeView upgrade = Wait("UI_UIFollowerUpgrade").GetComponent<UIFollowerUpgradeView>();
+        Assert.True(Scenes.RunUntil(() => upgrade.upgradePriceLab.text != "", 120), "no follower centred");
+        Cover(TUTORIAL_COVER_ID.STEP3_FOLLOWER_UPGRADE);
+        Assert.True(help.state == null);
+        Host.Tap(PathOf(upgrade.closeObject));
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/upgradeFollower"), 120), "no upgrade sent");
+        Assert.Equal(2, (int)Stored(user)["user_follower"][0]["follower_level"]);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void ClaimedStoryMissionStartsHelpStep5WhichEvolvesTheMaxedWeaponWithTheRewardedCopy()
+    {
+        JsonObject user = ReturningUser();
+        JsonNode sword = user["item_data"].AsArray().First(it => (int)it["item_id"] == 1011001);
+        sword["max_flg"] = 1;
+        sword["item_point"] = 80;    // one copy's 20 points fill the 100 of level 0
+        THelpFSM help = ClaimedStoryMissionsHelpStep<StateTHelpStep5>(user, 105, 10105, 107, "story8_1", "story8_2");
+        Cover(TUTORIAL_COVER_ID.STEP1_MENU);
+        Cover(TUTORIAL_COVER_ID.STEP5_MENU_HERO);
+        Cover(TUTORIAL_COVER_ID.STEP5_EVOLVE);
+        Cover(TUTORIAL_COVER_ID.STEP5_EVOLVE_OPEN);
+        Cover(TUTORIAL_COVER_ID.STEP5_EVOLVE_CONFIRM);
+        Cover(TUTORIAL_COVER_ID.STEP5_STUFF_INFO);
+        Cover(TUTORIAL_COVER_ID.STEP5_CONFIRM);
+
+        Assert.True(help.state == null);
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/upgradeItem"), 120), "no evolve sent");
+        sword = Stored(user)["item_data"].AsArray().First(it => (int)it["item_id"] == 1011001);
+        Assert.Equal(1, (int)sword["item_level"]);
+        Assert.Equal(1, (int)sword["item_count"]);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void ClaimedStoryMissionStartsHelpStep6WhichEndsOnThePremiumSummon()
+    {
+        JsonObject user = ReturningUser();
+        user["user_data"]["premium_ticket"] = 50;
+        THelpFSM help = ClaimedStoryMissionsHelpStep<StateTHelpStep6>(user, 104, 10104, 105);
+        Cover(TUTORIAL_COVER_ID.STEP6_MENU);
+        Cover(TUTORIAL_COVER_ID.STEP6_GACHA_OPEN);
+        Cover(TUTORIAL_COVER_ID.STEP6_GACHA_INFO_OPEN);
+        Cover(TUTORIAL_COVER_ID.STEP6_BACK);
+
+        Assert.True(help.state == null);
+        Assert.NotNull(Active("UI_UISummon"));
+        Assert.Equal(45, (int)Stored(user)["user_data"]["premium_ticket"]);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 }
