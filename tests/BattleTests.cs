@@ -355,6 +355,7 @@ public class BattleTests : GameTest
         Assert.Equal(1, (int)cleared["cleared"]);
         Assert.Equal(10, (int)stored["user_data"]["level"]);
         Assert.Equal(105 + earned - 110, (int)stored["user_data"]["exp"]);
+        Assert.Equal(Global.CurrentStageInfo.earn_exp1, (int)stored["item_data"].AsArray().First(it => (int)it["item_id"] == 1011001)["item_exp"]);
         Assert.Contains(stored["user_stage"].AsArray(), s => (int)s["stage_id"] == 10102);
         Assert.NotNull(Global.UserData.GetUserStage(10102));
         Assert.Contains(stored["item_data"].AsArray(), it => (int)it["item_id"] == 1011002);

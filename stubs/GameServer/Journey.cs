@@ -398,10 +398,32 @@ namespace GameServer
             {
                 ud["coin"] = Int(ud["coin"]) + Int(req["earn_coin"]);
                 user["weekly_score"] = Int(user["weekly_score"]) + Int(req["earn_coin"]);
-                // Each orb is worth the rank's ExpMultiplier, as the experience screen counts it.
+                // As the experience screen counts them: each orb of a column is worth the rank's ExpMultiplier to the
+                // equipped item of that column (weapon, accessory, princess) and as much to the hero, until the item
+                // is full at its level; a full item's orb pays ten coins a point instead.
                 int stageId = Int(battle["stage_id"]), number = Int(battle["rank"]);
                 JsonNode rank = Table("rank").First(r => Int(r["StageId"]) == stageId && Int(r["Number"]) == number);
-                int exp = Int(ud["exp"]) + (Int(req["earn_exp1"]) + Int(req["earn_exp2"]) + Int(req["earn_exp3"])) * Math.Max(1, Int(rank["ExpMultiplier"])), level = Int(ud["level"]);
+                int multiplier = Math.Max(1, Int(rank["ExpMultiplier"])), exp = Int(ud["exp"]), level = Int(ud["level"]);
+                string[] slots = { "weapon_id", "acce_id", "princess_id" };
+                for (int k = 0; k < 3; k++)
+                {
+                    JsonNode item = user["item_data"].AsArray().FirstOrDefault(it => Int(it["item_id"]) == Int(user["user_equiped"][slots[k]]));
+                    JsonNode kind = item == null ? null : Table("weapon").First(w => Int(w["WeaponId"]) == Int(item["item_id"]));
+                    for (int orb = 0; orb < Int(req["earn_exp" + (k + 1)]); orb++)
+                    {
+                        int need = kind == null ? 0 : Int(kind[Int(item["item_level"]) == 0 ? "Exp" : "Exp" + Int(item["item_level"])]);
+                        if (item == null || Int(item["item_exp"]) >= need)
+                        {
+                            ud["coin"] = Int(ud["coin"]) + multiplier * 10;
+                            continue;
+                        }
+                        item["item_exp"] = Math.Min(need, Int(item["item_exp"]) + multiplier);
+                        item["max_flg"] = Int(item["item_exp"]) >= need ? 1 : 0;
+                        exp += multiplier;
+                    }
+                    if (item != null && Int(req["earn_exp" + (k + 1)]) > 0)
+                        items.Add(item.DeepClone());
+                }
                 JsonNode row = Level(level);
                 while (row != null && Level(level + 1) != null && exp >= Int(row["Xp"]))
                 {
