@@ -17,7 +17,7 @@
 //   +Class                a component of that class (by name) on the object above it
 //   -Class                the object above holds no component of that class: GetComponent gives null
 //   member = value        a field or property of the component above it (under an object: of the object,
-//                         its tag or layer; under +Transform: of its own transform, e.g. localPosition,
+//                         its tag or layer, or m_ActiveSelf = false for one saved inactive; under +Transform: of its own transform, e.g. localPosition,
 //                         localScale): a number, boolean, enum name, vector "x, y, z" or
 //                         text as written; an object by its path from the root ("." the root), for a
 //                         component type that object's component; nothing written leaves an object
