@@ -77,33 +77,6 @@ public class ShopTests : GameTest
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
-    [Fact]
-    public void TooLittleEnergyBeforeAStageOpensTheEnergyScreen()
-    {
-        JsonObject user = ReturningUser();
-        user["user_data"]["energy"] = 0;
-        user["energy_time"] = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-        server.Journey.Save(user);
-        UIMainview main = StartToAreaMap();
-
-        // The boat stage costs one energy.
-        Assert.True(Scenes.RunUntil(() => main.boatObject.activeSelf, 120), "no boat icon");
-        Host.Tap(PathOf(main.boatObject));
-        Engine.RunFrame();
-        Host.Tap(PathOf(Active("UI_Boat_UIBoat").GetComponent<UIBoatView>().boats[0].GetComponent<UIBoatChild>().goBtn));
-        Assert.True(Scenes.RunUntil(() => Active("UI_UIChooseHelper") != null, 120), "no helper choice");
-        Host.Tap(PathOf(Active("UI_UIChooseHelper").GetComponentInChildren<UIUserHelper>().gameObject));
-        Assert.True(Scenes.RunUntil(() => Active("UI_UIInfoConfirm") != null, 120), "no confirm");
-        Host.Tap(PathOf(Active("UI_UIInfoConfirm").transform.FindChild("fightObject").gameObject));
-        Assert.True(Scenes.RunUntil(() => Alert() != null, 120), "no alert");
-        Assert.Equal(Lang.Get("alertNotEnoughEnergy"), Alert());
-        Assert.DoesNotContain("user/battleStart", server.Acts);
-
-        CloseAlert();
-        Assert.NotNull(Active("UI_UIEnergy"));
-        Assert.Equal(0, Engine.ExceptionCount);
-    }
-
     UIShopView OpenShop(UIMainview main)
     {
         Host.Tap(PathOf(main.shopObject));

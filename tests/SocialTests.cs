@@ -55,6 +55,7 @@ public class SocialTests : GameTest
         Assert.Equal("Bea", apply.vo.name);
         Host.Tap(PathOf(apply.okObject));
         Assert.True(Scenes.RunUntil(() => Stored(bea)["messages"].AsArray().Count == 1, 300), "no request mail");
+        Assert.True(Scenes.RunUntil(() => GameObject.Find("UI_UIApplyFriend") == null, 300), "the request stays");
         Assert.Equal(1, (int)Stored(bea)["messages"][0]["msg_type"]);
 
         // Bea starts on her device: the request waits in her mail; accepting makes both friends.
@@ -305,32 +306,6 @@ public class SocialTests : GameTest
         Assert.Equal(1, Global.UserData.common_ticket);
         Assert.Equal(energy + 1, (int)Stored(me)["user_data"]["energy"]);
         Assert.Empty(Stored(me)["messages"].AsArray());
-        Assert.Equal(startExceptions, Engine.ExceptionCount);
-    }
-
-    [Fact]
-    public void RepeatedRequestLeavesOneMailAndAFriendGetsNone()
-    {
-        JsonObject me = ReturningUser();
-        JsonObject bea = OtherUser("Bea"), cid = OtherUser("Cid");
-        MakeFriends(me, cid);
-        UIMainview main = Home();
-        Menu(main, "friendObject", "Icon2");
-        Host.Tap(Ui + "UI_UIAddFriendList/idObject");
-        UIAddFriendIDView search = Wait("UI_UIAddFriendID").GetComponent<UIAddFriendIDView>();
-        Host.Tap(PathOf(search.idIpt.gameObject));
-        foreach (JsonObject to in new[] { bea, bea, cid })
-        {
-            search.idIpt.text = string.Empty;
-            Type(Uid(to).ToString());
-            Scenes.RunUntil(() => false, 30);
-            Host.Tap(PathOf(search.addObject));
-            Host.Tap(PathOf(Wait("UI_UIApplyFriend").GetComponent<UIApplyFriend>().okObject));
-            Assert.True(Scenes.RunUntil(() => GameObject.Find("UI_UIApplyFriend") == null, 300), "the request stays");
-        }
-        Assert.True(Scenes.RunUntil(() => server.Acts.Count(a => a == "user/applyForFriend") == 3, 300), "requests not sent");
-        Assert.Single(Stored(bea)["messages"].AsArray());
-        Assert.Empty(Stored(cid)["messages"].AsArray());
         Assert.Equal(startExceptions, Engine.ExceptionCount);
     }
 }

@@ -78,11 +78,6 @@ namespace GameServer
                     return catalog["shop"].DeepClone();
                 case "other/showBulletinBoard":
                     return new JsonObject { ["news"] = JsonNode.Parse(catalog["news"].ToJsonString().Replace("{base}", server.BaseUrl)) };
-                case "other/updateIosToken":
-                    if (user != null)
-                        user["token"] = Str(req["token"]);
-                    // The client hands this reply to the bulletin-board callback.
-                    return new JsonObject { ["news"] = JsonNode.Parse(catalog["news"].ToJsonString().Replace("{base}", server.BaseUrl)) };
                 case "other/showMarketEventGeneral":
                     return catalog["market_events"].DeepClone();
                 case "other/saveStats":
