@@ -86,7 +86,6 @@ public class AccountTests : GameTest
         UIChangeDevice change = Wait("UI_UIChangeDevice").GetComponent<UIChangeDevice>();
         Host.Tap(PathOf(change.uidIpt.gameObject));
         Type(oldUid.ToString());
-        change.uidIpt.selected = false;
         Host.Tap(PathOf(change.pwdIpt.gameObject));
         Type("wrong");
         Host.Tap(PathOf(change.chagneObject));

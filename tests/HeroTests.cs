@@ -283,9 +283,24 @@ public class HeroTests : GameTest
         OpenFromMenu(1, "infoObject", 3);
         UISellItemView sell = View<UISellItemView>("UI_UISellItem");
 
-        // "Choose low" takes every item of rarity 2 or less on the page but one copy: 5 x SoldPrice 100.
+        // The weapon's pop-up: a drag of 80 pixels, two fifths of its slider, picks two of its five spare copies.
+        Host.Tap(PathOf(sell.weaponContentObject.GetComponentInChildren<UIUserSellWeapon>().btnObject));
+        UISellItemPop pop = View<UISellItemPop>("UI_UISellItemPop");
+        Host.Drag(PathOf(pop.slider.gameObject), 80, 0);
+        Assert.Equal("200", pop.totalLab.text);
+        Host.Tap(PathOf(pop.okObject));
+        Assert.Equal("+200", sell.addNumberLab.text);
+        Host.Tap(PathOf(sell.sellObject));
+        Host.Tap(PathOf(View<UISellConfirmPop>("UI_UISellConfirmPop").okObject));
+        Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/sellItem") && GUIController.Instance.loadingObject == null, 60), "not sold");
+        Assert.Equal(4, (int)Stored()["item_data"][0]["item_count"]);
+        Assert.Equal(3456 + 200, Global.UserData.coin);
+        server.Acts.Clear();
+        Scenes.RunUntil(() => false, 30);
+
+        // "Choose low" takes every item of rarity 2 or less on the page but one copy: 3 x SoldPrice 100.
         Host.Tap(PathOf(sell.chooseObject));
-        Assert.Equal("+500", sell.addNumberLab.text);
+        Assert.Equal("+300", sell.addNumberLab.text);
         Host.Tap(PathOf(sell.sellObject));
         UISellConfirmPop confirm = View<UISellConfirmPop>("UI_UISellConfirmPop");
         Host.Tap(PathOf(confirm.okObject));

@@ -1,4 +1,5 @@
-// Stands in for NGUI 2.x UIInput: a text field. It keeps its text; it is selected by a click; while
+// Stands in for NGUI 2.x UIInput: a text field. It keeps its text; it is selected by a click, and one
+// field holds the selection (as NGUI's selected object): selecting one unselects the other; while
 // selected it takes the typed characters from Input and, on the Return key, calls onSubmit with its
 // text, with UIInput.current pointing at it during the call.
 // Written from the callers in src/ (the stage editor panels, src/BattleInfoPanel.cs).
@@ -13,7 +14,7 @@ public class UIInput : MonoBehaviour
     public OnSubmit onSubmit;
 
     [SerializeField] string mText = "";
-    bool mSelected = false;
+    static UIInput mSelection;
 
     public string text
     {
@@ -23,8 +24,8 @@ public class UIInput : MonoBehaviour
 
     public bool selected
     {
-        get { return mSelected; }
-        set { mSelected = value; }
+        get { return mSelection == this; }
+        set { if (value) mSelection = this; else if (mSelection == this) mSelection = null; }
     }
 
     void OnClick()
@@ -34,7 +35,7 @@ public class UIInput : MonoBehaviour
 
     void Update()
     {
-        if (!mSelected)
+        if (!selected)
         {
             return;
         }

@@ -1,6 +1,8 @@
 // Stands in for NGUI 2.x UISlider: keeps a value from 0 to 1 (snapped to numberOfSteps when that is
 // above 1) and, when the value changes, sends "OnSliderChange" with the new value to
-// eventReceiver. Nothing is drawn. Written from the callers in src/ (src/UIStuffInfoView.cs,
+// eventReceiver. A finger drag on it (OnDrag) moves the value by the drag's share of its length,
+// fullSize.x pixels (NGUI reads it off the foreground sprite, which is art: 200 here), as NGUI's slider
+// follows the finger. Nothing is drawn. Written from the callers in src/ (src/UIStuffInfoView.cs,
 // src/UISellItemPop.cs handle OnSliderChange).
 // eventReceiver is [NonSerialized] only so that the engine stand-in does not fill it with a blank
 // placeholder on a placeholder prefab: unset, no message is sent.
@@ -10,6 +12,7 @@ public class UISlider : MonoBehaviour
 {
     [System.NonSerialized] public GameObject eventReceiver;
     public int numberOfSteps = 0;
+    public Vector2 fullSize = new Vector2(200f, 20f);
 
     [SerializeField] float rawValue = 1f;
 
@@ -33,5 +36,10 @@ public class UISlider : MonoBehaviour
                 eventReceiver.SendMessage("OnSliderChange", after, SendMessageOptions.DontRequireReceiver);
             }
         }
+    }
+
+    void OnDrag(Vector2 delta)
+    {
+        sliderValue = rawValue + delta.x / fullSize.x;
     }
 }
