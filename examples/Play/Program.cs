@@ -1,7 +1,7 @@
 // The start: dotnet run --project examples/Play -- <scene> [--server URL] [--mode Manually|Debug|AdHoc|Release|QATest] [--kgf-debug]
-// [--platform Android|IPhone] [--monster ID] (the monster viewer's monster; default 3001)
+// [--platform Android|IPhone] [--env Singapore|China] [--monster ID] (the monster viewer's monster; default 3001)
 // (--mode and --kgf-debug set the Entrance scene's GameRunMode and isKGFDebug; default Release, off;
-// --platform the Entrance scene's Platform and the device's; default Android).
+// --platform the Entrance scene's Platform and the device's; default Android; --env its environment; default Singapore).
 // Starts the server stand-in on a free loopback port (unless --server is given), builds the scene and runs
 // frames while reading commands from standard input: frames N, tap <object path>, drag <object path> <dx> <dy>,
 // pinch <object path> <d>, key <KeyCode>, type <text>, pause, resume, press <OnGUI button text>, dump, quit. It stops at the end of input.
@@ -18,12 +18,14 @@ namespace Play
             Config.RunModel runMode = Config.RunModel.Release;
             bool kgfDebug = false;
             Config.Platform platform = Config.Platform.Android;
+            Config.OperatingEnvironment environment = Config.OperatingEnvironment.Singapore;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--server" && i + 1 < args.Length) serverUrl = args[++i];
                 else if (args[i] == "--mode" && i + 1 < args.Length) runMode = (Config.RunModel)Enum.Parse(typeof(Config.RunModel), args[++i], true);
                 else if (args[i] == "--kgf-debug") kgfDebug = true;
                 else if (args[i] == "--platform" && i + 1 < args.Length) platform = (Config.Platform)Enum.Parse(typeof(Config.Platform), args[++i], true);
+                else if (args[i] == "--env" && i + 1 < args.Length) environment = (Config.OperatingEnvironment)Enum.Parse(typeof(Config.OperatingEnvironment), args[++i], true);
                 else if (args[i] == "--monster" && i + 1 < args.Length) Scenes.MonsterId = int.Parse(args[++i]);
                 else scene = args[i];
             }
@@ -35,7 +37,7 @@ namespace Play
                 serverUrl = server.BaseUrl;
                 Console.WriteLine("server stand-in: " + serverUrl);
             }
-            Scenes.Start(scene, serverUrl, runMode, kgfDebug, platform);
+            Scenes.Start(scene, serverUrl, runMode, kgfDebug, platform, environment);
 
             string line;
             while (!Application.quitRequested && (line = Console.ReadLine()) != null)

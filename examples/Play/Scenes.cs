@@ -26,6 +26,9 @@ namespace Play
         /// <summary>The Entrance object's Platform, the device's too (the start's --platform; default Android).</summary>
         public static Config.Platform Platform;
 
+        /// <summary>The Entrance object's environment (the start's --env; default Singapore, English; China reads the CN text table).</summary>
+        public static Config.OperatingEnvironment Environment;
+
         /// <summary>The monster viewer's monster (the start's --monster; default 3001).</summary>
         public static int MonsterId = 3001;
 
@@ -35,12 +38,13 @@ namespace Play
         /// the objects of the scene before are gone and the new scene's are built.
         /// </summary>
         public static void Start(string scene, string serverUrl, Config.RunModel runMode = Config.RunModel.Release, bool kgfDebug = false,
-            Config.Platform platform = Config.Platform.Android)
+            Config.Platform platform = Config.Platform.Android, Config.OperatingEnvironment environment = Config.OperatingEnvironment.Singapore)
         {
             ServerUrl = serverUrl;
             RunMode = runMode;
             KGFDebug = kgfDebug;
             Platform = platform;
+            Environment = environment;
             Application.platform = platform == Config.Platform.IPhone ? RuntimePlatform.IPhonePlayer : RuntimePlatform.Android;
             Engine.LevelNames = Levels;
             Engine.SceneBuilder = Build;
@@ -111,7 +115,7 @@ namespace Play
         /// <summary>
         /// The game scene: the four cameras, the UI root (UI Root/Camera/Anchor/Active|Cache), the area
         /// UI root holding the area camera and its Anchor, and the "Entrance" object with its inspector
-        /// values (the chosen run mode, debug overlay flag and platform, the game's default environment and language).
+        /// values (the chosen run mode, debug overlay flag, platform and environment).
         /// </summary>
         public static void Entrance()
         {
@@ -131,6 +135,7 @@ namespace Play
             go.SetActive(false);
             Entrance entrance = go.AddComponent<Entrance>();
             entrance.Platform = Platform;
+            entrance.environment = Environment;
             entrance.Version = "1.0.0";
             entrance.GameRunMode = RunMode;
             entrance.isKGFDebug = KGFDebug;

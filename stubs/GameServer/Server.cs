@@ -1,5 +1,5 @@
 // Stand-in of the game's server: the boot check (api/checkVersion.php, and the side scenes' pp/bootConfig*.txt), the asset bundle downloads
-// (bundles/<name>, zipped from Assets/Bundles/<name>/), the app-upgrade demo's package (<path>.apk, an empty archive) and the journey API (api/journey.php), served
+// (bundles/<name>, zipped from Assets/Bundles/<name>/), the news and share pictures (news/<file>, share/<file>), the app-upgrade demo's package (<path>.apk, an empty archive) and the journey API (api/journey.php), served
 // with HttpListener on 127.0.0.1 only. Start it in-process (new Server().Start(0)) or run Program.
 using System;
 using System.Collections.Generic;
@@ -136,8 +136,8 @@ namespace GameServer
                     if (zip == null) Reply(ctx, 404, "text/plain", Encoding.UTF8.GetBytes("404 Not Found"));
                     else Reply(ctx, 200, "application/zip", zip);
                 }
-                else if (path.StartsWith("news/") && File.Exists(Path.Combine(DataFolder, "news", Path.GetFileName(path))))
-                    Reply(ctx, 200, "image/png", File.ReadAllBytes(Path.Combine(DataFolder, "news", Path.GetFileName(path))));
+                else if ((path.StartsWith("news/") || path.StartsWith("share/")) && File.Exists(Path.Combine(DataFolder, path.Split('/')[0], Path.GetFileName(path))))
+                    Reply(ctx, 200, "image/png", File.ReadAllBytes(Path.Combine(DataFolder, path.Split('/')[0], Path.GetFileName(path))));
                 else if (path.EndsWith(".apk"))
                 {
                     // The app-upgrade demo's package: the stand-in holds no newer build, so the package is an empty archive.
@@ -213,6 +213,9 @@ namespace GameServer
                         using (Stream s = entry.Open())
                         {
                             byte[] bytes = File.ReadAllBytes(file);
+                            // A table's picture URLs ("{base}share/...") point at this server, as the news pictures do.
+                            if (file.EndsWith(".txt"))
+                                bytes = Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(bytes).Replace("{base}", BaseUrl));
                             s.Write(bytes, 0, bytes.Length);
                         }
                     }
