@@ -5,16 +5,19 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Bosses (jobs.md 3.6): the random boss a stage names, when the server's battleStart answers rnboss 1, on stage
-/// 10101 entered from the area map in the Debug run mode, whose HUD Doom button ends a battle's monsters.
+/// Bosses (jobs.md 3.6): the random boss a stage names, when the server's battleStart draws it (rnboss 1, at the
+/// catalog's chance; seed 1 meets it), on stage 10101 entered from the area map in the Debug run mode, whose HUD
+/// Doom button ends a battle's monsters.
 /// </summary>
 public class BattleBossTests : GameTest
 {
-    [Fact]
-    public void TheRandomBossIsOfferedAfterTheStageAndItsWinGoesToTheServer()
+    const string Doom = "UI Root/Camera/Anchor/Active/UI_UIStage/doomBtn";
+
+    /// <summary>Stage 10101's three battles ended by Doom, up to the random boss's choice: fight (the warning's) and its confirm.</summary>
+    BattleController MetTheRandomBoss(out UIWarningConfirmView confirm)
     {
-        JsonObject user = ReturningUser();
-        server.RandomBoss = true;
+        ReturningUser();
+        server.DrawSeed = 1;
         Scenes.Start("Entrance", server.BaseUrl, Config.RunModel.Debug);
         Assert.True(Scenes.RunUntil(() => Active("UI_UIMain") != null && Active("Area") != null, 3000), "no area map");
         BattleController battle = FightStage(1);
@@ -23,7 +26,6 @@ public class BattleBossTests : GameTest
         // The boss battle is appended after the stage's three.
         Assert.Equal(3, battle.battleInfoVO.rnBossBattleIndex);
         Assert.Equal(4, battle.battleInfoVO.battleSettingList.Count);
-        const string Doom = "UI Root/Camera/Anchor/Active/UI_UIStage/doomBtn";
         for (int i = 0; i < 3; i++)
         {
             Assert.True(Scenes.RunUntil(() => battle.currentBattleIndex == i && battle.selectedHero != null && battle.launcher.Active && battle.launcher.state == Launcher.State.Idle, 3000), "no launch in battle " + i);
@@ -33,7 +35,15 @@ public class BattleBossTests : GameTest
         UIWarningWeaponView choice = Wait("UI_UIWarningWeapon", 3000).GetComponent<UIWarningWeaponView>();
         Assert.Equal(3, battle.currentBattleIndex);
         Assert.True(Host.Tap(PathOf(choice.fightObject)));
-        Assert.True(Host.Tap(PathOf(Wait("UI_UIWarningConfirm").GetComponent<UIWarningConfirmView>().fightObject)));
+        confirm = Wait("UI_UIWarningConfirm").GetComponent<UIWarningConfirmView>();
+        return battle;
+    }
+
+    [Fact]
+    public void TheRandomBossIsOfferedAfterTheStageAndItsWinGoesToTheServer()
+    {
+        BattleController battle = MetTheRandomBoss(out UIWarningConfirmView confirm);
+        Assert.True(Host.Tap(PathOf(confirm.fightObject)));
         Assert.True(Scenes.RunUntil(() => battle.selectedHero != null && battle.launcher.Active && battle.launcher.state == Launcher.State.Idle, 3000), "no launch against the boss");
         Monster boss = battle.monsterList.Single().GetComponent<Monster>();
         Assert.Equal(battle.battleInfoVO.rnBossId, boss.monsterId);
@@ -46,6 +56,22 @@ public class BattleBossTests : GameTest
         Assert.True(Host.Tap(PathOf(over.closeObject)));
         Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/battleComplete"), 600), "no battleComplete");
         Assert.Equal(1, Global.CurrentStageInfo.win_boss);
+        // The boss's chest 3 comes beside the stage's.
+        Assert.True(Scenes.RunUntil(() => Global.CurrentStageInfo.chest3Items.Length == 2, 600), "no boss chest");
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void TheDeclinedRandomBossEndsTheStageWonWithoutIt()
+    {
+        BattleController battle = MetTheRandomBoss(out UIWarningConfirmView confirm);
+        Assert.True(Host.Tap(PathOf(confirm.quitObject)));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIBattleOver") != null && Active("UI_UIBattleOver").GetComponent<UIBattleOverView>().closeObject.activeInHierarchy, 3000), "no win");
+        Assert.Equal(0, battle.battleInfoVO.rnBossWin);
+        Assert.True(Host.Tap(PathOf(Active("UI_UIBattleOver").GetComponent<UIBattleOverView>().closeObject)));
+        // Won, without the boss's win or chest.
+        Assert.True(Scenes.RunUntil(() => Global.CurrentStageInfo.chest3Items.Length == 1, 600), "no chests");
+        Assert.Equal(new[] { 0, 0 }, new[] { Global.CurrentStageInfo.battle_result, Global.CurrentStageInfo.win_boss });
         Assert.Equal(0, Engine.ExceptionCount);
     }
 }

@@ -361,6 +361,8 @@ public class BattleTests : GameTest
         Assert.Contains(stored["item_data"].AsArray(), it => (int)it["item_id"] == 1011002);
         Assert.NotNull(Global.UserData.GetUserWeaponById(1011002));
         Assert.True(Scenes.RunUntil(() => Host.Find(Area101 + "/Stages/2").activeSelf, 600), "stage 2 stays locked on the map");
+        // The clear's achievement (First Clear) pops up after the battle.
+        Assert.Equal(1, Wait("UI_UIAchievementInfo", 600).GetComponent<UIAchievementInfoView>().vo.Id);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 

@@ -35,6 +35,7 @@ public class BattleTutorialTests : GameTest
     [Fact]
     public void NewUsersFirstStagePlaysThroughTheTutorialToAWin()
     {
+        server.DrawSeed = 1;    // a draw that meets stage 10101's random boss past the tutorial, none in it
         Scenes.Start("Entrance", server.BaseUrl);
         Assert.True(Scenes.RunUntil(() => GameObject.Find("[Battle Controller]") != null, 3000), "no battle");
         BattleController battle = GameController.Instance.battleController;

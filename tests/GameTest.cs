@@ -15,7 +15,8 @@ using Xunit;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
-    protected readonly GameServer.Server server = new GameServer.Server { StateFolder = NewFolder() };
+    // The server's draws fixed (seed 0: stage 10101's random boss is not met); a test may take another seed.
+    protected readonly GameServer.Server server = new GameServer.Server { StateFolder = NewFolder(), DrawSeed = 0 };
 
     protected GameTest()
     {

@@ -63,13 +63,13 @@ public class MissionTests : GameTest
         Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/startTimingBonus") && main.timeBonusObject.activeSelf, 120), "no next clock");
         UIPopupAnimationView popup = GUIController.Instance.popupAnimationObject.GetComponent<UIPopupAnimationView>();
         Assert.Equal(4011001, popup.vo.item_id);
-        Assert.Equal(1, Global.UserData.GetUserWeaponById(4011001).item_count);
+        Assert.Equal(1, Global.UserData.common_ticket);    // the ticket reward counts as a ticket
         Assert.Equal(2, Global.UserData.user_time_bonus.runTimeBonus);
         Assert.InRange(Global.UserData.user_time_bonus.leftTIme, 3590, 3600);
         Assert.Equal("1", Global.UserData.user_time_bonus.completeTimeBonus);
         JsonObject stored = Stored(user);
         Assert.Equal(2, (int)stored["user_data"]["tb_running_id"]);
-        Assert.Equal(1, (int)stored["item_data"].AsArray().First(i => (int)i["item_id"] == 4011001)["item_count"]);
+        Assert.Equal(1, (int)stored["user_data"]["common_ticket"]);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 

@@ -255,6 +255,9 @@ public class TutorialTests : GameTest
         sword = Stored(user)["item_data"].AsArray().First(it => (int)it["item_id"] == 1011001);
         Assert.Equal(1, (int)sword["item_level"]);
         Assert.Equal(1, (int)sword["item_count"]);
+        // The story mission under way (107) is kept through the evolve's reply.
+        Assert.True(Scenes.RunUntil(() => GUIController.Instance.loadingObject == null, 120), "no reply");
+        Assert.Equal(107, Global.UserData.GetUserMissionByType(MissionVO.MissionType.Story).Single().missionId);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 

@@ -322,11 +322,7 @@ namespace GameServer
                 }
             }
             else
-            {
-                JsonNode item = OwnItem(user, bonus);
-                item["item_count"] = Int(item["item_count"]) + amount;
-                items.Add(item.DeepClone());
-            }
+                Grant(user, bonus, amount, items);
             ud["time_bonuses"].AsArray().Add(clock);
             ud["tb_running_id"] = 0;
             user.Remove("tb_end");
@@ -374,7 +370,8 @@ namespace GameServer
                 ["battle_data"] = new JsonObject
                 {
                     ["battle_id"] = playId,
-                    ["rnboss"] = server.RandomBoss && Int(Table("stage").First(s => Int(s["StageId"]) == Int(req["stage_id"]))["RandomBossBattleId"]) > 0 ? 1 : 0,
+                    // Drawn past the tutorial only (tutorial > 7, as the client counts it): its battles lead on to no boss.
+                    ["rnboss"] = Int(ud["tutorial"]) > 7 && Int(Table("stage").First(s => Int(s["StageId"]) == Int(req["stage_id"]))["RandomBossBattleId"]) > 0 && Draw().NextDouble() < (double)catalog["random_boss_chance"] ? 1 : 0,
                     ["drop_chest1"] = Int(chests[0]), ["drop_chest2"] = Int(chests[1]), ["drop_chest3"] = Int(chests[2]),
                     ["drop_boss_chest1"] = Int(bossChests[0]), ["drop_boss_chest2"] = Int(bossChests[1]), ["drop_boss_chest3"] = Int(bossChests[2]),
                     ["drop_exp"] = Int(catalog["battle_exp"]), ["drop_boss_exp"] = Int(rank["RandomBossExp"])
@@ -481,7 +478,7 @@ namespace GameServer
                 ["item_data"] = items,
                 ["chara_basic_value"] = new JsonObject { ["ap_level"] = Int(value["ap_level"]), ["hp_level"] = Int(value["hp_level"]) },
                 ["get_item_detail"] = detail,
-                ["new_achieve"] = new JsonArray(),
+                ["new_achieve"] = Achieve(user),
                 ["mission_data"] = MissionData(user)
             };
         }
@@ -542,7 +539,7 @@ namespace GameServer
                 target["max_flg"] = level + 1 >= 5 ? 1 : 0;
             }
             changed.Add(target.DeepClone());
-            return new JsonObject { ["coin"] = Int(ud["coin"]), ["item_data"] = changed, ["new_achieve"] = new JsonArray(), ["mission_data"] = new JsonObject() };
+            return new JsonObject { ["coin"] = Int(ud["coin"]), ["item_data"] = changed, ["new_achieve"] = Achieve(user), ["mission_data"] = MissionData(user) };
         }
 
         /// <summary>Sell: each copy brings its SoldPrice; one copy of an item is always kept.</summary>
@@ -595,7 +592,7 @@ namespace GameServer
                 follower["follower_level"] = Math.Max(Int(follower["follower_level"]), Int(c["follower_level"]));
                 changed.Add(new JsonObject { ["follower_id"] = Int(follower["follower_id"]), ["follower_level"] = Int(follower["follower_level"]), ["is_used"] = Int(follower["is_used"]), ["order"] = Int(follower["order"]) });
             }
-            return new JsonObject { ["coin"] = Int(ud["coin"]), ["follower_data"] = changed, ["new_achieve"] = new JsonArray(), ["mission_data"] = new JsonObject() };
+            return new JsonObject { ["coin"] = Int(ud["coin"]), ["follower_data"] = changed, ["new_achieve"] = Achieve(user), ["mission_data"] = MissionData(user) };
         }
 
         /// <summary>The hero's skill to its next level (5 at most) for the Cost of that level's row in
@@ -616,7 +613,7 @@ namespace GameServer
             return new JsonObject
             {
                 ["coin"] = Int(ud["coin"]), ["hero_data"] = new JsonArray(hero.DeepClone()),
-                ["new_achieve"] = new JsonArray(), ["mission_data"] = new JsonObject()
+                ["new_achieve"] = Achieve(user), ["mission_data"] = MissionData(user)
             };
         }
 
@@ -723,8 +720,7 @@ namespace GameServer
             if (Int(ud[pay]) < cost)
                 return Fail(1106, "not enough " + pay);
             ud[pay] = Int(ud[pay]) - cost;
-            if (draw == null)
-                draw = server.DrawSeed.HasValue ? new Random(server.DrawSeed.Value) : new Random();
+            Random draw = Draw();
             List<JsonNode> items = Table("weapon").Where(w => Int(w["WeaponId"]) / 1000000 <= 3).ToList(), jobs = Table("job").ToList();
             JsonArray drawnItems = new JsonArray(), drawnJobs = new JsonArray(), changedItems = new JsonArray(), followers = new JsonArray();
             for (int i = times == 10 ? 11 : 1; i > 0; i--)
@@ -763,14 +759,19 @@ namespace GameServer
             };
         }
 
+        /// <summary>The server's draws (gacha, chests, the random boss), fixed by the host's DrawSeed when set.</summary>
+        Random Draw()
+        {
+            return draw ??= server.DrawSeed.HasValue ? new Random(server.DrawSeed.Value) : new Random();
+        }
+
         /// <summary>
         /// What a chest of the given rarity holds: one of the boss weapons ('#'-joined) when given, else a weapon of
         /// that rarity for the user's hero, else any weapon of that rarity.
         /// </summary>
         int ChestItem(JsonObject user, int rarity, string bossWeapons)
         {
-            if (draw == null)
-                draw = server.DrawSeed.HasValue ? new Random(server.DrawSeed.Value) : new Random();
+            Random draw = Draw();
             if (bossWeapons != "")
             {
                 string[] ids = bossWeapons.Split('#');

@@ -29,9 +29,7 @@ namespace GameServer
         public string MainVersion;
         /// <summary>Billing answers unpaid unless a test sets this.</summary>
         public bool PaymentsPaid;
-        /// <summary>A stage that names a random boss battle meets its boss only when a test sets this (the real server draws it).</summary>
-        public bool RandomBoss;
-        /// <summary>When set, the gacha draws follow this seed (a test's fixed draw).</summary>
+        /// <summary>When set, the draws (gacha, chests, the random boss) follow this seed (a test's fixed draw).</summary>
         public int? DrawSeed;
         /// <summary>"mod/act" of every journey request, in order of arrival (read while requests still arrive).</summary>
         public readonly System.Collections.Concurrent.ConcurrentQueue<string> Acts = new System.Collections.Concurrent.ConcurrentQueue<string>();
