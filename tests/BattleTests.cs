@@ -112,6 +112,7 @@ public class BattleTests : GameTest
         Assert.True(Host.Tap(UI + "UI_UIStage/returnBtn"));
         UIConfirmView confirm = Active("UI_UIConfirm").GetComponent<UIConfirmView>();
         Assert.Equal(Lang.Get("confirmReturnToArea"), confirm.info);
+        Assert.Equal("Cancel", confirm.cancelObject.GetComponentInChildren<UILabel>().text);
         Host.Tap(PathOf(confirm.okObject));
         Assert.Equal(2, BattleResult());
         BackOnTheMap();
@@ -372,7 +373,10 @@ public class BattleTests : GameTest
     [Fact]
     public void LaunchedHeroHitsAMonsterThenMonstersAttackAndTheClearedBattleMovesOn()
     {
-        ReturningUser();
+        // The second follower is the cowboy's (2006).
+        JsonObject user = ReturningUser();
+        user["user_follower"][1]["follower_id"] = 2006;
+        server.Journey.Save(user);
         StartToAreaMap();
         BattleController battle = EnterStage(1);
         Assert.Equal(10101, battle.stageVO.Id);
@@ -400,6 +404,7 @@ public class BattleTests : GameTest
         Assert.True(Scenes.RunUntil(() => battle.currentBattleIndex == 1, 3000), "no next battle");
         Assert.True(LaunchTurn(battle), "no launch turn in the next battle");
         Assert.Equal(4, battle.turnController.LaunchList.Count);
+        Assert.Contains(battle.turnController.LaunchList, h => h.GetComponent<Hero>().heroId == 2006);
         Assert.All(battle.monsterList, m => Assert.True(m.GetComponent<Monster>().remainingHp > 0));
         Assert.Equal(0, Engine.ExceptionCount);
     }

@@ -186,6 +186,13 @@ public class MissionTests : GameTest
         // Then area 0, the area of the party's stage.
         Host.Tap(PathOf(main.eventObject));
         Assert.True(Scenes.RunUntil(() => centered() == "Area_Area101", 120), "the map stays on " + centered());
+
+        // Once more: the festival stage asks for the lancer's follower (event.txt), whom the party holds; OK opens its ranks.
+        Host.Tap(PathOf(main.eventObject));
+        Assert.True(Scenes.RunUntil(() => centered() == "Area_AreaEvent201", 120), "the map stays on " + centered());
+        Host.Tap(PathOf(map.itemList[map.uiCenter.index]) + "/Stages/1");
+        Host.Tap(PathOf(Wait("UI_UIEventFollowerConfrim").GetComponent<UIEventFollowerConfrimView>().okObject));
+        Assert.True(Scenes.RunUntil(() => Active("rankObject") != null, 60), "no rank panel");
         Assert.Equal(0, Engine.ExceptionCount);
     }
 }

@@ -67,9 +67,9 @@ public class NewUserTutorialTests : GameTest
     }
 
     /// <summary>The story dialog read to its end, a tap on its next button a line.</summary>
-    static void ReadStoryDialog()
+    static void ReadStoryDialog(int frames = 600)
     {
-        UIStoryDialogView dialog = Wait("UI_UIStoryDialog", 600).GetComponent<UIStoryDialogView>();
+        UIStoryDialogView dialog = Wait("UI_UIStoryDialog", frames).GetComponent<UIStoryDialogView>();
         while (dialog != null)
         {
             Assert.True(Scenes.RunUntil(() => dialog == null || dialog.nextObject.activeInHierarchy, 600), "the story dialog stops");
@@ -84,7 +84,9 @@ public class NewUserTutorialTests : GameTest
     {
         Scenes.Start("Entrance", server.BaseUrl);
 
-        // Step 1: stage 1-1, its result, the experience collected by the cover, then its chests (the new Blade and Saber).
+        // Step 1: stage 1-1 with story dialog 1 at its first battle, its result, the experience collected by the cover,
+        // then its chests (the new Blade and Saber).
+        ReadStoryDialog(3000);
         PlayStageToTheResult();
         Cover(TUTORIAL_COVER_ID.STEP1_2);
         Assert.Equal(2, Global.UserData.tutorial);
@@ -97,9 +99,11 @@ public class NewUserTutorialTests : GameTest
         PlayStageToTheResult();
         Assert.True(Scenes.RunUntil(() => Global.UserData.tutorial == 3, 600), "no step 3");
 
-        // Step 3 starts on the result: the lancer follower joins (taps close its pop-up and its demonstration), the
-        // experience and the chests are collected, the helper, no friend yet, is sent a request; then step 3's first pointer shows.
-        Host.Tap(PathOf(Wait("UI_UIPopupAnimation", 3000).GetComponent<UIPopupAnimationView>().closeObject));
+        // Step 3 starts on the result: story dialog 2, then the lancer follower joins (taps close its pop-up, once shown, and
+        // its demonstration), the experience and the chests are collected, the helper, no friend yet, is sent a request;
+        // then step 3's first pointer shows.
+        ReadStoryDialog();
+        Host.Tap(PathOf(Wait("UI_UIPopupAnimation/bodyObject", 3000).GetComponentInParent<UIPopupAnimationView>().closeObject));
         Host.Tap(PathOf(Wait("UI_UIDemonstrate").GetComponent<UIDemonstrate>().closeObject));
         Host.Tap(PathOf(Wait("UI_UIBattleOverExp").GetComponent<UIBattleOverExpView>().allBtnObject));
         Chests();

@@ -25,6 +25,8 @@ public class RatingTests : GameTest
         UIBonusCateChild rating = bonus.GetComponentsInChildren<UIBonusCateChild>().First(r => r.infoLab.text == "Rating bonus");
         Host.Tap(PathOf(rating.btnObject));
         Engine.RunFrame();
+        Assert.Equal("View", bonus.btnObj.GetComponentInChildren<UILabel>().text);
+        Assert.Equal("Progress: 0/1", bonus.progressLab.text);
         Host.Tap(PathOf(bonus.btnObj));
         UIRatingView view = Wait("UI_UIRating").GetComponent<UIRatingView>();
 
