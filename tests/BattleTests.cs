@@ -296,6 +296,8 @@ public class BattleTests : GameTest
         Assert.False(Host.Find(Area101 + "/Stages/2").activeSelf);
         BattleController battle = EnterStage(1);
         UIStage hud = Active("UI_UIStage").GetComponent<UIStage>();
+        // Stage 1's first rank opens story dialog 1 as the battle begins: read through, as it would keep the map's popups back.
+        Assert.True(Scenes.RunUntil(() => { UIStoryDialogView d = Active("UI_UIStoryDialog")?.GetComponent<UIStoryDialogView>(); if (d != null && d.nextObject.activeSelf) Host.Tap(PathOf(d.nextObject)); return d == null; }, 600), "the dialog stays");
 
         // Each battle: a pull onto the first monster, again to finish it, a higher one onto the second
         // (the third battle's boss after its intro); the heroes' turns finish what is left. The orbs and
