@@ -27,13 +27,13 @@ public class SideSceneTests : GameTest
     {
         Scenes.Start("StageEditor", server.BaseUrl);
         Assert.True(Scenes.RunUntil(() => Shown(Editor + "EditorStartPanel/NormalBattleInfoPanel/ButtonEdit") != null, 600), "no start panel");
-        // Stage 10102, its second battle, from the pop-up lists.
+        // Stage 10101, its second battle (on its field's ground), from the pop-up lists.
         TapShown(Editor + "EditorStartPanel/ListStageId");
-        TapShown(Editor + "EditorStartPanel/ListStageId/Drop-down List/10102");
+        TapShown(Editor + "EditorStartPanel/ListStageId/Drop-down List/10101");
         TapShown(Editor + "EditorStartPanel/ListBattleId");
-        TapShown(Editor + "EditorStartPanel/ListBattleId/Drop-down List/5");
+        TapShown(Editor + "EditorStartPanel/ListBattleId/Drop-down List/2");
         TapShown(Editor + "EditorStartPanel/NormalBattleInfoPanel/ButtonEdit");
-        const string Battle = "[Battle Controller]/Battle5/Assets/";
+        const string Battle = "[Battle Controller]/Battle2/Assets/";
         Assert.True(Scenes.RunUntil(() => Shown(Battle + "Heros/Queen") != null, 600), "no battle to edit");
         // The editor lists the battle's units once the battle's assets are set up.
         Scenes.RunUntil(() => false, 30);
@@ -104,7 +104,7 @@ public class SideSceneTests : GameTest
         Assert.Equal(hero.y + 0.1f, battle.heroStartPos.y, 2);
 
         Tool("Button2");
-        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "File/bundle_cfg_battle/battle_5.txt")));
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "File/bundle_cfg_battle/battle_2.txt")));
 
         // Home, and the same battle opened again: all as saved.
         Tool("Button1");
