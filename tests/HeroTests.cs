@@ -476,20 +476,26 @@ public class HeroTests : GameTest
         Assert.Equal(GameConfig.jobList.Count, jobs.Length);
         Assert.All(jobs, j => Assert.Equal(j.vo.Id >= 9, j.newObject.activeSelf));
 
-        // The first job's follower plays its skill on the preview's stage, which then starts over.
-        Host.Tap(PathOf(jobs[0].btn));
-        UIDemonstrate preview = View<UIDemonstrate>("UI_UIDemonstrate");
-        Assert.True(Scenes.RunUntil(() => preview.view.state == HeroSkillDisplay.State.Display, 120), "the skill scene does not play");
-        Hero hero = preview.view.heroContainer.GetComponentInChildren<Hero>();
-        Assert.Equal(2001, hero.heroId);
-        Assert.True(Scenes.RunUntil(() => hero.GetState() == HeroActFSM.States.SPAttack, 120), "no skill attack");
-        Assert.True(Scenes.RunUntil(() => hero.GetState() != HeroActFSM.States.SPAttack, 300), "the skill attack does not end");
-        Assert.True(Scenes.RunUntil(() => hero.GetState() == HeroActFSM.States.SPAttack, 300), "the scene does not start over");
-
-        Host.Tap(PathOf(preview.closeObject));
-        Assert.True(Scenes.RunUntil(() => Active("UI_UIDemonstrate") == null, 60), "the preview stays");
+        // The first job's follower plays its skill on the preview's stage, which then starts over; so does the
+        // Sniper's (the ninth job), whose bullet flies the world distance to its target.
+        Preview(0);
+        Preview(8);
         Assert.NotNull(Active("UI_UIMember"));
         Assert.Equal(0, Engine.ExceptionCount);
+
+        void Preview(int job)
+        {
+            Host.Tap(PathOf(jobs[job].btn));
+            UIDemonstrate preview = View<UIDemonstrate>("UI_UIDemonstrate");
+            Assert.True(Scenes.RunUntil(() => preview.view.state == HeroSkillDisplay.State.Display, 120), "the skill scene does not play");
+            Hero hero = preview.view.heroContainer.GetComponentInChildren<Hero>();
+            Assert.Equal(2001 + job, hero.heroId);
+            Assert.True(Scenes.RunUntil(() => hero.GetState() == HeroActFSM.States.SPAttack, 120), "no skill attack");
+            Assert.True(Scenes.RunUntil(() => hero.GetState() != HeroActFSM.States.SPAttack, 300), "the skill attack does not end");
+            Assert.True(Scenes.RunUntil(() => hero.GetState() == HeroActFSM.States.SPAttack, 300), "the scene does not start over");
+            Host.Tap(PathOf(preview.closeObject));
+            Assert.True(Scenes.RunUntil(() => Active("UI_UIDemonstrate") == null, 60), "the preview stays");
+        }
     }
 
     [Fact]
