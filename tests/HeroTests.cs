@@ -491,9 +491,9 @@ public class HeroTests : GameTest
         Assert.Equal(GameConfig.jobList.Count, jobs.Length);
         Assert.All(jobs, j => Assert.Equal(j.vo.Id >= 9, j.newObject.activeSelf));
 
-        // The first job's follower plays its skill on the preview's stage, which then starts over; so does the
-        // Sniper's (the ninth job), whose bullet flies the world distance to its target.
-        Preview(0);
+        // The Archer's follower plays its skill on the preview's stage among its monsters (3019), which then starts
+        // over; so does the Sniper's (the ninth job), whose bullet flies the world distance to its target.
+        Preview(1);
         Preview(8);
         Assert.NotNull(Active("UI_UIMember"));
         Assert.Equal(0, Engine.ExceptionCount);
