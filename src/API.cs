@@ -88,10 +88,14 @@ public class API : UBehaviour {
 
 				if(info.code == 0)
 				{
-					info.jsonData = data["data"];
-					info.systemTime = data["systemTime"].ToString();
-					info.version = data["version"].ToString();
-				}else if(data != null && data["data"] != null){
+					IDictionary fields = data;
+					if(fields.Contains("data"))
+						info.jsonData = data["data"];
+					if(fields.Contains("systemTime") && data["systemTime"] != null)
+						info.systemTime = data["systemTime"].ToString();
+					if(fields.Contains("version") && data["version"] != null)
+						info.version = data["version"].ToString();
+				}else if(data != null && ((IDictionary)data).Contains("data") && data["data"] != null){
 					info.jsonData = data["data"];
 				}
 				
