@@ -67,15 +67,16 @@ public class AreaAssetController : UIElement {
 		// Reset before the callback so the loadOver handler can start the next download.
 		currentDownloadArea = 0;
 		
-		// 回傳結束訊號
-		if(loadOver != null){
-			loadOver(code, msg, bundles);
-		}
-		
-		// Cleared after the callback so a handler that starts a new download keeps its own
-		// handlers only if set again; one set inside the callback is wiped here.
+		// Cleared before the callback so a handler that starts a new download keeps its own
+		// handlers.
+		BundleManager.OnLoadQueueOverHandler over = loadOver;
 		loading = null;
 		loadOver = null;
+		
+		// 回傳結束訊號
+		if(over != null){
+			over(code, msg, bundles);
+		}
 	}
 
 }
