@@ -50,10 +50,11 @@ public class AreaLoadManager : MonoBehaviour
 	}
 	
 	public void LoadAreaBundlesById(int areaId, BundleManager.OnLoadQueueOverHandler onLoadOver, BundleManager.OnLoadingProgressHandler onLoading = null){
+		StopLoaderByAreaId(areaId);
 		AreaBundleLoader loader = GetLoader();
 		loader.name = areaId.ToString();
-		// Loading starts before the loader is registered, and Dictionary.Add throws if the same
-		// area id is already loading.
+		// Loading starts before the loader is registered; any loader already registered for the
+		// same area id is stopped first.
 		loader.StartLoadBundlesById(areaId, onLoadOver, onLoading);
 		
 		AddLoaderByAreaId(areaId, loader);
