@@ -2107,6 +2107,7 @@ public class BattleController : UBehaviour {
             GameObject heroObj = heroList[i];
             Hero hero = heroObj.GetComponent<Hero>();
 
+            x = heroStartPos.x;
             if (i > 0) {
                 x -= firstPosGap + heroPosGap * (i - 1);
             }
