@@ -611,10 +611,10 @@ public class BattleResourceManager : GameAssetBuilderBase
 	
 	public Queen CreateQueen( int queenId )
 	{
-		// CreateQueenObject returns null when the princess asset is missing, and the initState
-		// assignment here relies on that not happening.
+		// CreateQueenObject returns null when the princess asset is missing, and then null is
+		// returned here too.
 		Queen queen = CreateQueenObject( queenId );
-		queen.initState = 1;
+		if(queen != null) queen.initState = 1;
 		return queen;
 	}
 	
@@ -641,12 +641,11 @@ public class BattleResourceManager : GameAssetBuilderBase
 	{
 		int monsterId = cfgVO.MonsterId;
 		UnityEngine.Object orgSrc = GetSource(monsterId.ToString());
-		GameObject go = Instantiate(orgSrc) as GameObject;
-		// The object is named before the null test, so that test does not guard a missing monster
-		// source.
-		go.name = "monster_"+monsterId;
+		GameObject go = orgSrc != null ? Instantiate(orgSrc) as GameObject : null;
+		// The object is named inside the null test, so a missing monster source returns null.
 		if(go != null) 
 		{
+			go.name = "monster_"+monsterId;
 			Monster monster = go.AddComponent<Monster>();
 			monster.rankNum = rankNum;
 			monster.cfgMonsterVO = cfgVO;
