@@ -296,7 +296,9 @@ public class BattleTurnController
         
         if (this.lastActionHero != null) {
             lastActionHero.isLastUnit = false;
-            
+        }
+        
+        if (_heroActionList.Count > 0) {
             GameObject gameObj = _heroActionList[_heroActionList.Count-1];
             lastActionHero = gameObj.GetComponent<Hero>();
             lastActionHero.isLastUnit = true;

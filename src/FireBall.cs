@@ -23,6 +23,12 @@ public class FireBall : MotionBoxBase
 			gameObject.AddComponent<BoxCollider>();
 		}
 		collider.isTrigger = true;
+		// A kinematic body, so that the ground, which has none, raises the trigger too.
+		if(rigidbody == null)
+		{
+			gameObject.AddComponent<Rigidbody>();
+		}
+		rigidbody.isKinematic = true;
 	}
 
 	/// <summary>
