@@ -569,7 +569,7 @@ public class BattleTutorialManager : MonoBehaviour
             Destroy(traceObject);
         }
 
-        UnityEngine.Object resource = Resources.Load(TRACE_OBJECT_PATH + num);
+        UnityEngine.Object resource = Resources.Load(TRACE_OBJECT_PATH + num.ToString(System.Globalization.CultureInfo.InvariantCulture));
         if (resource != null)
         {
             traceObject = Instantiate(resource) as GameObject;
