@@ -31,16 +31,16 @@ public class BlockCloud : ItemModuleBase, ITileImage_TK2D {
 			switch(itemId) {
 				case 305:
 					// For example, item 307 with TileX 2 gives 161 * 2 = 322 by 20.
-					tileW	= CLOUD_WIDTH_1 * tx; 	tileH = CLOUD_HEIGHT_1;
-					tiledSprite.dimensions	= new Vector2(tileW, tileH);
+					tileW	= CLOUD_WIDTH_1; 	tileH = CLOUD_HEIGHT_1;
+					tiledSprite.dimensions	= new Vector2(tileW * tx, tileH);
 					break;
 				case 306:
-					tileW	= CLOUD_WIDTH_2 * tx; 	tileH = CLOUD_HEIGHT_1;
-					tiledSprite.dimensions	= new Vector2(tileW, tileH);
+					tileW	= CLOUD_WIDTH_2; 	tileH = CLOUD_HEIGHT_1;
+					tiledSprite.dimensions	= new Vector2(tileW * tx, tileH);
 					break;
 				case 307:
-					tileW	= CLOUD_WIDTH_3 * tx; 	tileH = CLOUD_HEIGHT_1;
-					tiledSprite.dimensions	= new Vector2(tileW, tileH);
+					tileW	= CLOUD_WIDTH_3; 	tileH = CLOUD_HEIGHT_1;
+					tiledSprite.dimensions	= new Vector2(tileW * tx, tileH);
 					break;
 				// Ids 308 and 309, and any other id, keep the sprite's existing dimensions.
 				case 308:
@@ -63,8 +63,7 @@ public class BlockCloud : ItemModuleBase, ITileImage_TK2D {
 
 	// tk2dTiledSprite.SetDimensions
 	public void SetDimensions(int tx, int ty) {
-		// tileW is the width of a single tile only if Start did not multiply it. For ids 305 to
-		// 307, tileW already includes TileX, so these counts multiply on top of it.
+		// tileW is the width of a single tile, so these counts give the total size.
 		int bodyW = tileW * tx;
 		int bodyH = tileH * ty;
 		tiledSprite.dimensions	= new Vector2(bodyW, bodyH);
