@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 using LitJson;
 
@@ -24,6 +25,11 @@ public class BootDataVO
 	{
 	}
 
+	private static bool HasKey(JsonData data, string key)
+	{
+		return ((IDictionary)data).Contains(key) && data[key] != null;
+	}
+
 	/// <summary>
 	/// Call before any lookup: the getters below use dictionaries that only this method creates.
 	/// </summary>
@@ -36,18 +42,18 @@ public class BootDataVO
 
 		int i,len;
 
-		// A missing key is tested against null below; fields left absent keep the default set just
+		// A missing or null top-level key is tested with HasKey below; fields left absent keep the default set just
 		// before each test.
 		JsonData data = JReader.Get(jsonStr);
 
 		MainVserion = string.Empty;
-		if(data["MainVserion"] != null)
+		if(HasKey(data, "MainVserion"))
 		{
 			MainVserion = data["MainVserion"].ToString();
 		}
 
 		Code = -1;
-		if(data["Code"] != null)
+		if(HasKey(data, "Code"))
 		{
 			// TryParse writes 0 into Code when the text is not an integer, replacing the -1
 			// default.
@@ -55,31 +61,31 @@ public class BootDataVO
 		}
 
 		AccessId = -1;
-		if(data["AccessId"] != null)
+		if(HasKey(data, "AccessId"))
 		{
 			int.TryParse(data["AccessId"].ToString(), out AccessId);
 		}
 
 		Message = string.Empty;
-		if(data["Msg"] != null)
+		if(HasKey(data, "Msg"))
 		{
 			Message = data["Msg"].ToString();
 		}
 
 		StoreUrl = string.Empty;
-		if(data["StoreUrl"] != null)
+		if(HasKey(data, "StoreUrl"))
 		{
 			StoreUrl = data["StoreUrl"].ToString();
 		}
 
 		OfficialUrl = string.Empty;
-		if(data["OfficialUrl"] != null)
+		if(HasKey(data, "OfficialUrl"))
 		{
 			OfficialUrl = data["OfficialUrl"].ToString();
 		}
 
 		AdWallIsOpen = false;
-		if(data["AdWallIsOpen"] != null)
+		if(HasKey(data, "AdWallIsOpen"))
 		{
 			// int.Parse throws on a non-numeric value, unlike the TryParse calls used for the
 			// other numeric fields.
@@ -87,12 +93,12 @@ public class BootDataVO
 		}
 
 		ShareUrlPrefix = string.Empty;
-		if(data["ShareUrlPrefix"] != null)
+		if(HasKey(data, "ShareUrlPrefix"))
 		{
 			ShareUrlPrefix = data["ShareUrlPrefix"].ToString();
 		}
 
-		if (data["Bundle"] != null && data["Bundle"].Count > 0) 
+		if (HasKey(data, "Bundle") && data["Bundle"].Count > 0) 
 		{
 			i = 0;
 			len = data ["Bundle"].Count;
