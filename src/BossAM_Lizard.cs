@@ -210,9 +210,9 @@ public class BossAM_Lizard : BossAttackModule
         {
             isUnderGroud = true;
             duration = model.PlayAnimation("Dive");
-            // During the dive the box opens at duration - 1 and its hide is queued at 0.2s, so the
-            // hide comes first for any animation longer than 1.2s.
-            SetAttackSchedule(duration - 1f, 0.2f);
+            // During the dive the box opens at duration - 1 and its hide is queued 0.2s after
+            // that, at duration - 0.8.
+            SetAttackSchedule(duration - 1f, duration - 1f + 0.2f);
 
             Invoke("ShowDiveEffect", duration - 0.9f);
             PlaySFX("Monster/E2 Lizard step", duration - 0.9f);
