@@ -123,11 +123,11 @@ public class Bundle2DController : UBehaviour
         }
         
         try {
-            // Names are split on '_' and the fourth part is used. For example, "a_b_c_7" becomes
-            // "Weapon7". Names with fewer parts throw, get logged, and count as not loaded.
+            // The loaded list holds full bundle names, so the name is compared as given. Names
+            // with fewer than four '_' parts throw, get logged, and count as not loaded.
             string result = "Weapon" + bundleName.Split('_')[3];
             foreach(string path in loadedBundleList) {
-                if (path == result) {
+                if (path == bundleName) {
                     return true;
                 }
             }
