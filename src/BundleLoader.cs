@@ -243,6 +243,7 @@ public class BundleLoader : MonoBehaviour
 		if(isOnLoading)
 		{
 			this.StopCoroutine ("OnLoadingBundle");
+			this.CancelInvoke ("OnLoadTimeout");
 
 			if(www != null)
 			{
