@@ -585,7 +585,12 @@ public class BundleManager : MonoBehaviour {
     public void Load(string bundleName, OnLoadOverHandler callback) {
         BundleInfoVO infoVo = Global.BootData.GetBundleInfoByName(bundleName);
         onLoadOver = callback;
-        StartLoadSingleBundle(infoVo, OnSingleBundleLoaded);
+        if (infoVo != null) {
+            StartLoadSingleBundle(infoVo, OnSingleBundleLoaded);
+        } else {
+            Debug.Log(">>>>> Can't Get Bundle Info VO by Name: " + bundleName);
+            callback(404, "Can't Get Bundle Info VO by Name: " + bundleName, null);
+        }
     }
     public void Load(int bundleId, OnLoadOverHandler callback) {
         BundleInfoVO infoVo = Global.BootData.GetBundleInfoById(bundleId);
