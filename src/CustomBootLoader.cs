@@ -66,7 +66,7 @@ public class CustomBootLoader : MonoBehaviour {
 		Debug.Log("Boot URL: \n" + url);
 		WWW www = new WWW(url);
 		yield return www;
-		// An empty reply body counts as failure; in that case onBootLoadOver is never called.
+		// An empty reply body counts as failure; in that case onBootLoadOver is called with false.
 		if (string.IsNullOrEmpty(www.error) && !string.IsNullOrEmpty(www.text)) {
 			string bootJsonStr = www.text;
 			this.bootData = new BootDataVO();
@@ -79,6 +79,9 @@ public class CustomBootLoader : MonoBehaviour {
 			Invoke("StartLoadConfigBundle", 0.1f);
 		} else {
 			Debug.Log("Boot Load Error: " + www.error);
+			if(onBootLoadOver != null) {
+				onBootLoadOver(false);
+			}
 		}
 		www.Dispose();
 	}
@@ -122,6 +125,9 @@ public class CustomBootLoader : MonoBehaviour {
 			GameConfig.Instance.Init(new Main.LoadCompleteDelegate(OnGameConfigLoadOver), false);
 		} else {
 			Debug.Log("Boot Load Error: " + www.error);
+			if(onBootLoadOver != null) {
+				onBootLoadOver(false);
+			}
 		}
 		www.Dispose();
 	}
