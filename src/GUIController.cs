@@ -109,6 +109,12 @@ public class GUIController : UIBase
 	
 	private void InvokeBundleLoadOver()
 	{
+		// While another screen hides the main screen, the preload's end waits for it to come back.
+		if(mainObject == null)
+		{
+			Invoke("InvokeBundleLoadOver", 1);
+			return;
+		}
 		AlertClose();
 		instance.OnLoadingClose();
 		
