@@ -2804,7 +2804,7 @@ public class GameAPI {
 
 	#region ApplePay API
 	/// <summary>
-	/// The reply is passed to the bulletin-board callback. No delegate is saved for this request.
+	/// No reply is handled. No delegate is saved for this request.
 	/// </summary>
 	public static void PushNotification(string token)
 	{
@@ -2814,7 +2814,7 @@ public class GameAPI {
 		APIVO.PushNotification vo = new APIVO.PushNotification();
 		vo.token = token;
 		
-		CallAPI(mod, act, JsonMapper.ToJson(vo), CfgMessage_CalBack);
+		CallAPI(mod, act, JsonMapper.ToJson(vo), null);
 	}
 	#endregion
 	#region PlatformCN API
