@@ -3461,7 +3461,7 @@ public class BattleController : UBehaviour {
         if (gameCamera.state == GameCamera.State.FollowLaunching) {
             gameCamera.StopLaunchFollowing();
         } else if (gameCamera.state == GameCamera.State.FollowUnit) {
-            gameCamera.StopLockonActionUnit();
+            gameCamera.StopFollowActionUnit();
         }
         Vector4 actionBound = GetActionUnitPositionBound(target);
         float x = actionBound.x;

@@ -892,7 +892,7 @@ public class GameCamera : UBehaviour
         this.currentFollwingUnit = null;
         this.state = GameCamera.State.Idle;
         base.StopCoroutine("OnFollowActionUnit");
-        base.StopCoroutine("OnLaunchFollowing");
+        base.StopCoroutine("OnFollowLaunching");
     }
 
     private void OnCameraGetFollowPosition()
@@ -957,9 +957,9 @@ public class GameCamera : UBehaviour
                     size = this.SIZE_MIN;
                 }
             }
-            // sizeIncSpeed builds up over frames, like a spring with no damping, so the size can
-            // overshoot the target before it comes back.
-            sizeIncSpeed += (size - this.cameraSize) * 0.1f;
+            // sizeIncSpeed is 10% of the remaining gap each frame, so the size eases toward the
+            // target without overshooting it.
+            sizeIncSpeed = (size - this.cameraSize) * 0.1f;
             this.cameraSize += sizeIncSpeed;
             // The right edge of the view is capped at the world edge 19.651127, and the camera
             // centre is then one half-width to the left of it.
@@ -1123,6 +1123,9 @@ public class GameCamera : UBehaviour
     /// </summary>
     private IEnumerator OnLockonTarget()
     {
+        // The target is kept at the start, so the callback is handed it: the follow stopped after
+        // the next unit's action starts, and StopLockonActionUnit, clear currentFollwingUnit.
+        GameObject lockonTarget = this.currentFollwingUnit;
         float leftBound = this.actionUnitBound.x;
         float rightBound = this.actionUnitBound.y;
         float topBound = this.actionUnitBound.z;
@@ -1218,14 +1221,13 @@ public class GameCamera : UBehaviour
             this.SetAllLayers();
             yield return null;
         }
-        // This clears currentFollwingUnit before the callback, so the callback is handed null.
         this.StopLockonActionUnit();
         Debug.Log("---------------Lock On target End------------");
         Debug.Log(">>>> callback:  " + this.onFollowingTargetEnd);
         bool flag11 = this.onFollowingTargetEnd != null;
         if (flag11)
         {
-            this.onFollowingTargetEnd(this.currentFollwingUnit);
+            this.onFollowingTargetEnd(lockonTarget);
         }
         this.currentFollwingUnit = null;
         yield break;
@@ -1236,7 +1238,7 @@ public class GameCamera : UBehaviour
         this.onAtBindL = callback;
         // Each running mode is stopped according to its state before the tween back to the left
         // bind point starts.
-        bool flag = this.state == GameCamera.State.FollowLaunching;
+        bool flag = this.state == GameCamera.State.FollowLaunching || this.state == GameCamera.State.FollowUnit;
         if (flag)
         {
             this.StopFollowActionUnit();
