@@ -70,8 +70,8 @@ public class HeroAM_Cowboy : HeroAttackModule
 
         shootPower = 0.3f;
         shootRangeX = 7.2f;			//射擊時最大dash距離..(A)
-        // This is in radians (about 149 degrees) while the offsets passed in are degrees.
-        shootAngleRange = 2.6f;				//	60度
+        // In degrees, matching the offsets passed in.
+        shootAngleRange = 60f;				//	60度
         inAirAngle = -10f;				//空中射擊角度
 
         //落地射...
@@ -111,13 +111,13 @@ public class HeroAM_Cowboy : HeroAttackModule
     {
         shootAngleList = new List<float>();			//由大到小(左到右)
 
-        // Evenly spaces actNum angles starting half a range below the offset; the last one sits
-        // one step short of the upper edge.
-        float angle = shootAngleRange / (float)(actNum) - shootAngleRange * 0.5f;
+        // Evenly spaces actNum angles centred on the offset, each half a step inside the edges
+        // of the range.
+        float angle = shootAngleRange / (float)(actNum);
         string log = "";
         for (int i = 0; i < actNum; i++)
         {
-            float ang = (float)angle * i + angleOffset;			//單個角度增量
+            float ang = (float)angle * i + angleOffset - (shootAngleRange - angle) * 0.5f;			//單個角度增量
             shootAngleList.Add(ang);
 
             log += ang + ", ";
