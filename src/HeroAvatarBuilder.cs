@@ -208,6 +208,9 @@ public class HeroAvatarBuilder : GameAssetBuilderBase {
 
     private void StartBuildHero(BuildVO buildVo) {
         curBuildVo = buildVo;
+        // A hero queued while the build runs was not listed by InitSrcBuildLib.
+        AddSrctoBuildLib(buildVo.heroBundleInfo.bundleName, buildVo.heroId.ToString());
+        AddSrctoBuildLib(buildVo.weaponBundleInfo.bundleName, "W" + buildVo.weaponId.ToString());
         LoadHeroBundle();
     }
 
@@ -449,7 +452,7 @@ public class HeroAvatarBuilder : GameAssetBuilderBase {
 
     /// <summary>
     /// Returns false while a build is running; heroes queued then are still built by the running
-    /// loop, but their bundles are missing from srcBuildLib.
+    /// loop, which adds their assets to srcBuildLib as each starts.
     /// </summary>
     public bool StartBuild() {
         if (isStop) {
