@@ -152,16 +152,17 @@ public class HeroForceManager : UBehaviour {
 		model.rigidbody.Sleep();
 		model.rigidbody.WakeUp();
 
-		// The callback is delayed 0.1 seconds and then cleared so it fires once per move.
+		// The callback is delayed 0.1 seconds and cleared as it fires so it fires once per move.
 		Invoke("CallHandler",0.1f);
 	}
 
 	private void CallHandler(){
 
-		if(onMoveEnd != null){
-			onMoveEnd();
-		}
-		
+		OnMoveEndDelegate handler = onMoveEnd;
 		onMoveEnd = null;
+
+		if(handler != null){
+			handler();
+		}
 	}
 }
