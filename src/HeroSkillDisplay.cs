@@ -252,7 +252,7 @@ public class HeroSkillDisplay : MonoBehaviour {
         // The prefab comes from sourceLib, so the bundle must have loaded first. A missing prefab
         // makes Instantiate get null.
         Object source = GetSource (monsterId.ToString());
-        GameObject go = Instantiate (source) as GameObject;
+        GameObject go = source != null ? Instantiate (source) as GameObject : null;
         
         if (go != null)
         {
@@ -408,6 +408,7 @@ public class HeroSkillDisplay : MonoBehaviour {
     private void CleanScene ()
     {
         Debug.Log("---------Clean Scene--------");
+        CancelInvoke();
 
         if (effectsLayer.transform.childCount > 0)
         {
