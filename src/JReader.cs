@@ -64,6 +64,11 @@ public static class JReader
 
                 case JsonToken.ArrayEnd:
                     return jsonData;
+                case JsonToken.ArrayStart:
+                    jsonData.Add(null);
+                    jsonData[arrNo] = Array(reader);
+                    arrNo++;
+                    break;
                 case JsonToken.ObjectStart:
                     jsonData.Add(null);
                     jsonData[arrNo] = Obj(reader);
