@@ -246,6 +246,8 @@ namespace Knight.StageEditor
                 else
                 {
                     Debug.Log("Stage [" + stageId + "] as no RNBoss!!");
+
+                    BossBattleInfoPanel.gameObject.SetActive(false);
                 }
             } 
             else 
