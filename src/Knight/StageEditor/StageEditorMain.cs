@@ -453,9 +453,9 @@ public class StageEditorMain : MonoBehaviour {
 
         monster.MonsterId = monsterId;
         monster.Level = 1;
-        // The new Id is the count before the add, so three monsters give Id 3 here, while a later
-        // removal renumbers the list from 1.
-        monster.Id = monsterModelList.Count;
+        // The new Id is one past the count before the add, so three monsters give Id 4 here, and a
+        // later removal renumbers the list from 1.
+        monster.Id = monsterModelList.Count + 1;
         monster.PosX = 0;
         monster.PosY = 0;
         monster.PosZ = 0;
@@ -481,6 +481,7 @@ public class StageEditorMain : MonoBehaviour {
         // The copy gets its own config object, so editing the copy does not change the original;
         // the drop item reference is shared.
         newModel.cfgMonsterVO =  oldModel.cfgMonsterVO.GetCopyVO();
+        newModel.cfgMonsterVO.Id = monsterModelList.Count;
         newModel.dropItemVO = oldModel.dropItemVO;
         // The copy is offset half a unit up and to the left so it does not sit exactly over the
         // original and can be clicked separately.
