@@ -14,7 +14,7 @@ public static class LiMeiManager {
 	
 	//消耗积分，广告
 	public static void ConsumScore(){
-		instance.RequestScoreQuee(GetLimeiScore);
+		Instance.RequestScoreQuee(GetLimeiScore);
 	}
 	
 	static void GetLimeiScore(int score)
