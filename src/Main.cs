@@ -50,7 +50,7 @@ public class Main : UBehaviour {
 	{
 		if(isLoadedSystem)
 		{
-			callback(true);
+			if(callback != null) callback(true);
 			return;
 		}
 		
@@ -183,10 +183,9 @@ public class Main : UBehaviour {
 			else
 			{
 				try{
-					// Compares versions with the dots removed, e.g. "1.2.10" gives 1210 and
-					// "1.3.0" gives 130, so versions with parts of different digit counts compare
-					// wrongly. A non-numeric part throws and lands in the catch.
-					if(int.Parse(Global.BootData.MainVserion.Replace(".",string.Empty)) < int.Parse(Config.GameVersion.Replace(".",string.Empty)))
+					// Compares versions part by part as numbers, e.g. "1.2.10" is older than
+					// "1.3.0". A non-numeric part throws and lands in the catch.
+					if(CompareVersion(Global.BootData.MainVserion, Config.GameVersion) < 0)
 					{
 						GUIController.Instance.Alert(L("alertServerMaintainance"), OnQuit);
 					}else{
@@ -231,6 +230,23 @@ public class Main : UBehaviour {
 
 			}
 		}
+	}
+
+	private static int CompareVersion(string a, string b)
+	{
+		string[] pa = a.Split('.');
+		string[] pb = b.Split('.');
+		int n = Mathf.Max(pa.Length, pb.Length);
+		for(int i = 0; i < n; i++)
+		{
+			int va = i < pa.Length ? int.Parse(pa[i]) : 0;
+			int vb = i < pb.Length ? int.Parse(pb[i]) : 0;
+			if(va != vb)
+			{
+				return va < vb ? -1 : 1;
+			}
+		}
+		return 0;
 	}
 
 	void OnQuit(object obj)
@@ -328,12 +344,11 @@ public class Main : UBehaviour {
 				SlotDataVO slotData = new SlotDataVO();
 				slotData.uid = Entrance.Instance.assignUserId;
 				Global.SlotData.Add(slotData);
-				// LoadingUserData also runs directly here, and the Count check below schedules it
-				// a second time.
+				// LoadingUserData runs directly here, and the Count check below is skipped.
 				LoadingUserData();
 			}
 			// Also relies on GetSlotData having filled Global.SlotData when no user is assigned.
-			if(Global.SlotData.Count > 0)
+			else if(Global.SlotData.Count > 0)
 			{
 				Invoke("LoadingUserData", Time.deltaTime);
 			}
