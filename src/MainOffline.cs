@@ -107,8 +107,10 @@ public class MainOffline : UBehaviour {
 	private void LoadGameConfig_Complete( bool isComplete ){
 		// Cleared after the call so the Init callback runs at most once per chain; a second Init
 		// would need a new callback.
-		systemLoadCallBack( isComplete );
-		systemLoadCallBack = null;
+		if ( systemLoadCallBack != null ){
+			systemLoadCallBack( isComplete );
+			systemLoadCallBack = null;
+		}
 	}
 	
 	public void StartBattleScene( int stageId, int battleId ){
