@@ -64,7 +64,7 @@ public class MercSlotItem : GUIBaseScrollItem
     /// </summary>
     public void ShowSelected()
     {
-        _selectMark.position = _showSelectPos;
+        _selectMark.localPosition = _showSelectPos;
     }
 
     public void HideSelected()
@@ -116,10 +116,10 @@ public class MercSlotItem : GUIBaseScrollItem
         //技巧性：初始状态记录Width却Height，动态调用
         if (_selectMark != null)
         {
-            _showSelectPos = _selectMark.position;
+            _showSelectPos = _selectMark.localPosition;
 
             //头像很抽风，根据头像显示大小进行调整...
-            _hideSelectPos = new Vector3(_showSelectPos.x, _showSelectPos.y + 50000, _showSelectPos.z);
+            _hideSelectPos = new Vector3(_selectMark.position.x, _selectMark.position.y + 50000, _selectMark.position.z);
 
         }
         else
