@@ -109,9 +109,9 @@ public class MonsterAM_Eyeball : MonsterAttackModule
 
 			if ( target.rigidbody != null )
 			{
-				// The knockback points against bodyDir, so the hero is thrown away from the
-				// monster's facing, plus 30 upward.
-				hitForce = new Vector3 ( -bodyDir * 20f, 30f, 0f );
+				// The knockback points along bodyDir, so the hero is thrown away from the
+				// monster in its facing direction, plus 30 upward.
+				hitForce = new Vector3 ( bodyDir * 20f, 30f, 0f );
 				target.rigidbody.AddForce( hitForce, ForceMode.Impulse );
 			}
 		}
