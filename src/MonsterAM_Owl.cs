@@ -54,8 +54,11 @@ public class MonsterAM_Owl : MonsterAttackModule
 	{
 		PlaySFX("Monster/Owl ATK");
 
-		attackEffect.gameObject.SetActive(true);
-		attackEffect.StartEffect();
+		if (attackEffect != null)
+		{
+			attackEffect.gameObject.SetActive(true);
+			attackEffect.StartEffect();
+		}
 	
 		model.PlayAnimation("Attack");
 		Invoke("ShowAttackBox", 0.6f);
@@ -80,8 +83,11 @@ public class MonsterAM_Owl : MonsterAttackModule
 	
 	private void AttackEnd()
 	{
-		attackEffect.gameObject.SetActive(false);
-		attackEffect.StopEffect();
+		if (attackEffect != null)
+		{
+			attackEffect.gameObject.SetActive(false);
+			attackEffect.StopEffect();
+		}
 		
 		Debug.Log("------> OWL AttackOver");
 		
