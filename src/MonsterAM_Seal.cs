@@ -72,8 +72,8 @@ public class MonsterAM_Seal : MonsterAttackModule
 
 		attackEffect.SetActive(true);
 
-		// The box opens at 0.8 s and closes at actTime + 0.3 s, counted from the start.
-		Invoke("AttackEnd", actTime - 0.5f);
+		// The box opens at 0.8 s and closes at actTime, counted from the start.
+		Invoke("AttackEnd", actTime - 0.8f);
 	}
 	
 	private void AttackEnd()
