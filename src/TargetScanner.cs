@@ -178,9 +178,9 @@ public class TargetScanner : MonoBehaviour {
 	/// </summary>
 	private void CheckTargetByTag() {
 		GameObject target = null;
-		// On a name scan targetTag is null, which makes this Hashtable lookup throw if the name
-		// was not found first.
-		List<GameObject> list = targetDic [targetTag] as List<GameObject>;
+		// On a name scan targetTag is null, so a name that was not found first reports no
+		// target.
+		List<GameObject> list = targetTag == null ? null : targetDic [targetTag] as List<GameObject>;
 		
 		// 找不到目標物
 		if (list == null) {
