@@ -501,9 +501,10 @@ public static class UFactory {
 	public static void BindAnimationAtlas(UISprite sprite, string atlasName, string spriteName, AssetBundle bundle) {
         if(bundle != null){
             UnityEngine.Object obj = bundle.Load(atlasName, typeof(GameObject));
-            // If the bundle has no GameObject with this name, obj is null and this line throws
-            // instead of falling back.
-            UIAtlas atlas = (obj as GameObject).GetComponent<UIAtlas>();
+            // If the bundle has no GameObject with this name, obj is null and the fallback below
+            // is used.
+            GameObject atlasObj = obj as GameObject;
+            UIAtlas atlas = atlasObj != null ? atlasObj.GetComponent<UIAtlas>() : null;
             if (atlas != null) {
                 sprite.atlas = atlas;
                 sprite.spriteName = spriteName;
