@@ -58,11 +58,15 @@ public class UFile
     public static IEnumerator DownloadFile(string url, string path)
     {
         string[] fileArr = url.Split('/');
-        string fileName = fileArr[(fileArr.Length - 1)].Split('.')[0];
-        String fileExE = fileArr[(fileArr.Length - 1)].Split('.')[1];
+        string fileName = Path.GetFileNameWithoutExtension(fileArr[(fileArr.Length - 1)]);
+        String fileExE = Path.GetExtension(fileArr[(fileArr.Length - 1)]);
 
         WWW www = new WWW(url);
         yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            throw new Exception("DownloadFile() fail,error:" + www.error);
+        }
         byte[] fileData = www.bytes;
 
 
@@ -82,7 +86,7 @@ public class UFile
             {
                 Directory.CreateDirectory(path);
             }
-            File.WriteAllBytes(path + "/" + fileName + "." + fileExE, fileData);
+            File.WriteAllBytes(path + "/" + fileName + fileExE, fileData);
         }
         catch (IOException exp)
         {
@@ -110,6 +114,7 @@ public class UFile
         try
         {
             File.WriteAllText(path + "/" + fileName + "." + fileType, info);
+            result = true;
         }
         catch (Exception ex)
         {
@@ -139,6 +144,7 @@ public class UFile
         try
         {
             File.WriteAllBytes(path + "/" + fileName + "." + fileType, info);
+            result = true;
         }
         catch (Exception ex)
         {
@@ -179,7 +185,7 @@ public class UFile
     {
         if (Application.platform == RuntimePlatform.WindowsEditor)
         {
-            path = "file://C:/" + Application.dataPath + "/" + path;
+            path = "file:///" + Application.dataPath + "/" + path;
         }
         else if (Application.platform == RuntimePlatform.Android ||
              Application.platform == RuntimePlatform.IPhonePlayer)
@@ -205,7 +211,7 @@ public class UFile
 
     public static string ReadJsonFile(string fileName)
     {
-        return ReadFile(fileName, "json", "data");
+        return ReadFile(fileName, "json", "File/Data");
     }
 
     public static void Log(string logMessage)
