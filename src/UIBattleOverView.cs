@@ -23,6 +23,9 @@ public class UIBattleOverView : UIContainer
 	//*** 建構填入 ***//
 
 	private GameObject[] battleRankList;
+	private string stageClearText;
+	private string starRoundText;
+	private string starCrownText;
 
 	void Awake()
 	{
@@ -40,13 +43,19 @@ public class UIBattleOverView : UIContainer
 
 		// Boat stages have no missions, so the star targets show "--"; elsewhere the "%num%"
 		// placeholders in the label text are filled.
+		if(starRoundText == null){
+			stageClearText = stageClearLab.text;
+			starRoundText = starRoundLab.text;
+			starCrownText = starCrownLab.text;
+		}
 		if(Global.CurrentStageInfo.IsBoatStage){
 			stageClearLab.text 	= "--";
 			starRoundLab.text 	= "--";
 			starCrownLab.text 	= "--";
 		}else{
-			starRoundLab.text 	= starRoundLab.text.Replace("%num%", Global.CurrentStageInfo.Rank.MissionKickNumber.ToString());
-			starCrownLab.text 	= starCrownLab.text.Replace("%num%", Global.CurrentStageInfo.Rank.MissionCrownNumber.ToString());
+			stageClearLab.text 	= stageClearText;
+			starRoundLab.text 	= starRoundText.Replace("%num%", Global.CurrentStageInfo.Rank.MissionKickNumber.ToString());
+			starCrownLab.text 	= starCrownText.Replace("%num%", Global.CurrentStageInfo.Rank.MissionCrownNumber.ToString());
 		}
 
 		kickLab.text = Global.CurrentStageInfo.kick_number.ToString()+"/"+Global.CurrentStageInfo.kick_number_max.ToString();
