@@ -50,6 +50,10 @@ public class UIBattleOverWeaponContent : UIElement
 			}
 		}
 
+		chest1RewardCount = chest2RewardCount = chest3RewardCount = 0;
+		pre1Count = pre2Count = pre3Count = 0;
+		rewardCount = 0;
+
 		chest1Objects = new GameObject[Global.CurrentStageInfo.chest1Items.Length];
 		for( int i = 0; i < Global.CurrentStageInfo.chest1Items.Length; i++ ){
 			GameObject obj = CreateGameObject("UI/UIUserBattleWeapon");
