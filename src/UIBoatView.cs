@@ -97,6 +97,12 @@ public class UIBoatView : UIContainer {
                 else
                 {
                     pointSprite.spriteName = "Point2";
+
+                    if (boats[i] != null)
+                    {
+                        GameObject.Destroy(boats[i]);
+                        boats[i] = null;
+                    }
                 }
             }
             else
