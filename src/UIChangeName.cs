@@ -93,7 +93,6 @@ public class UIChangeName : UIContainer {
 		} else {
 			Alert(info.msg);
 		}
-		MoveOut();
 		GUIController.Instance.OnLoadingClose();
 	}
 }
