@@ -128,8 +128,9 @@ public class UIChooseHelperView : UIContainer {
 				itemView.vo = list[i].user_info;
 				itemView.isFriend = list[i].is_friend;
 				itemView.ticketNumber = list[i].get_ticket;
-				// "+=" subscribes again on every refresh or filter, so one tap can call
-				// OnFriendTap several times.
+				// Removing the handler before adding it keeps one OnFriendTap per slot
+				// across refreshes and filters.
+				itemView.onTap -= OnFriendTap;
 				itemView.onTap += OnFriendTap;
 				itemView.UpdateData();
 			} else {
