@@ -61,16 +61,16 @@ public class UIEnergyView : UIContainer
         if (Global.UserData.energy < Global.UserData.max_energy)
         {
             // The button is disabled before the request and enabled again in the callback; on the
-            // shop path it stays disabled.
-            RemoveButtonMessage(okObject);
+            // shop path it stays enabled, and the balance is shown anew when the shop closes.
             if (Global.UserData.premium_ticket >= GameConfigDataVO.RecoveryEnergyTicket)
             {
+                RemoveButtonMessage(okObject);
                 GameAPI.BuyEnergy(OnEnergyFill_CallBack);
                 GUIController.Instance.OnLoadingOpen();
             }
             else
             {
-                GUIController.Instance.OnShopOpen();
+                GUIController.Instance.OnShopOpen(OnShopClose);
             }
         }
         else
