@@ -53,7 +53,8 @@ public class UIMailView : UIContainer {
 			Destroy(dragListObject);
 		}
 		
-		OnMailCategoryChange(string.Empty);		
+		currentType = string.Empty;
+		OnMailCategoryChange(currentType);		
 		MoveIn();
 		
 		GameAPI.MessageList(OnMessagList_CallBack);		
