@@ -103,6 +103,9 @@ public class UIMissionStoryPanel : UIElement {
 	public void SetView(UserMissionVO vo){
 		contentVo = vo;
 
+		rewardObject.SetActive (true);
+		progressBar.gameObject.SetActive (true);
+
 		SetMissionIcon (vo.Mission.Icon);
 		
 		missionInfoLabel.text = vo.Mission.Description;
