@@ -235,27 +235,37 @@ public class UIMissionView : UIContainer
 	
 	private void OnDailyMissionComplete(int index)
 	{
-		// The id is read before the coroutine starts, since RefreshMissionPanels later gives the
-		// panel new contents.
-		int missionId = panelList[index].contentVo.missionId;
-		RemoveCompleteMissionVO(missionId);
-		StartCoroutine("OnMissionPanelMoving", index);
-		
-		// Replacement missions come from onMissionSkip; onMissionComplete is never called here.
-		if (onMissionSkip != null)
-		{
-			UserMissionVO vo = onMissionSkip(missionId);
-			if(vo != null){
-				SetNewMissionPanel(vo);
-			}
-		}
+		FinishDailyMission(index, false);
 	}
 	
 	private void OnDailyMissionSkip(int index)
 	{
 		Debug.Log(">>>>>>>>> Skip Mission: " + index);
 
-		OnDailyMissionComplete(index);
+		FinishDailyMission(index, true);
+	}
+	
+	private void FinishDailyMission(int index, bool skipped)
+	{
+		// The id is read before the coroutine starts, since RefreshMissionPanels later gives the
+		// panel new contents.
+		int missionId = panelList[index].contentVo.missionId;
+		RemoveCompleteMissionVO(missionId);
+		StartCoroutine("OnMissionPanelMoving", index);
+		
+		// Replacement missions come from onMissionSkip for skips and onMissionComplete otherwise.
+		UserMissionVO vo = null;
+		if (skipped && onMissionSkip != null)
+		{
+			vo = onMissionSkip(missionId);
+		}
+		else if (!skipped && onMissionComplete != null)
+		{
+			vo = onMissionComplete(missionId);
+		}
+		if(vo != null){
+			SetNewMissionPanel(vo);
+		}
 	}
 
 	/// <summary>
@@ -298,11 +308,10 @@ public class UIMissionView : UIContainer
 			panel.TF.transform.localPosition = new Vector3(0, panelStartY + (panelIncY * i), 0);
 			
 			// Slot 3 only holds the incoming mission during the move; after the shift it is hidden
-			// and slots 0-2 show curMissionVOList[0..2].
-			if(i == 3){
+			// and slots 0-2 show curMissionVOList[0..2], hiding slots with no entry.
+			if(i == 3 || i >= curMissionVOList.Count){
 				panel.Active = false;
 			}else{
-				// Needs at least three entries left in curMissionVOList, or this throws.
 				UserMissionVO vo = curMissionVOList[i];
 				panel.SetView(vo);
 			}
