@@ -556,6 +556,8 @@ public class UIPopupAnimationView : UIContainer
 		Destroy(tweener);
 		// newObj must be the UIMemberPlusInfo made in UpdateMemberPlus. It is null if no follower
 		// was found there.
-		newObj.GetComponent<UIMemberPlusInfo>().Animation();
+		if(newObj != null) {
+			newObj.GetComponent<UIMemberPlusInfo>().Animation();
+		}
 	}
 }
