@@ -106,15 +106,17 @@ public class UIRankingView : UIContainer {
 			rankingList = list.ToList();
 		}
 		
+		int row = 0;
 		for(int i=0;i<rankingList.Count;i++){
 			// Rows are built for the first 50 ranks plus the player's own entry, whatever its
 			// rank.
 			if(rankingList[i].rank<=50 || rankingList[i].user_info.uid == Global.UserData.uid){
 				GameObject childObject = CreateGameObject("UI/UIUserRanking");
 				childObject.transform.parent = top1Object.transform.parent;
-				// Two columns 420 apart, rows 150 apart starting at -320; for i = 3 that is x =
+				// Two columns 420 apart, rows 150 apart starting at -320; for row = 3 that is x =
 				// 210, y = -470.
-				childObject.transform.localPosition =  new Vector3(-210 + (i%2) * 420, -320 + (i/2) * -150, -1f);
+				childObject.transform.localPosition =  new Vector3(-210 + (row%2) * 420, -320 + (row/2) * -150, -1f);
+				row++;
 				childObject.transform.localScale = Vector3.one;
 				UIUserRanking childView = childObject.GetComponent<UIUserRanking>();
 				childView.vo = rankingList[i];
