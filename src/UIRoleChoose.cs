@@ -47,7 +47,7 @@ public class UIRoleChoose : UIElement {
 		int num = 1;
 		// One slot for the player's hero, one for a helper, and one per present follower; sandbox
 		// always uses 6.
-		if(Global.CurrentStageInfo.helper.uid > 0){
+		if(Global.CurrentStageInfo.helper != null && Global.CurrentStageInfo.helper.uid > 0){
 			num ++;
 		}
 		num += Global.UserData.GetFollowerByPresence().Count;
@@ -128,6 +128,7 @@ public class UIRoleChoose : UIElement {
 	
 	public void MoveToChild(int index){
 		isFingerActive = false;
+		StopCoroutine("MoveToTarget");
 		StartCoroutine("MoveToTarget", index);
 	}
 	
