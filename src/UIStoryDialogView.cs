@@ -230,6 +230,7 @@ public class UIStoryDialogView : UIContainer
        {
            // Right-side speakers and the panel are mirrored by a 180 degree turn around Y.
            rot = Quaternion.Euler(new Vector3(0, 180f, 0f));
+           curImage.SetColorInit();
            Debug.Log(">>> Right Image: " + rightCharImage);
            
            if (leftCharImage != null)
@@ -363,5 +364,7 @@ public class UIStoryDialogView : UIContainer
        ImageLancer.Active = false;
        dialogPannel.SetActive(false);
        dialogText.gameObject.SetActive(false);
+       leftCharImage = null;
+       rightCharImage = null;
    }
 }
