@@ -130,7 +130,7 @@ public class UIStuffInfoView : UIContainer
 		
 		countSlider.numberOfSteps = vo.item_count;
 		// The slider holds a fraction of totalCount, so chooseCount 2 of 4 is 0.5.
-		countSlider.sliderValue = (float)chooseCount / (float)totalCount;
+		countSlider.sliderValue = totalCount > 0 ? (float)chooseCount / (float)totalCount : 0f;
 		
 		if(targetVO.item_point > 0)
 		{
@@ -162,7 +162,7 @@ public class UIStuffInfoView : UIContainer
 		chooseCountLab.text = chooseCount.ToString();
 		iconChooseCountLab.text = chooseCount.ToString();
 		
-		countSlider.sliderValue = (float)chooseCount / (float)totalCount;
+		countSlider.sliderValue = totalCount > 0 ? (float)chooseCount / (float)totalCount : 0f;
 		
 		totalPT = 0;
 		totalPrice = 0;
