@@ -757,8 +757,13 @@ public class UserDataVO
 	{
 		get
 		{			
-			// The equipped princess item must be owned; a missing weapon is passed on as null.
+			// A missing or unowned princess item yields an empty string.
 			UserWeaponVO vo = GetUserWeaponById(user_equiped.princess_id);
+
+			if (vo == null)
+			{
+				return string.Empty;
+			}
 
 			return GetPrincessEffect(vo);
 		}
