@@ -89,8 +89,11 @@ public class UserInfoVO {
     {
         get
         {
-            // Unlike PrincessEffectNumber, this has no null check on vo.
+            // An unknown princess item yields an empty string.
             ItemVO vo = GameConfig.GetItemById(this.princess_id);
+            if(vo == null) {
+                return string.Empty;
+            }
             int effect = 0;
             // Levels 0 to 5 pick Effect to Effect5; any other level gives an effect of 0.
             switch(this.princess_level)
