@@ -53,6 +53,7 @@ public class RunModeTests : GameTest
         Assert.Equal(uid, Global.UserData.uid);
         Assert.Equal(777, Global.UserData.coin);
         Assert.DoesNotContain("other/createNew", server.Acts);
+        Assert.Single(server.Acts, a => a == "user/getAllInfo");
         Assert.Equal(0, Engine.ExceptionCount);
     }
 

@@ -77,6 +77,28 @@ public class ShopTests : GameTest
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
+    [Fact]
+    public void EnergyRefillWithTooFewTicketsOpensTheShopAgainAfterItCloses()
+    {
+        JsonObject user = ReturningUser();
+        user["user_data"]["premium_ticket"] = 0;
+        server.Journey.Save(user);
+        UIMainview main = StartToAreaMap();
+
+        Host.Tap(PathOf(main.energyObject));
+        Engine.RunFrame();
+        UIEnergyView energy = Active("UI_UIEnergy").GetComponent<UIEnergyView>();
+        for (int i = 0; i < 2; i++)
+        {
+            Host.Tap(PathOf(energy.okObject));
+            Assert.True(Scenes.RunUntil(() => Active("UI_UIShop") != null, 120), "no shop " + i);
+            Host.Tap(PathOf(Active("UI_UIShop").GetComponent<UIShopView>().closeObject));
+            Assert.True(Scenes.RunUntil(() => Active("UI_UIShop") == null, 120), "the shop stays " + i);
+        }
+        Assert.DoesNotContain("user/buyEnergy", server.Acts);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
     UIShopView OpenShop(UIMainview main)
     {
         Host.Tap(PathOf(main.shopObject));

@@ -114,9 +114,10 @@ public class SideSceneTests : GameTest
         Scenes.RunUntil(() => false, 30);
         AssertSaved();
 
-        // An unsaved monster, then restart: the battle as saved again.
+        // An unsaved monster, numbered after the loaded one, then restart: the battle as saved again.
         Tool("Button3", 0);
         Assert.True(Scenes.RunUntil(() => Shown(copy) != null, 60), "no monster added");
+        Assert.Equal(2, Host.Find(copy).GetComponent<Monster>().cfgMonsterVO.Id);
         Tool("Button0");
         Assert.True(Scenes.RunUntil(() => Shown(foe) != null && Shown(cloud) != null, 600), "not restarted");
         Scenes.RunUntil(() => false, 30);

@@ -74,6 +74,12 @@ public class StartTests : GameTest
         Scenes.Start("Entrance", server.BaseUrl);
         Assert.True(Scenes.RunUntil(() => Active("UI_UIAlert") != null, 600), "no alert");
         Assert.Equal(Lang.Get("alertUpdateVersion"), Active("UI_UIAlert").GetComponent<UIAlertView>().info);
+
+        // Versions compare part by part: 1.1 is newer than the client's 1.0.0.
+        server.MainVersion = "1.1";
+        Scenes.Start("Entrance", server.BaseUrl);
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIAlert") != null, 600), "no alert");
+        Assert.Equal(Lang.Get("alertUpdateVersion"), Active("UI_UIAlert").GetComponent<UIAlertView>().info);
     }
 
     [Fact]

@@ -124,6 +124,8 @@ public class TutorialTests : GameTest
         Assert.True(Scenes.RunUntil(() => server.Acts.Contains("user/changeName"), 120), "no name sent");
         Wait("UI_UITutorialCover" + (int)TUTORIAL_COVER_ID.STEP6_0);
         Assert.Equal(Global.UserData.name, (string)Stored(user)["user_data"]["name"]);
+        // The screen closed once.
+        Assert.Single(AndroidJavaObject.Sent, c => (string)c[1] == "sendEvent" && ((string)c[2]).Contains("NU-37-change-name"));
         Assert.IsType<StateTutorialStep6>(TutorialController.Instance.tutorialFSM.currentStateScript);
         Assert.NotNull(Active("UI_UIGacha"));
         Assert.Equal(0, Engine.ExceptionCount);
@@ -151,10 +153,23 @@ public class TutorialTests : GameTest
         Cover(TUTORIAL_COVER_ID.STEP6_2);
         Assert.Null(Active("UI_UIGacha"));
         Assert.Null(TutorialController.Instance.tutorialFSM.currentStateScript);
-
-        // Back on the home screen the extended preload runs, then help step 1 points at the mission.
-        Cover(TUTORIAL_COVER_ID.STEP1_MISSION);
         THelpFSM help = TutorialController.Instance.helpFSM;
+
+        // Back on the home screen the extended preload runs; the hero screen, opened before it ends, hides the
+        // home screen, and help step 1 waits for it to come back, then points at the mission.
+        Host.Tap(PathOf(Active("UI_UIMain").GetComponent<UIMainview>().mainObject));
+        Engine.RunFrame();
+        UIMenuView menu = Active("UI_UIMenu").GetComponent<UIMenuView>();
+        Host.Tap(PathOf(menu.mainIcon1Object));
+        Engine.RunFrame();
+        Host.Tap(PathOf(menu.gameObject) + "/infoObject/Icon1");
+        UIHeroView hero = Wait("UI_UIHero").GetComponent<UIHeroView>();
+        Scenes.RunUntil(() => false, 120);
+        Assert.True(help.state == null);
+        Host.Tap(PathOf(hero.closeObject));
+        Assert.True(Scenes.RunUntil(() => Active("UI_UIMain") != null, 60), "no home screen");
+        Host.Tap(PathOf(menu.closeObject));
+        Cover(TUTORIAL_COVER_ID.STEP1_MISSION);
         Assert.IsType<StateTHelpStep1>(help.currentStateScript);
         Assert.True(Active("UI_UIMain").GetComponent<UIMainview>().shopObject.activeSelf);    // the full home screen
         MissionClosedToTheHeroScreen();
