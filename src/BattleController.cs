@@ -2107,6 +2107,7 @@ public class BattleController : UBehaviour {
             GameObject heroObj = heroList[i];
             Hero hero = heroObj.GetComponent<Hero>();
 
+            x = heroStartPos.x;
             if (i > 0) {
                 x -= firstPosGap + heroPosGap * (i - 1);
             }
@@ -3460,7 +3461,7 @@ public class BattleController : UBehaviour {
         if (gameCamera.state == GameCamera.State.FollowLaunching) {
             gameCamera.StopLaunchFollowing();
         } else if (gameCamera.state == GameCamera.State.FollowUnit) {
-            gameCamera.StopLockonActionUnit();
+            gameCamera.StopFollowActionUnit();
         }
         Vector4 actionBound = GetActionUnitPositionBound(target);
         float x = actionBound.x;
