@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The "Other" menu (jobs.md 9.2-9.6): sound, language, moving and deleting the account, reload.
+/// The "Other" menu: sound, language, moving and deleting the account, reload.
 /// </summary>
 public class AccountTests : GameTest
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Achievements and their share rewards (jobs.md 11.3, 8.5).
+/// Achievements and their share rewards.
 /// </summary>
 public class AchievementTests : GameTest
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The boss intro (jobs.md 3.6) of stage 10101's last battle, the area 101 Trex's, entered from the area map in
+/// The boss intro of stage 10101's last battle, the area 101 Trex's, entered from the area map in
 /// the Debug run mode, whose HUD Doom button ends a battle's monsters: two taps of the screen within 0.2 s skip
 /// it (BossIntroSceneBase's tap check, timed in unscaled seconds; a frame is 1/30 s).
 /// </summary>

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Bosses (jobs.md 3.6): the random boss a stage names, when the server's battleStart draws it (rnboss 1, at the
+/// Bosses: the random boss a stage names, when the server's battleStart draws it (rnboss 1, at the
 /// catalog's chance; seed 1 meets it), on stage 10101 entered from the area map in the Debug run mode, whose HUD
 /// Doom button ends a battle's monsters; started in the China environment, whose wins open the share prompt (share.txt).
 /// </summary>

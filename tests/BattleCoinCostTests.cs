@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A rank that costs coins (jobs.md 2.2): the coin dialog opens before the helper list and battleStart.
+/// A rank that costs coins: the coin dialog opens before the helper list and battleStart.
 /// </summary>
 public class BattleCoinCostTests : GameTest
 {

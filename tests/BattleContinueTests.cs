@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Continue after a loss (jobs.md 3.8): premium tickets buy the lost battle again, on stage 10101 entered
+/// Continue after a loss: premium tickets buy the lost battle again, on stage 10101 entered
 /// from the area map of a user past the new-user tutorial.
 /// </summary>
 public class BattleContinueTests : GameTest

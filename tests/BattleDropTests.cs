@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Drops (jobs.md 3.4, 3.7): the chest monsters of the treasure boat's stage 10150 (battle 30), entered from the
+/// Drops: the chest monsters of the treasure boat's stage 10150 (battle 30), entered from the
 /// area map's boat icon by a user past the new-user tutorial.
 /// </summary>
 public class BattleDropTests : GameTest

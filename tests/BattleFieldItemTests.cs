@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Field items (jobs.md 3.4) on stage 10105 (battles 16-18: a bomb and an ice pick, a heart, a donut and a
+/// Field items on stage 10105 (battles 16-18: a bomb and an ice pick, a heart, a donut and a
 /// cloud on the launches' paths), entered from the area map in the Debug run mode, whose HUD Doom button ends a
 /// battle's monsters.
 /// </summary>

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Field items (jobs.md 3.4): a hero flying through a crown on stage 10101's first battle, entered from the
+/// Field items: a hero flying through a crown on stage 10101's first battle, entered from the
 /// area map of a user past the new-user tutorial.
 /// </summary>
 public class BattleItemTests : GameTest

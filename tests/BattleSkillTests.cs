@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Special skills (jobs.md 3.4): a tap during a hero's flight starts its special attack, on stage 10101 entered
+/// Special skills: a tap during a hero's flight starts its special attack, on stage 10101 entered
 /// from the area map of a user past the new-user tutorial.
 /// </summary>
 public class BattleSkillTests : GameTest

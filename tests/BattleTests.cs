@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The battle from the area map (jobs.md 2.2, 3.1-3.9), each through the game's own code from its Entrance
+/// The battle from the area map, each through the game's own code from its Entrance
 /// scene, driven by taps and finger drags as the start's commands do.
 /// </summary>
 public class BattleTests : GameTest

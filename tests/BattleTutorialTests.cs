@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The in-battle tutorial (jobs.md 3.11): a new user's first stage, 10101, from the Entrance start, its
+/// The in-battle tutorial: a new user's first stage, 10101, from the Entrance start, its
 /// launches made by finger drags on the launcher and its special attacks by a tap during the flight.
 /// </summary>
 public class BattleTutorialTests : GameTest

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The friend request after a battle (jobs.md 8.1): a helper who is no friend is offered as one on the area map.
+/// The friend request after a battle: a helper who is no friend is offered as one on the area map.
 /// </summary>
 public class FriendApplyTests : GameTest
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Hero, equipment, items and followers (jobs.md 4 and 5), each opened from the home screen's menu
+/// Hero, equipment, items and followers, each opened from the home screen's menu
 /// through the game's own code from its Entrance scene.
 /// </summary>
 public class HeroTests : GameTest

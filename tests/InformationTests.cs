@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Help pages and news (jobs.md 10.1, 10.2), from the "Other" menu.
+/// Help pages and news, from the "Other" menu.
 /// </summary>
 public class InformationTests : GameTest
 {

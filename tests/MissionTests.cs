@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Missions, the time bonus, the daily bonus and the treasure boat (jobs.md 7, 6.5, 2.4, 2.5), each through the
+/// Missions, the time bonus, the daily bonus and the treasure boat, each through the
 /// game's own code from its Entrance scene by a user past the tutorial.
 /// </summary>
 public class MissionTests : GameTest

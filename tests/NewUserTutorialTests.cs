@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A new user's tutorial (jobs.md 11.1) from the first start: stages 1-1 to 1-3 with their chests, the helper choice,
+/// A new user's tutorial from the first start: stages 1-1 to 1-3 with their chests, the helper choice,
 /// the weapon change with the chest's blade, the name and the summon, to the area map past the tutorial.
 /// </summary>
 public class NewUserTutorialTests : GameTest

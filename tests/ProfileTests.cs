@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The profile screen (jobs.md 9.1): name, title and password.
+/// The profile screen: name, title and password.
 /// </summary>
 public class ProfileTests : GameTest
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rating prompt (jobs.md 6.4, 7.2), which the game opens on iPhone only (GUIController.OnRatingOpen): the
+/// The rating prompt, which the game opens on iPhone only (GUIController.OnRatingOpen): the
 /// Entrance scene built for iPhone, by a user past the tutorial.
 /// </summary>
 public class RatingTests : GameTest

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Run modes and the debug overlay (jobs.md 1.2 and 12.10), through the Entrance start with the scene's
+/// Run modes and the debug overlay, through the Entrance start with the scene's
 /// GameRunMode and isKGFDebug set as the start's --mode and --kgf-debug set them.
 /// </summary>
 public class RunModeTests : GameTest

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The services joined to the start (jobs.md 12): each reached from the Entrance start as the code reaches it,
+/// The services joined to the start: each reached from the Entrance start as the code reaches it,
 /// ending in its Java stand-in, which records what it was sent.
 /// </summary>
 public class ServicesTests : GameTest

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Shop, gacha, energy and free tickets (jobs.md 6), each through the game's own code from its Entrance scene
+/// Shop, gacha, energy and free tickets, each through the game's own code from its Entrance scene
 /// by a user past the tutorial.
 /// </summary>
 public class ShopTests : GameTest

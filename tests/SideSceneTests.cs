@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The side scenes (jobs.md section 13), each started by name as the start does and driven by its OnGUI
+/// The side scenes, each started by name as the start does and driven by its OnGUI
 /// buttons, taps and drags: the sandbox, the stage editor, the monster viewer, the skill scene, the payment demo and the app-upgrade demo.
 /// </summary>
 public class SideSceneTests : GameTest

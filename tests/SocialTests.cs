@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Friends, mail and ranking (jobs.md 8.1-8.4), each from the home screen's menu of a user past the tutorial.
+/// Friends, mail and ranking, each from the home screen's menu of a user past the tutorial.
 /// </summary>
 public class SocialTests : GameTest
 {

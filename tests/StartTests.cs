@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The jobs of the start (jobs.md 1 and 2.1), each through the game's own code from its Entrance scene.
+/// The jobs of the start, each through the game's own code from its Entrance scene.
 /// </summary>
 public class StartTests : GameTest
 {

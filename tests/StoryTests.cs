@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Story dialogs (jobs.md 10.4), where the code opens them: the area map at tutorial step 3, the clock's new follower
+/// Story dialogs, where the code opens them: the area map at tutorial step 3, the clock's new follower
 /// (dialog 5, after the archer's preview) and stage 10106's first battle (dialog 9, the launch wheel).
 /// </summary>
 public class StoryTests : GameTest

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The new user's tutorial out of battle (jobs.md 11.1) and the help steps (11.2), each guided tap made on
+/// The new user's tutorial out of battle and the help steps, each guided tap made on
 /// the tutorial cover's close button as the start's tap command makes it.
 /// </summary>
 public class TutorialTests : GameTest
