@@ -295,17 +295,15 @@ public class GameCamera : UBehaviour
         {
             // Returns null when no game camera is registered. Otherwise it finds or adds the
             // component, so this getter can create a GameCamera as a side effect.
-            bool flag = Global.GameCamera == null;
             GameCamera result;
-            if (flag)
+            if (Global.GameCamera == null)
             {
                 result = null;
             }
             else
             {
                 GameCamera gameCamera = Global.GameCamera.GetComponent<GameCamera>();
-                bool flag2 = gameCamera == null;
-                if (flag2)
+                if (gameCamera == null)
                 {
                     gameCamera = Global.GameCamera.gameObject.AddComponent<GameCamera>();
                 }
@@ -358,12 +356,10 @@ public class GameCamera : UBehaviour
         }
         set
         {
-            bool flag = this.touchLock != value;
-            if (flag)
+            if (this.touchLock != value)
             {
                 this.touchLock = value;
-                bool flag2 = !this.touchLock;
-                if (flag2)
+                if (!this.touchLock)
                 {
                     Debug.Log(">>>>>>>>>>>>>>>> Camera UnLock");
                 }
@@ -388,8 +384,7 @@ public class GameCamera : UBehaviour
     {
         // Re-clamps x and re-lays the parallax layers only when the width has changed and a scene
         // is loaded.
-        bool flag = this.targetSceneObject != null && Screen.width != this.lastScreenWidth;
-        if (flag)
+        if (this.targetSceneObject != null && Screen.width != this.lastScreenWidth)
         {
             this.CheckCameraPositionX();
             this.SetAllLayers();
@@ -445,8 +440,7 @@ public class GameCamera : UBehaviour
     public void RunScene(GameObject targetScene)
     {
         this.targetSceneObject = targetScene;
-        bool flag = this.targetSceneObject != null;
-        if (flag)
+        if (this.targetSceneObject != null)
         {
             // Missing children give null and are skipped in SetAllLayers. FG is read through
             // .transform, so a missing "Battle/FG" throws here.
@@ -474,8 +468,7 @@ public class GameCamera : UBehaviour
         this.FG = null;
         this.currentFollwingUnit = null;
         this.tapTarget = null;
-        bool flag = this.targetSceneObject != null;
-        if (flag)
+        if (this.targetSceneObject != null)
         {
             UnityEngine.Object.Destroy(this.targetSceneObject);
         }
@@ -505,11 +498,9 @@ public class GameCamera : UBehaviour
     private void CheckTapTarget(Vector2 screenPos)
     {
         GameObject gameObject = InputController.PickObject(screenPos);
-        bool flag = gameObject != null;
-        if (flag)
+        if (gameObject != null)
         {
-            bool flag2 = gameObject.tag == "monster" || gameObject.tag == "item";
-            if (flag2)
+            if (gameObject.tag == "monster" || gameObject.tag == "item")
             {
                 this.tapTarget = gameObject;
             }
@@ -539,8 +530,7 @@ public class GameCamera : UBehaviour
         this.isCheckXRangWhenTweening = autoCheckXRange;
         Hashtable hashtable = new Hashtable();
         hashtable.Add("x", x);
-        bool flag = !float.IsNaN(y);
-        if (flag)
+        if (!float.IsNaN(y))
         {
             hashtable.Add("y", y);
         }
@@ -562,17 +552,14 @@ public class GameCamera : UBehaviour
     /// </summary>
     private void OnMoveUpdata()
     {
-        bool flag = this.targetSceneObject != null;
-        if (flag)
+        if (this.targetSceneObject != null)
         {
             this.SetAllLayers();
         }
-        bool flag2 = this.isCheckXRangWhenTweening;
-        if (flag2)
+        if (this.isCheckXRangWhenTweening)
         {
             int num = this.CheckCameraPositionX();
-            bool flag3 = num != 0;
-            if (flag3)
+            if (num != 0)
             {
                 Debug.Log("==========>Camera Auto Move Out Range: [" + num + "]");
                 iTween.Stop(base.gameObject);
@@ -587,12 +574,10 @@ public class GameCamera : UBehaviour
     /// </summary>
     private void OnMoveComplete()
     {
-        bool flag = this.onMoveToEnd != null;
-        if (flag)
+        if (this.onMoveToEnd != null)
         {
             iTween.Stop(base.gameObject);
-            bool flag2 = this.onMoveToEnd != null;
-            if (flag2)
+            if (this.onMoveToEnd != null)
             {
                 this.onMoveToEnd();
             }
@@ -607,8 +592,7 @@ public class GameCamera : UBehaviour
         this.onSizeToEnd = callback;
         // A time of zero means the default of 0.4 s, so an instant resize cannot be asked for
         // here.
-        bool flag = time == 0f;
-        if (flag)
+        if (time == 0f)
         {
             time = 0.4f;
         }
@@ -641,8 +625,7 @@ public class GameCamera : UBehaviour
     /// </summary>
     private void OnSizeToComplete()
     {
-        bool flag = this.onSizeToEnd != null;
-        if (flag)
+        if (this.onSizeToEnd != null)
         {
             this.onSizeToEnd();
         }
@@ -659,8 +642,7 @@ public class GameCamera : UBehaviour
         // The target is worked out for the final size, so the bounds and path height match where
         // the camera will end up.
         Vector3 posWithPath = this.GetPosWithPath(pos, size);
-        bool flag = time == 0f;
-        if (flag)
+        if (time == 0f)
         {
             time = 0.5f;
         }
@@ -678,8 +660,7 @@ public class GameCamera : UBehaviour
 
     private void OnSetPASOver()
     {
-        bool flag = this.onSetPosAndSizeEnd != null;
-        if (flag)
+        if (this.onSetPosAndSizeEnd != null)
         {
             this.onSetPosAndSizeEnd();
         }
@@ -704,16 +685,14 @@ public class GameCamera : UBehaviour
         this.minX = -(39.302254f - num3) * 0.5f;
         this.maxX = (39.302254f - num3) * 0.5f;
         float num4 = 0f;
-        bool flag = targetX <= this.minX;
-        if (flag)
+        if (targetX <= this.minX)
         {
             targetX = this.minX;
             num4 = 0f;
         }
         else
         {
-            bool flag2 = targetX >= this.maxX;
-            if (flag2)
+            if (targetX >= this.maxX)
             {
                 // This branch sets targetX to minX but t to 1; only t is used afterwards.
                 targetX = this.minX;
@@ -743,28 +722,23 @@ public class GameCamera : UBehaviour
     /// </summary>
     private void SetAllLayers()
     {
-        bool flag = this.B1 != null;
-        if (flag)
+        if (this.B1 != null)
         {
             this.SetLocalX(this.B1, this.GetXOffset(47.686737f, 20f));
         }
-        bool flag2 = this.B2 != null;
-        if (flag2)
+        if (this.B2 != null)
         {
             this.SetLocalX(this.B2, this.GetXOffset(48.94441f, 20f));
         }
-        bool flag3 = this.B3 != null;
-        if (flag3)
+        if (this.B3 != null)
         {
             this.SetLocalX(this.B3, this.GetXOffset(50.20208f, 20f));
         }
-        bool flag4 = this.B4 != null;
-        if (flag4)
+        if (this.B4 != null)
         {
             this.SetLocalX(this.B4, this.GetXOffset(51.485954f, 20f));
         }
-        bool flag5 = this.BG != null;
-        if (flag5)
+        if (this.BG != null)
         {
             this.SetLocalX(this.BG, this.GetXOffset(53.66068f, 20f));
         }
@@ -785,8 +759,7 @@ public class GameCamera : UBehaviour
     public Vector3 GetPosWithPath(Vector3 pos, float size = 0f)
     {
         // A size of zero means the current camera size.
-        bool flag = size == 0f;
-        if (flag)
+        if (size == 0f)
         {
             size = this.cameraSize;
         }
@@ -795,8 +768,7 @@ public class GameCamera : UBehaviour
         // InitBindPoint was called with.
         float num = this.launchPoint.y - this.bindPointL.y - size * this.scaleBottomRate;
         float num2 = this.GetDragPos(vector.x).y + num;
-        bool flag2 = num2 - size < -13.5f;
-        if (flag2)
+        if (num2 - size < -13.5f)
         {
             num2 = -13.5f + size;
         }
@@ -836,16 +808,14 @@ public class GameCamera : UBehaviour
         float num2 = num * this.cameraSize / this.SIZE_MAX;
         this.minX = -(39.302254f - num2) / 2f;
         this.maxX = (39.302254f - num2) / 2f;
-        bool flag = base.x < this.minX;
-        if (flag)
+        if (base.x < this.minX)
         {
             base.x = this.minX;
             result = -1;
         }
         else
         {
-            bool flag2 = base.x > this.maxX;
-            if (flag2)
+            if (base.x > this.maxX)
             {
                 base.x = this.maxX;
                 result = 1;
@@ -917,13 +887,11 @@ public class GameCamera : UBehaviour
         {
             float targetX = this.currentFollwingUnit.transform.position.x;
             float targetY = this.currentFollwingUnit.transform.position.y;
-            bool flag = targetX - sideGap < leftBound;
-            if (flag)
+            if (targetX - sideGap < leftBound)
             {
                 leftBound = targetX - sideGap;
             }
-            bool flag2 = targetX + sideGap > rightBound;
-            if (flag2)
+            if (targetX + sideGap > rightBound)
             {
                 rightBound = targetX + sideGap;
             }
@@ -933,8 +901,7 @@ public class GameCamera : UBehaviour
             float ySize = Mathf.Abs(targetY + 2f - base.y);
             // When the unit is within 2 units of the bottom edge, the vertical need is measured
             // from targetY - 2 instead of targetY + 2.
-            bool flag3 = targetY < base.y - this.cameraSize + 2f;
-            if (flag3)
+            if (targetY < base.y - this.cameraSize + 2f)
             {
                 ySize = Mathf.Abs(targetY - 2f - base.y);
             }
@@ -944,15 +911,13 @@ public class GameCamera : UBehaviour
                 ySize,
                 startSize
             });
-            bool flag4 = size > this.SIZE_MAX;
-            if (flag4)
+            if (size > this.SIZE_MAX)
             {
                 size = this.SIZE_MAX;
             }
             else
             {
-                bool flag5 = size < this.SIZE_MIN;
-                if (flag5)
+                if (size < this.SIZE_MIN)
                 {
                     size = this.SIZE_MIN;
                 }
@@ -966,8 +931,7 @@ public class GameCamera : UBehaviour
             float rightX = Mathf.Min(rightBound + 1f, 19.651127f);
             float toX = rightX - this.cameraSize * GameCamera.ScreenRate;
             float delta = toX - base.x;
-            bool flag6 = Mathf.Abs(delta) > 0.001f;
-            if (flag6)
+            if (Mathf.Abs(delta) > 0.001f)
             {
                 base.x += delta * 0.2f;
             }
@@ -991,8 +955,7 @@ public class GameCamera : UBehaviour
     /// </summary>
     public void StartLaunchFollow(GameObject heroObject, Vector4 bound)
     {
-        bool flag = this.state == GameCamera.State.TweenMove;
-        if (flag)
+        if (this.state == GameCamera.State.TweenMove)
         {
             this.StopTween();
         }
@@ -1000,8 +963,7 @@ public class GameCamera : UBehaviour
         this.currentFollwingUnit = heroObject;
         this.actionUnitBound = bound;
         base.StartCoroutine("OnFollowLaunching");
-        bool flag2 = this.state == GameCamera.State.TweenMove;
-        if (flag2)
+        if (this.state == GameCamera.State.TweenMove)
         {
             this.StopTween();
         }
@@ -1035,21 +997,18 @@ public class GameCamera : UBehaviour
             Vector3 heroPos = this.currentFollwingUnit.transform.position;
             float targetX = heroPos.x;
             float targetY = heroPos.y;
-            bool flag = targetX >= base.x && !isHooked;
-            if (flag)
+            if (targetX >= base.x && !isHooked)
             {
                 isHooked = true;
             }
-            bool flag2 = isHooked;
-            if (flag2)
+            if (isHooked)
             {
                 moveInc = (targetX + 1f - base.x) * 0.6f;
             }
             // The right limit is 1 unit inside the world edge of 19.651127, which is tighter than
             // the lock-on and follow-unit paths.
             float rightLimit = 18.651127f - this.cameraSize * GameCamera.ScreenRate;
-            bool flag3 = base.x + moveInc < rightLimit;
-            if (flag3)
+            if (base.x + moveInc < rightLimit)
             {
                 base.x += moveInc;
             }
@@ -1057,15 +1016,13 @@ public class GameCamera : UBehaviour
             {
                 base.x = rightLimit;
             }
-            bool flag4 = isHooked;
-            if (flag4)
+            if (isHooked)
             {
                 float toY = this.GetPosWithPath(base.transform.position, 0f).y;
                 base.y += (toY - base.y) * 0.3f;
             }
             float ySize = Mathf.Abs(targetY + 2f - base.y);
-            bool flag5 = targetY < base.y - this.cameraSize + 2f;
-            if (flag5)
+            if (targetY < base.y - this.cameraSize + 2f)
             {
                 ySize = Mathf.Abs(targetY - 2f - base.y);
             }
@@ -1077,15 +1034,13 @@ public class GameCamera : UBehaviour
                 ySize,
                 startSize
             });
-            bool flag6 = size > this.SIZE_MAX;
-            if (flag6)
+            if (size > this.SIZE_MAX)
             {
                 size = this.SIZE_MAX;
             }
             else
             {
-                bool flag7 = size < this.SIZE_MIN;
-                if (flag7)
+                if (size < this.SIZE_MIN)
                 {
                     size = this.SIZE_MIN;
                 }
@@ -1133,15 +1088,13 @@ public class GameCamera : UBehaviour
         float startSize = this.cameraSize;
         float xSize = (rightBound - leftBound) * 0.5f / GameCamera.ScreenRate;
         float size = Mathf.Max(startSize, xSize);
-        bool flag = size > this.SIZE_MAX;
-        if (flag)
+        if (size > this.SIZE_MAX)
         {
             size = this.SIZE_MAX;
         }
         else
         {
-            bool flag2 = size < this.SIZE_MIN;
-            if (flag2)
+            if (size < this.SIZE_MIN)
             {
                 size = this.SIZE_MIN;
             }
@@ -1150,15 +1103,13 @@ public class GameCamera : UBehaviour
         float oY = base.y;
         // Keeps the target y within ScreenRate units of the top and bottom bounds. Note that this
         // margin is an aspect ratio, not a size.
-        bool flag3 = topBound - GameCamera.ScreenRate > base.y;
-        if (flag3)
+        if (topBound - GameCamera.ScreenRate > base.y)
         {
             oY = topBound - GameCamera.ScreenRate;
         }
         else
         {
-            bool flag4 = botBound + GameCamera.ScreenRate < base.y;
-            if (flag4)
+            if (botBound + GameCamera.ScreenRate < base.y)
             {
                 oY = botBound + GameCamera.ScreenRate;
             }
@@ -1172,12 +1123,10 @@ public class GameCamera : UBehaviour
         while (isMoving || isScaling)
         {
             float dec = 0f;
-            bool flag5 = isMoving;
-            if (flag5)
+            if (isMoving)
             {
                 dec = toX - base.x;
-                bool flag6 = Mathf.Abs(dec) > 0.005f;
-                if (flag6)
+                if (Mathf.Abs(dec) > 0.005f)
                 {
                     base.x += dec * 0.1f;
                 }
@@ -1186,8 +1135,7 @@ public class GameCamera : UBehaviour
                     base.x = toX;
                 }
                 dec = toY - base.y;
-                bool flag7 = Mathf.Abs(dec) > 0.01f;
-                if (flag7)
+                if (Mathf.Abs(dec) > 0.01f)
                 {
                     base.y += dec * 0.1f;
                 }
@@ -1197,18 +1145,15 @@ public class GameCamera : UBehaviour
                 }
                 // An exact float comparison works only because each axis is snapped to its target
                 // once it is within tolerance.
-                bool flag8 = base.x == toX && base.y == toY;
-                if (flag8)
+                if (base.x == toX && base.y == toY)
                 {
                     isMoving = false;
                 }
             }
-            bool flag9 = isScaling;
-            if (flag9)
+            if (isScaling)
             {
                 dec = size - this.cameraSize;
-                bool flag10 = Mathf.Abs(dec) > 0.001f;
-                if (flag10)
+                if (Mathf.Abs(dec) > 0.001f)
                 {
                     this.cameraSize += dec * 0.1f;
                 }
@@ -1224,8 +1169,7 @@ public class GameCamera : UBehaviour
         this.StopLockonActionUnit();
         Debug.Log("---------------Lock On target End------------");
         Debug.Log(">>>> callback:  " + this.onFollowingTargetEnd);
-        bool flag11 = this.onFollowingTargetEnd != null;
-        if (flag11)
+        if (this.onFollowingTargetEnd != null)
         {
             this.onFollowingTargetEnd(lockonTarget);
         }
@@ -1238,23 +1182,19 @@ public class GameCamera : UBehaviour
         this.onAtBindL = callback;
         // Each running mode is stopped according to its state before the tween back to the left
         // bind point starts.
-        bool flag = this.state == GameCamera.State.FollowLaunching || this.state == GameCamera.State.FollowUnit;
-        if (flag)
+        if (this.state == GameCamera.State.FollowLaunching || this.state == GameCamera.State.FollowUnit)
         {
             this.StopFollowActionUnit();
         }
-        bool flag2 = this.state == GameCamera.State.LockonUnit;
-        if (flag2)
+        if (this.state == GameCamera.State.LockonUnit)
         {
             this.StopLockonActionUnit();
         }
-        bool flag3 = this.state == GameCamera.State.EventMove;
-        if (flag3)
+        if (this.state == GameCamera.State.EventMove)
         {
             this.StopTween();
         }
-        bool flag4 = this.state == GameCamera.State.TweenMove;
-        if (flag4)
+        if (this.state == GameCamera.State.TweenMove)
         {
             this.StopTween();
         }
@@ -1262,8 +1202,7 @@ public class GameCamera : UBehaviour
         float x = posWithPath.x;
         float num = posWithPath.y;
         // The camera centre never ends up below the left bind point's y.
-        bool flag5 = num < this.bindPointL.y;
-        if (flag5)
+        if (num < this.bindPointL.y)
         {
             num = this.bindPointL.y;
         }
@@ -1276,8 +1215,7 @@ public class GameCamera : UBehaviour
     private void OnGetBindL()
     {
         this.state = GameCamera.State.Idle;
-        bool flag = this.onAtBindL != null;
-        if (flag)
+        if (this.onAtBindL != null)
         {
             this.onAtBindL();
         }
@@ -1312,8 +1250,7 @@ public class GameCamera : UBehaviour
         int retVal = 0;
         while (retVal == 0)
         {
-            bool flag = obj != null;
-            if (flag)
+            if (obj != null)
             {
                 Vector3 pos = this.FixPositionInBound(obj.transform.position);
                 Global.GameCamera.transform.position = new Vector3(pos.x, pos.y, -100f);
@@ -1331,9 +1268,8 @@ public class GameCamera : UBehaviour
     public void LaunchScaleCameraSize(float scale, Vector3 centerPos)
     {
         float orthographicSize = this.cameraSize;
-        bool flag = this.launchZoomStartScale == -1f;
         bool flag2;
-        if (flag)
+        if (this.launchZoomStartScale == -1f)
         {
             this.launchZoomStartScale = scale;
             this.launchZoomLastScale = scale;
@@ -1353,8 +1289,7 @@ public class GameCamera : UBehaviour
         {
             // Repeated scale values are ignored, so the direction check below always compares
             // against a different value.
-            bool flag3 = this.launchZoomLastScale == scale;
-            if (flag3)
+            if (this.launchZoomLastScale == scale)
             {
                 return;
             }
@@ -1364,15 +1299,13 @@ public class GameCamera : UBehaviour
         // Worked example: start size 5, SIZE_MAX 10, scale 0.4 gives 0.4 * 5 + 5 = 7.
         float num = scale * (this.SIZE_MAX - this.launchZoomStartSize) + this.launchZoomStartSize;
         // Changes that would resize against the direction of the scale change are dropped.
-        bool flag4 = flag2 && num < orthographicSize;
-        if (flag4)
+        if (flag2 && num < orthographicSize)
         {
             Debug.Log("Bigger fail: [" + this.launchZoomLastScale + "] >>> [" + scale + "]");
         }
         else
         {
-            bool flag5 = !flag2 && num > orthographicSize;
-            if (flag5)
+            if (!flag2 && num > orthographicSize)
             {
                 Debug.Log("Smaller fail: [" + this.launchZoomLastScale + "] >>> [" + scale + "]");
             }
@@ -1384,8 +1317,7 @@ public class GameCamera : UBehaviour
                 GameCamera.CameraRect cameraBoundRect = this.GetCameraBoundRect();
                 // When the left edge would pass launchLeftLimit, x is moved so that the left edge
                 // sits exactly on the limit.
-                bool flag6 = cameraBoundRect.left < this.launchLeftLimit;
-                if (flag6)
+                if (cameraBoundRect.left < this.launchLeftLimit)
                 {
                     x = this.launchLeftLimit + GameCamera.ScreenRate * this.cameraSize;
                 }
@@ -1406,11 +1338,9 @@ public class GameCamera : UBehaviour
         this.onStopLaunchOver = callback;
         // Zero values mean no launch zoom was recorded, so the callback runs at once with no
         // tween.
-        bool flag = this.launchZoomStartSize == 0f || this.launchZoomStartPos == Vector3.zero;
-        if (flag)
+        if (this.launchZoomStartSize == 0f || this.launchZoomStartPos == Vector3.zero)
         {
-            bool flag2 = callback != null;
-            if (flag2)
+            if (callback != null)
             {
                 callback();
             }
@@ -1418,8 +1348,7 @@ public class GameCamera : UBehaviour
         else
         {
             float x = this.launchZoomStartPos.x;
-            bool flag3 = left != 0f;
-            if (flag3)
+            if (left != 0f)
             {
                 // This reads the cached screenRate field, which holds the aspect ratio as of the
                 // last ScreenRate read.
@@ -1437,8 +1366,7 @@ public class GameCamera : UBehaviour
     {
         this.state = GameCamera.State.Idle;
         this.launchZoomStartScale = -1f;
-        bool flag = this.onStopLaunchOver != null;
-        if (flag)
+        if (this.onStopLaunchOver != null)
         {
             this.onStopLaunchOver();
         }
@@ -1504,8 +1432,7 @@ public class GameCamera : UBehaviour
     public void OnStartDrag()
     {
         Debug.Log("Camera ====== OnStartDrag =====>>> " + this.state);
-        bool flag = this.state == GameCamera.State.Idle;
-        if (flag)
+        if (this.state == GameCamera.State.Idle)
         {
             this.state = GameCamera.State.Drag;
         }
@@ -1517,8 +1444,7 @@ public class GameCamera : UBehaviour
 
     public void OnDraging(Vector2 fingerPos, Vector2 delta)
     {
-        bool flag = this.state == GameCamera.State.Drag;
-        if (flag)
+        if (this.state == GameCamera.State.Drag)
         {
             this.MoveCameraByBind(fingerPos, delta);
         }
@@ -1534,8 +1460,7 @@ public class GameCamera : UBehaviour
                 break;
             case GameCamera.State.Pinch:
                 this.state = GameCamera.State.Idle;
-                bool flag = this.isOnPinchUpdate;
-                if (flag)
+                if (this.isOnPinchUpdate)
                 {
                     base.StopCoroutine("OnPinchUpdate");
                     this.isOnPinchUpdate = false;
@@ -1548,14 +1473,12 @@ public class GameCamera : UBehaviour
     {
         // A pinch takes over from a drag or a tween. The pinch coroutine only starts once until it
         // is released.
-        bool flag = this.state == GameCamera.State.Drag || this.state == GameCamera.State.TweenMove;
-        if (flag)
+        if (this.state == GameCamera.State.Drag || this.state == GameCamera.State.TweenMove)
         {
             this.StopTween();
         }
         this.state = GameCamera.State.Pinch;
-        bool flag2 = !this.isOnPinchUpdate;
-        if (flag2)
+        if (!this.isOnPinchUpdate)
         {
             this.isOnPinchUpdate = true;
             this.InitPinchAction(fingerPos1, fingerPos2);
@@ -1565,8 +1488,7 @@ public class GameCamera : UBehaviour
 
     public void OnPinchMove(float delta)
     {
-        bool flag = this.state == GameCamera.State.Pinch;
-        if (flag)
+        if (this.state == GameCamera.State.Pinch)
         {
             this.pinchDelta = delta;
             this.SetPinchZoomTarget();
@@ -1577,8 +1499,7 @@ public class GameCamera : UBehaviour
     public void OnPinchEnd()
     {
         Debug.Log("[GameCamera]-----------------Pinch End:  " + this.state);
-        bool flag = this.state == GameCamera.State.Pinch;
-        if (flag)
+        if (this.state == GameCamera.State.Pinch)
         {
             Debug.Log(">>>>>>>>>> OnPinchEnd Set User Size:" + this.userSetSize);
             this.pinchDelta = 0f;
@@ -1600,13 +1521,11 @@ public class GameCamera : UBehaviour
         // in.
         float num = -(this.pinchDelta / this.pinchDeltaMax) * 5f;
         this.newZoomSize = this.cameraSize + num;
-        bool flag = this.newZoomSize < this.SIZE_MIN;
-        if (flag)
+        if (this.newZoomSize < this.SIZE_MIN)
         {
             this.newZoomSize = this.SIZE_MIN;
         }
-        bool flag2 = this.newZoomSize > this.SIZE_MAX;
-        if (flag2)
+        if (this.newZoomSize > this.SIZE_MAX)
         {
             this.newZoomSize = this.SIZE_MAX;
         }
