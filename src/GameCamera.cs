@@ -690,18 +690,15 @@ public class GameCamera : UBehaviour
             targetX = this.minX;
             num4 = 0f;
         }
+        else if (targetX >= this.maxX)
+        {
+            // This branch sets targetX to minX but t to 1; only t is used afterwards.
+            targetX = this.minX;
+            num4 = 1f;
+        }
         else
         {
-            if (targetX >= this.maxX)
-            {
-                // This branch sets targetX to minX but t to 1; only t is used afterwards.
-                targetX = this.minX;
-                num4 = 1f;
-            }
-            else
-            {
-                num4 = (targetX - this.minX) / (this.maxX - this.minX);
-            }
+            num4 = (targetX - this.minX) / (this.maxX - this.minX);
         }
         // Worked example: for width 47.686737, num5 = 47.686737 - 49.302254 = -1.615517. At t = 0
         // the offset is -1.615517 - 0.553414 = -2.168931, and at t = 1 it is -0.553414.
@@ -813,13 +810,10 @@ public class GameCamera : UBehaviour
             base.x = this.minX;
             result = -1;
         }
-        else
+        else if (base.x > this.maxX)
         {
-            if (base.x > this.maxX)
-            {
-                base.x = this.maxX;
-                result = 1;
-            }
+            base.x = this.maxX;
+            result = 1;
         }
         return result;
     }
@@ -915,12 +909,9 @@ public class GameCamera : UBehaviour
             {
                 size = this.SIZE_MAX;
             }
-            else
+            else if (size < this.SIZE_MIN)
             {
-                if (size < this.SIZE_MIN)
-                {
-                    size = this.SIZE_MIN;
-                }
+                size = this.SIZE_MIN;
             }
             // sizeIncSpeed is 10% of the remaining gap each frame, so the size eases toward the
             // target without overshooting it.
@@ -1038,12 +1029,9 @@ public class GameCamera : UBehaviour
             {
                 size = this.SIZE_MAX;
             }
-            else
+            else if (size < this.SIZE_MIN)
             {
-                if (size < this.SIZE_MIN)
-                {
-                    size = this.SIZE_MIN;
-                }
+                size = this.SIZE_MIN;
             }
             float sizeInc = (size - this.cameraSize) * 0.4f;
             this.cameraSize += sizeInc;
@@ -1092,12 +1080,9 @@ public class GameCamera : UBehaviour
         {
             size = this.SIZE_MAX;
         }
-        else
+        else if (size < this.SIZE_MIN)
         {
-            if (size < this.SIZE_MIN)
-            {
-                size = this.SIZE_MIN;
-            }
+            size = this.SIZE_MIN;
         }
         float oX = Mathf.Min(rightBound + 1f, 19.651127f);
         float oY = base.y;
@@ -1107,12 +1092,9 @@ public class GameCamera : UBehaviour
         {
             oY = topBound - GameCamera.ScreenRate;
         }
-        else
+        else if (botBound + GameCamera.ScreenRate < base.y)
         {
-            if (botBound + GameCamera.ScreenRate < base.y)
-            {
-                oY = botBound + GameCamera.ScreenRate;
-            }
+            oY = botBound + GameCamera.ScreenRate;
         }
         // The view's right edge is placed 1 unit right of the bound, with a cap at 19.651127.
         Vector3 pos = this.GetPosWithPath(new Vector3(oX - size * GameCamera.ScreenRate, oY), 0f);
@@ -1303,27 +1285,24 @@ public class GameCamera : UBehaviour
         {
             Debug.Log("Bigger fail: [" + this.launchZoomLastScale + "] >>> [" + scale + "]");
         }
+        else if (!flag2 && num > orthographicSize)
+        {
+            Debug.Log("Smaller fail: [" + this.launchZoomLastScale + "] >>> [" + scale + "]");
+        }
         else
         {
-            if (!flag2 && num > orthographicSize)
+            this.cameraSize = num;
+            Vector3 vector = this.launchZoomCenterPos + this.launchZoomFactor * num;
+            float x = vector.x;
+            GameCamera.CameraRect cameraBoundRect = this.GetCameraBoundRect();
+            // When the left edge would pass launchLeftLimit, x is moved so that the left edge
+            // sits exactly on the limit.
+            if (cameraBoundRect.left < this.launchLeftLimit)
             {
-                Debug.Log("Smaller fail: [" + this.launchZoomLastScale + "] >>> [" + scale + "]");
+                x = this.launchLeftLimit + GameCamera.ScreenRate * this.cameraSize;
             }
-            else
-            {
-                this.cameraSize = num;
-                Vector3 vector = this.launchZoomCenterPos + this.launchZoomFactor * num;
-                float x = vector.x;
-                GameCamera.CameraRect cameraBoundRect = this.GetCameraBoundRect();
-                // When the left edge would pass launchLeftLimit, x is moved so that the left edge
-                // sits exactly on the limit.
-                if (cameraBoundRect.left < this.launchLeftLimit)
-                {
-                    x = this.launchLeftLimit + GameCamera.ScreenRate * this.cameraSize;
-                }
-                base.gameObject.transform.position = new Vector3(x, vector.y, -100f);
-                this.SetAllLayers();
-            }
+            base.gameObject.transform.position = new Vector3(x, vector.y, -100f);
+            this.SetAllLayers();
         }
     }
 
