@@ -1250,7 +1250,7 @@ public class GameCamera : UBehaviour
     public void LaunchScaleCameraSize(float scale, Vector3 centerPos)
     {
         float orthographicSize = this.cameraSize;
-        bool flag2;
+        bool isSizeGrowing;
         if (this.launchZoomStartScale == -1f)
         {
             this.launchZoomStartScale = scale;
@@ -1265,7 +1265,7 @@ public class GameCamera : UBehaviour
             Debug.Log("[GameCamera]>>>>>>>> Start Launch Zoom:");
             Debug.Log("Start Pos: " + this.launchZoomStartPos);
             Debug.Log("Start Size: " + this.launchZoomStartSize);
-            flag2 = true;
+            isSizeGrowing = true;
         }
         else
         {
@@ -1275,17 +1275,17 @@ public class GameCamera : UBehaviour
             {
                 return;
             }
-            flag2 = (scale > this.launchZoomLastScale);
+            isSizeGrowing = (scale > this.launchZoomLastScale);
             this.launchZoomLastScale = scale;
         }
         // Worked example: start size 5, SIZE_MAX 10, scale 0.4 gives 0.4 * 5 + 5 = 7.
         float num = scale * (this.SIZE_MAX - this.launchZoomStartSize) + this.launchZoomStartSize;
         // Changes that would resize against the direction of the scale change are dropped.
-        if (flag2 && num < orthographicSize)
+        if (isSizeGrowing && num < orthographicSize)
         {
             Debug.Log("Bigger fail: [" + this.launchZoomLastScale + "] >>> [" + scale + "]");
         }
-        else if (!flag2 && num > orthographicSize)
+        else if (!isSizeGrowing && num > orthographicSize)
         {
             Debug.Log("Smaller fail: [" + this.launchZoomLastScale + "] >>> [" + scale + "]");
         }
