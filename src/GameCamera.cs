@@ -22,11 +22,11 @@ public class GameCamera : UBehaviour
 
         public static void UpdateBoundBySize(float size)
         {
-            // Worked example: at size 5 on a 16:9 screen (rate about 1.778), num = 19.651 - 8.889
-            // = 10.762, so xMin = -9.762 and xMax = 5.762.
-            float num = 19.651127f - size * GameCamera.ScreenRate;
-            GameCamera.MoveBoundBox.xMin = -num + GameCamera.MoveBoundBox.LeftGap;
-            GameCamera.MoveBoundBox.xMax = num - GameCamera.MoveBoundBox.RightGap;
+            // Worked example: at size 5 on a 16:9 screen (rate about 1.778), xLimit =
+            // 19.651 - 8.889 = 10.762, so xMin = -9.762 and xMax = 5.762.
+            float xLimit = 19.651127f - size * GameCamera.ScreenRate;
+            GameCamera.MoveBoundBox.xMin = -xLimit + GameCamera.MoveBoundBox.LeftGap;
+            GameCamera.MoveBoundBox.xMax = xLimit - GameCamera.MoveBoundBox.RightGap;
             // Vertical limits keep the top edge (y + size) at or below 10 and the bottom edge (y -
             // size) at or above -13.5, the same values as BoundTop and BoundBottom.
             GameCamera.MoveBoundBox.yMax = 10f - size;
@@ -401,15 +401,15 @@ public class GameCamera : UBehaviour
         this.launchPoint = heroPos;
         this.bindPointL = leftPos;
         this.bindPointR = rightPos;
-        float x = this.bindPointL.x;
-        float y = this.bindPointL.y;
-        float x2 = this.bindPointR.x;
-        float y2 = this.bindPointR.y;
+        float leftX = this.bindPointL.x;
+        float leftY = this.bindPointL.y;
+        float rightX = this.bindPointR.x;
+        float rightY = this.bindPointR.y;
         // Divides by zero when both bind points have the same x, which gives infinite or NaN path
         // heights.
-        this.bindParamK = (y2 - y) / (x2 - x);
+        this.bindParamK = (rightY - leftY) / (rightX - leftX);
         // Intercept of the same line. Example: L=(0,0), R=(10,5) gives K = 0.5 and B = 0.
-        this.bindParamB = (x2 * y - x * y2) / (x2 - x);
+        this.bindParamB = (rightX * leftY - leftX * rightY) / (rightX - leftX);
         // Depends on the current camera size, so calling this before the size is set changes
         // scaleBottomRate.
         this.scaleBottomRate = (this.launchPoint.y - this.bindPointL.y) / this.cameraSize;
@@ -558,10 +558,10 @@ public class GameCamera : UBehaviour
         }
         if (this.isCheckXRangWhenTweening)
         {
-            int num = this.CheckCameraPositionX();
-            if (num != 0)
+            int clampSide = this.CheckCameraPositionX();
+            if (clampSide != 0)
             {
-                Debug.Log("==========>Camera Auto Move Out Range: [" + num + "]");
+                Debug.Log("==========>Camera Auto Move Out Range: [" + clampSide + "]");
                 iTween.Stop(base.gameObject);
                 this.OnMoveComplete();
             }
@@ -597,13 +597,13 @@ public class GameCamera : UBehaviour
             time = 0.4f;
         }
         float cameraSize = this.cameraSize;
-        float num = size;
+        float toSize = size;
         iTween.ValueTo(base.gameObject, iTween.Hash(new object[]
         {
             "from",
             cameraSize,
             "to",
-            num,
+            toSize,
             "time",
             time,
             "onUpdate",
@@ -677,35 +677,35 @@ public class GameCamera : UBehaviour
     /// </summary>
     private float GetXOffset(float width, float height, float targetX)
     {
-        float num = 20f * GameCamera.ScreenRate;
-        float num2 = Global.GameCamera.orthographicSize / this.SIZE_MAX;
-        float num3 = num * num2;
-        // 39.302254 is the full world width (twice 19.651127). num3 is the view width scaled by
+        float maxViewWidth = 20f * GameCamera.ScreenRate;
+        float sizeRate = Global.GameCamera.orthographicSize / this.SIZE_MAX;
+        float viewWidth = maxViewWidth * sizeRate;
+        // 39.302254 is the full world width (twice 19.651127). viewWidth is maxViewWidth scaled by
         // size / SIZE_MAX, so the range gets narrower as the camera zooms out.
-        this.minX = -(39.302254f - num3) * 0.5f;
-        this.maxX = (39.302254f - num3) * 0.5f;
-        float num4 = 0f;
+        this.minX = -(39.302254f - viewWidth) * 0.5f;
+        this.maxX = (39.302254f - viewWidth) * 0.5f;
+        float t = 0f;
         if (targetX <= this.minX)
         {
             targetX = this.minX;
-            num4 = 0f;
+            t = 0f;
         }
         else if (targetX >= this.maxX)
         {
             // This branch sets targetX to minX but t to 1; only t is used afterwards.
             targetX = this.minX;
-            num4 = 1f;
+            t = 1f;
         }
         else
         {
-            num4 = (targetX - this.minX) / (this.maxX - this.minX);
+            t = (targetX - this.minX) / (this.maxX - this.minX);
         }
-        // Worked example: for width 47.686737, num5 = 47.686737 - 49.302254 = -1.615517. At t = 0
-        // the offset is -1.615517 - 0.553414 = -2.168931, and at t = 1 it is -0.553414.
-        float num5 = width - 39.302254f - 10f;
-        float num6 = -0.55341375f;
-        float num7 = (1f - num4) * num5 + num6;
-        return num7;
+        // Worked example: for width 47.686737, extraWidth = 47.686737 - 49.302254 = -1.615517.
+        // At t = 0 the offset is -1.615517 - 0.553414 = -2.168931, and at t = 1 it is -0.553414.
+        float extraWidth = width - 39.302254f - 10f;
+        float baseOffset = -0.55341375f;
+        float offsetX = (1f - t) * extraWidth + baseOffset;
+        return offsetX;
     }
 
     public float GetLayerOffestX(float layerWidth, float cameraX)
@@ -714,8 +714,8 @@ public class GameCamera : UBehaviour
     }
 
     /// <summary>
-    /// Wider layers get a larger num5, so they move further with the camera, which gives the depth
-    /// effect. FG stays at 0. SetLocalX is called on FG without a null check.
+    /// Wider layers get a larger extraWidth, so they move further with the camera, which gives the
+    /// depth effect. FG stays at 0. SetLocalX is called on FG without a null check.
     /// </summary>
     private void SetAllLayers()
     {
@@ -760,16 +760,16 @@ public class GameCamera : UBehaviour
         {
             size = this.cameraSize;
         }
-        Vector3 vector = this.FixPositionInBound(pos, size);
+        Vector3 boundedPos = this.FixPositionInBound(pos, size);
         // The offset equals launchPoint.y - bindPointL.y at size 0, and equals zero at the size
         // InitBindPoint was called with.
-        float num = this.launchPoint.y - this.bindPointL.y - size * this.scaleBottomRate;
-        float num2 = this.GetDragPos(vector.x).y + num;
-        if (num2 - size < -13.5f)
+        float pathOffset = this.launchPoint.y - this.bindPointL.y - size * this.scaleBottomRate;
+        float y = this.GetDragPos(boundedPos.x).y + pathOffset;
+        if (y - size < -13.5f)
         {
-            num2 = -13.5f + size;
+            y = -13.5f + size;
         }
-        return new Vector3(vector.x, num2, vector.z);
+        return new Vector3(boundedPos.x, y, boundedPos.z);
     }
 
     private Vector3 FixPositionInBound(float fx, float fy, float size)
@@ -799,12 +799,12 @@ public class GameCamera : UBehaviour
     private int CheckCameraPositionX()
     {
         int result = 0;
-        float num = 20f * GameCamera.ScreenRate;
+        float maxViewWidth = 20f * GameCamera.ScreenRate;
         // This uses the same range formula as GetXOffset, but not the move box with its gaps, so
         // the two limits are different.
-        float num2 = num * this.cameraSize / this.SIZE_MAX;
-        this.minX = -(39.302254f - num2) / 2f;
-        this.maxX = (39.302254f - num2) / 2f;
+        float viewWidth = maxViewWidth * this.cameraSize / this.SIZE_MAX;
+        this.minX = -(39.302254f - viewWidth) / 2f;
+        this.maxX = (39.302254f - viewWidth) / 2f;
         if (base.x < this.minX)
         {
             base.x = this.minX;
@@ -832,12 +832,12 @@ public class GameCamera : UBehaviour
     /// </summary>
     private void MoveCameraByBind(Vector2 fingerPos, Vector2 delta)
     {
-        Vector3 vector = base.camera.WorldToScreenPoint(base.transform.position);
+        Vector3 cameraScreenPos = base.camera.WorldToScreenPoint(base.transform.position);
         // The delta is subtracted, so the view moves opposite to the finger, which makes the scene
         // follow the drag.
-        Vector3 worldPos = new Vector3(vector.x - delta.x, 0f, 0f);
-        Vector3 vector2 = base.camera.ScreenToWorldPoint(worldPos);
-        base.transform.position = this.GetPosWithPath(vector2, 0f);
+        Vector3 worldPos = new Vector3(cameraScreenPos.x - delta.x, 0f, 0f);
+        Vector3 draggedPos = base.camera.ScreenToWorldPoint(worldPos);
+        base.transform.position = this.GetPosWithPath(draggedPos, 0f);
         this.SetAllLayers();
     }
 
@@ -1182,16 +1182,16 @@ public class GameCamera : UBehaviour
         }
         Vector3 posWithPath = this.GetPosWithPath(this.bindPointL, size);
         float x = posWithPath.x;
-        float num = posWithPath.y;
+        float y = posWithPath.y;
         // The camera centre never ends up below the left bind point's y.
-        if (num < this.bindPointL.y)
+        if (y < this.bindPointL.y)
         {
-            num = this.bindPointL.y;
+            y = this.bindPointL.y;
         }
         this.state = GameCamera.State.AutoMove;
-        float num2 = 0.6f;
+        float moveTime = 0.6f;
         // Range checking is off so that the tween is not cut short at the parallax range.
-        this.SetPosAndSizeTo(new Vector3(x, num), size, num2, new GameCamera.OnTweenEndDelegate(this.OnGetBindL), iTween.EaseType.easeOutQuint, false);
+        this.SetPosAndSizeTo(new Vector3(x, y), size, moveTime, new GameCamera.OnTweenEndDelegate(this.OnGetBindL), iTween.EaseType.easeOutQuint, false);
     }
 
     private void OnGetBindL()
@@ -1279,21 +1279,21 @@ public class GameCamera : UBehaviour
             this.launchZoomLastScale = scale;
         }
         // Worked example: start size 5, SIZE_MAX 10, scale 0.4 gives 0.4 * 5 + 5 = 7.
-        float num = scale * (this.SIZE_MAX - this.launchZoomStartSize) + this.launchZoomStartSize;
+        float newSize = scale * (this.SIZE_MAX - this.launchZoomStartSize) + this.launchZoomStartSize;
         // Changes that would resize against the direction of the scale change are dropped.
-        if (isSizeGrowing && num < orthographicSize)
+        if (isSizeGrowing && newSize < orthographicSize)
         {
             Debug.Log("Bigger fail: [" + this.launchZoomLastScale + "] >>> [" + scale + "]");
         }
-        else if (!isSizeGrowing && num > orthographicSize)
+        else if (!isSizeGrowing && newSize > orthographicSize)
         {
             Debug.Log("Smaller fail: [" + this.launchZoomLastScale + "] >>> [" + scale + "]");
         }
         else
         {
-            this.cameraSize = num;
-            Vector3 vector = this.launchZoomCenterPos + this.launchZoomFactor * num;
-            float x = vector.x;
+            this.cameraSize = newSize;
+            Vector3 newPos = this.launchZoomCenterPos + this.launchZoomFactor * newSize;
+            float x = newPos.x;
             GameCamera.CameraRect cameraBoundRect = this.GetCameraBoundRect();
             // When the left edge would pass launchLeftLimit, x is moved so that the left edge
             // sits exactly on the limit.
@@ -1301,7 +1301,7 @@ public class GameCamera : UBehaviour
             {
                 x = this.launchLeftLimit + GameCamera.ScreenRate * this.cameraSize;
             }
-            base.gameObject.transform.position = new Vector3(x, vector.y, -100f);
+            base.gameObject.transform.position = new Vector3(x, newPos.y, -100f);
             this.SetAllLayers();
         }
     }
@@ -1373,13 +1373,13 @@ public class GameCamera : UBehaviour
 
     public GameCamera.CameraRect GetCameraBoundRect()
     {
-        // num is the full view height, twice the orthographic size. The width is that height times
-        // the aspect ratio.
-        float num = this.cameraSize * 2f;
-        float width = GameCamera.ScreenRate * num;
+        // height is the full view height, twice the orthographic size. The width is that height
+        // times the aspect ratio.
+        float height = this.cameraSize * 2f;
+        float width = GameCamera.ScreenRate * height;
         float left = base.x - width * 0.5f;
         float top = base.y + this.cameraSize;
-        return new GameCamera.CameraRect(left, top, width, num);
+        return new GameCamera.CameraRect(left, top, width, height);
     }
 
     public bool CheckTargetInCameraBound(float x, float y)
@@ -1498,8 +1498,8 @@ public class GameCamera : UBehaviour
     {
         // A delta of pinchDeltaMax (100) changes the size by ZOOM_INC (5). A positive delta zooms
         // in.
-        float num = -(this.pinchDelta / this.pinchDeltaMax) * 5f;
-        this.newZoomSize = this.cameraSize + num;
+        float sizeDelta = -(this.pinchDelta / this.pinchDeltaMax) * 5f;
+        this.newZoomSize = this.cameraSize + sizeDelta;
         if (this.newZoomSize < this.SIZE_MIN)
         {
             this.newZoomSize = this.SIZE_MIN;
@@ -1537,19 +1537,19 @@ public class GameCamera : UBehaviour
         this.pinchStartSize = this.cameraSize;
         this.pinchStartPos = base.transform.position;
         Camera camera = base.camera;
-        Vector3 vector = camera.ScreenToWorldPoint(centerPos);
-        Vector3 vector2 = vector - this.pinchStartPos;
-        this.pinchZoomOffset = new Vector2(vector2.x, vector2.y);
+        Vector3 centerWorldPos = camera.ScreenToWorldPoint(centerPos);
+        Vector3 offset = centerWorldPos - this.pinchStartPos;
+        this.pinchZoomOffset = new Vector2(offset.x, offset.y);
     }
 
     private Vector3 GetZoomingPosBySize(float newSize)
     {
         // The relative size change with its sign flipped. Example: from size 5 to 4 gives 0.2,
         // which moves the camera 20% of the way toward the pinch centre.
-        float num = -(newSize - this.pinchStartSize) / this.pinchStartSize;
-        float x = this.pinchStartPos.x + num * this.pinchZoomOffset.x;
-        float y = this.pinchStartPos.y + num * this.pinchZoomOffset.y;
-        float y2 = this.GetDragPos(x).y;
+        float moveRate = -(newSize - this.pinchStartSize) / this.pinchStartSize;
+        float x = this.pinchStartPos.x + moveRate * this.pinchZoomOffset.x;
+        float y = this.pinchStartPos.y + moveRate * this.pinchZoomOffset.y;
+        float pathY = this.GetDragPos(x).y;
         return this.FixPositionInBound(x, y, newSize);
     }
 
