@@ -29,8 +29,8 @@ public class GameCamera : UBehaviour
             GameCamera.MoveBoundBox.xMax = xLimit - GameCamera.MoveBoundBox.RightGap;
             // Vertical limits keep the top edge (y + size) at or below 10 and the bottom edge (y -
             // size) at or above -13.5, the same values as BoundTop and BoundBottom.
-            GameCamera.MoveBoundBox.yMax = 10f - size;
-            GameCamera.MoveBoundBox.yMin = -13.5f + size;
+            GameCamera.MoveBoundBox.yMax = GameCamera.BoundTop - size;
+            GameCamera.MoveBoundBox.yMin = GameCamera.BoundBottom + size;
             GameCamera.MoveBoundBox.dragEnabled = false;
             // When the view is too wide for the trimmed range, xMax ends up at or below xMin and
             // horizontal dragging is turned off.
@@ -420,8 +420,8 @@ public class GameCamera : UBehaviour
         base.Init();
         this.InitSizeBound();
         Global.GameCamera.orthographicSize = this.SIZE_MIN;
-        Global.GameCamera.farClipPlane = 200f;
-        Global.GameCamera.nearClipPlane = -10f;
+        Global.GameCamera.farClipPlane = GameCamera.CAMERA_FAR;
+        Global.GameCamera.nearClipPlane = GameCamera.CAMERA_NEAR;
     }
 
     public override void OnDestroy()
@@ -765,9 +765,9 @@ public class GameCamera : UBehaviour
         // InitBindPoint was called with.
         float pathOffset = this.launchPoint.y - this.bindPointL.y - size * this.scaleBottomRate;
         float y = this.GetDragPos(boundedPos.x).y + pathOffset;
-        if (y - size < -13.5f)
+        if (y - size < GameCamera.BoundBottom)
         {
-            y = -13.5f + size;
+            y = GameCamera.BoundBottom + size;
         }
         return new Vector3(boundedPos.x, y, boundedPos.z);
     }
@@ -821,7 +821,7 @@ public class GameCamera : UBehaviour
     private Vector3 GetDragPos(float x)
     {
         float y = this.bindParamK * x + this.bindParamB;
-        float z = -100f;
+        float z = GameCamera.CAMERA_Z;
         return new Vector3(x, y, z);
     }
 
@@ -1235,7 +1235,7 @@ public class GameCamera : UBehaviour
             if (obj != null)
             {
                 Vector3 pos = this.FixPositionInBound(obj.transform.position);
-                Global.GameCamera.transform.position = new Vector3(pos.x, pos.y, -100f);
+                Global.GameCamera.transform.position = new Vector3(pos.x, pos.y, GameCamera.CAMERA_Z);
             }
             this.SetAllLayers();
             yield return null;
@@ -1301,7 +1301,7 @@ public class GameCamera : UBehaviour
             {
                 x = this.launchLeftLimit + GameCamera.ScreenRate * this.cameraSize;
             }
-            base.gameObject.transform.position = new Vector3(x, newPos.y, -100f);
+            base.gameObject.transform.position = new Vector3(x, newPos.y, GameCamera.CAMERA_Z);
             this.SetAllLayers();
         }
     }
@@ -1391,7 +1391,7 @@ public class GameCamera : UBehaviour
     private void SetZoomParament(Vector3 centerPos)
     {
         this.pinchStartSize = this.cameraSize;
-        this.launchZoomCenterPos = new Vector3(centerPos.x, centerPos.y, -100f);
+        this.launchZoomCenterPos = new Vector3(centerPos.x, centerPos.y, GameCamera.CAMERA_Z);
         this.launchZoomFactor = (base.transform.position - this.launchZoomCenterPos) / this.pinchStartSize;
     }
 
@@ -1498,7 +1498,7 @@ public class GameCamera : UBehaviour
     {
         // A delta of pinchDeltaMax (100) changes the size by ZOOM_INC (5). A positive delta zooms
         // in.
-        float sizeDelta = -(this.pinchDelta / this.pinchDeltaMax) * 5f;
+        float sizeDelta = -(this.pinchDelta / this.pinchDeltaMax) * GameCamera.ZOOM_INC;
         this.newZoomSize = this.cameraSize + sizeDelta;
         if (this.newZoomSize < this.SIZE_MIN)
         {
