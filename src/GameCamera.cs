@@ -159,7 +159,7 @@ public class GameCamera : UBehaviour
     /// Set again from constants in InitSizeBound, so edits made in the inspector are overwritten by
     /// Init.
     /// </summary>
-    public float SIZE_MAX = 10f;
+    public float SIZE_MAX = Config.CameraSizeMax;
 
     public float SIZE_MIN = Config.CameraSizeMin;
 
@@ -433,7 +433,7 @@ public class GameCamera : UBehaviour
 
     private void InitSizeBound()
     {
-        this.SIZE_MAX = 10f;
+        this.SIZE_MAX = Config.CameraSizeMax;
         this.SIZE_MIN = Config.CameraSizeMin;
     }
 
@@ -677,7 +677,7 @@ public class GameCamera : UBehaviour
     /// </summary>
     private float GetXOffset(float width, float height, float targetX)
     {
-        float maxViewWidth = 20f * GameCamera.ScreenRate;
+        float maxViewWidth = Config.ScreenHeight * GameCamera.ScreenRate;
         float sizeRate = Global.GameCamera.orthographicSize / this.SIZE_MAX;
         float viewWidth = maxViewWidth * sizeRate;
         // 39.302254 is the full world width (twice 19.651127). viewWidth is maxViewWidth scaled by
@@ -721,23 +721,23 @@ public class GameCamera : UBehaviour
     {
         if (this.B1 != null)
         {
-            this.SetLocalX(this.B1, this.GetXOffset(47.686737f, 20f));
+            this.SetLocalX(this.B1, this.GetXOffset(Config.B1, 20f));
         }
         if (this.B2 != null)
         {
-            this.SetLocalX(this.B2, this.GetXOffset(48.94441f, 20f));
+            this.SetLocalX(this.B2, this.GetXOffset(Config.B2, 20f));
         }
         if (this.B3 != null)
         {
-            this.SetLocalX(this.B3, this.GetXOffset(50.20208f, 20f));
+            this.SetLocalX(this.B3, this.GetXOffset(Config.B3, 20f));
         }
         if (this.B4 != null)
         {
-            this.SetLocalX(this.B4, this.GetXOffset(51.485954f, 20f));
+            this.SetLocalX(this.B4, this.GetXOffset(Config.B4, 20f));
         }
         if (this.BG != null)
         {
-            this.SetLocalX(this.BG, this.GetXOffset(53.66068f, 20f));
+            this.SetLocalX(this.BG, this.GetXOffset(Config.BG, 20f));
         }
         this.SetLocalX(this.FG, 0f);
     }
@@ -799,7 +799,7 @@ public class GameCamera : UBehaviour
     private int CheckCameraPositionX()
     {
         int result = 0;
-        float maxViewWidth = 20f * GameCamera.ScreenRate;
+        float maxViewWidth = Config.ScreenHeight * GameCamera.ScreenRate;
         // This uses the same range formula as GetXOffset, but not the move box with its gaps, so
         // the two limits are different.
         float viewWidth = maxViewWidth * this.cameraSize / this.SIZE_MAX;
