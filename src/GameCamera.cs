@@ -22,15 +22,15 @@ public class GameCamera : UBehaviour
 
         public static void UpdateBoundBySize(float size)
         {
-            // Worked example: at size 5 on a 16:9 screen (rate about 1.778), num = 19.651 - 8.889
-            // = 10.762, so xMin = -9.762 and xMax = 5.762.
-            float num = 19.651127f - size * GameCamera.ScreenRate;
-            GameCamera.MoveBoundBox.xMin = -num + GameCamera.MoveBoundBox.LeftGap;
-            GameCamera.MoveBoundBox.xMax = num - GameCamera.MoveBoundBox.RightGap;
+            // Worked example: at size 5 on a 16:9 screen (rate about 1.778), xLimit =
+            // 19.651 - 8.889 = 10.762, so xMin = -9.762 and xMax = 5.762.
+            float xLimit = 19.651127f - size * GameCamera.ScreenRate;
+            GameCamera.MoveBoundBox.xMin = -xLimit + GameCamera.MoveBoundBox.LeftGap;
+            GameCamera.MoveBoundBox.xMax = xLimit - GameCamera.MoveBoundBox.RightGap;
             // Vertical limits keep the top edge (y + size) at or below 10 and the bottom edge (y -
             // size) at or above -13.5, the same values as BoundTop and BoundBottom.
-            GameCamera.MoveBoundBox.yMax = 10f - size;
-            GameCamera.MoveBoundBox.yMin = -13.5f + size;
+            GameCamera.MoveBoundBox.yMax = GameCamera.BoundTop - size;
+            GameCamera.MoveBoundBox.yMin = GameCamera.BoundBottom + size;
             GameCamera.MoveBoundBox.dragEnabled = false;
             // When the view is too wide for the trimmed range, xMax ends up at or below xMin and
             // horizontal dragging is turned off.
@@ -159,7 +159,7 @@ public class GameCamera : UBehaviour
     /// Set again from constants in InitSizeBound, so edits made in the inspector are overwritten by
     /// Init.
     /// </summary>
-    public float SIZE_MAX = 10f;
+    public float SIZE_MAX = Config.CameraSizeMax;
 
     public float SIZE_MIN = Config.CameraSizeMin;
 
@@ -295,17 +295,15 @@ public class GameCamera : UBehaviour
         {
             // Returns null when no game camera is registered. Otherwise it finds or adds the
             // component, so this getter can create a GameCamera as a side effect.
-            bool flag = Global.GameCamera == null;
             GameCamera result;
-            if (flag)
+            if (Global.GameCamera == null)
             {
                 result = null;
             }
             else
             {
                 GameCamera gameCamera = Global.GameCamera.GetComponent<GameCamera>();
-                bool flag2 = gameCamera == null;
-                if (flag2)
+                if (gameCamera == null)
                 {
                     gameCamera = Global.GameCamera.gameObject.AddComponent<GameCamera>();
                 }
@@ -358,12 +356,10 @@ public class GameCamera : UBehaviour
         }
         set
         {
-            bool flag = this.touchLock != value;
-            if (flag)
+            if (this.touchLock != value)
             {
                 this.touchLock = value;
-                bool flag2 = !this.touchLock;
-                if (flag2)
+                if (!this.touchLock)
                 {
                     Debug.Log(">>>>>>>>>>>>>>>> Camera UnLock");
                 }
@@ -388,8 +384,7 @@ public class GameCamera : UBehaviour
     {
         // Re-clamps x and re-lays the parallax layers only when the width has changed and a scene
         // is loaded.
-        bool flag = this.targetSceneObject != null && Screen.width != this.lastScreenWidth;
-        if (flag)
+        if (this.targetSceneObject != null && Screen.width != this.lastScreenWidth)
         {
             this.CheckCameraPositionX();
             this.SetAllLayers();
@@ -406,15 +401,15 @@ public class GameCamera : UBehaviour
         this.launchPoint = heroPos;
         this.bindPointL = leftPos;
         this.bindPointR = rightPos;
-        float x = this.bindPointL.x;
-        float y = this.bindPointL.y;
-        float x2 = this.bindPointR.x;
-        float y2 = this.bindPointR.y;
+        float leftX = this.bindPointL.x;
+        float leftY = this.bindPointL.y;
+        float rightX = this.bindPointR.x;
+        float rightY = this.bindPointR.y;
         // Divides by zero when both bind points have the same x, which gives infinite or NaN path
         // heights.
-        this.bindParamK = (y2 - y) / (x2 - x);
+        this.bindParamK = (rightY - leftY) / (rightX - leftX);
         // Intercept of the same line. Example: L=(0,0), R=(10,5) gives K = 0.5 and B = 0.
-        this.bindParamB = (x2 * y - x * y2) / (x2 - x);
+        this.bindParamB = (rightX * leftY - leftX * rightY) / (rightX - leftX);
         // Depends on the current camera size, so calling this before the size is set changes
         // scaleBottomRate.
         this.scaleBottomRate = (this.launchPoint.y - this.bindPointL.y) / this.cameraSize;
@@ -425,8 +420,8 @@ public class GameCamera : UBehaviour
         base.Init();
         this.InitSizeBound();
         Global.GameCamera.orthographicSize = this.SIZE_MIN;
-        Global.GameCamera.farClipPlane = 200f;
-        Global.GameCamera.nearClipPlane = -10f;
+        Global.GameCamera.farClipPlane = GameCamera.CAMERA_FAR;
+        Global.GameCamera.nearClipPlane = GameCamera.CAMERA_NEAR;
     }
 
     public override void OnDestroy()
@@ -438,15 +433,14 @@ public class GameCamera : UBehaviour
 
     private void InitSizeBound()
     {
-        this.SIZE_MAX = 10f;
+        this.SIZE_MAX = Config.CameraSizeMax;
         this.SIZE_MIN = Config.CameraSizeMin;
     }
 
     public void RunScene(GameObject targetScene)
     {
         this.targetSceneObject = targetScene;
-        bool flag = this.targetSceneObject != null;
-        if (flag)
+        if (this.targetSceneObject != null)
         {
             // Missing children give null and are skipped in SetAllLayers. FG is read through
             // .transform, so a missing "Battle/FG" throws here.
@@ -474,8 +468,7 @@ public class GameCamera : UBehaviour
         this.FG = null;
         this.currentFollwingUnit = null;
         this.tapTarget = null;
-        bool flag = this.targetSceneObject != null;
-        if (flag)
+        if (this.targetSceneObject != null)
         {
             UnityEngine.Object.Destroy(this.targetSceneObject);
         }
@@ -505,11 +498,9 @@ public class GameCamera : UBehaviour
     private void CheckTapTarget(Vector2 screenPos)
     {
         GameObject gameObject = InputController.PickObject(screenPos);
-        bool flag = gameObject != null;
-        if (flag)
+        if (gameObject != null)
         {
-            bool flag2 = gameObject.tag == "monster" || gameObject.tag == "item";
-            if (flag2)
+            if (gameObject.tag == "monster" || gameObject.tag == "item")
             {
                 this.tapTarget = gameObject;
             }
@@ -539,8 +530,7 @@ public class GameCamera : UBehaviour
         this.isCheckXRangWhenTweening = autoCheckXRange;
         Hashtable hashtable = new Hashtable();
         hashtable.Add("x", x);
-        bool flag = !float.IsNaN(y);
-        if (flag)
+        if (!float.IsNaN(y))
         {
             hashtable.Add("y", y);
         }
@@ -562,19 +552,16 @@ public class GameCamera : UBehaviour
     /// </summary>
     private void OnMoveUpdata()
     {
-        bool flag = this.targetSceneObject != null;
-        if (flag)
+        if (this.targetSceneObject != null)
         {
             this.SetAllLayers();
         }
-        bool flag2 = this.isCheckXRangWhenTweening;
-        if (flag2)
+        if (this.isCheckXRangWhenTweening)
         {
-            int num = this.CheckCameraPositionX();
-            bool flag3 = num != 0;
-            if (flag3)
+            int clampSide = this.CheckCameraPositionX();
+            if (clampSide != 0)
             {
-                Debug.Log("==========>Camera Auto Move Out Range: [" + num + "]");
+                Debug.Log("==========>Camera Auto Move Out Range: [" + clampSide + "]");
                 iTween.Stop(base.gameObject);
                 this.OnMoveComplete();
             }
@@ -587,12 +574,10 @@ public class GameCamera : UBehaviour
     /// </summary>
     private void OnMoveComplete()
     {
-        bool flag = this.onMoveToEnd != null;
-        if (flag)
+        if (this.onMoveToEnd != null)
         {
             iTween.Stop(base.gameObject);
-            bool flag2 = this.onMoveToEnd != null;
-            if (flag2)
+            if (this.onMoveToEnd != null)
             {
                 this.onMoveToEnd();
             }
@@ -607,19 +592,18 @@ public class GameCamera : UBehaviour
         this.onSizeToEnd = callback;
         // A time of zero means the default of 0.4 s, so an instant resize cannot be asked for
         // here.
-        bool flag = time == 0f;
-        if (flag)
+        if (time == 0f)
         {
             time = 0.4f;
         }
         float cameraSize = this.cameraSize;
-        float num = size;
+        float toSize = size;
         iTween.ValueTo(base.gameObject, iTween.Hash(new object[]
         {
             "from",
             cameraSize,
             "to",
-            num,
+            toSize,
             "time",
             time,
             "onUpdate",
@@ -641,8 +625,7 @@ public class GameCamera : UBehaviour
     /// </summary>
     private void OnSizeToComplete()
     {
-        bool flag = this.onSizeToEnd != null;
-        if (flag)
+        if (this.onSizeToEnd != null)
         {
             this.onSizeToEnd();
         }
@@ -659,8 +642,7 @@ public class GameCamera : UBehaviour
         // The target is worked out for the final size, so the bounds and path height match where
         // the camera will end up.
         Vector3 posWithPath = this.GetPosWithPath(pos, size);
-        bool flag = time == 0f;
-        if (flag)
+        if (time == 0f)
         {
             time = 0.5f;
         }
@@ -678,8 +660,7 @@ public class GameCamera : UBehaviour
 
     private void OnSetPASOver()
     {
-        bool flag = this.onSetPosAndSizeEnd != null;
-        if (flag)
+        if (this.onSetPosAndSizeEnd != null)
         {
             this.onSetPosAndSizeEnd();
         }
@@ -696,40 +677,35 @@ public class GameCamera : UBehaviour
     /// </summary>
     private float GetXOffset(float width, float height, float targetX)
     {
-        float num = 20f * GameCamera.ScreenRate;
-        float num2 = Global.GameCamera.orthographicSize / this.SIZE_MAX;
-        float num3 = num * num2;
-        // 39.302254 is the full world width (twice 19.651127). num3 is the view width scaled by
+        float maxViewWidth = Config.ScreenHeight * GameCamera.ScreenRate;
+        float sizeRate = Global.GameCamera.orthographicSize / this.SIZE_MAX;
+        float viewWidth = maxViewWidth * sizeRate;
+        // 39.302254 is the full world width (twice 19.651127). viewWidth is maxViewWidth scaled by
         // size / SIZE_MAX, so the range gets narrower as the camera zooms out.
-        this.minX = -(39.302254f - num3) * 0.5f;
-        this.maxX = (39.302254f - num3) * 0.5f;
-        float num4 = 0f;
-        bool flag = targetX <= this.minX;
-        if (flag)
+        this.minX = -(39.302254f - viewWidth) * 0.5f;
+        this.maxX = (39.302254f - viewWidth) * 0.5f;
+        float t = 0f;
+        if (targetX <= this.minX)
         {
             targetX = this.minX;
-            num4 = 0f;
+            t = 0f;
+        }
+        else if (targetX >= this.maxX)
+        {
+            // This branch sets targetX to minX but t to 1; only t is used afterwards.
+            targetX = this.minX;
+            t = 1f;
         }
         else
         {
-            bool flag2 = targetX >= this.maxX;
-            if (flag2)
-            {
-                // This branch sets targetX to minX but t to 1; only t is used afterwards.
-                targetX = this.minX;
-                num4 = 1f;
-            }
-            else
-            {
-                num4 = (targetX - this.minX) / (this.maxX - this.minX);
-            }
+            t = (targetX - this.minX) / (this.maxX - this.minX);
         }
-        // Worked example: for width 47.686737, num5 = 47.686737 - 49.302254 = -1.615517. At t = 0
-        // the offset is -1.615517 - 0.553414 = -2.168931, and at t = 1 it is -0.553414.
-        float num5 = width - 39.302254f - 10f;
-        float num6 = -0.55341375f;
-        float num7 = (1f - num4) * num5 + num6;
-        return num7;
+        // Worked example: for width 47.686737, extraWidth = 47.686737 - 49.302254 = -1.615517.
+        // At t = 0 the offset is -1.615517 - 0.553414 = -2.168931, and at t = 1 it is -0.553414.
+        float extraWidth = width - 39.302254f - 10f;
+        float baseOffset = -0.55341375f;
+        float offsetX = (1f - t) * extraWidth + baseOffset;
+        return offsetX;
     }
 
     public float GetLayerOffestX(float layerWidth, float cameraX)
@@ -738,35 +714,30 @@ public class GameCamera : UBehaviour
     }
 
     /// <summary>
-    /// Wider layers get a larger num5, so they move further with the camera, which gives the depth
-    /// effect. FG stays at 0. SetLocalX is called on FG without a null check.
+    /// Wider layers get a larger extraWidth, so they move further with the camera, which gives the
+    /// depth effect. FG stays at 0. SetLocalX is called on FG without a null check.
     /// </summary>
     private void SetAllLayers()
     {
-        bool flag = this.B1 != null;
-        if (flag)
+        if (this.B1 != null)
         {
-            this.SetLocalX(this.B1, this.GetXOffset(47.686737f, 20f));
+            this.SetLocalX(this.B1, this.GetXOffset(Config.B1, 20f));
         }
-        bool flag2 = this.B2 != null;
-        if (flag2)
+        if (this.B2 != null)
         {
-            this.SetLocalX(this.B2, this.GetXOffset(48.94441f, 20f));
+            this.SetLocalX(this.B2, this.GetXOffset(Config.B2, 20f));
         }
-        bool flag3 = this.B3 != null;
-        if (flag3)
+        if (this.B3 != null)
         {
-            this.SetLocalX(this.B3, this.GetXOffset(50.20208f, 20f));
+            this.SetLocalX(this.B3, this.GetXOffset(Config.B3, 20f));
         }
-        bool flag4 = this.B4 != null;
-        if (flag4)
+        if (this.B4 != null)
         {
-            this.SetLocalX(this.B4, this.GetXOffset(51.485954f, 20f));
+            this.SetLocalX(this.B4, this.GetXOffset(Config.B4, 20f));
         }
-        bool flag5 = this.BG != null;
-        if (flag5)
+        if (this.BG != null)
         {
-            this.SetLocalX(this.BG, this.GetXOffset(53.66068f, 20f));
+            this.SetLocalX(this.BG, this.GetXOffset(Config.BG, 20f));
         }
         this.SetLocalX(this.FG, 0f);
     }
@@ -785,22 +756,20 @@ public class GameCamera : UBehaviour
     public Vector3 GetPosWithPath(Vector3 pos, float size = 0f)
     {
         // A size of zero means the current camera size.
-        bool flag = size == 0f;
-        if (flag)
+        if (size == 0f)
         {
             size = this.cameraSize;
         }
-        Vector3 vector = this.FixPositionInBound(pos, size);
+        Vector3 boundedPos = this.FixPositionInBound(pos, size);
         // The offset equals launchPoint.y - bindPointL.y at size 0, and equals zero at the size
         // InitBindPoint was called with.
-        float num = this.launchPoint.y - this.bindPointL.y - size * this.scaleBottomRate;
-        float num2 = this.GetDragPos(vector.x).y + num;
-        bool flag2 = num2 - size < -13.5f;
-        if (flag2)
+        float pathOffset = this.launchPoint.y - this.bindPointL.y - size * this.scaleBottomRate;
+        float y = this.GetDragPos(boundedPos.x).y + pathOffset;
+        if (y - size < GameCamera.BoundBottom)
         {
-            num2 = -13.5f + size;
+            y = GameCamera.BoundBottom + size;
         }
-        return new Vector3(vector.x, num2, vector.z);
+        return new Vector3(boundedPos.x, y, boundedPos.z);
     }
 
     private Vector3 FixPositionInBound(float fx, float fy, float size)
@@ -830,26 +799,21 @@ public class GameCamera : UBehaviour
     private int CheckCameraPositionX()
     {
         int result = 0;
-        float num = 20f * GameCamera.ScreenRate;
+        float maxViewWidth = Config.ScreenHeight * GameCamera.ScreenRate;
         // This uses the same range formula as GetXOffset, but not the move box with its gaps, so
         // the two limits are different.
-        float num2 = num * this.cameraSize / this.SIZE_MAX;
-        this.minX = -(39.302254f - num2) / 2f;
-        this.maxX = (39.302254f - num2) / 2f;
-        bool flag = base.x < this.minX;
-        if (flag)
+        float viewWidth = maxViewWidth * this.cameraSize / this.SIZE_MAX;
+        this.minX = -(39.302254f - viewWidth) / 2f;
+        this.maxX = (39.302254f - viewWidth) / 2f;
+        if (base.x < this.minX)
         {
             base.x = this.minX;
             result = -1;
         }
-        else
+        else if (base.x > this.maxX)
         {
-            bool flag2 = base.x > this.maxX;
-            if (flag2)
-            {
-                base.x = this.maxX;
-                result = 1;
-            }
+            base.x = this.maxX;
+            result = 1;
         }
         return result;
     }
@@ -857,7 +821,7 @@ public class GameCamera : UBehaviour
     private Vector3 GetDragPos(float x)
     {
         float y = this.bindParamK * x + this.bindParamB;
-        float z = -100f;
+        float z = GameCamera.CAMERA_Z;
         return new Vector3(x, y, z);
     }
 
@@ -868,12 +832,12 @@ public class GameCamera : UBehaviour
     /// </summary>
     private void MoveCameraByBind(Vector2 fingerPos, Vector2 delta)
     {
-        Vector3 vector = base.camera.WorldToScreenPoint(base.transform.position);
+        Vector3 cameraScreenPos = base.camera.WorldToScreenPoint(base.transform.position);
         // The delta is subtracted, so the view moves opposite to the finger, which makes the scene
         // follow the drag.
-        Vector3 worldPos = new Vector3(vector.x - delta.x, 0f, 0f);
-        Vector3 vector2 = base.camera.ScreenToWorldPoint(worldPos);
-        base.transform.position = this.GetPosWithPath(vector2, 0f);
+        Vector3 worldPos = new Vector3(cameraScreenPos.x - delta.x, 0f, 0f);
+        Vector3 draggedPos = base.camera.ScreenToWorldPoint(worldPos);
+        base.transform.position = this.GetPosWithPath(draggedPos, 0f);
         this.SetAllLayers();
     }
 
@@ -917,13 +881,11 @@ public class GameCamera : UBehaviour
         {
             float targetX = this.currentFollwingUnit.transform.position.x;
             float targetY = this.currentFollwingUnit.transform.position.y;
-            bool flag = targetX - sideGap < leftBound;
-            if (flag)
+            if (targetX - sideGap < leftBound)
             {
                 leftBound = targetX - sideGap;
             }
-            bool flag2 = targetX + sideGap > rightBound;
-            if (flag2)
+            if (targetX + sideGap > rightBound)
             {
                 rightBound = targetX + sideGap;
             }
@@ -933,8 +895,7 @@ public class GameCamera : UBehaviour
             float ySize = Mathf.Abs(targetY + 2f - base.y);
             // When the unit is within 2 units of the bottom edge, the vertical need is measured
             // from targetY - 2 instead of targetY + 2.
-            bool flag3 = targetY < base.y - this.cameraSize + 2f;
-            if (flag3)
+            if (targetY < base.y - this.cameraSize + 2f)
             {
                 ySize = Mathf.Abs(targetY - 2f - base.y);
             }
@@ -944,18 +905,13 @@ public class GameCamera : UBehaviour
                 ySize,
                 startSize
             });
-            bool flag4 = size > this.SIZE_MAX;
-            if (flag4)
+            if (size > this.SIZE_MAX)
             {
                 size = this.SIZE_MAX;
             }
-            else
+            else if (size < this.SIZE_MIN)
             {
-                bool flag5 = size < this.SIZE_MIN;
-                if (flag5)
-                {
-                    size = this.SIZE_MIN;
-                }
+                size = this.SIZE_MIN;
             }
             // sizeIncSpeed is 10% of the remaining gap each frame, so the size eases toward the
             // target without overshooting it.
@@ -966,8 +922,7 @@ public class GameCamera : UBehaviour
             float rightX = Mathf.Min(rightBound + 1f, 19.651127f);
             float toX = rightX - this.cameraSize * GameCamera.ScreenRate;
             float delta = toX - base.x;
-            bool flag6 = Mathf.Abs(delta) > 0.001f;
-            if (flag6)
+            if (Mathf.Abs(delta) > 0.001f)
             {
                 base.x += delta * 0.2f;
             }
@@ -991,8 +946,7 @@ public class GameCamera : UBehaviour
     /// </summary>
     public void StartLaunchFollow(GameObject heroObject, Vector4 bound)
     {
-        bool flag = this.state == GameCamera.State.TweenMove;
-        if (flag)
+        if (this.state == GameCamera.State.TweenMove)
         {
             this.StopTween();
         }
@@ -1000,8 +954,7 @@ public class GameCamera : UBehaviour
         this.currentFollwingUnit = heroObject;
         this.actionUnitBound = bound;
         base.StartCoroutine("OnFollowLaunching");
-        bool flag2 = this.state == GameCamera.State.TweenMove;
-        if (flag2)
+        if (this.state == GameCamera.State.TweenMove)
         {
             this.StopTween();
         }
@@ -1035,21 +988,18 @@ public class GameCamera : UBehaviour
             Vector3 heroPos = this.currentFollwingUnit.transform.position;
             float targetX = heroPos.x;
             float targetY = heroPos.y;
-            bool flag = targetX >= base.x && !isHooked;
-            if (flag)
+            if (targetX >= base.x && !isHooked)
             {
                 isHooked = true;
             }
-            bool flag2 = isHooked;
-            if (flag2)
+            if (isHooked)
             {
                 moveInc = (targetX + 1f - base.x) * 0.6f;
             }
             // The right limit is 1 unit inside the world edge of 19.651127, which is tighter than
             // the lock-on and follow-unit paths.
             float rightLimit = 18.651127f - this.cameraSize * GameCamera.ScreenRate;
-            bool flag3 = base.x + moveInc < rightLimit;
-            if (flag3)
+            if (base.x + moveInc < rightLimit)
             {
                 base.x += moveInc;
             }
@@ -1057,15 +1007,13 @@ public class GameCamera : UBehaviour
             {
                 base.x = rightLimit;
             }
-            bool flag4 = isHooked;
-            if (flag4)
+            if (isHooked)
             {
                 float toY = this.GetPosWithPath(base.transform.position, 0f).y;
                 base.y += (toY - base.y) * 0.3f;
             }
             float ySize = Mathf.Abs(targetY + 2f - base.y);
-            bool flag5 = targetY < base.y - this.cameraSize + 2f;
-            if (flag5)
+            if (targetY < base.y - this.cameraSize + 2f)
             {
                 ySize = Mathf.Abs(targetY - 2f - base.y);
             }
@@ -1077,18 +1025,13 @@ public class GameCamera : UBehaviour
                 ySize,
                 startSize
             });
-            bool flag6 = size > this.SIZE_MAX;
-            if (flag6)
+            if (size > this.SIZE_MAX)
             {
                 size = this.SIZE_MAX;
             }
-            else
+            else if (size < this.SIZE_MIN)
             {
-                bool flag7 = size < this.SIZE_MIN;
-                if (flag7)
-                {
-                    size = this.SIZE_MIN;
-                }
+                size = this.SIZE_MIN;
             }
             float sizeInc = (size - this.cameraSize) * 0.4f;
             this.cameraSize += sizeInc;
@@ -1133,35 +1076,25 @@ public class GameCamera : UBehaviour
         float startSize = this.cameraSize;
         float xSize = (rightBound - leftBound) * 0.5f / GameCamera.ScreenRate;
         float size = Mathf.Max(startSize, xSize);
-        bool flag = size > this.SIZE_MAX;
-        if (flag)
+        if (size > this.SIZE_MAX)
         {
             size = this.SIZE_MAX;
         }
-        else
+        else if (size < this.SIZE_MIN)
         {
-            bool flag2 = size < this.SIZE_MIN;
-            if (flag2)
-            {
-                size = this.SIZE_MIN;
-            }
+            size = this.SIZE_MIN;
         }
         float oX = Mathf.Min(rightBound + 1f, 19.651127f);
         float oY = base.y;
         // Keeps the target y within ScreenRate units of the top and bottom bounds. Note that this
         // margin is an aspect ratio, not a size.
-        bool flag3 = topBound - GameCamera.ScreenRate > base.y;
-        if (flag3)
+        if (topBound - GameCamera.ScreenRate > base.y)
         {
             oY = topBound - GameCamera.ScreenRate;
         }
-        else
+        else if (botBound + GameCamera.ScreenRate < base.y)
         {
-            bool flag4 = botBound + GameCamera.ScreenRate < base.y;
-            if (flag4)
-            {
-                oY = botBound + GameCamera.ScreenRate;
-            }
+            oY = botBound + GameCamera.ScreenRate;
         }
         // The view's right edge is placed 1 unit right of the bound, with a cap at 19.651127.
         Vector3 pos = this.GetPosWithPath(new Vector3(oX - size * GameCamera.ScreenRate, oY), 0f);
@@ -1172,12 +1105,10 @@ public class GameCamera : UBehaviour
         while (isMoving || isScaling)
         {
             float dec = 0f;
-            bool flag5 = isMoving;
-            if (flag5)
+            if (isMoving)
             {
                 dec = toX - base.x;
-                bool flag6 = Mathf.Abs(dec) > 0.005f;
-                if (flag6)
+                if (Mathf.Abs(dec) > 0.005f)
                 {
                     base.x += dec * 0.1f;
                 }
@@ -1186,8 +1117,7 @@ public class GameCamera : UBehaviour
                     base.x = toX;
                 }
                 dec = toY - base.y;
-                bool flag7 = Mathf.Abs(dec) > 0.01f;
-                if (flag7)
+                if (Mathf.Abs(dec) > 0.01f)
                 {
                     base.y += dec * 0.1f;
                 }
@@ -1197,18 +1127,15 @@ public class GameCamera : UBehaviour
                 }
                 // An exact float comparison works only because each axis is snapped to its target
                 // once it is within tolerance.
-                bool flag8 = base.x == toX && base.y == toY;
-                if (flag8)
+                if (base.x == toX && base.y == toY)
                 {
                     isMoving = false;
                 }
             }
-            bool flag9 = isScaling;
-            if (flag9)
+            if (isScaling)
             {
                 dec = size - this.cameraSize;
-                bool flag10 = Mathf.Abs(dec) > 0.001f;
-                if (flag10)
+                if (Mathf.Abs(dec) > 0.001f)
                 {
                     this.cameraSize += dec * 0.1f;
                 }
@@ -1224,8 +1151,7 @@ public class GameCamera : UBehaviour
         this.StopLockonActionUnit();
         Debug.Log("---------------Lock On target End------------");
         Debug.Log(">>>> callback:  " + this.onFollowingTargetEnd);
-        bool flag11 = this.onFollowingTargetEnd != null;
-        if (flag11)
+        if (this.onFollowingTargetEnd != null)
         {
             this.onFollowingTargetEnd(lockonTarget);
         }
@@ -1238,46 +1164,40 @@ public class GameCamera : UBehaviour
         this.onAtBindL = callback;
         // Each running mode is stopped according to its state before the tween back to the left
         // bind point starts.
-        bool flag = this.state == GameCamera.State.FollowLaunching || this.state == GameCamera.State.FollowUnit;
-        if (flag)
+        if (this.state == GameCamera.State.FollowLaunching || this.state == GameCamera.State.FollowUnit)
         {
             this.StopFollowActionUnit();
         }
-        bool flag2 = this.state == GameCamera.State.LockonUnit;
-        if (flag2)
+        if (this.state == GameCamera.State.LockonUnit)
         {
             this.StopLockonActionUnit();
         }
-        bool flag3 = this.state == GameCamera.State.EventMove;
-        if (flag3)
+        if (this.state == GameCamera.State.EventMove)
         {
             this.StopTween();
         }
-        bool flag4 = this.state == GameCamera.State.TweenMove;
-        if (flag4)
+        if (this.state == GameCamera.State.TweenMove)
         {
             this.StopTween();
         }
         Vector3 posWithPath = this.GetPosWithPath(this.bindPointL, size);
         float x = posWithPath.x;
-        float num = posWithPath.y;
+        float y = posWithPath.y;
         // The camera centre never ends up below the left bind point's y.
-        bool flag5 = num < this.bindPointL.y;
-        if (flag5)
+        if (y < this.bindPointL.y)
         {
-            num = this.bindPointL.y;
+            y = this.bindPointL.y;
         }
         this.state = GameCamera.State.AutoMove;
-        float num2 = 0.6f;
+        float moveTime = 0.6f;
         // Range checking is off so that the tween is not cut short at the parallax range.
-        this.SetPosAndSizeTo(new Vector3(x, num), size, num2, new GameCamera.OnTweenEndDelegate(this.OnGetBindL), iTween.EaseType.easeOutQuint, false);
+        this.SetPosAndSizeTo(new Vector3(x, y), size, moveTime, new GameCamera.OnTweenEndDelegate(this.OnGetBindL), iTween.EaseType.easeOutQuint, false);
     }
 
     private void OnGetBindL()
     {
         this.state = GameCamera.State.Idle;
-        bool flag = this.onAtBindL != null;
-        if (flag)
+        if (this.onAtBindL != null)
         {
             this.onAtBindL();
         }
@@ -1312,11 +1232,10 @@ public class GameCamera : UBehaviour
         int retVal = 0;
         while (retVal == 0)
         {
-            bool flag = obj != null;
-            if (flag)
+            if (obj != null)
             {
                 Vector3 pos = this.FixPositionInBound(obj.transform.position);
-                Global.GameCamera.transform.position = new Vector3(pos.x, pos.y, -100f);
+                Global.GameCamera.transform.position = new Vector3(pos.x, pos.y, GameCamera.CAMERA_Z);
             }
             this.SetAllLayers();
             yield return null;
@@ -1331,9 +1250,8 @@ public class GameCamera : UBehaviour
     public void LaunchScaleCameraSize(float scale, Vector3 centerPos)
     {
         float orthographicSize = this.cameraSize;
-        bool flag = this.launchZoomStartScale == -1f;
-        bool flag2;
-        if (flag)
+        bool isSizeGrowing;
+        if (this.launchZoomStartScale == -1f)
         {
             this.launchZoomStartScale = scale;
             this.launchZoomLastScale = scale;
@@ -1347,51 +1265,44 @@ public class GameCamera : UBehaviour
             Debug.Log("[GameCamera]>>>>>>>> Start Launch Zoom:");
             Debug.Log("Start Pos: " + this.launchZoomStartPos);
             Debug.Log("Start Size: " + this.launchZoomStartSize);
-            flag2 = true;
+            isSizeGrowing = true;
         }
         else
         {
             // Repeated scale values are ignored, so the direction check below always compares
             // against a different value.
-            bool flag3 = this.launchZoomLastScale == scale;
-            if (flag3)
+            if (this.launchZoomLastScale == scale)
             {
                 return;
             }
-            flag2 = (scale > this.launchZoomLastScale);
+            isSizeGrowing = (scale > this.launchZoomLastScale);
             this.launchZoomLastScale = scale;
         }
         // Worked example: start size 5, SIZE_MAX 10, scale 0.4 gives 0.4 * 5 + 5 = 7.
-        float num = scale * (this.SIZE_MAX - this.launchZoomStartSize) + this.launchZoomStartSize;
+        float newSize = scale * (this.SIZE_MAX - this.launchZoomStartSize) + this.launchZoomStartSize;
         // Changes that would resize against the direction of the scale change are dropped.
-        bool flag4 = flag2 && num < orthographicSize;
-        if (flag4)
+        if (isSizeGrowing && newSize < orthographicSize)
         {
             Debug.Log("Bigger fail: [" + this.launchZoomLastScale + "] >>> [" + scale + "]");
         }
+        else if (!isSizeGrowing && newSize > orthographicSize)
+        {
+            Debug.Log("Smaller fail: [" + this.launchZoomLastScale + "] >>> [" + scale + "]");
+        }
         else
         {
-            bool flag5 = !flag2 && num > orthographicSize;
-            if (flag5)
+            this.cameraSize = newSize;
+            Vector3 newPos = this.launchZoomCenterPos + this.launchZoomFactor * newSize;
+            float x = newPos.x;
+            GameCamera.CameraRect cameraBoundRect = this.GetCameraBoundRect();
+            // When the left edge would pass launchLeftLimit, x is moved so that the left edge
+            // sits exactly on the limit.
+            if (cameraBoundRect.left < this.launchLeftLimit)
             {
-                Debug.Log("Smaller fail: [" + this.launchZoomLastScale + "] >>> [" + scale + "]");
+                x = this.launchLeftLimit + GameCamera.ScreenRate * this.cameraSize;
             }
-            else
-            {
-                this.cameraSize = num;
-                Vector3 vector = this.launchZoomCenterPos + this.launchZoomFactor * num;
-                float x = vector.x;
-                GameCamera.CameraRect cameraBoundRect = this.GetCameraBoundRect();
-                // When the left edge would pass launchLeftLimit, x is moved so that the left edge
-                // sits exactly on the limit.
-                bool flag6 = cameraBoundRect.left < this.launchLeftLimit;
-                if (flag6)
-                {
-                    x = this.launchLeftLimit + GameCamera.ScreenRate * this.cameraSize;
-                }
-                base.gameObject.transform.position = new Vector3(x, vector.y, -100f);
-                this.SetAllLayers();
-            }
+            base.gameObject.transform.position = new Vector3(x, newPos.y, GameCamera.CAMERA_Z);
+            this.SetAllLayers();
         }
     }
 
@@ -1406,11 +1317,9 @@ public class GameCamera : UBehaviour
         this.onStopLaunchOver = callback;
         // Zero values mean no launch zoom was recorded, so the callback runs at once with no
         // tween.
-        bool flag = this.launchZoomStartSize == 0f || this.launchZoomStartPos == Vector3.zero;
-        if (flag)
+        if (this.launchZoomStartSize == 0f || this.launchZoomStartPos == Vector3.zero)
         {
-            bool flag2 = callback != null;
-            if (flag2)
+            if (callback != null)
             {
                 callback();
             }
@@ -1418,8 +1327,7 @@ public class GameCamera : UBehaviour
         else
         {
             float x = this.launchZoomStartPos.x;
-            bool flag3 = left != 0f;
-            if (flag3)
+            if (left != 0f)
             {
                 // This reads the cached screenRate field, which holds the aspect ratio as of the
                 // last ScreenRate read.
@@ -1437,8 +1345,7 @@ public class GameCamera : UBehaviour
     {
         this.state = GameCamera.State.Idle;
         this.launchZoomStartScale = -1f;
-        bool flag = this.onStopLaunchOver != null;
-        if (flag)
+        if (this.onStopLaunchOver != null)
         {
             this.onStopLaunchOver();
         }
@@ -1466,13 +1373,13 @@ public class GameCamera : UBehaviour
 
     public GameCamera.CameraRect GetCameraBoundRect()
     {
-        // num is the full view height, twice the orthographic size. The width is that height times
-        // the aspect ratio.
-        float num = this.cameraSize * 2f;
-        float width = GameCamera.ScreenRate * num;
+        // height is the full view height, twice the orthographic size. The width is that height
+        // times the aspect ratio.
+        float height = this.cameraSize * 2f;
+        float width = GameCamera.ScreenRate * height;
         float left = base.x - width * 0.5f;
         float top = base.y + this.cameraSize;
-        return new GameCamera.CameraRect(left, top, width, num);
+        return new GameCamera.CameraRect(left, top, width, height);
     }
 
     public bool CheckTargetInCameraBound(float x, float y)
@@ -1484,7 +1391,7 @@ public class GameCamera : UBehaviour
     private void SetZoomParament(Vector3 centerPos)
     {
         this.pinchStartSize = this.cameraSize;
-        this.launchZoomCenterPos = new Vector3(centerPos.x, centerPos.y, -100f);
+        this.launchZoomCenterPos = new Vector3(centerPos.x, centerPos.y, GameCamera.CAMERA_Z);
         this.launchZoomFactor = (base.transform.position - this.launchZoomCenterPos) / this.pinchStartSize;
     }
 
@@ -1504,8 +1411,7 @@ public class GameCamera : UBehaviour
     public void OnStartDrag()
     {
         Debug.Log("Camera ====== OnStartDrag =====>>> " + this.state);
-        bool flag = this.state == GameCamera.State.Idle;
-        if (flag)
+        if (this.state == GameCamera.State.Idle)
         {
             this.state = GameCamera.State.Drag;
         }
@@ -1517,8 +1423,7 @@ public class GameCamera : UBehaviour
 
     public void OnDraging(Vector2 fingerPos, Vector2 delta)
     {
-        bool flag = this.state == GameCamera.State.Drag;
-        if (flag)
+        if (this.state == GameCamera.State.Drag)
         {
             this.MoveCameraByBind(fingerPos, delta);
         }
@@ -1534,8 +1439,7 @@ public class GameCamera : UBehaviour
                 break;
             case GameCamera.State.Pinch:
                 this.state = GameCamera.State.Idle;
-                bool flag = this.isOnPinchUpdate;
-                if (flag)
+                if (this.isOnPinchUpdate)
                 {
                     base.StopCoroutine("OnPinchUpdate");
                     this.isOnPinchUpdate = false;
@@ -1548,14 +1452,12 @@ public class GameCamera : UBehaviour
     {
         // A pinch takes over from a drag or a tween. The pinch coroutine only starts once until it
         // is released.
-        bool flag = this.state == GameCamera.State.Drag || this.state == GameCamera.State.TweenMove;
-        if (flag)
+        if (this.state == GameCamera.State.Drag || this.state == GameCamera.State.TweenMove)
         {
             this.StopTween();
         }
         this.state = GameCamera.State.Pinch;
-        bool flag2 = !this.isOnPinchUpdate;
-        if (flag2)
+        if (!this.isOnPinchUpdate)
         {
             this.isOnPinchUpdate = true;
             this.InitPinchAction(fingerPos1, fingerPos2);
@@ -1565,8 +1467,7 @@ public class GameCamera : UBehaviour
 
     public void OnPinchMove(float delta)
     {
-        bool flag = this.state == GameCamera.State.Pinch;
-        if (flag)
+        if (this.state == GameCamera.State.Pinch)
         {
             this.pinchDelta = delta;
             this.SetPinchZoomTarget();
@@ -1577,8 +1478,7 @@ public class GameCamera : UBehaviour
     public void OnPinchEnd()
     {
         Debug.Log("[GameCamera]-----------------Pinch End:  " + this.state);
-        bool flag = this.state == GameCamera.State.Pinch;
-        if (flag)
+        if (this.state == GameCamera.State.Pinch)
         {
             Debug.Log(">>>>>>>>>> OnPinchEnd Set User Size:" + this.userSetSize);
             this.pinchDelta = 0f;
@@ -1598,15 +1498,13 @@ public class GameCamera : UBehaviour
     {
         // A delta of pinchDeltaMax (100) changes the size by ZOOM_INC (5). A positive delta zooms
         // in.
-        float num = -(this.pinchDelta / this.pinchDeltaMax) * 5f;
-        this.newZoomSize = this.cameraSize + num;
-        bool flag = this.newZoomSize < this.SIZE_MIN;
-        if (flag)
+        float sizeDelta = -(this.pinchDelta / this.pinchDeltaMax) * GameCamera.ZOOM_INC;
+        this.newZoomSize = this.cameraSize + sizeDelta;
+        if (this.newZoomSize < this.SIZE_MIN)
         {
             this.newZoomSize = this.SIZE_MIN;
         }
-        bool flag2 = this.newZoomSize > this.SIZE_MAX;
-        if (flag2)
+        if (this.newZoomSize > this.SIZE_MAX)
         {
             this.newZoomSize = this.SIZE_MAX;
         }
@@ -1639,19 +1537,19 @@ public class GameCamera : UBehaviour
         this.pinchStartSize = this.cameraSize;
         this.pinchStartPos = base.transform.position;
         Camera camera = base.camera;
-        Vector3 vector = camera.ScreenToWorldPoint(centerPos);
-        Vector3 vector2 = vector - this.pinchStartPos;
-        this.pinchZoomOffset = new Vector2(vector2.x, vector2.y);
+        Vector3 centerWorldPos = camera.ScreenToWorldPoint(centerPos);
+        Vector3 offset = centerWorldPos - this.pinchStartPos;
+        this.pinchZoomOffset = new Vector2(offset.x, offset.y);
     }
 
     private Vector3 GetZoomingPosBySize(float newSize)
     {
         // The relative size change with its sign flipped. Example: from size 5 to 4 gives 0.2,
         // which moves the camera 20% of the way toward the pinch centre.
-        float num = -(newSize - this.pinchStartSize) / this.pinchStartSize;
-        float x = this.pinchStartPos.x + num * this.pinchZoomOffset.x;
-        float y = this.pinchStartPos.y + num * this.pinchZoomOffset.y;
-        float y2 = this.GetDragPos(x).y;
+        float moveRate = -(newSize - this.pinchStartSize) / this.pinchStartSize;
+        float x = this.pinchStartPos.x + moveRate * this.pinchZoomOffset.x;
+        float y = this.pinchStartPos.y + moveRate * this.pinchZoomOffset.y;
+        float pathY = this.GetDragPos(x).y;
         return this.FixPositionInBound(x, y, newSize);
     }
 
