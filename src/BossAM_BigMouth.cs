@@ -62,12 +62,12 @@ public class BossAM_BigMouth : BossAttackModule
 	{
 		attackRate = 1f;
 		// Rounded up, so any positive attack value gives at least 1 point.
-		attackPoint = Mathf.CeilToInt((float)model.attackValue * attackRate);
+		attackPoint = Mathf.CeilToInt(model.attackValue * attackRate);
 		typhoonHB = model.specSetting.GetColliderByName("HB1").GetComponent<TriggerBox>();
 		typhoonHB.Active = false;
 		// A quarter of the attack, rounded up, dealt on each typhoon tick; attack 10 gives 3 per
 		// tick.
-		tpAP = Mathf.CeilToInt((float)attackPoint * 0.25f);
+		tpAP = Mathf.CeilToInt(attackPoint * 0.25f);
 		attackEffect1 = model.specSetting.GetPartByName("AttackEffect1").GetComponent<MonsterSkillEffect>();
 		attackEffect3 = model.specSetting.GetPartByName("AttackEffect3").GetComponent<MonsterSkillEffect>();
 		actionIndex = 0;
@@ -75,25 +75,25 @@ public class BossAM_BigMouth : BossAttackModule
 		fbShootAngleList = new List<float>();
 		// Six bones over 60 degrees gives a 10 degree step, so the angles are 210, 220 and so on
 		// up to 260; 270 is never reached.
-		float num = fbAngleRange / (float)fbNum;
+		float num = fbAngleRange / fbNum;
 		for (int i = 0; i < fbNum; i++)
 		{
-			float item = 210f + num * (float)i;
+			float item = 210f + num * i;
 			fbShootAngleList.Add(item);
 		}
 		// Attack is split across the bones and rounded up, so all six hits together can exceed
 		// attackPoint; attack 10 gives 2 per bone, 12 in total.
-		fbAp = Mathf.CeilToInt((float)attackPoint / (float)fbNum);
+		fbAp = Mathf.CeilToInt((float)attackPoint / fbNum);
 		ftShootAngleList = new List<float>();
 		// Only half of ftNum angles are built, because each angle fires one feather from each
 		// side: 24 / 8 = 3 degree step, angles 0 to 21.
-		num = ftAngleRange / ((float)ftNum * 0.5f);
-		for (int j = 0; (float)j < (float)ftNum * 0.5f; j++)
+		num = ftAngleRange / (ftNum * 0.5f);
+		for (int j = 0; j < ftNum * 0.5f; j++)
 		{
-			float item2 = num * (float)j;
+			float item2 = num * j;
 			ftShootAngleList.Add(item2);
 		}
-		ftAp = Mathf.CeilToInt((float)attackPoint * 0.25f);
+		ftAp = Mathf.CeilToInt(attackPoint * 0.25f);
 	}
 
 	public override void StartAction()
@@ -109,7 +109,7 @@ public class BossAM_BigMouth : BossAttackModule
 
 	protected override void OnAttackAction(int actionId)
 	{
-		Debug.Log((object)("--------action Id: " + actionId));
+		Debug.Log("--------action Id: " + actionId);
 		switch (actionId)
 		{
 		case 1:
@@ -147,22 +147,22 @@ public class BossAM_BigMouth : BossAttackModule
 		typhoonHB.Active = true;
 		// Saved so each leg of the sweep is measured from the same origin and the effect ends
 		// where it started.
-		tphoonStartPos = ((Component)attackEffect1).transform.localPosition;
+		tphoonStartPos = attackEffect1.transform.localPosition;
 		StartCoroutine("OnTyphoonAttacking");
-		Debug.Log((object)("Start Pos: " + tphoonStartPos));
+		Debug.Log("Start Pos: " + tphoonStartPos);
 		// The sweep goes left by tpMoveDis over tpMoveTime, then right by twice that distance over
 		// twice the time, then back to the origin: 4 s in all at constant speed.
-		iTween.MoveTo(((Component)attackEffect1).gameObject, iTween.Hash("x", tphoonStartPos.x - tpMoveDis, "time", tpMoveTime, "oncomplete", "OnTPGetPointL", "oncompletetarget", base.gameObject, "easetype", iTween.EaseType.linear, "islocal", true));
+		iTween.MoveTo(attackEffect1.gameObject, iTween.Hash("x", tphoonStartPos.x - tpMoveDis, "time", tpMoveTime, "oncomplete", "OnTPGetPointL", "oncompletetarget", base.gameObject, "easetype", iTween.EaseType.linear, "islocal", true));
 	}
 
 	private void OnTPGetPointL()
 	{
-		iTween.MoveTo(((Component)attackEffect1).gameObject, iTween.Hash("x", tphoonStartPos.x + tpMoveDis, "time", tpMoveTime * 2f, "oncomplete", "OnTPGetPointR", "oncompletetarget", base.gameObject, "easetype", iTween.EaseType.linear, "islocal", true));
+		iTween.MoveTo(attackEffect1.gameObject, iTween.Hash("x", tphoonStartPos.x + tpMoveDis, "time", tpMoveTime * 2f, "oncomplete", "OnTPGetPointR", "oncompletetarget", base.gameObject, "easetype", iTween.EaseType.linear, "islocal", true));
 	}
 
 	private void OnTPGetPointR()
 	{
-		iTween.MoveTo(((Component)attackEffect1).gameObject, iTween.Hash("x", tphoonStartPos.x, "time", tpMoveTime, "oncomplete", "OnTPReturn", "oncompletetarget", base.gameObject, "easetype", iTween.EaseType.linear, "islocal", true));
+		iTween.MoveTo(attackEffect1.gameObject, iTween.Hash("x", tphoonStartPos.x, "time", tpMoveTime, "oncomplete", "OnTPReturn", "oncompletetarget", base.gameObject, "easetype", iTween.EaseType.linear, "islocal", true));
 	}
 
 	private void OnTPReturn()
@@ -193,10 +193,10 @@ public class BossAM_BigMouth : BossAttackModule
 				GameObject target = targets[i];
 				if (target.tag == "hero")
 				{
-					model.OnHitHero(tpAP, target, ((Component)typhoonHB).transform.position);
+					model.OnHitHero(tpAP, target, typhoonHB.transform.position);
 				}
 			}
-			yield return (object)new WaitForSeconds(tpInterval);
+			yield return new WaitForSeconds(tpInterval);
 		}
 	}
 
@@ -222,12 +222,12 @@ public class BossAM_BigMouth : BossAttackModule
 		{
 			float angle = fbShootAngleList[i];
 			FishBone bone = CreateFishBone(i);
-			((Object)bone).name = "FishBone" + i;
+			bone.name = "FishBone" + i;
 			// Each later bone is launched 2 units harder, so the fan reaches further with each
 			// shot.
-			float p = fbPower + (float)i * 2f;
+			float p = fbPower + i * 2f;
 			bone.Lanuch(p, angle);
-			yield return (object)new WaitForSeconds(fbInterval);
+			yield return new WaitForSeconds(fbInterval);
 		}
 		Invoke("OnShootEnd", 1f);
 	}
@@ -240,16 +240,16 @@ public class BossAM_BigMouth : BossAttackModule
 	private FishBone CreateFishBone(int index)
 	{
 		Object resourceObject = BattleResourceManager.Instance.GetResourceObject(BONE_PATH);
-		if (resourceObject != (Object)null)
+		if (resourceObject != null)
 		{
 			GameObject val = Object.Instantiate(resourceObject) as GameObject;
 			FishBone component = val.GetComponent<FishBone>();
-			((Component)component).transform.parent = model.effectsLayer.transform;
-			((Component)component).transform.localPosition = ((Component)model).transform.localPosition + new Vector3(-2.7f, 3.6f - (float)index * 0.4f, 0f);
+			component.transform.parent = model.effectsLayer.transform;
+			component.transform.localPosition = model.transform.localPosition + new Vector3(-2.7f, 3.6f - index * 0.4f, 0f);
 			component.onHitTarget = OnTWHitTarget;
 			return component;
 		}
-		Debug.Log((object)"Can't Find Src: Prefab/Effect/UnitSkill/FishBone");
+		Debug.Log("Can't Find Src: Prefab/Effect/UnitSkill/FishBone");
 		// Returns null when the prefab is missing. The caller uses the result without checking it.
 		return null;
 	}
@@ -273,17 +273,17 @@ public class BossAM_BigMouth : BossAttackModule
 	{
 		for (int i = 0; i < ftShootAngleList.Count; i++)
 		{
-			float power = ftPower + 3f * (float)i;
+			float power = ftPower + 3f * i;
 			float angle = ftShootAngleList[i];
 			SharpFeather feather = CreateSharpFeather(1);
-			((Object)feather).name = "Feather_L_" + i;
+			feather.name = "Feather_L_" + i;
 			// The left feather goes out at angle-60 and the right one at -angle-120. These mirror
 			// each other about -90, so each pair spreads symmetrically as the angle grows.
 			feather.Launch(power, angle - 60f);
 			feather = CreateSharpFeather(-1);
-			((Object)feather).name = "Feather_R_" + i;
+			feather.name = "Feather_R_" + i;
 			feather.Launch(power, 0f - angle - 120f);
-			yield return (object)new WaitForSeconds(ftInterval);
+			yield return new WaitForSeconds(ftInterval);
 		}
 		attackEffect3.Active = false;
 		Invoke("OnShootEnd", 1f);
@@ -292,16 +292,16 @@ public class BossAM_BigMouth : BossAttackModule
 	private SharpFeather CreateSharpFeather(int dir)
 	{
 		Object resourceObject = BattleResourceManager.Instance.GetResourceObject(FEATHER_PATH);
-		if (resourceObject != (Object)null)
+		if (resourceObject != null)
 		{
 			GameObject val = Object.Instantiate(resourceObject) as GameObject;
 			SharpFeather component = val.GetComponent<SharpFeather>();
-			((Component)component).transform.parent = model.effectsLayer.transform;
-			((Component)component).transform.localPosition = ((Component)model).transform.localPosition + new Vector3((float)dir * 0.8f, 5.5f, 0f);
+			component.transform.parent = model.effectsLayer.transform;
+			component.transform.localPosition = model.transform.localPosition + new Vector3(dir * 0.8f, 5.5f, 0f);
 			component.onHitTarget = OnTWHitTarget;
 			return component;
 		}
-		Debug.Log((object)"Can't Find Feather SRC: Prefab/Effect/UnitSkill/SharpFeather");
+		Debug.Log("Can't Find Feather SRC: Prefab/Effect/UnitSkill/SharpFeather");
 		return null;
 	}
 

@@ -28,7 +28,7 @@ public class BossAM_Cactus : BossAttackModule
 	protected override void InitModule()
 	{
 		attackRate = 1f;
-		attackPoint = Mathf.CeilToInt((float)model.attackValue * attackRate);
+		attackPoint = Mathf.CeilToInt(model.attackValue * attackRate);
 		actionIndex = 0;
 		actionIdList = model.specSetting.BossActionIdList;
 		actNum = 4;
@@ -50,16 +50,16 @@ public class BossAM_Cactus : BossAttackModule
 		for (int i = 0; i < actNum; i++)
 		{
 			GameObject obj = BattleResourceManager.Instance.CreateUnitSkillEffect("Thorn");
-			((Object)obj).name = "Thron_" + i;
+			obj.name = "Thron_" + i;
 			obj.transform.parent = model.effectsLayer.transform;
-			float num3 = (float)model.x + (float)i * num2 + num;
-			float num4 = (float)model.y - 0.1f;
+			float num3 = model.x + i * num2 + num;
+			float num4 = model.y - 0.1f;
 			float num5 = -3f;
 			obj.transform.localPosition = new Vector3(num3, num4, num5);
 			Thron component = obj.GetComponent<Thron>();
-			component.startPosY = (float)model.y - 0.1f;
+			component.startPosY = model.y - 0.1f;
 			// Each thorn rises from just below the boss's y to 4 units above it.
-			component.endPosY = (float)model.y + 4f;
+			component.endPosY = model.y + 4f;
 			component.onHitTarget = OnHitTarget;
 			list.Add(component);
 		}
@@ -69,8 +69,8 @@ public class BossAM_Cactus : BossAttackModule
 	public override void StartAction()
 	{
 		base.StartAction();
-		((Component)HBKnock).gameObject.SetActive(false);
-		((Component)HBRange).gameObject.SetActive(false);
+		HBKnock.gameObject.SetActive(false);
+		HBRange.gameObject.SetActive(false);
 		StartAttack();
 	}
 
@@ -132,15 +132,15 @@ public class BossAM_Cactus : BossAttackModule
 	{
 		if (isActive)
 		{
-			if ((Object)attackBox != (Object)null)
+			if (attackBox != null)
 			{
 				attackBox.onHitTarget = OnHitTarget;
-				((Component)attackBox).gameObject.SetActive(true);
+				attackBox.gameObject.SetActive(true);
 			}
 		}
-		else if ((Object)attackBox != (Object)null)
+		else if (attackBox != null)
 		{
-			((Component)attackBox).gameObject.SetActive(false);
+			attackBox.gameObject.SetActive(false);
 			attackBox.onHitTarget = null;
 		}
 	}
@@ -185,7 +185,7 @@ public class BossAM_Cactus : BossAttackModule
 			Thron t = thronList[i];
 			t.StartRising();
 			// Thorns rise one after another, 0.2 s apart.
-			yield return (object)new WaitForSeconds(0.2f);
+			yield return new WaitForSeconds(0.2f);
 		}
 		StopCoroutine("ShowThrons");
 		model.PlayAnimation("Idle");

@@ -46,24 +46,24 @@ public class BossAM_Elephant : BossAttackModule
 	protected override void InitModule()
 	{
 		attackRate = 1f;
-		attackPoint = Mathf.CeilToInt((float)model.attackValue * attackRate);
+		attackPoint = Mathf.CeilToInt(model.attackValue * attackRate);
 		HBDash = model.specSetting.GetColliderByName("HB1").GetComponent<TriggerBox>();
 		HBKnock = model.specSetting.GetColliderByName("HB2").GetComponent<TriggerBox>();
 		HBDash.Active = false;
 		HBKnock.Active = false;
 		attackEffect1 = model.specSetting.GetPartByName("AttackEffect1").GetComponent<MonsterSkillEffect>();
 		attackEffect2 = model.specSetting.GetPartByName("AttackEffect2").GetComponent<MonsterSkillEffect>();
-		if ((Object)attackEffect1 != (Object)null)
+		if (attackEffect1 != null)
 		{
 			attackEffect1.Active = false;
 		}
-		if ((Object)attackEffect2 != (Object)null)
+		if (attackEffect2 != null)
 		{
 			attackEffect2.Active = false;
 		}
 		shootNum = 8;
 		// All the shots fit into 1.6 s: 0.2 s each for eight balls.
-		shootInterval = 1.6f / (float)shootNum;
+		shootInterval = 1.6f / shootNum;
 		shootAp = attackPoint;
 		shootPower = 4f;
 	}
@@ -74,15 +74,15 @@ public class BossAM_Elephant : BossAttackModule
 		switch (model.monsterId)
 		{
 		case 3115:
-			Debug.Log((object)"---------- Start Dash Attack");
+			Debug.Log("---------- Start Dash Attack");
 			StartDashAttack();
 			break;
 		case 3116:
-			Debug.Log((object)"---------- Start Knock Attack");
+			Debug.Log("---------- Start Knock Attack");
 			StartKnockAttack();
 			break;
 		case 3117:
-			Debug.Log((object)"---------- Start Shoot Attack");
+			Debug.Log("---------- Start Shoot Attack");
 			StartShootAttack();
 			break;
 		}
@@ -111,7 +111,7 @@ public class BossAM_Elephant : BossAttackModule
 
 	private void SetHitBox(bool isActive)
 	{
-		if ((Object)attackBox != (Object)null)
+		if (attackBox != null)
 		{
 			if (isActive)
 			{
@@ -131,7 +131,7 @@ public class BossAM_Elephant : BossAttackModule
 		attackBox = HBDash;
 		attackEffect = attackEffect1;
 		float num = model.PlayAnimation("Attack1");
-		Debug.Log((object)("Dash Time: " + num));
+		Debug.Log("Dash Time: " + num);
 		// The hit box turns on at 2.2 s and off 0.2 s before the animation ends. If the animation
 		// is shorter than 2.4 s, the hide runs before the show.
 		SetAttackSchedule(2.2f, num - 0.2f);
@@ -153,7 +153,7 @@ public class BossAM_Elephant : BossAttackModule
 
 	private void StartShootAttack()
 	{
-		Debug.Log((object)"--------------Shoot Attack-------------");
+		Debug.Log("--------------Shoot Attack-------------");
 		float num = model.PlayAnimation("Attack3");
 		Invoke("StartShootActino", 0.4f);
 		Invoke("AttackEnd", num + 1f);
@@ -169,10 +169,10 @@ public class BossAM_Elephant : BossAttackModule
 	{
 		List<float> angleList = new List<float>();
 		// Eight angles spaced 7.5 degrees apart, from 120 to 172.5.
-		float aInc = 60f / (float)shootNum;
+		float aInc = 60f / shootNum;
 		for (int j = 0; j < shootNum; j++)
 		{
-			float num = 120f + (float)j * aInc;
+			float num = 120f + j * aInc;
 			angleList.Add(num);
 		}
 		for (int i = 0; i < shootNum; i++)
@@ -185,7 +185,7 @@ public class BossAM_Elephant : BossAttackModule
 			angleList.Remove(angle);
 			StingBall sb = CreateStingBall();
 			sb.Launch(shootPower, angle);
-			yield return (object)new WaitForSeconds(shootInterval);
+			yield return new WaitForSeconds(shootInterval);
 		}
 		StopCoroutine("OnShooting");
 	}
@@ -194,14 +194,14 @@ public class BossAM_Elephant : BossAttackModule
 	{
 		string path = "Prefab/Effect/UnitSkill/StingBall";
 		Object resourceObject = BattleResourceManager.Instance.GetResourceObject(path);
-		if (resourceObject == (Object)null)
+		if (resourceObject == null)
 		{
 			return null;
 		}
 		GameObject val = Object.Instantiate(resourceObject) as GameObject;
 		StingBall component = val.GetComponent<StingBall>();
-		((Component)component).transform.parent = model.effectsLayer.transform;
-		((Component)component).transform.position = ((Component)model).transform.position + new Vector3(-2.4f, 2.6f, -2f);
+		component.transform.parent = model.effectsLayer.transform;
+		component.transform.position = model.transform.position + new Vector3(-2.4f, 2.6f, -2f);
 		component.onHitTarget = OnRockHitTarget;
 		return component;
 	}

@@ -49,7 +49,7 @@ public class BossAM_Horse : BossAttackModule
 	protected override void InitModule()
 	{
 		attackRate = 1f;
-		attackPoint = Mathf.CeilToInt((float)model.attackValue * attackRate);
+		attackPoint = Mathf.CeilToInt(model.attackValue * attackRate);
 		isUnderGroud = false;
 		HBCollide = model.specSetting.GetColliderByName("HB1").GetComponent<TriggerBox>();
 		HBFly = model.specSetting.GetColliderByName("HB2").GetComponent<TriggerBox>();
@@ -62,15 +62,15 @@ public class BossAM_Horse : BossAttackModule
 		attackEffect1 = model.specSetting.GetPartByName("AttackEffect0").GetComponent<MonsterSkillEffect>();
 		attackEffect2 = model.specSetting.GetPartByName("AttackEffect2").GetComponent<MonsterSkillEffect>();
 		attackEffect3 = model.specSetting.GetPartByName("AttackEffect1").GetComponent<MonsterSkillEffect>();
-		if ((Object)attackEffect1 != (Object)null)
+		if (attackEffect1 != null)
 		{
 			attackEffect1.Active = false;
 		}
-		if ((Object)attackEffect2 != (Object)null)
+		if (attackEffect2 != null)
 		{
 			attackEffect2.Active = false;
 		}
-		if ((Object)attackEffect3 != (Object)null)
+		if (attackEffect3 != null)
 		{
 			attackEffect3.Active = false;
 		}
@@ -125,7 +125,7 @@ public class BossAM_Horse : BossAttackModule
 
 	private void SetHitBox(bool isActive)
 	{
-		if ((Object)attackBox != (Object)null)
+		if (attackBox != null)
 		{
 			if (isActive)
 			{
@@ -157,7 +157,7 @@ public class BossAM_Horse : BossAttackModule
 		singleAttack = false;
 		attackBox = HBFly;
 		attackEffect = attackEffect2;
-		((Component)attackEffect).transform.localPosition = new Vector3(-1f, 1f, 0f);
+		attackEffect.transform.localPosition = new Vector3(-1f, 1f, 0f);
 		float num = model.PlayAnimation("Attack2");
 		// The box stays on from 1 s to 4 s while the effect flies during 1 s to 3.2 s.
 		SetAttackSchedule(1f, 4f);
@@ -168,15 +168,15 @@ public class BossAM_Horse : BossAttackModule
 	private void MoveFlyEffect()
 	{
 		// The target is taken from the world x but applied as a local x, because isLocal is set.
-		float num = ((Component)attackEffect).transform.position.x - 10f;
-		iTween.MoveTo(((Component)attackEffect).gameObject, iTween.Hash("time", 2.2f, "x", num, "y", -0.5f, "isLocal", true, "easeType", iTween.EaseType.linear, "onCompleteTarget", base.gameObject, "onComplete", "OnAttackEffectFlyEnd"));
+		float num = attackEffect.transform.position.x - 10f;
+		iTween.MoveTo(attackEffect.gameObject, iTween.Hash("time", 2.2f, "x", num, "y", -0.5f, "isLocal", true, "easeType", iTween.EaseType.linear, "onCompleteTarget", base.gameObject, "onComplete", "OnAttackEffectFlyEnd"));
 	}
 
 	private void OnAttackEffectFlyEnd()
 	{
 		// The leftover iTween component is removed so that the next fly attack starts a clean
 		// tween.
-		Object.Destroy((Object)((Component)attackEffect).GetComponent<iTween>());
+		Object.Destroy(attackEffect.GetComponent<iTween>());
 	}
 
 	private void StartKnockAttack()
