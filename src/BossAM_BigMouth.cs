@@ -78,8 +78,7 @@ public class BossAM_BigMouth : BossAttackModule
 		float num = fbAngleRange / fbNum;
 		for (int i = 0; i < fbNum; i++)
 		{
-			float item = 210f + num * i;
-			fbShootAngleList.Add(item);
+			fbShootAngleList.Add(210f + num * i);
 		}
 		// Attack is split across the bones and rounded up, so all six hits together can exceed
 		// attackPoint; attack 10 gives 2 per bone, 12 in total.
@@ -90,8 +89,7 @@ public class BossAM_BigMouth : BossAttackModule
 		num = ftAngleRange / (ftNum * 0.5f);
 		for (int j = 0; j < ftNum * 0.5f; j++)
 		{
-			float item2 = num * j;
-			ftShootAngleList.Add(item2);
+			ftShootAngleList.Add(num * j);
 		}
 		ftAp = Mathf.CeilToInt(attackPoint * 0.25f);
 	}
@@ -130,8 +128,7 @@ public class BossAM_BigMouth : BossAttackModule
 	/// </summary>
 	private void StartTyphoonAttack()
 	{
-		float num = model.PlayAnimation("Attack1");
-		Invoke("SetIdleAction", num);
+		Invoke("SetIdleAction", model.PlayAnimation("Attack1"));
 		Invoke("StartTyphoonMove", 1.5f);
 		PlaySFX("Monster/A5 BigMouth fly", 1f);
 	}
@@ -205,8 +202,7 @@ public class BossAM_BigMouth : BossAttackModule
 		// curAP is shared by the bone and feather hit callbacks, so it has to be set before any
 		// projectile can land.
 		curAP = fbAp;
-		float num = model.PlayAnimation("Attack2");
-		Invoke("SetIdleAction", num);
+		Invoke("SetIdleAction", model.PlayAnimation("Attack2"));
 		Invoke("StartShootBone", 0.5f);
 		PlaySFX("Monster/A5 BigMouth roar");
 	}
@@ -242,8 +238,7 @@ public class BossAM_BigMouth : BossAttackModule
 		Object resourceObject = BattleResourceManager.Instance.GetResourceObject(BONE_PATH);
 		if (resourceObject != null)
 		{
-			GameObject val = Object.Instantiate(resourceObject) as GameObject;
-			FishBone component = val.GetComponent<FishBone>();
+			FishBone component = (Object.Instantiate(resourceObject) as GameObject).GetComponent<FishBone>();
 			component.transform.parent = model.effectsLayer.transform;
 			component.transform.localPosition = model.transform.localPosition + new Vector3(-2.7f, 3.6f - index * 0.4f, 0f);
 			component.onHitTarget = OnTWHitTarget;
@@ -257,8 +252,7 @@ public class BossAM_BigMouth : BossAttackModule
 	private void StartFeatherAttack()
 	{
 		curAP = ftAp;
-		float num = model.PlayAnimation("Attack3");
-		Invoke("SetIdleAction", num);
+		Invoke("SetIdleAction", model.PlayAnimation("Attack3"));
 		Invoke("StartShootingFeather", 1.5f);
 		PlaySFX("Monster/A5 BigMouth ATK", 1f);
 	}
@@ -294,8 +288,7 @@ public class BossAM_BigMouth : BossAttackModule
 		Object resourceObject = BattleResourceManager.Instance.GetResourceObject(FEATHER_PATH);
 		if (resourceObject != null)
 		{
-			GameObject val = Object.Instantiate(resourceObject) as GameObject;
-			SharpFeather component = val.GetComponent<SharpFeather>();
+			SharpFeather component = (Object.Instantiate(resourceObject) as GameObject).GetComponent<SharpFeather>();
 			component.transform.parent = model.effectsLayer.transform;
 			component.transform.localPosition = model.transform.localPosition + new Vector3(dir * 0.8f, 5.5f, 0f);
 			component.onHitTarget = OnTWHitTarget;

@@ -52,10 +52,7 @@ public class BossAM_Cactus : BossAttackModule
 			GameObject obj = BattleResourceManager.Instance.CreateUnitSkillEffect("Thorn");
 			obj.name = "Thron_" + i;
 			obj.transform.parent = model.effectsLayer.transform;
-			float num3 = model.x + i * num2 + num;
-			float num4 = model.y - 0.1f;
-			float num5 = -3f;
-			obj.transform.localPosition = new Vector3(num3, num4, num5);
+			obj.transform.localPosition = new Vector3(model.x + i * num2 + num, model.y - 0.1f, -3f);
 			Thron component = obj.GetComponent<Thron>();
 			component.startPosY = model.y - 0.1f;
 			// Each thorn rises from just below the boss's y to 4 units above it.

@@ -172,8 +172,7 @@ public class BossAM_Elephant : BossAttackModule
 		float aInc = 60f / shootNum;
 		for (int j = 0; j < shootNum; j++)
 		{
-			float num = 120f + j * aInc;
-			angleList.Add(num);
+			angleList.Add(120f + j * aInc);
 		}
 		for (int i = 0; i < shootNum; i++)
 		{
@@ -198,8 +197,7 @@ public class BossAM_Elephant : BossAttackModule
 		{
 			return null;
 		}
-		GameObject val = Object.Instantiate(resourceObject) as GameObject;
-		StingBall component = val.GetComponent<StingBall>();
+		StingBall component = (Object.Instantiate(resourceObject) as GameObject).GetComponent<StingBall>();
 		component.transform.parent = model.effectsLayer.transform;
 		component.transform.position = model.transform.position + new Vector3(-2.4f, 2.6f, -2f);
 		component.onHitTarget = OnRockHitTarget;

@@ -158,7 +158,7 @@ public class BossAM_Horse : BossAttackModule
 		attackBox = HBFly;
 		attackEffect = attackEffect2;
 		attackEffect.transform.localPosition = new Vector3(-1f, 1f, 0f);
-		float num = model.PlayAnimation("Attack2");
+		model.PlayAnimation("Attack2");
 		// The box stays on from 1 s to 4 s while the effect flies during 1 s to 3.2 s.
 		SetAttackSchedule(1f, 4f);
 		Invoke("MoveFlyEffect", 1f);
@@ -168,8 +168,7 @@ public class BossAM_Horse : BossAttackModule
 	private void MoveFlyEffect()
 	{
 		// The target is taken from the world x but applied as a local x, because isLocal is set.
-		float num = attackEffect.transform.position.x - 10f;
-		iTween.MoveTo(attackEffect.gameObject, iTween.Hash("time", 2.2f, "x", num, "y", -0.5f, "isLocal", true, "easeType", iTween.EaseType.linear, "onCompleteTarget", base.gameObject, "onComplete", "OnAttackEffectFlyEnd"));
+		iTween.MoveTo(attackEffect.gameObject, iTween.Hash("time", 2.2f, "x", attackEffect.transform.position.x - 10f, "y", -0.5f, "isLocal", true, "easeType", iTween.EaseType.linear, "onCompleteTarget", base.gameObject, "onComplete", "OnAttackEffectFlyEnd"));
 	}
 
 	private void OnAttackEffectFlyEnd()
