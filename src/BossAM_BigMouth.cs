@@ -75,10 +75,10 @@ public class BossAM_BigMouth : BossAttackModule
 		fbShootAngleList = new List<float>();
 		// Six bones over 60 degrees gives a 10 degree step, so the angles are 210, 220 and so on
 		// up to 260; 270 is never reached.
-		float num = fbAngleRange / fbNum;
+		float angleStep = fbAngleRange / fbNum;
 		for (int i = 0; i < fbNum; i++)
 		{
-			fbShootAngleList.Add(210f + num * i);
+			fbShootAngleList.Add(210f + angleStep * i);
 		}
 		// Attack is split across the bones and rounded up, so all six hits together can exceed
 		// attackPoint; attack 10 gives 2 per bone, 12 in total.
@@ -86,10 +86,10 @@ public class BossAM_BigMouth : BossAttackModule
 		ftShootAngleList = new List<float>();
 		// Only half of ftNum angles are built, because each angle fires one feather from each
 		// side: 24 / 8 = 3 degree step, angles 0 to 21.
-		num = ftAngleRange / (ftNum * 0.5f);
+		angleStep = ftAngleRange / (ftNum * 0.5f);
 		for (int j = 0; j < ftNum * 0.5f; j++)
 		{
-			ftShootAngleList.Add(num * j);
+			ftShootAngleList.Add(angleStep * j);
 		}
 		ftAp = Mathf.CeilToInt(attackPoint * 0.25f);
 	}
@@ -238,11 +238,11 @@ public class BossAM_BigMouth : BossAttackModule
 		Object resourceObject = BattleResourceManager.Instance.GetResourceObject(BONE_PATH);
 		if (resourceObject != null)
 		{
-			FishBone component = (Object.Instantiate(resourceObject) as GameObject).GetComponent<FishBone>();
-			component.transform.parent = model.effectsLayer.transform;
-			component.transform.localPosition = model.transform.localPosition + new Vector3(-2.7f, 3.6f - index * 0.4f, 0f);
-			component.onHitTarget = OnTWHitTarget;
-			return component;
+			FishBone bone = (Object.Instantiate(resourceObject) as GameObject).GetComponent<FishBone>();
+			bone.transform.parent = model.effectsLayer.transform;
+			bone.transform.localPosition = model.transform.localPosition + new Vector3(-2.7f, 3.6f - index * 0.4f, 0f);
+			bone.onHitTarget = OnTWHitTarget;
+			return bone;
 		}
 		Debug.Log("Can't Find Src: Prefab/Effect/UnitSkill/FishBone");
 		// Returns null when the prefab is missing. The caller uses the result without checking it.
@@ -288,11 +288,11 @@ public class BossAM_BigMouth : BossAttackModule
 		Object resourceObject = BattleResourceManager.Instance.GetResourceObject(FEATHER_PATH);
 		if (resourceObject != null)
 		{
-			SharpFeather component = (Object.Instantiate(resourceObject) as GameObject).GetComponent<SharpFeather>();
-			component.transform.parent = model.effectsLayer.transform;
-			component.transform.localPosition = model.transform.localPosition + new Vector3(dir * 0.8f, 5.5f, 0f);
-			component.onHitTarget = OnTWHitTarget;
-			return component;
+			SharpFeather feather = (Object.Instantiate(resourceObject) as GameObject).GetComponent<SharpFeather>();
+			feather.transform.parent = model.effectsLayer.transform;
+			feather.transform.localPosition = model.transform.localPosition + new Vector3(dir * 0.8f, 5.5f, 0f);
+			feather.onHitTarget = OnTWHitTarget;
+			return feather;
 		}
 		Debug.Log("Can't Find Feather SRC: Prefab/Effect/UnitSkill/SharpFeather");
 		return null;

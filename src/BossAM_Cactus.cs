@@ -42,25 +42,25 @@ public class BossAM_Cactus : BossAttackModule
 
 	private List<Thron> CreateThronList()
 	{
-		// num is the x offset of the first thorn and num2 the spacing between them: model.x-4, -6,
-		// -8, -10 for four thorns.
-		float num = -4f;
-		float num2 = -2f;
-		List<Thron> list = new List<Thron>();
+		// firstOffset is the x offset of the first thorn and spacing the distance between them:
+		// model.x-4, -6, -8, -10 for four thorns.
+		float firstOffset = -4f;
+		float spacing = -2f;
+		List<Thron> thorns = new List<Thron>();
 		for (int i = 0; i < actNum; i++)
 		{
-			GameObject obj = BattleResourceManager.Instance.CreateUnitSkillEffect("Thorn");
-			obj.name = "Thron_" + i;
-			obj.transform.parent = model.effectsLayer.transform;
-			obj.transform.localPosition = new Vector3(model.x + i * num2 + num, model.y - 0.1f, -3f);
-			Thron component = obj.GetComponent<Thron>();
-			component.startPosY = model.y - 0.1f;
+			GameObject thornObject = BattleResourceManager.Instance.CreateUnitSkillEffect("Thorn");
+			thornObject.name = "Thron_" + i;
+			thornObject.transform.parent = model.effectsLayer.transform;
+			thornObject.transform.localPosition = new Vector3(model.x + i * spacing + firstOffset, model.y - 0.1f, -3f);
+			Thron thorn = thornObject.GetComponent<Thron>();
+			thorn.startPosY = model.y - 0.1f;
 			// Each thorn rises from just below the boss's y to 4 units above it.
-			component.endPosY = model.y + 4f;
-			component.onHitTarget = OnHitTarget;
-			list.Add(component);
+			thorn.endPosY = model.y + 4f;
+			thorn.onHitTarget = OnHitTarget;
+			thorns.Add(thorn);
 		}
-		return list;
+		return thorns;
 	}
 
 	public override void StartAction()

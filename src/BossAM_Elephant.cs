@@ -130,14 +130,14 @@ public class BossAM_Elephant : BossAttackModule
 	{
 		attackBox = HBDash;
 		attackEffect = attackEffect1;
-		float num = model.PlayAnimation("Attack1");
-		Debug.Log("Dash Time: " + num);
+		float animTime = model.PlayAnimation("Attack1");
+		Debug.Log("Dash Time: " + animTime);
 		// The hit box turns on at 2.2 s and off 0.2 s before the animation ends. If the animation
 		// is shorter than 2.4 s, the hide runs before the show.
-		SetAttackSchedule(2.2f, num - 0.2f);
+		SetAttackSchedule(2.2f, animTime - 0.2f);
 		// onActionEnd fires 0.6 s after the animation, and SetHitBox(false) runs again as a
 		// safeguard.
-		Invoke("AttackEnd", num + 0.6f);
+		Invoke("AttackEnd", animTime + 0.6f);
 		PlaySFX("Monster/E1 Elephant rush");
 	}
 
@@ -145,18 +145,18 @@ public class BossAM_Elephant : BossAttackModule
 	{
 		attackBox = HBKnock;
 		attackEffect = attackEffect2;
-		float num = model.PlayAnimation("Attack2");
-		SetAttackSchedule(0.8f, num - 0.2f);
-		Invoke("AttackEnd", num + 0.6f);
+		float animTime = model.PlayAnimation("Attack2");
+		SetAttackSchedule(0.8f, animTime - 0.2f);
+		Invoke("AttackEnd", animTime + 0.6f);
 		PlaySFX("Monster/E1 Elephant squat");
 	}
 
 	private void StartShootAttack()
 	{
 		Debug.Log("--------------Shoot Attack-------------");
-		float num = model.PlayAnimation("Attack3");
+		float animTime = model.PlayAnimation("Attack3");
 		Invoke("StartShootActino", 0.4f);
-		Invoke("AttackEnd", num + 1f);
+		Invoke("AttackEnd", animTime + 1f);
 		PlaySFX("Monster/E1 Elephant Nose");
 	}
 
@@ -197,11 +197,11 @@ public class BossAM_Elephant : BossAttackModule
 		{
 			return null;
 		}
-		StingBall component = (Object.Instantiate(resourceObject) as GameObject).GetComponent<StingBall>();
-		component.transform.parent = model.effectsLayer.transform;
-		component.transform.position = model.transform.position + new Vector3(-2.4f, 2.6f, -2f);
-		component.onHitTarget = OnRockHitTarget;
-		return component;
+		StingBall ball = (Object.Instantiate(resourceObject) as GameObject).GetComponent<StingBall>();
+		ball.transform.parent = model.effectsLayer.transform;
+		ball.transform.position = model.transform.position + new Vector3(-2.4f, 2.6f, -2f);
+		ball.onHitTarget = OnRockHitTarget;
+		return ball;
 	}
 
 	private void AttackEnd()

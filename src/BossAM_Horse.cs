@@ -144,12 +144,12 @@ public class BossAM_Horse : BossAttackModule
 	{
 		singleAttack = true;
 		attackBox = HBCollide;
-		float num = model.PlayAnimation("Attack1");
+		float animTime = model.PlayAnimation("Attack1");
 		attackEffect = attackEffect1;
 		// The box and effect turn on 0.8 s before the animation ends and turn off when it ends.
-		SetAttackSchedule(num - 0.8f, num);
-		Invoke("ShockScreen", num - 0.8f);
-		Invoke("AttackEnd", num + 2f);
+		SetAttackSchedule(animTime - 0.8f, animTime);
+		Invoke("ShockScreen", animTime - 0.8f);
+		Invoke("AttackEnd", animTime + 2f);
 	}
 
 	private void StartFlyAttack()
@@ -183,11 +183,11 @@ public class BossAM_Horse : BossAttackModule
 		singleAttack = true;
 		// The knock move uses HBCollide, the same box as the collide move. HBKnock is never used.
 		attackBox = HBCollide;
-		float num = model.PlayAnimation("Attack3");
+		float animTime = model.PlayAnimation("Attack3");
 		attackEffect = attackEffect3;
-		SetAttackSchedule(num - 0.8f, num + 1f);
-		Invoke("ShockScreen", num - 0.8f);
-		Invoke("AttackEnd", num + 1f);
+		SetAttackSchedule(animTime - 0.8f, animTime + 1f);
+		Invoke("ShockScreen", animTime - 0.8f);
+		Invoke("AttackEnd", animTime + 1f);
 	}
 
 	private void ShockScreen()
