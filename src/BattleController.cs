@@ -2178,8 +2178,7 @@ public class BattleController : UBehaviour {
     /// </summary>
     /// <param name="obj"></param>
     void OnRnBossConfirm(object obj) {
-        bool flag = (bool)obj;
-        if (flag) {
+        if ((bool)obj) {
             Debug.Log("=============================Fight The RnBoss");
             InitEventListener();
             ResetHeroes();
