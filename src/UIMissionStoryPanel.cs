@@ -185,7 +185,7 @@ public class UIMissionStoryPanel : UIElement {
 	
 	
 	private void SetRewardItemIcon(ItemVO itemVO){
-		bool flag = UFactory.BindItemAtlas(rewardIconItem, itemVO);
+		UFactory.BindItemAtlas(rewardIconItem, itemVO);
 		rewardIconItem.gameObject.SetActive (true);
 	}
 	
