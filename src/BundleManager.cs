@@ -836,13 +836,8 @@ public class BundleManager : MonoBehaviour {
                 }
 
             case BundleInfoVO.LoadPriority.LocalCache:
-                bool ret = IsVersionCached(infoVo.src, infoVo.version);
-                if (ret) {
-                    return true;
-                } else {
-                    // Either URL cached at the same version counts as cached.
-                    return IsVersionCached(infoVo.src2, infoVo.version);
-                }
+                // Either URL cached at the same version counts as cached.
+                return IsVersionCached(infoVo.src, infoVo.version) || IsVersionCached(infoVo.src2, infoVo.version);
 
             default:
                 return false;
