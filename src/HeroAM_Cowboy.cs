@@ -117,7 +117,7 @@ public class HeroAM_Cowboy : HeroAttackModule
         string log = "";
         for (int i = 0; i < actNum; i++)
         {
-            float ang = (float)angle * i + angleOffset - (shootAngleRange - angle) * 0.5f;			//單個角度增量
+            float ang = angle * i + angleOffset - (shootAngleRange - angle) * 0.5f;			//單個角度增量
             shootAngleList.Add(ang);
 
             log += ang + ", ";
