@@ -3273,10 +3273,10 @@ public class BattleController : UBehaviour {
         i = 0;
         max = turnController.HeroActionList.Count;
         for (; i < max; i++) {
-            GameObject actionUnit2 = turnController.HeroActionList[i];
-            if (actionUnit2 != null && actionUnit2.activeSelf) {
-                float x = actionUnit2.transform.localPosition.x;
-                float y = actionUnit2.transform.localPosition.y;
+            GameObject unit = turnController.HeroActionList[i];
+            if (unit != null && unit.activeSelf) {
+                float x = unit.transform.localPosition.x;
+                float y = unit.transform.localPosition.y;
 
                 if (x - fixSize < l) {
                     l = x - fixSize;
@@ -3295,10 +3295,10 @@ public class BattleController : UBehaviour {
         i = 0;
         max = turnController.MonsterActionList.Count;
         for (; i < max; i++) {
-            GameObject actionUnit2 = turnController.MonsterActionList[i];
-            if (actionUnit2 != null && actionUnit2.activeSelf) {
-                float x = actionUnit2.transform.localPosition.x;
-                float y = actionUnit2.transform.localPosition.y;
+            GameObject unit = turnController.MonsterActionList[i];
+            if (unit != null && unit.activeSelf) {
+                float x = unit.transform.localPosition.x;
+                float y = unit.transform.localPosition.y;
                 if (x - fixSize < l) {
                     l = x - fixSize;
                 } else if (x + fixSize > r) {
