@@ -110,10 +110,10 @@ public class API : UBehaviour {
 					// than 32 characters.
 					MD5 md5 = MD5.Create ();
 					var boundKey = System.Text.Encoding.UTF8.GetBytes (gameId + secret + info.newKey);
-					byte[] boundKeyxx = md5.ComputeHash (boundKey);
+					byte[] boundKeyHash = md5.ComputeHash (boundKey);
 					
-					for (int i = 0; i < boundKeyxx.Length; i++) {
-						key += boundKeyxx [i].ToString ("X");
+					for (int i = 0; i < boundKeyHash.Length; i++) {
+						key += boundKeyHash [i].ToString ("X");
 					}
 					
 					apiKey = key;
@@ -203,9 +203,9 @@ public class API : UBehaviour {
 		MD5 md5 = MD5.Create ();
 		string key = string.Empty;
 		var boundKey = System.Text.Encoding.UTF8.GetBytes (gameId + secret);
-		byte[] boundKeyxx = md5.ComputeHash (boundKey);
-		for (int i = 0; i < boundKeyxx.Length; i++) {
-			key += boundKeyxx [i].ToString ("X");
+		byte[] boundKeyHash = md5.ComputeHash (boundKey);
+		for (int i = 0; i < boundKeyHash.Length; i++) {
+			key += boundKeyHash [i].ToString ("X");
 		}
 		apiKey = key;
 
