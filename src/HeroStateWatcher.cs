@@ -87,7 +87,7 @@ public class HeroStateWatcher : UBehaviour {
 	/// 透過Tag來取得射線碰撞到的物件的碰撞資料
 	/// </summary>
 	public RaycastHit GetHitInfoByTagList(Vector3 pos, Vector3 dir, List<string> tagList){
-		RaycastHit outTrasform = new RaycastHit ();
+		RaycastHit hit = new RaycastHit ();
 
 		// RaycastAll returns hits in no set order, so the first matching tag found is not
 		// necessarily the nearest.
@@ -101,7 +101,7 @@ public class HeroStateWatcher : UBehaviour {
 		}
 		// With no match this is a default RaycastHit: transform is null and point is zero, so
 		// callers must check before use.
-		return outTrasform;
+		return hit;
 	}
 	
 	/// <summary>
