@@ -91,15 +91,15 @@ public class UIContainer : UIElement {
 			tlAlpha.duration = 0.4f;
 			tlAlpha.onFinished += OnTweenerEnd;
 			
-			UIPanel seesion = null;
+			UIPanel panel = null;
 			
 			Transform v = target.transform.FindChild("Body/Content");
 			if (v != null) {
-				seesion = v.GetComponent<UIPanel>();
+				panel = v.GetComponent<UIPanel>();
 			}
 			
-			if (seesion != null) {
-				TweenAlpha t2Alpha = seesion.gameObject.AddComponent<TweenAlpha>();
+			if (panel != null) {
+				TweenAlpha t2Alpha = panel.gameObject.AddComponent<TweenAlpha>();
 				t2Alpha.from = 0;
 				t2Alpha.to = 1;
 				t2Alpha.duration = 0.4f;
