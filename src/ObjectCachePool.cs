@@ -66,9 +66,9 @@ public class ObjectCachePool
 
     public void Dispose()
     {
-        foreach(KeyValuePair<string, Queue<Object>> kvg in cacheDic)
+        foreach(KeyValuePair<string, Queue<Object>> pair in cacheDic)
         {
-            Queue<Object> queuePool = kvg.Value;
+            Queue<Object> queuePool = pair.Value;
             while(queuePool.Count > 0)
             {
                 Object obj = queuePool.Dequeue();
