@@ -511,7 +511,7 @@ public class AvatarManager : GameAssetBuilderBase
 		model.heroId = heroId;
 		
 		// This initial state value for heroes differs from the one used for princesses below.
-		model.initState = 9;
+		model.initState = (int)HeroActFSM.States.Avatar;
 		
 		root.name = "Hero_"+heroId;
 		

@@ -417,7 +417,7 @@ public class HeroAvatarBuilder : GameAssetBuilderBase {
         shell.tag = "hero";
         Hero hero = shell.AddComponent<Hero>();
         hero.heroId = heroId;
-        hero.initState = 9;
+        hero.initState = (int)HeroActFSM.States.Avatar;
         GameObject body = new GameObject("Body");
         body.transform.parent = hero.transform;
         body.transform.localPosition = Vector3.zero;
