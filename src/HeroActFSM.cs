@@ -72,8 +72,7 @@ public class HeroActFSM : FSMBase
 	public void OnLoadFly(Vector3 power)
 	{
 		currentState = States.Fly;
-		// Index 1 must match States.Fly.
-		base.OnLoadState(1);
+		base.OnLoadState((int)States.Fly);
 
 		StateHeroActFly tmpModel = gameObject.AddComponent<StateHeroActFly>();
 		tmpModel.power =  power;
