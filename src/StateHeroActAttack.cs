@@ -51,7 +51,7 @@ public class StateHeroActAttack : StateHeroBase
 	{
 		base.OnNext();
 		// Always returns to Idle (index 0) after the attack animation.
-		changeState(0);
+		changeState((int)HeroActFSM.States.Idle);
 	}
 
 	private void OnHitTarget()

@@ -59,7 +59,7 @@ public class StateHeroActFly : StateHeroBase {
 		RemoveEvent();
 
 		model.turnFSM.CurrentState = UnitTurnFSM.States.Start;
-		changeState(0);
+		changeState((int)HeroActFSM.States.Idle);
 	}
 
 	private void AddEvent(){
@@ -180,7 +180,7 @@ public class StateHeroActFly : StateHeroBase {
 		}
 		
 		model.isFlyingPause = false;
-		changeState(4);
+		changeState((int)HeroActFSM.States.SPAttack);
 	}
 	
 	
@@ -250,7 +250,7 @@ public class StateHeroActFly : StateHeroBase {
 			model.onStopFlying();
 		}
 		
-		changeState(3);
+		changeState((int)HeroActFSM.States.Attack);
 	}
 	
 	private void OnHitGround(){

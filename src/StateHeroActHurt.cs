@@ -42,6 +42,6 @@ public class StateHeroActHurt : StateHeroBase {
 	
 	public override void OnNext() {
 		model.turnFSM.CurrentState = UnitTurnFSM.States.Standby;
-		changeState(0);
+		changeState((int)HeroActFSM.States.Idle);
 	}
 }

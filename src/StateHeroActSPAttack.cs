@@ -35,7 +35,7 @@ public class StateHeroActSPAttack : StateHeroBase {
 	}
 
 	public override void OnNext() {
-		changeState(0);
+		changeState((int)HeroActFSM.States.Idle);
 	}
 	
 	private void StartSpAttack(){

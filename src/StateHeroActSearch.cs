@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Picks the nearest monster, turns the body to face it if needed, then moves to state 4.
+/// Picks the nearest monster, turns the body to face it if needed, then moves to SPAttack.
 /// </summary>
 public class StateHeroActSearch : StateHeroBase {
 	public override void OnStart() {
@@ -23,7 +23,7 @@ public class StateHeroActSearch : StateHeroBase {
 
 	public override void OnNext() {
 		base.OnNext();
-		changeState(4);
+		changeState((int)HeroActFSM.States.SPAttack);
 	}
 
 	#region Rote Model
