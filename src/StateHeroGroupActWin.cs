@@ -13,6 +13,6 @@ public class StateHeroGroupActWin : StateHeroGroupBase{
 	
 	public override void OnNext() {
 		base.OnNext();
-		changeState(0);
+		changeState((int)HeroGroupActFSM.States.Idle);
 	}
 }
