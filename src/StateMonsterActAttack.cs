@@ -36,7 +36,7 @@ public class StateMonsterActAttack : StateMonsterBase
     public override void OnNext()
     {
         base.OnNext();
-        changeState(0);
+        changeState((int)MonsterActFSM.States.Idle);
     }
  
     /// <summary>

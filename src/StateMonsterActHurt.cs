@@ -28,7 +28,7 @@ public class StateMonsterActHurt : StateMonsterBase
         }
         model.PlayAnimation("Idle");
         base.OnNext();
-        changeState(0);
+        changeState((int)MonsterActFSM.States.Idle);
     }
 
 

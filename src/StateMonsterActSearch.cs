@@ -21,7 +21,7 @@ public class StateMonsterActSearch : StateMonsterBase
         iTween.Stop(gameObject, true);
         iTween.Stop(model.bodyObject);
         base.OnNext();
-        changeState(2);
+        changeState((int)MonsterActFSM.States.Attack);
     }
 
     private void OnFindTarget(GameObject target)
