@@ -338,7 +338,7 @@ public class Main : UBehaviour {
 		if(info.code == 0)
 		{
 			// Run mode 0 with an assigned user id replaces the slot list with that single uid.
-			if((int)Entrance.Instance.GameRunMode == 0 && Entrance.Instance.assignUserId > 0)
+			if(Entrance.Instance.GameRunMode == Config.RunModel.Manually && Entrance.Instance.assignUserId > 0)
 			{
 				Global.SlotData = new List<SlotDataVO>();
 				SlotDataVO slotData = new SlotDataVO();
@@ -643,7 +643,7 @@ public class Main : UBehaviour {
 	void PushNotification(string token)
 	{
 		// In run mode 0 the token is not sent for Release builds.
-		if((int)Entrance.Instance.GameRunMode == 0 && Config.GameRunMode == Config.RunModel.Release)
+		if(Entrance.Instance.GameRunMode == Config.RunModel.Manually && Config.GameRunMode == Config.RunModel.Release)
 		{
 			return;
 		}
