@@ -88,12 +88,12 @@ public class BundleLoader : MonoBehaviour
 		{
 			if(www.assetBundle != null)
 			{
-				loadInfo.code = 0;
+				loadInfo.code = LoadInfoCode.SUCCESS;
 				loadInfo.bundle = www.assetBundle;
 			}
 			else
 			{
-				loadInfo.code = 7;
+				loadInfo.code = LoadInfoCode.BUNDLE_NULL;
 				loadInfo.error = "Can't find bundle in BundleLoader";
 			}
 		}
@@ -112,7 +112,7 @@ public class BundleLoader : MonoBehaviour
 		this.StopCoroutine ("OnLoadingBundle");
 
 		LoadInfo lInfo = new LoadInfo ();
-		lInfo.code = 2;
+		lInfo.code = LoadInfoCode.TIMEOUT;
 		lInfo.error = "Load bundle: [" + curRequest.url + "] was time out";
 		OnLoadOver (lInfo);
 	}
@@ -142,16 +142,16 @@ public class BundleLoader : MonoBehaviour
 	//get error code by WWW error
 	private int GetLoadError(string error)
 	{
-		int code = 1;
+		int code = LoadInfoCode.ERROR;
 
 		// Checked first: an error holding both "404" and another pattern reports 404.
 		if(error.Contains(ERROR_NOT_FOUND))//can't found request bundle on the server
 		{
-			return 404;
+			return LoadInfoCode.NOT_FOUND;
 		}
 		else if(error.Contains(ERROR_WRONG_SCRIPT) || error.Contains(ERROR_NEED_REBUILD))
 		{
-			return 5;
+			return LoadInfoCode.BUNDLE_BROKEN;
 		}
 		else if(error.Contains(ERROR_LOAD_SAME_BUNDLE))
 		{
@@ -159,7 +159,7 @@ public class BundleLoader : MonoBehaviour
 		}
 		else if(error.Contains(ERROR_CRC_MISMATCH))
 		{
-			return 9;
+			return LoadInfoCode.CRC_MISMATCH;
 		}
 
 		return code;
@@ -186,14 +186,14 @@ public class BundleLoader : MonoBehaviour
 				loadInfo.bundle = acr.assetBundle;
 				// The bundle is named after its Resources path.
 				loadInfo.bundle.name = curRequest.url;
-				loadInfo.code = 0;
+				loadInfo.code = LoadInfoCode.SUCCESS;
 				// The bytes are copied into the bundle, so the TextAsset can be released.
 				Resources.UnloadAsset (ta);
 				Resources.UnloadUnusedAssets ();
 			}
 			else
 			{
-				loadInfo.code = 8;
+				loadInfo.code = LoadInfoCode.LOCAL_BUNDLE_FAIL;
 				Debug.Log ("Can't load local bundle: " + curRequest.url);
 			}
 		} 
@@ -201,7 +201,7 @@ public class BundleLoader : MonoBehaviour
 		{
 			// Waits one frame so the callback is never called synchronously from LoadLocalBundle.
 			yield return null;
-			loadInfo.code = 8;
+			loadInfo.code = LoadInfoCode.LOCAL_BUNDLE_FAIL;
 			Debug.Log ("Can't Find Local Assets: " + curRequest.url);
 		} 
 
