@@ -209,7 +209,7 @@ public class BundleManager : MonoBehaviour {
 
     // 单独加载Bundle 回调 ---------
     private void OnSingleBundleLoaded(BundleLoader.LoadInfo loadInfo) {
-        if (loadInfo.code == 0) {
+        if (loadInfo.code == LoadInfoCode.SUCCESS) {
             // 复位重载状态
             if (isReload) {
                 isReload = false;
@@ -222,7 +222,7 @@ public class BundleManager : MonoBehaviour {
                 if (loadInfo.bundle != null) {
                     loadInfo.bundle.name = curBundleInfo.bundleName;
                 }
-                onLoadOver(0, string.Empty, loadInfo.bundle);
+                onLoadOver(LoadInfoCode.SUCCESS, string.Empty, loadInfo.bundle);
             }
         } else {
             if (onLoadOver != null) {
@@ -301,12 +301,12 @@ public class BundleManager : MonoBehaviour {
     private void OnBootBundleLoaded() {
         // 载入资源加载因为没有使用HTTP下载，而且是直接返回的，参数LoadInfo的code没有返回，所以这邊参数用了要自己生成一个返回成功的LoadInfo参数
         BundleLoader.LoadInfo loadInfo = new BundleLoader.LoadInfo();
-        loadInfo.code = 0;
+        loadInfo.code = LoadInfoCode.SUCCESS;
         OnBootBundleLoaded(loadInfo);
     }
     private void OnBootBundleLoaded(BundleLoader.LoadInfo loadInfo) {
         lastLoadCode = loadInfo.code;
-        if (loadInfo.code == 0) {
+        if (loadInfo.code == LoadInfoCode.SUCCESS) {
             // 载入成功 继续下一个
             reloadTime = 0;
             isReload = false;
@@ -334,7 +334,7 @@ public class BundleManager : MonoBehaviour {
             // own code.
             if (reloadTime >= reloadTimeMax) {
                 reloadTime = 0;
-                loadInfo.code = 3;
+                loadInfo.code = LoadInfoCode.RELOAD_FAIL;
             }
 
             if (onPreloadOver != null) {
@@ -348,7 +348,7 @@ public class BundleManager : MonoBehaviour {
         Resources.UnloadUnusedAssets();
         mainLoaderState = MainLoaderState.Stop;
         if (onPreloadOver != null) {
-            onPreloadOver(0, string.Empty);
+            onPreloadOver(LoadInfoCode.SUCCESS, string.Empty);
         }
 
         if (subLoaderState == SubLoaderState.HangUp) {
@@ -379,7 +379,7 @@ public class BundleManager : MonoBehaviour {
     // 队列Bundle加载完成回调
     private void OnQueueBundleLoaded(BundleLoader.LoadInfo loadInfo) {
         lastLoadCode = loadInfo.code;
-        if (loadInfo.code == 0) {
+        if (loadInfo.code == LoadInfoCode.SUCCESS) {
             // 载入成功 继续下一个
             reloadTime = 0;
             isReload = false;
@@ -413,7 +413,7 @@ public class BundleManager : MonoBehaviour {
             // ReloadQueue continues from the failed index.
             if (reloadTime >= reloadTimeMax) {
                 reloadTime = 0;
-                loadInfo.code = 3;
+                loadInfo.code = LoadInfoCode.RELOAD_FAIL;
             }
 
             if (onLoadQueueOver != null) {
@@ -428,7 +428,7 @@ public class BundleManager : MonoBehaviour {
         if (onLoadQueueOver != null) {
             // ToArray copies the list before it is cleared, so the array passed to the callback
             // keeps its bundles.
-            onLoadQueueOver(0, string.Empty, loadedBundleList.ToArray());
+            onLoadQueueOver(LoadInfoCode.SUCCESS, string.Empty, loadedBundleList.ToArray());
         }
 
         if (subLoaderState == SubLoaderState.HangUp) {
@@ -490,7 +490,7 @@ public class BundleManager : MonoBehaviour {
     }
 
     private void OnSubLoadOver(BundleLoader.LoadInfo loadInfo) {
-        if (loadInfo.code == 0) {
+        if (loadInfo.code == LoadInfoCode.SUCCESS) {
             Debug.Log(">>> Sub Loaded: " + curSubBundleInfo.bundleName);
             // Recorded in the queue so later stage and area lookups can leave this bundle out.
             subLoadQueue.MarkAsCached(curSubBundleInfo);
@@ -589,7 +589,7 @@ public class BundleManager : MonoBehaviour {
             StartLoadSingleBundle(infoVo, OnSingleBundleLoaded);
         } else {
             Debug.Log(">>>>> Can't Get Bundle Info VO by Name: " + bundleName);
-            callback(404, "Can't Get Bundle Info VO by Name: " + bundleName, null);
+            callback(LoadInfoCode.NOT_FOUND, "Can't Get Bundle Info VO by Name: " + bundleName, null);
         }
     }
     public void Load(int bundleId, OnLoadOverHandler callback) {
@@ -600,7 +600,7 @@ public class BundleManager : MonoBehaviour {
         } else {
             Debug.Log(">>>>> Can't Get Bundle Info VO by Id: " + bundleId);
             // An unknown id is answered at once with 404, and no loader is touched.
-            callback(404, "Can't Get Bundle Info VO by Id: " + bundleId, null);
+            callback(LoadInfoCode.NOT_FOUND, "Can't Get Bundle Info VO by Id: " + bundleId, null);
         }
     }
 
