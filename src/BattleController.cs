@@ -823,13 +823,12 @@ public class BattleController : UBehaviour {
     private int GetCrownNumInList(List<CfgItemVO> list) {
         // Items with id 101 or 7 count as crowns. The same count feeds both the normal-battle and
         // random-boss totals.
-        int crownId2 = 101;
         int crownId1 = 7;
         int n = 0;
 
         for(int i = 0; i < list.Count; i++) {
             CfgItemVO itemVO = list[i];
-            if(itemVO.ItemId == crownId2 || itemVO.ItemId == crownId1) {
+            if(itemVO.ItemId == BattleItem.CROWN_ID || itemVO.ItemId == crownId1) {
                 n++;
             }
         }
