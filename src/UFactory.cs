@@ -408,8 +408,7 @@ public static class UFactory {
         }
     }
     public static void SetHeroOutLine(GameObject obj) {
-        float outLine = 0.01f;
-        SetHeroOutLine(obj, outLine);
+        SetHeroOutLine(obj, OUTLINE_SIZE_HERO);
     }
 
     public static void SetFGOutline(GameObject fgObj, float value) {
@@ -431,8 +430,7 @@ public static class UFactory {
         }
     }
     public static void SetFGOutline(GameObject fgObj) {
-        float outLine = 0.03f;
-        SetFGOutline(fgObj, outLine);
+        SetFGOutline(fgObj, OUTLINE_SIZE_FG);
     }
 
     public static void SetMonsterOutline(GameObject obj, float size) {
@@ -458,8 +456,7 @@ public static class UFactory {
         }
     }
     public static void SetMonsterOutline(GameObject obj) {
-        float outLine = 0.03f;
-        SetMonsterOutline(obj, outLine);
+        SetMonsterOutline(obj, OUTLINE_SIZE_MONSTER);
     }
 
     #endregion
