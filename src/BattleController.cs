@@ -823,13 +823,12 @@ public class BattleController : UBehaviour {
     private int GetCrownNumInList(List<CfgItemVO> list) {
         // Items with id 101 or 7 count as crowns. The same count feeds both the normal-battle and
         // random-boss totals.
-        int crownId2 = 101;
         int crownId1 = 7;
         int n = 0;
 
         for(int i = 0; i < list.Count; i++) {
             CfgItemVO itemVO = list[i];
-            if(itemVO.ItemId == crownId2 || itemVO.ItemId == crownId1) {
+            if(itemVO.ItemId == BattleItem.CROWN_ID || itemVO.ItemId == crownId1) {
                 n++;
             }
         }
@@ -2178,8 +2177,7 @@ public class BattleController : UBehaviour {
     /// </summary>
     /// <param name="obj"></param>
     void OnRnBossConfirm(object obj) {
-        bool flag = (bool)obj;
-        if (flag) {
+        if ((bool)obj) {
             Debug.Log("=============================Fight The RnBoss");
             InitEventListener();
             ResetHeroes();
@@ -3274,10 +3272,10 @@ public class BattleController : UBehaviour {
         i = 0;
         max = turnController.HeroActionList.Count;
         for (; i < max; i++) {
-            GameObject actionUnit2 = turnController.HeroActionList[i];
-            if (actionUnit2 != null && actionUnit2.activeSelf) {
-                float x = actionUnit2.transform.localPosition.x;
-                float y = actionUnit2.transform.localPosition.y;
+            GameObject unit = turnController.HeroActionList[i];
+            if (unit != null && unit.activeSelf) {
+                float x = unit.transform.localPosition.x;
+                float y = unit.transform.localPosition.y;
 
                 if (x - fixSize < l) {
                     l = x - fixSize;
@@ -3296,10 +3294,10 @@ public class BattleController : UBehaviour {
         i = 0;
         max = turnController.MonsterActionList.Count;
         for (; i < max; i++) {
-            GameObject actionUnit2 = turnController.MonsterActionList[i];
-            if (actionUnit2 != null && actionUnit2.activeSelf) {
-                float x = actionUnit2.transform.localPosition.x;
-                float y = actionUnit2.transform.localPosition.y;
+            GameObject unit = turnController.MonsterActionList[i];
+            if (unit != null && unit.activeSelf) {
+                float x = unit.transform.localPosition.x;
+                float y = unit.transform.localPosition.y;
                 if (x - fixSize < l) {
                     l = x - fixSize;
                 } else if (x + fixSize > r) {
