@@ -356,9 +356,9 @@ public class AvatarManager : GameAssetBuilderBase
 			switch(curBuildInfo.buildType){
 				case BuildType.Hero:
 					// The loaded bundle is told apart by name. If the hero and the weapon share
-					// one bundle name, only the hero branch runs, and the weapon is then loaded
-					// from this same bundle as well.
-					if(curBundleInfo.bundleName.Equals(curBuildInfo.heroBundleInfo.bundleName)){
+					// one bundle name, the hero branch runs first, and the bundle's second load,
+					// with the hero ready, gives the weapon.
+					if(curBundleInfo.bundleName.Equals(curBuildInfo.heroBundleInfo.bundleName) && !(curBuildInfo.isHeroReady && curBundleInfo.bundleName.Equals(curBuildInfo.weaponBundleInfo.bundleName))){
 						if(!curBuildInfo.isHeroReady){
 							Object heroObject = bundle.Load(curBuildInfo.heroSrcName, typeof(GameObject));
 							
@@ -371,16 +371,6 @@ public class AvatarManager : GameAssetBuilderBase
 							}
 							AddSource(curBuildInfo.heroSrcName, heroObject);
 							curBuildInfo.isHeroReady = true;
-						}
-						if(!curBuildInfo.isWeaponReady && curBundleInfo.bundleName.Equals(curBuildInfo.weaponBundleInfo.bundleName)){
-							Object weaponObject = bundle.Load(curBuildInfo.weaponSrcName, typeof(GameObject));
-							if(weaponObject == null){
-								Debug.Log(">>> Error: Can't Find Weapon ["+curBuildInfo.weaponSrcName+"] int Bundle ["+curBundleInfo.bundleName+"]");
-								BuildNextAvatar();
-								return;
-							}
-							AddSource(curBuildInfo.weaponSrcName, weaponObject);
-							curBuildInfo.isWeaponReady = true;
 						}
 						
 						
