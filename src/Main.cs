@@ -184,8 +184,8 @@ public class Main : UBehaviour {
 			{
 				try{
 					// Compares versions part by part as numbers, e.g. "1.2.10" is older than
-					// "1.3.0". A non-numeric part throws and lands in the catch.
-					if(CompareVersion(Global.BootData.MainVserion, Config.GameVersion) < 0)
+					// "1.3.0". A non-numeric part, or a single part, throws and lands in the catch.
+					if(new System.Version(Global.BootData.MainVserion) < new System.Version(Config.GameVersion))
 					{
 						GUIController.Instance.Alert(L("alertServerMaintainance"), OnQuit);
 					}else{
@@ -230,23 +230,6 @@ public class Main : UBehaviour {
 
 			}
 		}
-	}
-
-	private static int CompareVersion(string a, string b)
-	{
-		string[] pa = a.Split('.');
-		string[] pb = b.Split('.');
-		int n = Mathf.Max(pa.Length, pb.Length);
-		for(int i = 0; i < n; i++)
-		{
-			int va = i < pa.Length ? int.Parse(pa[i]) : 0;
-			int vb = i < pb.Length ? int.Parse(pb[i]) : 0;
-			if(va != vb)
-			{
-				return va < vb ? -1 : 1;
-			}
-		}
-		return 0;
 	}
 
 	void OnQuit(object obj)
