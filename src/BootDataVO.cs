@@ -42,8 +42,8 @@ public class BootDataVO
 
 		int i,len;
 
-		// A missing or null top-level key is tested with HasKey below; fields left absent keep the default set just
-		// before each test.
+		// A missing or null top-level key is tested with HasKey below; fields left absent keep the
+		// default set just before each test.
 		JsonData data = JReader.Get(jsonStr);
 
 		MainVserion = string.Empty;

@@ -69,8 +69,8 @@ public class UISellItemPop : UIContainer
 
         UFactory.BindItemAtlas(iconSprite, vo.Item);
 
-        // With item_count of 1 the slider stays at zero; slider steps equal item_count so each step is
-        // one copy, e.g. 5 owned gives steps 0..4.
+        // With item_count of 1 the slider stays at zero; slider steps equal item_count so each step
+        // is one copy, e.g. 5 owned gives steps 0..4.
         slider.sliderValue = vo.item_count > 1 ? (float)chooseCount/(float)(vo.item_count - 1) : 0f;
         slider.numberOfSteps = vo.item_count;
     }
