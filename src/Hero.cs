@@ -715,8 +715,6 @@ public class Hero : Role
         {
             turnFSM.CurrentState = UnitTurnFSM.States.End;
         }
-        // Die also raises onHeroDead, so listeners receive it twice here.
-        Die();
         if (onHeroHpChange != null)
         {
             onHeroHpChange(this);

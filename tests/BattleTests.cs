@@ -256,6 +256,22 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void AHeroLaunchedOffTheFieldDiesOnceOnTheBound()
+    {
+        ReturningUser();
+        StartToAreaMap();
+        BattleController battle = EnterStage(1);
+        Hero hero = battle.selectedHero.GetComponent<Hero>();
+
+        // A pull the wrong way flies the hero backwards off the field onto the bottom bound.
+        Launch(battle, 200, -102);
+        Assert.True(LaunchTurn(battle), "no next launch turn");
+        Assert.Equal(0, hero.remainingHp);
+        Assert.Single(GameObject.Find("[Battle Controller]").GetComponentsInChildren<HeroTombStone>());
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
     public void StageIsLostWhenTheLaunchListRunsOut()
     {
         JsonObject user = ReturningUser();
