@@ -30,7 +30,7 @@ public class UIConfirmView : UIContainer {
 		if (!string.IsNullOrEmpty(okBtnStr)) {
 			okObject.GetComponentInChildren<UILabel>().text = okBtnStr;
 		} else {
-			okObject.GetComponentInChildren<UILabel>().text = L("");
+			okObject.GetComponentInChildren<UILabel>().text = L("btnOK");
 		}
 		
 		if (!string.IsNullOrEmpty(closeBtnStr)) {

@@ -117,6 +117,7 @@ public class AccountTests : GameTest
         Host.Tap(PathOf(other.item6Object));
         UIConfirmView confirm = Wait("UI_UIConfirm").GetComponent<UIConfirmView>();
         Assert.Equal(Lang.Get("confirmDeleteAccount"), confirm.info);
+        Assert.Equal(Lang.Get("btnOK"), confirm.okObject.GetComponentInChildren<UILabel>().text);
         Host.Tap(PathOf(confirm.okObject));
         Assert.True(Scenes.RunUntil(() => server.Acts.Contains("other/createNew"), 900), "no new user");
         // The user's state is gone: the device's user is a new one (createNew takes the next free uid).
