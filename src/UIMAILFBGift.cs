@@ -21,7 +21,11 @@ public class UIMAILFBGift : UIElement {
 		base.UpdateData();
 
         FriendVO friendVO = Global.UserData.GetFriendByUid(uid);
-        friend = new FBFriend(friendVO.user_info.facebook_id, friendVO.user_info.facebook_name, friendVO);
+        if (friendVO != null) {
+            friend = new FBFriend(friendVO.user_info.facebook_id, friendVO.user_info.facebook_name, friendVO);
+        } else {
+            friend = new FBFriend();
+        }
 
 		if (friend.picture == null) {
 			GetImage();

@@ -157,6 +157,7 @@ public class SocialTests : GameTest
         GiveMail(me, 1, 4, 2, 1021001, "For the new season");
         GiveMail(me, 2, 6, 3);
         GiveMail(me, 3, 6, 4);
+        GiveMail(me, 4, 7, 3);
         UIMainview main = Home();
 
         Menu(main, "friendObject", "Icon3");
@@ -175,6 +176,14 @@ public class SocialTests : GameTest
         Assert.True(Scenes.RunUntil(() => GameObject.Find("UI_UIMailInfo") == null || !GameObject.Find("UI_UIMailInfo").activeInHierarchy, 300), "the mail stays open");
         Assert.Equal(2, Global.UserData.user_weapon.First(w => w.item_id == 1021001).item_count);
         Assert.Equal(2, (int)Stored(me)["item_data"].AsArray().First(i => (int)i["item_id"] == 1021001)["item_count"]);
+
+        // A gift from a player who is not among the user's friends: its kind, 2000 coins, taken on the server.
+        int coin = (int)Stored(me)["user_data"]["coin"];
+        Host.Tap(PathOf(MailChild(4).gameObject));
+        info = Wait("UI_UIMailInfo").GetComponent<UIMailInfo>();
+        Assert.Equal(Lang.Get("inMainFBGiftContent").Replace("%item%", Lang.Get("in2000Coin")), info.GetComponentInChildren<UIMAILFBGift>().contentLab.text);
+        Host.Tap(PathOf(info.okObject));
+        Assert.True(Scenes.RunUntil(() => (int)Stored(me)["user_data"]["coin"] == coin + 2000 && MailChild(4) == null, 300), "the gift is not taken");
 
         // The helper bonuses, all at once from their tab.
         Host.Tap(PathOf(mail.cate6Object));
