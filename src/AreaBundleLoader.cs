@@ -107,15 +107,15 @@ public class AreaBundleLoader : MonoBehaviour
 			reloadTime = 0;
 			isReload = false;
 			
-			LoadBundle(bundleInfoList[loadIndex]);
-			
 			if(onAreaLoading != null){
-				// Progress is reported before the bundle finishes, so it runs from 0 up to
+				// Progress is reported before the bundle starts, so it runs from 0 up to
 				// (n-1)/n; with 4 bundles that is 0, 0.25, 0.5, 0.75, and the value 1 never
 				// arrives through this callback.
 				float value = (float)loadIndex/(float)loadNum;
 				onAreaLoading(value);
 			}
+			
+			LoadBundle(bundleInfoList[loadIndex]);
 		}
 		else{
 			if(onAreaLoadOver != null){
