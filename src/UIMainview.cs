@@ -544,10 +544,10 @@ public class UIMainview : UIElement {
 	}
 	
 	void StartTimeBonus_CallBack(APIInfo info) {
+		GUIController.Instance.OnLoadingClose();
+		
 		if (info.code == 0) {
 			if (Global.UserData.user_time_bonus.runTimeBonus > 0) {
-				GUIController.Instance.OnLoadingClose();
-				
 				timeBonusObject.SetActive(true);
 				newsObject.SetActive(false);
 				
