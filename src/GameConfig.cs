@@ -384,16 +384,13 @@ public class GameConfig : UBehaviour {
 
     public static MonsterVO GetMonsterById(int id)
     {
-        // First() throws InvalidOperationException when no monster has this id, unlike the other
-        // lookups, which return null.
-        return monsterList.Where(l => l.MonsterId == id).First();
+        return monsterList.Where(l => l.MonsterId == id).FirstOrDefault();
     }
 
     public static List<MonsterVO> GetMonsterByAreaId(int areaId)
     {
-        // AreaId is kept as a string and matched with Contains, which is a substring test. Area 1
-        // therefore also matches a monster whose AreaId text holds "12" or "21".
-        return monsterList.Where(monster => monster.AreaId.Contains(areaId.ToString())).ToList();
+        // AreaId is kept as a string, a '#'-joined list of area ids.
+        return monsterList.Where(monster => monster.AreaId.Split('#').Contains(areaId.ToString())).ToList();
     }
 
     private static IEnumerator LoadingMonsterLevel()
